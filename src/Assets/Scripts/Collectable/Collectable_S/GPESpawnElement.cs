@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class GPESpawnElement : MonoBehaviour
+{
+    public CollectableGPEType overrideType;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ComboWallRun : MonoBehaviour 
+{
+    public PlayerController.ComboWallRunDirection direction;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class CounterEnemyConfig : MonoBehaviour
+{
+    public int counterMaxCount;
+    public float counterTimeSpan;
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class PetSkillEffect : MonoBehaviour {
+
+    public ParticleSystem skillFx;
+
+    public void PlaySkillFx()
+    {
+        ParticleSystemPlayHelper.PlayFx(skillFx, true);
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ParticleSystemManager : MonoBehaviour {
+    /// Cache particle objects
+    public ObjectPool pool;
+}

@@ -1,0 +1,14 @@
+namespace Gravity.IxvoVia
+{
+    public enum KPICompleteFunction
+    {
+        Never,
+        Less,
+        LessEqual,
+        Greater,
+        GreaterEqual,
+        Equal,
+        NotEqual,
+        Always,
+    }
+}

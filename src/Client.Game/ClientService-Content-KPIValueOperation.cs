@@ -1,0 +1,9 @@
+namespace Gravity.IxvoVia
+{
+    public enum KPIValueOperation
+    {
+        Add,
+        Overwrite,
+        OverTop,
+    }
+}

@@ -1,0 +1,10 @@
+namespace Gravity.IxvoVia
+{
+    public enum LadderTournamentResult
+    {
+        Success,
+        Failed,
+        InvalidToken,
+        NoScore,
+    }
+}

@@ -1,0 +1,7 @@
+public class ActorBundleViewModel : BaseBundleViewModel
+{
+    protected override string BindName
+    {
+        get { return "ActorBundleViewModel"; }
+    }
+}

@@ -1,0 +1,10 @@
+using Gravity.DataBinding;
+
+public class CabenetMechaViewModel : BaseBundleViewModel 
+{
+    protected override string BindName
+    {
+        get { return "CabenetMechaViewModel"; }
+    }
+
+}

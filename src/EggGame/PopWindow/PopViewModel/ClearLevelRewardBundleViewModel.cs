@@ -1,0 +1,9 @@
+using Gravity.DataBinding;
+
+public class ClearLevelRewardBundleViewModel : BaseBundleViewModel
+{
+    protected override string BindName
+    {
+        get { return "ClearLevelRewardBundleViewModel"; }
+    }
+}

@@ -1,0 +1,9 @@
+using Gravity.DataBinding;
+
+public class CoinBundleViewModel : BaseBundleViewModel
+{
+    protected override string BindName
+    {
+        get { return "CoinBundleViewModel"; }
+    }
+}

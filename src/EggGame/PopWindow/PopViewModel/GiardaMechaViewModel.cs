@@ -1,0 +1,10 @@
+using Gravity.DataBinding;
+
+public class GiardaMechaViewModel : BaseBundleViewModel 
+{
+    protected override string BindName
+    {
+        get { return "GiardaMechaViewModel"; }
+    }
+
+}

@@ -1,0 +1,9 @@
+using Gravity.DataBinding;
+
+public class HHClearLevelBundleViewModel : BaseBundleViewModel
+{
+    protected override string BindName
+    {
+        get { return "HHClearLevelBundleViewModel"; }
+    }
+}

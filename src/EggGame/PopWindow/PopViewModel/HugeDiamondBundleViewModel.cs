@@ -1,0 +1,9 @@
+using Gravity.DataBinding;
+
+public class HugeDiamondBundleViewModel : BaseBundleViewModel
+{
+    protected override string BindName
+    {
+        get { return "HugeDiamondBundleViewModel"; }
+    }
+}

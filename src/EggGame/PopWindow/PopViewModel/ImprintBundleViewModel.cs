@@ -1,0 +1,12 @@
+using Gravity.DataBinding;
+
+public class ImprintBundleViewModel : BaseBundleViewModel
+{
+    protected override string BindName
+    {
+        get 
+        {
+            return "ImprintBundleViewModel";
+        }
+    }
+}

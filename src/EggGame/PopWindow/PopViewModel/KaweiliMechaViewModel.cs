@@ -1,0 +1,10 @@
+using Gravity.DataBinding;
+
+public class KaweiliMechaViewModel : BaseBundleViewModel 
+{
+    protected override string BindName
+    {
+        get { return "KaweiliMechaViewModel"; }
+    }
+
+}

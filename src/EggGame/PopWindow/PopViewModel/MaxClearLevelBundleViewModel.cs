@@ -1,0 +1,9 @@
+using Gravity.DataBinding;
+
+public class MaxClearLevelBundleViewModel : BaseBundleViewModel
+{
+    protected override string BindName
+    {
+        get { return "MaxClearLevelBundleViewModel"; }
+    }
+}

@@ -1,0 +1,9 @@
+using Gravity.DataBinding;
+
+public class NewPlayerBundleViewModel : BaseBundleViewModel
+{
+    protected override string BindName
+    {
+        get { return "NewPlayerBundleViewModel"; }
+    }
+}

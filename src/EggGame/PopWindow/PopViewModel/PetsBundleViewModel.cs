@@ -1,0 +1,9 @@
+using Gravity.DataBinding;
+
+public class PetsBundleViewModel : BaseBundleViewModel
+{
+    protected override string BindName
+    {
+        get { return "PetsBundleViewModel"; }
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public enum AdditionalEffect
+{
+    None,
+    PerfectAttack,
+    DropCoinAttack,
+    DizzyAttack,
+    BackCrash
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IAnimationEventReceiver
+{
+    void OnNotifyAnimationEvent(string message);
+}

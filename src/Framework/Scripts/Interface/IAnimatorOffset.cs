@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IAnimationOffset
+{
+    void SetAnimationOffset(float offset);
+}

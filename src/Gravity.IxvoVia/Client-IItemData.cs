@@ -1,0 +1,8 @@
+namespace Gravity.IxvoVia
+{
+    public interface IItemData
+    {
+        ItemType ItemType { get; }
+        string ItemID { get; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Gravity.IxvoVia
+{
+    public interface ILevelObjective : IObjective
+    {
+        void OnCurrentComplete();
+        bool CurrentLevelCompleted { get; }
+    }
+}

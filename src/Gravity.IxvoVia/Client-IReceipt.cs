@@ -1,0 +1,11 @@
+namespace Gravity.IxvoVia
+{
+    public interface IReceipt
+    {
+        string CurrencyCode { get; }
+        string FormattedPrice { get; }
+        double Price { get; }
+        string ProductID { get; }
+        string Vendor { get; }
+    }
+}

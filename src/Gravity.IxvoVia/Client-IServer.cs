@@ -1,0 +1,9 @@
+namespace Gravity.IxvoVia
+{
+    public interface IServer
+    {
+        void Init();
+        void Update();
+        void Shutdown();
+    }
+}

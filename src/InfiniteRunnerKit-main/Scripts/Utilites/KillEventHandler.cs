@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class KillEventHandler : MonoBehaviour
+{
+    void Kill()
+    {
+        Destroy(gameObject);
+    }
+}

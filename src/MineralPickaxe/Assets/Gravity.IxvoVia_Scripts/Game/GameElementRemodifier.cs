@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class GameElementRemodifier : MonoBehaviour {
+
+
+    public Transform rootNode;
+}

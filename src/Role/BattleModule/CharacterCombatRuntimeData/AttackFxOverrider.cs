@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class AttackFxOverrider : MonoBehaviour
+{
+    public ParticleSystem attackFx;
+
+    public ParticleSystem airAttackFx;
+
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public enum BossAttackPattern
+{
+	ForwardShoot,
+	BackShoot,
+	BigShoot,
+	BigFireBallAttack,
+	SpikeAttack,
+	WaterCannon,
+	BigCycloneAttack,
+	SmallFireBall,
+	SmallCycloneAttack,
+}

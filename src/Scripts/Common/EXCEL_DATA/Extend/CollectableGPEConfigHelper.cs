@@ -1,0 +1,9 @@
+using UnityEngine;
+using gamedef;
+
+public enum EffectDisplayType
+{
+    None,
+    Collected,
+    Bought
+}

@@ -1,0 +1,7 @@
+public enum CounterInputType
+{
+    Slide,
+    Click,
+    ClickAndCounterZone,
+    MultipleTouch,
+}

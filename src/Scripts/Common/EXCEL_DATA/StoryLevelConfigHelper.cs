@@ -1,0 +1,6 @@
+using UnityEngine;
+public enum ConditionType
+{
+    Always = 0,
+    ConditionSatisfied,
+}

@@ -1,0 +1,6 @@
+public enum ConsumeType
+{
+	Gold,
+	Diamond,
+	Rmb,
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum EenemySwitchDirection
+{
+    None,
+    Left,
+    Right,
+}

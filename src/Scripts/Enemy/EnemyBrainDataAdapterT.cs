@@ -1,0 +1,9 @@
+using Gravity.DataBinding;
+using Gravity.DataBinding.GenericAdapter;
+using UnityEngine;
+
+public enum EnemyAttackState
+{
+    CanAttack,
+    AttackCooling,
+}

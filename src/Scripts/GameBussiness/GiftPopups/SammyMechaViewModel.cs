@@ -1,0 +1,10 @@
+public class SammyMechaViewModel : BaseBundleViewModel
+{
+    protected override string BindName
+    {
+        get
+        {
+            return "SammyMechaViewModel";
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using Gravity.IxvoVia;
+
+public class SmallDiamondBundleViewModel : BaseBundleViewModel
+{
+    protected override string BindName
+    {
+        get
+        {
+            return "SmallDiamondBundleViewModel";
+        }
+    }
+}

@@ -1,0 +1,10 @@
+public class SorieMechaViewModel : BaseBundleViewModel
+{
+    protected override string BindName
+    {
+        get
+        {
+            return "SorieMechaViewModel";
+        }
+    }
+}

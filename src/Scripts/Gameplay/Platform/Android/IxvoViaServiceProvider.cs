@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Gravity.Platform
+{
+    public class JavaMessage
+    {
+        public string method;
+        public string args;
+    }
+
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IBossEnemy
+{
+    void SetupBossEnemy(BossEnemyConfig config);
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IBulletContainer
+{
+    void RecycleBullet(GameObject instance, GameObject prefab);
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface ICancelableSkill
+{
+    void CancelSkill();
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+interface ICloneable<T>
+{
+    T Clone();
+}

@@ -1,0 +1,9 @@
+using Gravity.IxvoVia;
+
+namespace Gravity.IxvoVia
+{ 
+    public class Account
+    {
+        public Account() { }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Gravity.IxvoVia
+{
+    public class TutorialItemData
+    {
+        public string hintDesc;
+
+    }
+}

@@ -1,0 +1,10 @@
+using Gravity.ExcelSerializer;
+
+namespace Gravity.IxvoVia
+{
+    public enum LadderGroupUpResult
+    {
+        Success,
+        Failed,
+    }
+}

@@ -1,0 +1,11 @@
+namespace Gravity.IxvoVia
+{
+    public enum LoginResult
+	{
+		Success,
+		InvalidUsername,
+		InvalidPassword,
+		PasswordNotMatch,
+        AlreadyLogin,
+	}
+}

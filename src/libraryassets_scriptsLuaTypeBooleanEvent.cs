@@ -1,0 +1,9 @@
+using UnityEngine.Events;
+
+public class BooleanEvent : UnityEvent<bool>
+{
+    public BooleanEvent()
+    {
+
+    }
+}
