@@ -1,0 +1,1 @@
+namespace IxvoVia.Host { static class Program { static void Main() { } } }
