@@ -1,0 +1,18 @@
+// Stand-in for the Unity engine's FormerlySerializedAs (the old name of a serialized field).
+using System;
+
+namespace UnityEngine.Serialization
+{
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true, Inherited = false)]
+    public class FormerlySerializedAsAttribute : Attribute
+    {
+        private readonly string m_oldName;
+
+        public FormerlySerializedAsAttribute(string oldName)
+        {
+            m_oldName = oldName;
+        }
+
+        public string oldName { get { return m_oldName; } }
+    }
+}
