@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's Animator: parameters and the playing state of each layer are kept; nothing is animated.
 using System.Collections.Generic;
+using System.Text;
 
 namespace UnityEngine
 {
@@ -7,7 +8,7 @@ namespace UnityEngine
     {
         // No animator controller asset is loaded here, so a state is known only by the name it was played with;
         // its tag is taken to be that name, and it lasts one second of animator time.
-        private class LayerState
+        private struct LayerState
         {
             public int nameHash;
             public float startClock;
@@ -35,9 +36,9 @@ namespace UnityEngine
                 return 0;
             }
             uint crc = 0xFFFFFFFFu;
-            foreach (char c in name)
+            foreach (byte b in Encoding.UTF8.GetBytes(name))
             {
-                crc ^= (byte)c;
+                crc ^= b;
                 for (int k = 0; k < 8; k++)
                 {
                     crc = (crc & 1) != 0 ? (crc >> 1) ^ 0xEDB88320u : crc >> 1;
@@ -46,34 +47,24 @@ namespace UnityEngine
             return (int)~crc;
         }
 
-        public void SetBool(string name, bool value) { SetBool(StringToHash(name), value); }
-        public void SetBool(int id, bool value) { bools[id] = value; }
-        public bool GetBool(string name) { return GetBool(StringToHash(name)); }
-        public bool GetBool(int id) { bool v; return bools.TryGetValue(id, out v) && v; }
+        public void SetBool(string name, bool value) { bools[StringToHash(name)] = value; }
+        public bool GetBool(string name) { bool v; return bools.TryGetValue(StringToHash(name), out v) && v; }
 
-        public void SetFloat(string name, float value) { SetFloat(StringToHash(name), value); }
-        public void SetFloat(int id, float value) { floats[id] = value; }
-        public float GetFloat(string name) { return GetFloat(StringToHash(name)); }
-        public float GetFloat(int id) { float v; return floats.TryGetValue(id, out v) ? v : 0f; }
+        public void SetFloat(string name, float value) { floats[StringToHash(name)] = value; }
+        public float GetFloat(string name) { float v; return floats.TryGetValue(StringToHash(name), out v) ? v : 0f; }
 
-        public void SetInteger(string name, int value) { SetInteger(StringToHash(name), value); }
-        public void SetInteger(int id, int value) { ints[id] = value; }
-        public int GetInteger(string name) { return GetInteger(StringToHash(name)); }
-        public int GetInteger(int id) { int v; return ints.TryGetValue(id, out v) ? v : 0; }
+        public void SetInteger(string name, int value) { ints[StringToHash(name)] = value; }
+        public int GetInteger(string name) { int v; return ints.TryGetValue(StringToHash(name), out v) ? v : 0; }
 
         // A trigger is a bool parameter that stays set until reset (no controller consumes it here).
-        public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
-        public void SetTrigger(int id) { bools[id] = true; }
-        public void ResetTrigger(string name) { ResetTrigger(StringToHash(name)); }
-        public void ResetTrigger(int id) { bools[id] = false; }
+        public void SetTrigger(string name) { bools[StringToHash(name)] = true; }
+        public void ResetTrigger(string name) { bools[StringToHash(name)] = false; }
 
-        public void Play(string stateName) { Play(StringToHash(stateName), -1, 0f); }
-        public void Play(string stateName, int layer) { Play(StringToHash(stateName), layer, 0f); }
-        public void Play(string stateName, int layer, float normalizedTime) { Play(StringToHash(stateName), layer, normalizedTime); }
-        public void Play(int stateNameHash) { Play(stateNameHash, -1, 0f); }
-        public void Play(int stateNameHash, int layer) { Play(stateNameHash, layer, 0f); }
+        public void Play(string stateName) { Play(stateName, -1, 0f); }
+        public void Play(string stateName, int layer) { Play(stateName, layer, 0f); }
 
-        public void Play(int stateNameHash, int layer, float normalizedTime)
+        // Starts the named state on the layer (the base layer for -1), normalizedTime into it.
+        public void Play(string stateName, int layer, float normalizedTime)
         {
             if (layer < 0)
             {
@@ -83,9 +74,8 @@ namespace UnityEngine
             {
                 normalizedTime = 0f;
             }
-            var state = GetLayer(layer);
-            state.nameHash = stateNameHash;
-            state.startClock = Clock - normalizedTime;
+            GetLayer(layer);
+            layers[layer] = new LayerState { nameHash = StringToHash(stateName), startClock = Clock - normalizedTime };
         }
 
         // Steps the animator by hand.
@@ -103,7 +93,7 @@ namespace UnityEngine
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
             var state = GetLayer(layerIndex);
-            return new AnimatorStateInfo(state.nameHash, state.nameHash, Clock - state.startClock, 1f);
+            return new AnimatorStateInfo(state.nameHash, state.nameHash, Clock - state.startClock);
         }
 
         // No clips are loaded here.
@@ -117,7 +107,7 @@ namespace UnityEngine
             LayerState state;
             if (!layers.TryGetValue(layer, out state))
             {
-                state = new LayerState { startClock = Clock };
+                state = new LayerState { nameHash = 0, startClock = Clock };
                 layers[layer] = state;
                 if (layer > highestLayer)
                 {

@@ -6,20 +6,17 @@ namespace UnityEngine
         private readonly int m_Name;
         private readonly int m_Tag;
         private readonly float m_NormalizedTime;
-        private readonly float m_Length;
 
-        internal AnimatorStateInfo(int nameHash, int tagHash, float normalizedTime, float length)
+        internal AnimatorStateInfo(int nameHash, int tagHash, float normalizedTime)
         {
             m_Name = nameHash;
             m_Tag = tagHash;
             m_NormalizedTime = normalizedTime;
-            m_Length = length;
         }
 
         public int shortNameHash { get { return m_Name; } }
         public int tagHash { get { return m_Tag; } }
         public float normalizedTime { get { return m_NormalizedTime; } }
-        public float length { get { return m_Length; } }
 
         public bool IsName(string name) { return Animator.StringToHash(name) == m_Name; }
         public bool IsTag(string tag) { return Animator.StringToHash(tag) == m_Tag; }
