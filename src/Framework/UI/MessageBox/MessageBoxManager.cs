@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Gravity.DataBinding;
 using UnityEngine;
 
 /// <summary>
@@ -7,6 +8,8 @@ using UnityEngine;
 /// arguments, Close hides it; Close with a result (a box's Yes/No) hides it and answers args.resultCallback.
 /// PendingOpen queues a box until no other box is open (higher priority first, then first asked).
 /// RegisterStateEvent calls enter/exit when the named box opens/closes.
+/// The manager is the binding source "MessageBoxManager": the top open box's name and texts, and
+/// YesCommand/NoCommand, its buttons.
 /// </summary>
 public class MessageBoxManager : MonoBehaviour
 {
@@ -40,6 +43,8 @@ public class MessageBoxManager : MonoBehaviour
         public Action exit;
     }
 
+    public const string BindName = "MessageBoxManager";
+
     public bool enableDebug = false;
 
     private static MessageBoxManager instance;
@@ -62,9 +67,49 @@ public class MessageBoxManager : MonoBehaviour
         }
     }
 
+    /// <summary>The name of the open box on top, or empty.</summary>
+    public string CurrentMessageBox
+    {
+        get { return TopBox != null ? TopBox.Name : string.Empty; }
+    }
+
+    public string TitleText
+    {
+        get { return TopBox != null ? TopBox.TitleText : null; }
+    }
+
+    public string MessageText
+    {
+        get { return TopBox != null ? TopBox.MessageText : null; }
+    }
+
+    public string YesText
+    {
+        get { return TopBox != null ? TopBox.YesText : null; }
+    }
+
+    public string NoText
+    {
+        get { return TopBox != null ? TopBox.NoText : null; }
+    }
+
+    /// <summary>The top box's Yes button.</summary>
+    public ICommand YesCommand { get; private set; }
+
+    /// <summary>The top box's No button.</summary>
+    public ICommand NoCommand { get; private set; }
+
+    private MessageBoxItem TopBox
+    {
+        get { return openedList.Count > 0 ? openedList[openedList.Count - 1] : null; }
+    }
+
     void Awake()
     {
         instance = this;
+        YesCommand = new RelayCommand(() => AnswerTopBox(MessageBoxResult.Yes));
+        NoCommand = new RelayCommand(() => AnswerTopBox(MessageBoxResult.No));
+        BindingManager.Instance.AddSource(this, BindName);
 
         // The boxes start closed.
         for (int i = 0; i < transform.childCount; i++)
@@ -85,10 +130,22 @@ public class MessageBoxManager : MonoBehaviour
 
     void OnDestroy()
     {
+        BindingManager.Instance.RemoveSource(this);
         if (instance == this)
         {
             instance = null;
         }
+    }
+
+    private void AnswerTopBox(MessageBoxResult result)
+    {
+        var top = TopBox;
+        if (top == null)
+        {
+            Debug.LogWarning("MessageBoxManager: no message box is open");
+            return;
+        }
+        Close(top.Name, result);
     }
 
     /// <summary>The box of that name under the manager, or null.</summary>
