@@ -1822,9 +1822,3 @@ public class BossEnemy : MonoBehaviour, IBossBattleElement, ISupportCounter, ICo
 	}
 }
 
-public enum BossAttackPattern
-{
-    ForwardShoot,
-    BackShoot,
-    BigShoot
-}
