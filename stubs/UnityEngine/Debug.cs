@@ -1,0 +1,71 @@
+// Stand-in for the Unity engine's Debug (log lines printed to the console).
+using System;
+
+namespace UnityEngine
+{
+    public static class Debug
+    {
+        static readonly object gate = new object();
+
+        public static bool isDebugBuild => true;
+        public static bool developerConsoleVisible { get; set; }
+
+        static void Write(string prefix, object message)
+        {
+            string text = message == null ? "Null" : message.ToString();
+            lock (gate)
+            {
+                Console.Out.WriteLine(prefix + text);
+                Console.Out.Flush();
+            }
+        }
+
+        public static void Log(object message) => Write("", message);
+        public static void Log(object message, Object context) => Write("", message);
+        public static void LogFormat(string format, params object[] args) => Write("", string.Format(format, args));
+        public static void LogFormat(Object context, string format, params object[] args) => Write("", string.Format(format, args));
+
+        public static void LogWarning(object message) => Write("Warning: ", message);
+        public static void LogWarning(object message, Object context) => Write("Warning: ", message);
+        public static void LogWarningFormat(string format, params object[] args) => Write("Warning: ", string.Format(format, args));
+        public static void LogWarningFormat(Object context, string format, params object[] args) => Write("Warning: ", string.Format(format, args));
+
+        public static void LogError(object message) => Write("Error: ", message);
+        public static void LogError(object message, Object context) => Write("Error: ", message);
+        public static void LogErrorFormat(string format, params object[] args) => Write("Error: ", string.Format(format, args));
+        public static void LogErrorFormat(Object context, string format, params object[] args) => Write("Error: ", string.Format(format, args));
+
+        public static void LogException(Exception exception) => Write("Exception: ", exception);
+        public static void LogException(Exception exception, Object context) => Write("Exception: ", exception);
+
+        public static void Assert(bool condition)
+        {
+            if (!condition) Write("Assertion failed", "");
+        }
+
+        public static void Assert(bool condition, object message)
+        {
+            if (!condition) Write("Assertion failed: ", message);
+        }
+
+        public static void Assert(bool condition, string message)
+        {
+            if (!condition) Write("Assertion failed: ", message);
+        }
+
+        public static void AssertFormat(bool condition, string format, params object[] args)
+        {
+            if (!condition) Write("Assertion failed: ", string.Format(format, args));
+        }
+
+        public static void DrawLine(Vector3 start, Vector3 end) { }
+        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
+        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
+        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration, bool depthTest) { }
+        public static void DrawRay(Vector3 start, Vector3 dir) { }
+        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
+        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
+        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration, bool depthTest) { }
+        public static void Break() { }
+    }
+}
