@@ -1,0 +1,57 @@
+// The scenes as the Unity project held them, built in code: their objects and the field values that the game reads.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace IxvoVia.Host
+{
+    public static class Scenes
+    {
+        public const string Startup = "Startup";
+
+        public static string CdnUrl
+        {
+            get { return Environment.GetEnvironmentVariable("IXVOVIA_CDN") ?? "file://" + Application.streamingAssetsPath + "/CDN"; }
+        }
+
+        public static string ServerAddress
+        {
+            get { return Environment.GetEnvironmentVariable("IXVOVIA_SERVER") ?? "127.0.0.1"; }
+        }
+
+        public static void Register()
+        {
+            EngineLoop.RegisterScene(Startup, BuildStartup);
+        }
+
+        // A scene object, inactive until the scene is complete, as Unity deserializes one before Awake.
+        static GameObject Make(string name, Transform parent = null)
+        {
+            var go = new GameObject(name);
+            if (parent == null)
+            {
+                go.SetActive(false);
+            }
+            else
+            {
+                go.transform.SetParent(parent, false);
+            }
+            return go;
+        }
+
+        static void Activate(params GameObject[] roots)
+        {
+            foreach (var root in roots)
+            {
+                root.SetActive(true);
+            }
+        }
+
+        static void BuildStartup()
+        {
+            var master = Make("MasterServer");
+            master.AddComponent<MasterServer>().cdnUrl = CdnUrl;
+            Activate(master);
+        }
+    }
+}
