@@ -1,0 +1,93 @@
+using System;
+using System.Collections.Generic;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+namespace Gravity.ExcelSerializer
+{
+    /// <summary>
+    /// A table column that holds one object per range of rows: each entry covers the rows
+    /// rowStart..rowEnd (both included). A row that no entry covers answers <see cref="defaultValue"/>.
+    /// JSON: a single value (the default), an array of entries
+    /// [ { "rowStart": a, "rowEnd": b, "value": v }, ... ], or
+    /// { "defaultValue": v, "entryList": [ ...entries ] }.
+    /// </summary>
+    [Serializable]
+    [JsonConverter(typeof(DataColumnJsonConverter))]
+    public class ObjectDataColumn<T> : IJsonDataColumn
+    {
+        [Serializable]
+        public class Entry
+        {
+            public int rowStart;
+            public int rowEnd;
+            public T value;
+        }
+
+        public T defaultValue;
+        public List<Entry> entryList = new List<Entry>();
+
+        public T GetValue(int row)
+        {
+            if (entryList != null)
+            {
+                for (int i = 0; i < entryList.Count; i++)
+                {
+                    var entry = entryList[i];
+                    if (entry != null && row >= entry.rowStart && row <= entry.rowEnd)
+                    {
+                        return entry.value;
+                    }
+                }
+            }
+
+            return defaultValue;
+        }
+
+        void IJsonDataColumn.ReadJson(JToken token, JsonSerializer serializer)
+        {
+            entryList = new List<Entry>();
+            if (token.Type == JTokenType.Array)
+            {
+                entryList = DataColumnJsonConverter.ReadEntries(token, serializer, (s, e, v) => new Entry { rowStart = s, rowEnd = e, value = v.ToObject<T>(serializer) });
+            }
+            else if (token.Type == JTokenType.Object && DataColumnJsonConverter.IsColumnObject(token, "entryList"))
+            {
+                var obj = (JObject)token;
+                var def = DataColumnJsonConverter.Field(obj, "defaultValue");
+                defaultValue = def == null || def.Type == JTokenType.Null ? default(T) : def.ToObject<T>(serializer);
+                var list = DataColumnJsonConverter.Field(obj, "entryList");
+                if (list != null && list.Type == JTokenType.Array)
+                {
+                    entryList = DataColumnJsonConverter.ReadEntries(list, serializer, (s, e, v) => new Entry { rowStart = s, rowEnd = e, value = v.ToObject<T>(serializer) });
+                }
+            }
+            else if (token.Type != JTokenType.Null)
+            {
+                defaultValue = token.ToObject<T>(serializer);
+            }
+        }
+
+        JToken IJsonDataColumn.WriteJson(JsonSerializer serializer)
+        {
+            var obj = new JObject();
+            obj["defaultValue"] = defaultValue != null ? JToken.FromObject(defaultValue, serializer) : JValue.CreateNull();
+            var list = new JArray();
+            if (entryList != null)
+            {
+                foreach (var entry in entryList)
+                {
+                    if (entry == null) continue;
+                    list.Add(new JObject
+                    {
+                        { "rowStart", entry.rowStart },
+                        { "rowEnd", entry.rowEnd },
+                        { "value", entry.value != null ? JToken.FromObject(entry.value, serializer) : JValue.CreateNull() },
+                    });
+                }
+            }
+            obj["entryList"] = list;
+            return obj;
+        }
+    }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// An element the player may jump over.
+/// </summary>
+public interface IJumpOverElement
+{
+    bool CanJumpOver { get; }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// The metadata that a map node keeps, as JSON.
+/// </summary>
+public interface INodeMetadata
+{
+    string GetJson();
+}

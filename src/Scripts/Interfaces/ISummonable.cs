@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks an enemy that a boss can summon.
+/// </summary>
+public interface ISummonable
+{
+}
