@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// An item that lists its skills (the item detail views).
+/// </summary>
+public interface IShowItem
+{
+    IList<ISkillModel> GetSkillItemList();
+}
