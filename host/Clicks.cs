@@ -2,6 +2,7 @@
 using System;
 using System.Globalization;
 using System.IO;
+using Gravity.DataBinding;
 
 namespace IxvoVia.Host
 {
@@ -31,8 +32,73 @@ namespace IxvoVia.Host
                 Program.Run(float.Parse(line.Substring(5), CultureInfo.InvariantCulture));
                 return true;
             }
-            output.WriteLine("> unknown: {0}", line);
+            if (line == "sources")
+            {
+                output.WriteLine("> {0}", string.Join(" ", BindingManager.Instance.SourceNames));
+                return true;
+            }
+            try
+            {
+                Act(line);
+            }
+            catch (Exception e)
+            {
+                output.WriteLine("> error: {0}", e.Message);
+            }
+            Program.Run(ActionTime);
             return true;
+        }
+
+        // Game time that runs after each action, so that its effects take place before the next line.
+        const float ActionTime = 0.5f;
+
+        void Act(string line)
+        {
+            var root = BindingManager.Instance;
+            int equals = line.IndexOf('=');
+            if (equals > 0)
+            {
+                var path = line.Substring(0, equals).Trim();
+                var text = line.Substring(equals + 1).Trim();
+                output.WriteLine(PropertyPath.SetValue(root, path, text) ? "> {0} = {1}" : "> not found: {0}", path, text);
+                return;
+            }
+            var parts = line.Split(new[] { ' ' }, 2);
+            object value;
+            if (!PropertyPath.TryResolve(root, parts[0], out value))
+            {
+                output.WriteLine("> not found: {0}", parts[0]);
+                return;
+            }
+            var command = value as ICommand;
+            if (command == null)
+            {
+                output.WriteLine("> {0} = {1}", parts[0], Show(value));
+                return;
+            }
+            if (parts.Length > 1)
+            {
+                command.Execute(parts[1]);
+            }
+            else
+            {
+                command.Execute();
+            }
+            output.WriteLine("> {0} done", parts[0]);
+        }
+
+        static string Show(object value)
+        {
+            if (value == null)
+            {
+                return "null";
+            }
+            var list = value as System.Collections.ICollection;
+            if (list != null && !(value is string))
+            {
+                return string.Format("[{0} items]", list.Count);
+            }
+            return Convert.ToString(value, CultureInfo.InvariantCulture);
         }
     }
 }

@@ -47,11 +47,26 @@ namespace IxvoVia.Host
             }
         }
 
+        static T Task<T>(GameObject startUp, string name, List<StartupController.TaskConfig> tasks) where T : Component
+        {
+            var worker = Make(name, startUp.transform);
+            tasks.Add(new StartupController.TaskConfig { worker = worker });
+            return worker.AddComponent<T>();
+        }
+
         static void BuildStartup()
         {
             var master = Make("MasterServer");
             master.AddComponent<MasterServer>().cdnUrl = CdnUrl;
-            Activate(master);
+
+            // The startup tasks, run in order by StartupController.
+            var startUp = Make("StartUp");
+            var tasks = new List<StartupController.TaskConfig>();
+            var dummy = Task<DummyTask>(startUp, "DummyTask", tasks);
+            dummy.stepNumber = 5;
+            dummy.duration = 0.5f;
+            startUp.AddComponent<StartupController>().configs = tasks.ToArray();
+            Activate(master, startUp);
         }
     }
 }
