@@ -64,22 +64,11 @@ public class MessageBoxItem : MonoBehaviour
         IsOpened = true;
         gameObject.SetActive(true);
         transform.SetAsLastSibling();
-        var animator = GetComponent<Animator>();
-        if (animator != null && animator.enabled)
-        {
-            animator.Update(0f);
-            animator.SetBool("Open", true);
-        }
     }
 
     internal void Hide()
     {
         IsOpened = false;
-        var animator = GetComponent<Animator>();
-        if (animator != null && animator.enabled)
-        {
-            animator.SetBool("Open", false);
-        }
         gameObject.SetActive(false);
     }
 }
