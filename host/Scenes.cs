@@ -8,6 +8,7 @@ namespace IxvoVia.Host
     public static class Scenes
     {
         public const string Startup = "Startup";
+        public const string MessageBoxName = "MessageBoxYesNoPanel";
 
         public static string CdnUrl
         {
@@ -59,14 +60,19 @@ namespace IxvoVia.Host
             var master = Make("MasterServer");
             master.AddComponent<MasterServer>().cdnUrl = CdnUrl;
 
+            var boxes = Make("MessageBoxManager");
+            boxes.AddComponent<MessageBoxManager>();
+            Make(MessageBoxName, boxes.transform);
+
             // The startup tasks, run in order by StartupController.
             var startUp = Make("StartUp");
             var tasks = new List<StartupController.TaskConfig>();
+            Task<DownloadConfigTask>(startUp, "DownloadConfigTask", tasks);
             var dummy = Task<DummyTask>(startUp, "DummyTask", tasks);
             dummy.stepNumber = 5;
             dummy.duration = 0.5f;
             startUp.AddComponent<StartupController>().configs = tasks.ToArray();
-            Activate(master, startUp);
+            Activate(master, boxes, startUp);
         }
     }
 }

@@ -868,7 +868,7 @@ public class GamePropManager : BindableMonoBehaviour
         }
     }
 
-    public void MessageBoxResult(Gravity.IxvoVia.MessageBoxResult result)
+    public void MessageBoxResult(global::MessageBoxResult result)
     {
         LevelStateMachine.GetInstance().ChangeState("NormalState");
         pauseTimer = false;
