@@ -107,9 +107,7 @@ namespace AssetBundles
                 return null;
             }
 
-            var asset = new TextAsset(File.ReadAllBytes(file));
-            asset.name = Path.GetFileNameWithoutExtension(file);
-            return asset;
+            return new TextAsset(Path.GetFileNameWithoutExtension(file), File.ReadAllBytes(file));
         }
 
         /// <summary>

@@ -4,11 +4,19 @@ using UnityEngine;
 /// <summary>The SDK's agent: the device's analytics id.</summary>
 public static class DCAgent
 {
-    /// <summary>The analytics user id of this device (its unique identifier; nothing is sent anywhere).</summary>
+    private const string UidKey = "DataEye.UID";
+
+    /// <summary>The analytics user id of this device: made once and kept in PlayerPrefs (nothing is sent anywhere).</summary>
     public static string getUID()
     {
-        var uid = SystemInfo.deviceUniqueIdentifier;
-        Debug.Log("[DataEye] getUID " + uid);
+        var uid = PlayerPrefs.GetString(UidKey, "");
+        if (uid.Length == 0)
+        {
+            uid = System.Guid.NewGuid().ToString("N");
+            PlayerPrefs.SetString(UidKey, uid);
+            PlayerPrefs.Save();
+        }
+
         return uid;
     }
 }
