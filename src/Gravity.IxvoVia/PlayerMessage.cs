@@ -2,7 +2,6 @@ using System;
 using Lidgren.Network;
 using Lidgren.Network.Message;
 using Gravity.DataBinding;
-using CodeStage.AntiCheat.ObscuredTypes;
 
 namespace Gravity.IxvoVia
 {
