@@ -217,7 +217,7 @@ namespace Lidgren.Network
                 }
                 catch (SocketException)
                 {
-                    continue;
+                    break;
                 }
                 HandleDatagram(from, datagram);
             }
