@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>A scene ambience (sky box, ambient light, fog), chosen by its asset name.</summary>
+[CreateAssetMenu(menuName = "IxvoVia/AmbientSetting")]
+public class AmbientSetting : ScriptableObject
+{
+    public Material skybox;
+    public Color ambientLight = Color.white;
+    public bool fog;
+    public Color fogColor = Color.gray;
+}

@@ -1,0 +1,65 @@
+using gamedef;
+using UnityEngine;
+
+/// <summary>The weapon panel: the list of weapons (grid), the selected one, its details and its model.</summary>
+public class WeaponController : BaseSingleton<WeaponController>
+{
+    /// <summary>The list's parent; each child is a WeaponItem.</summary>
+    public Transform grid;
+
+    public WeaponItem currentWeapon;
+
+    public WeaponDetails weaponDetails;
+
+    /// <summary>Shows the selected weapon's model.</summary>
+    public WeaponBinder bingder;
+
+    public Sprite GetSprite(string spriteName)
+    {
+        return BaseSingleton<SpriteManager>.Instance.GetSprite(spriteName);
+    }
+
+    /// <summary>Shows the model of the weapon item <paramref name="itemID"/>.</summary>
+    public void ShowMode(uint itemID)
+    {
+        if (bingder != null && bingder.currentItemID != itemID)
+        {
+            bingder.SwitchWeapon(itemID);
+        }
+    }
+
+    /// <summary>Levels the selected weapon up by one.</summary>
+    public void UpGradeOne()
+    {
+        if (weaponDetails != null && currentWeapon != null)
+        {
+            weaponDetails.UpGradeWeaponLevel();
+        }
+    }
+
+    /// <summary>Leaving the panel: the model goes back to the equipped weapon.</summary>
+    public void OnExitPanel()
+    {
+        if (currentWeapon == null || currentWeapon.def == null)
+        {
+            return;
+        }
+        WeaponDefine def = currentWeapon.def;
+        SaveDataManager.WeaponData equipped = BaseSingleton<SaveDataManager>.Instance.GetEquipWeapon(def.LinkActorID);
+        if (equipped != null)
+        {
+            WeaponDefine equippedDef = WeaponConfigHelper.Instance.Get(equipped.weaponID);
+            if (equippedDef != null)
+            {
+                ShowMode(equippedDef.ItemID);
+            }
+        }
+    }
+
+    /// <summary>Back to the main menu: leaves the panel and hides it.</summary>
+    public void BackToMain()
+    {
+        OnExitPanel();
+        gameObject.SetActive(false);
+    }
+}
