@@ -345,10 +345,10 @@ public class SkillPreviewController : BindableMonoBehaviour, IBulletContainer
         bullet.SetActive(true);
         bullet.transform.SetParent(null);
         switch(currentConfig.attackPattern) {
-            case TargetLockSkill.AttackPattern.Single:
+            case TargetLockSkill.AttackPattern.DownSingleTarget:
             case TargetLockSkill.AttackPattern.ForwardSingleTarget: {
                     var moveAtTarget = bullet.GetComponent<Bullet>();
-                    if(currentConfig.attackPattern == TargetLockSkill.AttackPattern.Single) {
+                    if(currentConfig.attackPattern == TargetLockSkill.AttackPattern.DownSingleTarget) {
                         Vector3 bulletPosition = currentConfig.currentTarget.position;
                         bulletPosition.y += currentConfig.bulletShootHeight;
                         bullet.transform.position = bulletPosition;

@@ -1,4 +1,4 @@
-using Gravity.IO;
+using Gravity;
 using Lidgren.Network;
 using System;
 using System.Collections;
@@ -597,7 +597,7 @@ namespace Gravity.IxvoVia
         }
         private void LocalClaimDailyReward()
         {
-            var now = Gravity.IO.TimeUtility.Now();
+            var now = Gravity.TimeUtility.Now();
 
             if (TimeUtility.IsSameDay(player.LastSignTime, now))
             {
@@ -1445,7 +1445,7 @@ namespace Gravity.IxvoVia
 
         private void AddWeaponItem(WeaponItemData data)
         {
-            var weapon = Gravity.IxvoVia.WeaponConfigHelper.Instance.GetWeaponLowestLevel(uint.Parse(data.ItemID));
+            var weapon = global::WeaponConfigHelper.Instance.GetWeaponLowestLevel(uint.Parse(data.ItemID));
             BaseSingleton<SaveDataManager>.Instance.SaveWeaponData(new SaveDataManager.WeaponData(weapon.ID, false));
               
         }
@@ -4681,7 +4681,7 @@ namespace Gravity.IxvoVia
             foreach (var data in message.valueDictionary)
             {
                 kpiConfig = gameData.GetKPIConfig(data.Key);
-                if (kpiConfig.Category != KPICategory.StoryLevel)
+                if (kpiConfig.Category != KPICategory.Level)
                 {
                     continue;
                 }
@@ -6031,7 +6031,7 @@ namespace Gravity.IxvoVia
             foreach (var data in message.valueDictionary)
             {
                 KPIConfig config = gameData.GetKPIConfig(data.Key);
-                if (config.Category != KPICategory.StoryLevel)
+                if (config.Category != KPICategory.Level)
                 {
                     continue;
                 }
@@ -6047,7 +6047,7 @@ namespace Gravity.IxvoVia
             foreach (var data in message.valueDictionary)
             {
                 KPIConfig config = gameData.GetKPIConfig(data.Key);
-                if (config.Category != KPICategory.StoryLevel)
+                if (config.Category != KPICategory.Level)
                 {
                     continue;
                 }
@@ -6248,7 +6248,7 @@ namespace Gravity.IxvoVia
         {
             var reviveItemData = GameDataSet.Instance.reviveItemDataDictionary.Values.FirstOrDefault();
 
-            var package = Gravity.IxvoVia.DataLoader.Instance.GetPackage("Revive");
+            var package = global::DataLoader.Instance.GetPackage("Revive");
             string[] dataIDs = package.DataID.Split('/');
             string[] dataTypes = package.DataType.Split('/');
             string[] dataCounts = package.DataCount.Split('/');

@@ -486,7 +486,7 @@ public class GameData : BindableMonoBehaviour
         }
 
 
-        if (ChunkManager.Instance && ChunkManager.Instance.levelType == LevelType.EndlessLevel)
+        if (ChunkManager.Instance && ChunkManager.Instance.levelType == ChunkManager.LevelType.Endless)
         {
             speedUpValue = PlayerController.Instance.moveConfig.moveSpeed * speedUpRatio;
         }

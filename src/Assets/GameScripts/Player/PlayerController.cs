@@ -756,7 +756,7 @@ public class PlayerController : MonoBehaviour, ICameraTarget, ICollideMessageRec
             invincibleTimer.Reset();
             invincibleType = InvincibleType.Normal;
             attributeConfig.HP -= 1;
-            attributeConfig.HurtAnimationEvent(true);
+            attributeConfig.HurtAnimationEvent.Invoke(true);
             attributeConfig.ApplyHurtResumeHpAbility();
             if (attributeConfig.HP > 0)
             {
@@ -1348,7 +1348,7 @@ public class PlayerController : MonoBehaviour, ICameraTarget, ICollideMessageRec
             }
 
 
-            attributeConfig.HurtAnimationEvent(true);
+            attributeConfig.HurtAnimationEvent.Invoke(true);
             attributeConfig.ApplyHurtResumeHpAbility();
             if (attributeConfig.HP > 0)
             {
@@ -1691,7 +1691,7 @@ public class PlayerController : MonoBehaviour, ICameraTarget, ICollideMessageRec
             }
             revertInput = true;
 
-            hintViewModel.AnimationEvent(true);
+            hintViewModel.AnimationEvent.Invoke(true);
             hintViewModel.EnableHuntHint = true;
         }
         else
@@ -1949,7 +1949,7 @@ public class PlayerController : MonoBehaviour, ICameraTarget, ICollideMessageRec
                 GameAudioManager.GetInstance().PlaySingleAudio(AudioName.Injured);
             }
         }
-        attributeConfig.HurtAnimationEvent(true);
+        attributeConfig.HurtAnimationEvent.Invoke(true);
         attributeConfig.ApplyHurtResumeHpAbility();
         animator.SetTrigger("StartColor");
         if (attributeConfig.IsDead && !hsm.In("DeadState", "CounterDeadState"))
@@ -2280,7 +2280,7 @@ public class PlayerController : MonoBehaviour, ICameraTarget, ICollideMessageRec
                 boostController.attackBox.damage.attackType = Gravity.IxvoVia.GenericAttackType.PlayerSpecialSkill;
                 boostController.StartBoost(BoostController.AttackType.Gaint);
                 characterController.center = gaintCenter;
-                hintViewModel.AnimationEvent(true);
+                hintViewModel.AnimationEvent.Invoke(true);
                 hintViewModel.EnableGaintHint = true;
                 revertInput = true;
                 if (customization.currentPet)
@@ -2300,7 +2300,7 @@ public class PlayerController : MonoBehaviour, ICameraTarget, ICollideMessageRec
                     return;
                 }
                 hsm.ForceChangeState("PrepareDriveState");
-                hintViewModel.AnimationEvent(true);
+                hintViewModel.AnimationEvent.Invoke(true);
                 hintViewModel.EnableCarHint = true;
                 break;
             case StateEffectType.Flying:
@@ -2309,7 +2309,7 @@ public class PlayerController : MonoBehaviour, ICameraTarget, ICollideMessageRec
                     return;
                 }
                 hsm.ForceChangeState("PrepareFlyState");
-                hintViewModel.AnimationEvent(true);
+                hintViewModel.AnimationEvent.Invoke(true);
                 hintViewModel.EnableFlyHint = true;
                 break;
             case StateEffectType.Spring:

@@ -363,15 +363,15 @@ public class PlayerCharacter : BindableObject, IDataModifier
 	{
 		switch(type)
 		{
-			case FragmentType.Metal:
+			case FragmentType.MetalImprint:
 				return "icon_seal_gold";
-			case FragmentType.Wood:
+			case FragmentType.WoodImprint:
 				return "icon_seal_wood";
-			case FragmentType.Water:
+			case FragmentType.WaterImprint:
 				return "icon_seal_water";
-			case FragmentType.Fire:
+			case FragmentType.FireImprint:
 				return "icon_seal_fire";
-			case FragmentType.Soil:
+			case FragmentType.SoilImprint:
 				return "icon_seal_soil";
 		}
 		return "bg_t";

@@ -317,7 +317,7 @@ public class MailBoxViewModel : BindableMonoBehaviour
         MailItemModel mailItem = null;
         if (gsm.MailItemDic.TryGetValue(mailID, out mailItem))
         {
-            if (mailItem.NestMailMsg.ContentType == MailContentType.Text)
+            if (mailItem.NestMailMsg.ContentType == MailContentType.RichText)
             {
                 var eventargs = new MessageBoxManager.MessageBoxArgs();
                 MessageBoxManager.Instance.Open("MailInfoMessageBox", eventargs);

@@ -138,7 +138,7 @@ public class NoticeboardViewModel : BindableMonoBehaviour
             return;
         }
 
-        if (msg.contentType == NoticeboardContentType.Text)
+        if (msg.contentType == NoticeboardContentType.RichText)
         {
             Title = msg.title;
             Content = msg.content;

@@ -257,7 +257,7 @@ public class GamePropManager : BindableMonoBehaviour
             {
                 var statateMachine = GameDataManager.GetInstance().statisticData.levelModel;
 
-                if (statateMachine == LevelModel.NORMAL_MODE
+                if (statateMachine == GameLevelModeType.StoryMode
                     && GameStateManager.Instance.SelectedLevelNode.NodeId <= 2)
                 {
                     IsFreeRevive = true;
@@ -884,7 +884,7 @@ public class GamePropManager : BindableMonoBehaviour
     {
         InGameStatistic.InGameStatitic();
         GameDataManager dataManager = GameDataManager.GetInstance();
-        if (dataManager && dataManager.statisticData.levelModel == LevelModel.NORMAL_MODE)
+        if (dataManager && dataManager.statisticData.levelModel == GameLevelModeType.StoryMode)
         {
             dataManager.statisticData.isSuccess = false;
         }

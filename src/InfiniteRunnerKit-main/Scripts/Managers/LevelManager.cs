@@ -60,7 +60,7 @@ public class LevelManager : MonoBehaviour
 
             ServiceProviderManager.Instance.ExitLevel("EndlessMode", false);
         }
-        else if(gameDataManager.statisticData.levelModel == GameLevelModeType.StroyMode)
+        else if(gameDataManager.statisticData.levelModel == GameLevelModeType.StoryMode)
         {
             String nodeIndexString = GameStateManager.Instance.SelectedLevelNode.NodeId.ToString();
 

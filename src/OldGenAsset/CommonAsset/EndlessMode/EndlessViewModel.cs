@@ -303,7 +303,7 @@ public class EndlessModelViewModel : BindableMonoBehaviour
 
 		foreach(GameShopPowerUpItemModel powerUp in totalPowerUpList)
 		{
-			if(powerUp.NestPowerUpItemData.effectOpportunity != EffectOpportunityType.Instant)
+			if(powerUp.NestPowerUpItemData.effectOpportunity != EffectOpportunity.Instant)
 			{
 				continue;
 			}

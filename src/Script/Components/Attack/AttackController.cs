@@ -191,7 +191,7 @@ public class AttackController : MonoBehaviour, IBulletContainer {
             }
             else {
                 if (!enableMultipleBukllet && tIndicator.slicableTarget.Locomotion.CurrentSpline != owner.locomotion.CurrentSpline
-                    && tIndicator.slicableTarget.Locomotion.CurrentSpline != owner.locomotion.CurrentSpline.GetNextSpline()) {
+                    && tIndicator.slicableTarget.Locomotion.CurrentSpline != CurvySplineHelper.GetNextSpline(owner.locomotion.CurrentSpline)) {
                     continue;
                 }
 

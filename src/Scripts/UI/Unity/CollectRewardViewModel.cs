@@ -87,7 +87,7 @@ public class CollectRewardViewModel : BindableMonoBehaviour {
 
         foreach (var item in rewardItemList)
         {
-            item.FlyEvent(true);
+            item.FlyEvent.Invoke(true);
         }
 
         StartCoroutine(SkipOneFrame(() =>
@@ -135,7 +135,7 @@ public class CollectRewardViewModel : BindableMonoBehaviour {
     {
         foreach (var item in otherList)
         {
-            item.IsScaleAnimate(true);
+            item.IsScaleAnimate.Invoke(true);
             yield return new WaitForSeconds(intervalTime);
         }
     }

@@ -771,7 +771,7 @@ public class BossEnemy : MonoBehaviour, IBossBattleElement, ISupportCounter, ICo
         }
         else
         {
-            float distance = CurvySplineHelper.DistanceBetweenTarget(locomotion, Gravity.IxvoVia.PlayerController.Instance.locomotion);
+            float distance = CurvySplineHelper.DistanceBetweenTarget(locomotion, PlayerController.Instance.locomotion);
             if (distance < battleDitance)
             {
                 hsm.ChangeState("BackState", true);
@@ -898,7 +898,7 @@ public class BossEnemy : MonoBehaviour, IBossBattleElement, ISupportCounter, ICo
             owner.moveFx.Stop();
             owner.animator.SetTrigger("Die");
             owner.locomotion.Speed = 0;
-            Gravity.IxvoVia.EnemyHelper.EnemyStatistic(owner ,owner.connectTaskType);
+            EnemyHelper.EnemyStatistic(owner ,owner.connectTaskType);
             BossBattleController.Instance.EnableBossHP = false;
             BossBattleController.Instance.DisableTicks();
         }
@@ -1112,7 +1112,7 @@ public class BossEnemy : MonoBehaviour, IBossBattleElement, ISupportCounter, ICo
                 owner.animator.Update(Time.unscaledDeltaTime);
                 owner.shootConfig.fx.Simulate(Time.unscaledDeltaTime, true, false);
             }
-            if (Gravity.IxvoVia.PlayerController.Instance.IsDead)
+            if (PlayerController.Instance.IsDead)
             {
                 hsm.ChangeState("MoveState", true);
             }
@@ -1360,7 +1360,7 @@ public class BossEnemy : MonoBehaviour, IBossBattleElement, ISupportCounter, ICo
             Shoot();
             timer.Reset();
 
-            Gravity.IxvoVia.PlayerController.Instance.revertInput = true;
+            PlayerController.Instance.revertInput = true;
         }
 
         public override void Update()
@@ -1382,7 +1382,7 @@ public class BossEnemy : MonoBehaviour, IBossBattleElement, ISupportCounter, ICo
 
         public override void OnExit()
         {
-            Gravity.IxvoVia.PlayerController.Instance.revertInput = false;
+            PlayerController.Instance.revertInput = false;
         }
 
         void Shoot()
@@ -1425,13 +1425,13 @@ public class BossEnemy : MonoBehaviour, IBossBattleElement, ISupportCounter, ICo
         public override void OnEnter()
         {
             timer = owner.backShootConfig.waitDuration;
-            Gravity.IxvoVia.PlayerController.Instance.revertInput = true;
+            PlayerController.Instance.revertInput = true;
         }
 
         public override void OnExit()
         {
             BossBattleController.Instance.EnableBossHP = true;
-            Gravity.IxvoVia.PlayerController.Instance.revertInput = false;
+            PlayerController.Instance.revertInput = false;
             BossBattleController.Instance.ResumePlayerCamera();
             owner.ClearBackShootBullet();
         }

@@ -71,7 +71,7 @@ public class CanvasPrinterController : BindableMonoBehaviour
 
         switch(meta.type)
         {
-            case MetadataType.LevelNode:
+            case MetadataType.Level:
             {
                 var levelData = meta.data as LevelData;
                 var dc = args.instance.GetComponent<IDataContext>();

@@ -1041,7 +1041,7 @@ public class BagManager : BindableObject, IDataModifier
         foreach(var pair in gameData.shopItemDataDictionary)
         {
             if (pair.Value.Category != ShopCategory.PowerUp
-                || pair.Value.Type != ShopItemType.Normal)
+                || pair.Value.Type != ShopType.NormalShop)
             {
                 continue;
             }

@@ -214,7 +214,7 @@ public class GameResumeViewModel : BindableMonoBehaviour
                 Gravity.Platform.ServiceProviderManager.Instance.ExitLevel("EndlessMode", false);
             }
         }
-        else if (gameData.statisticData.levelModel == GameLevelModeType.StoryModel)
+        else if (gameData.statisticData.levelModel == GameLevelModeType.StoryMode)
         {
             GameDataType.OpenMenuRecord openMenuGo = new GameDataType.OpenMenuRecord();
             openMenuGo.Rset();
@@ -375,7 +375,7 @@ public class GameResumeViewModel : BindableMonoBehaviour
         GameDataManager gameData = GameDataManager.GetInstance();
         Time.timeScale = 1f;
 
-        if (gameData.statisticData.levelModel == GameLevelModeType.TutorialModel || gameData.statisticData.levelModel == GameLevelModeType.StoryModel)
+        if (gameData.statisticData.levelModel == GameLevelModeType.TutorialModel || gameData.statisticData.levelModel == GameLevelModeType.StoryMode)
         {
             GameDataType.OpenMenuRecord openMenuGo = new GameDataType.OpenMenuRecord();
             openMenuGo.Rset();
@@ -390,7 +390,7 @@ public class GameResumeViewModel : BindableMonoBehaviour
             SceneLoaderManager.LoadScene("MainMenu");
         }
 
-        if (gameData.statisticData.levelModel == GameLevelModeType.StoryModel)
+        if (gameData.statisticData.levelModel == GameLevelModeType.StoryMode)
         {
             GameStateManager stateManager = GameStateManager.Instance;
             if (stateManager != null)

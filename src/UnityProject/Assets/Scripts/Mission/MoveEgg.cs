@@ -60,7 +60,7 @@ public class MoveEgg : Crate
 			return;
 		}
 
-		if (switchLane == EenemySwitchDirection.NoSwitch)
+		if (switchLane == EenemySwitchDirection.None)
 		{
 			return;
 		}

@@ -360,7 +360,7 @@ public class TutorialGuideManagerIxvoVia : MonoBehaviour
 
     private void Client_ReplySetTutorialFlagEvent(TutorialResult result, uint flag)
     {
-        if (result == TutorialResult.Succeed)
+        if (result == TutorialResult.Success)
         {
             conditionTutorialFlag = flag;
         }
@@ -384,7 +384,7 @@ public class TutorialGuideManagerIxvoVia : MonoBehaviour
 
     private void Client_ReplySetTutorialStateEvent(TutorialResult result, int state)
     {
-        if (result == TutorialResult.Succeed)
+        if (result == TutorialResult.Success)
         {
             if (enableDebug)
             {

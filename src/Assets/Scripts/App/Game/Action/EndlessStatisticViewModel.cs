@@ -605,7 +605,7 @@ public class EndlessStatisticViewModel : BindableMonoBehaviour {
         }
         if (ScreenManager.Instance)
         {
-            ScreenManager.Instance.RegisterStateEvent(EndlessStatisticPanel, EnterStatisticPanel);
+            ScreenManager.Instance.RegisterStateEvent(EndlessStatisticPanel, EnterStatisticPanel, null);
         }
 
         var ce = ClientService.Instance;
@@ -649,7 +649,7 @@ public class EndlessStatisticViewModel : BindableMonoBehaviour {
 
         if (ScreenManager.Instance)
         {
-            ScreenManager.Instance.UnregisterStateEvent(EndlessStatisticPanel, EnterStatisticPanel);
+            ScreenManager.Instance.UnregisterStateEvent(EndlessStatisticPanel, EnterStatisticPanel, null);
         }
         BindUtility.RemoveSource(this);
         if (null != playerInfo)

@@ -60,7 +60,7 @@ public class StarTreasureViewModel : BindableMonoBehaviour
     //领取奖励返回
     private void OnReplyClaimLevelChapterStarTreasureEvent(MissionResult result, int treasureID)
     {
-        if (result != MissionResult.SUCCESS)
+        if (result != MissionResult.Success)
             return;
         if (InstanceManager.Instance == null)
             return;

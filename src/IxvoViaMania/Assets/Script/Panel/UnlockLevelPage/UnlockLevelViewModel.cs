@@ -104,7 +104,7 @@ public class UnlockLevelViewModel : BindableMonoBehaviour
         {
             if (!stateMessage.LevelStates.TryGetValue(needLevelCount, out mostLevelState))
                 return false;
-            if (mostLevelState.BestStarLevel == GameLevel.None)
+            if (mostLevelState.BestStarLevel == LevelStarNumber.None)
                 return false;
         }
         return true;
@@ -169,7 +169,7 @@ public class UnlockLevelViewModel : BindableMonoBehaviour
     //解锁章节的返回命令
     private void OnReplyUnlockLevelChapterEvent(LevelResult result, int chapterID)
     {
-        if (result == LevelResult.SUCCESS)
+        if (result == LevelResult.Success)
             ExitMessagebox();
     }
 }

@@ -183,7 +183,7 @@ namespace Gravity.IxvoVia
 		#region Obj Status Change
 		public void OnCurrentComplete()
 		{
-			if (State != MissionState.Processsing)
+			if (State != MissionState.Uncompleted)
 			{
 				logger.Warn("Invalid mission state {0}", State);
 			}
@@ -198,7 +198,7 @@ namespace Gravity.IxvoVia
 
 		public void OnComplete()
 		{
-			if (State != MissionState.Processsing)
+			if (State != MissionState.Uncompleted)
 			{
 				logger.Warn("Invalid mission state {0}", State);
 			}

@@ -239,7 +239,7 @@ public class TimeGachaboxViewModel : BindableMonoBehaviour {
 
     void OnReplyClaimTimeGachaboxEvent(GachaboxResult result, TimeGachaboxReplyMessage replyMsg)
     {
-        if (result != GachaboxResult.GACHABOX_SUCCESS)
+        if (result != GachaboxResult.Success)
         {
             return;
         }
@@ -291,7 +291,7 @@ public class TimeGachaboxViewModel : BindableMonoBehaviour {
 
     void OnReplyPayTimeGachaboxEvent(GachaboxResult result, int itemID)
     {
-        if (result != GachaboxResult.GACHABOX_SUCCESS)
+        if (result != GachaboxResult.Success)
         {
             return;
         }
@@ -308,7 +308,7 @@ public class TimeGachaboxViewModel : BindableMonoBehaviour {
 
     private void OnReplyStartTimeGachaboxCountdownEvent(GachaboxResult result, int itemID)
     {
-        if (result != GachaboxResult.GACHABOX_SUCCESS)
+        if (result != GachaboxResult.Success)
         {
             ScreenStates.PopGachaboxResultMessagebox(result);
             return;

@@ -254,7 +254,7 @@ public class ShopViewModel : BindableMonoBehaviour
 
         foreach (var item in shopItemDic)
         {
-            if (item.Value.Type != ShopType.Item)
+            if (item.Value.Type != ShopType.NormalShop)
                 continue;
 
             #region 体力数据初始化
@@ -274,7 +274,7 @@ public class ShopViewModel : BindableMonoBehaviour
 
                 switch (currencyData.CurrencyType)
                 {
-                    case CurrencyType.Coin:
+                    case CurrencyType.Gold:
                         shopItemModel = new GameShopCurrencyItemModel(item.Key, item.Value, currencyData);
                         shopCoinItemList.Add(shopItemModel);
                         break;
