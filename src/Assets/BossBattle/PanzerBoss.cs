@@ -446,7 +446,7 @@ public class PanzerBoss : MonoBehaviour, ISlicableTarget, IBossBattleElement, IS
         var targetSpline = isBigBullet ? locomotion.CurrentSpline : splineContainer[(int)bulletPosition];
         var rota = Quaternion.Euler(new Vector3(0, 0, 90));
         var point = config.verticalShootPoint.position;
-        var spline = CurvySplineHelper.SearchSplineLoop(targetSpline, point);
+        var spline = CurvySplineHelper.SearchSplineLoop(targetSpline, point, 1);
         var item = new BulletItem(spline, point, rota, false);
         return item;
     }

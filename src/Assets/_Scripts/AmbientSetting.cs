@@ -1,7 +1,6 @@
 using UnityEngine;
 
 /// <summary>A scene ambience (sky box, ambient light, fog), chosen by its asset name.</summary>
-[CreateAssetMenu(menuName = "IxvoVia/AmbientSetting")]
 public class AmbientSetting : ScriptableObject
 {
     public Material skybox;

@@ -2264,7 +2264,7 @@ public class PlayerController : MonoBehaviour, ICameraTarget, ICollideMessageRec
             case StateEffectType.Boost:
                 MoveType = PlayerMoveType.SpeedUp;
                 boostController.StartBoost(BoostController.AttackType.Boost);
-                boostController.attackBox.damage.attackType = Gravity.IxvoVia.GenericAttackType.PlayerBoost;
+                boostController.attackBox.damage.attackType = GenericAttackType.PlayerBoost;
                 break;
             case StateEffectType.DeadBoost:
                 break;
@@ -2277,7 +2277,7 @@ public class PlayerController : MonoBehaviour, ICameraTarget, ICollideMessageRec
                 blockSensor.SetEnable(false);
                 MoveType = PlayerMoveType.Boost;
                 MoveSpeed = baseMoveSpeed;
-                boostController.attackBox.damage.attackType = Gravity.IxvoVia.GenericAttackType.PlayerSpecialSkill;
+                boostController.attackBox.damage.attackType = GenericAttackType.PlayerSpecialSkill;
                 boostController.StartBoost(BoostController.AttackType.Gaint);
                 characterController.center = gaintCenter;
                 hintViewModel.AnimationEvent.Invoke(true);

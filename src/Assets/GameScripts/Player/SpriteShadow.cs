@@ -29,7 +29,7 @@ public class SpriteShadow : MonoBehaviour
         RaycastHit hit;
         if (Physics.Raycast(parent.position + Vector3.up * 0.5f, Vector3.down, out hit, maxHeight, groundLayer))
         {
-            transform.position = hit.point + hit.normal * groundOffset;
+            transform.position = hit.point + Vector3.up * groundOffset;
             float height = Mathf.Clamp01((parent.position.y - hit.point.y) / maxHeight);
             transform.localScale = baseScale * Mathf.Lerp(1f, minScale, height);
         }

@@ -289,7 +289,7 @@ public class GameElementController : MonoBehaviour
         }
     }
 
-    /// <summary>Keeps an enemy's animator so that it is paused with the level.</summary>
+    /// <summary>Keeps an enemy's animator: it runs only while the enemy is within view distance of the player.</summary>
     public void RegisterEnemyAnimator(Animator animator)
     {
         if (animator != null && !enemyAnimators.Contains(animator))
@@ -300,16 +300,26 @@ public class GameElementController : MonoBehaviour
 
     void LateUpdate()
     {
-        var level = LevelStateMachine.GetInstance();
-        bool paused = level && level.IsPaused;
+        PlayerController player = PlayerController.Instance;
+        if (player == null)
+        {
+            return;
+        }
+        float playerZ = player.transform.position.z;
         for (int i = enemyAnimators.Count - 1; i >= 0; i--)
         {
-            if (enemyAnimators[i] == null)
+            var animator = enemyAnimators[i];
+            if (animator == null)
             {
                 enemyAnimators.RemoveAt(i);
                 continue;
             }
-            enemyAnimators[i].speed = paused ? 0f : 1f;
+            float distance = animator.transform.position.z - playerZ;
+            bool visible = distance < visibleDistance && distance > -visibleDistance;
+            if (animator.enabled != visible)
+            {
+                animator.enabled = visible;
+            }
         }
     }
 

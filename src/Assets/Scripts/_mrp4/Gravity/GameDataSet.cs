@@ -138,7 +138,7 @@ namespace Gravity.IxvoVia
         #region 教學數據
 
         public Dictionary<int, TutorialMissionData> tutorialMissionDic;
-        public Dictionary<Gravity.TutorialManager.TutorialTrigger, TutorialItemData> tutorialItemDictionary;
+        public Dictionary<global::TutorialManager.TutorialTrigger, TutorialItemData> tutorialItemDictionary;
 
         #endregion
 
