@@ -577,6 +577,7 @@ public class PlayerController : MonoBehaviour, ICameraTarget, ICollideMessageRec
         states.Add(new BossCounterState(this, hsm));
         states.Add(new BossCounterExitState(this, hsm));
         states.Add(new CounterDeadState(this, hsm));
+        states.Add(new RollFallState(this, hsm));
 
         // Active it in Editor
         if (enableIntro)
@@ -1420,7 +1421,7 @@ public class PlayerController : MonoBehaviour, ICameraTarget, ICollideMessageRec
 
     void OnTouchGround(Collider other)
     {
-        if (hsm.In("JumpState", "FallingState", "SplineJumpState", "SplineMoveState", "AirAttackFallState") && !touchGround)
+        if (hsm.In("JumpState", "FallState", "SplineJumpState", "SplineMoveState", "AirAttackFallState") && !touchGround)
         {
             if (enableDebug)
             {
