@@ -577,6 +577,7 @@ public class PlayerController : MonoBehaviour, ICameraTarget, ICollideMessageRec
         states.Add(new BossCounterState(this, hsm));
         states.Add(new BossCounterExitState(this, hsm));
         states.Add(new CounterDeadState(this, hsm));
+        states.Add(new RollFallState(this, hsm));
 
         // Active it in Editor
         if (enableIntro)
@@ -756,7 +757,7 @@ public class PlayerController : MonoBehaviour, ICameraTarget, ICollideMessageRec
             invincibleTimer.Reset();
             invincibleType = InvincibleType.Normal;
             attributeConfig.HP -= 1;
-            attributeConfig.HurtAnimationEvent(true);
+            attributeConfig.HurtAnimationEvent.Invoke(true);
             attributeConfig.ApplyHurtResumeHpAbility();
             if (attributeConfig.HP > 0)
             {
@@ -1348,7 +1349,7 @@ public class PlayerController : MonoBehaviour, ICameraTarget, ICollideMessageRec
             }
 
 
-            attributeConfig.HurtAnimationEvent(true);
+            attributeConfig.HurtAnimationEvent.Invoke(true);
             attributeConfig.ApplyHurtResumeHpAbility();
             if (attributeConfig.HP > 0)
             {
@@ -1420,7 +1421,7 @@ public class PlayerController : MonoBehaviour, ICameraTarget, ICollideMessageRec
 
     void OnTouchGround(Collider other)
     {
-        if (hsm.In("JumpState", "FallingState", "SplineJumpState", "SplineMoveState", "AirAttackFallState") && !touchGround)
+        if (hsm.In("JumpState", "FallState", "SplineJumpState", "SplineMoveState", "AirAttackFallState") && !touchGround)
         {
             if (enableDebug)
             {
@@ -1691,7 +1692,7 @@ public class PlayerController : MonoBehaviour, ICameraTarget, ICollideMessageRec
             }
             revertInput = true;
 
-            hintViewModel.AnimationEvent(true);
+            hintViewModel.AnimationEvent.Invoke(true);
             hintViewModel.EnableHuntHint = true;
         }
         else
@@ -1949,7 +1950,7 @@ public class PlayerController : MonoBehaviour, ICameraTarget, ICollideMessageRec
                 GameAudioManager.GetInstance().PlaySingleAudio(AudioName.Injured);
             }
         }
-        attributeConfig.HurtAnimationEvent(true);
+        attributeConfig.HurtAnimationEvent.Invoke(true);
         attributeConfig.ApplyHurtResumeHpAbility();
         animator.SetTrigger("StartColor");
         if (attributeConfig.IsDead && !hsm.In("DeadState", "CounterDeadState"))
@@ -2264,7 +2265,7 @@ public class PlayerController : MonoBehaviour, ICameraTarget, ICollideMessageRec
             case StateEffectType.Boost:
                 MoveType = PlayerMoveType.SpeedUp;
                 boostController.StartBoost(BoostController.AttackType.Boost);
-                boostController.attackBox.damage.attackType = Gravity.IxvoVia.GenericAttackType.PlayerBoost;
+                boostController.attackBox.damage.attackType = GenericAttackType.PlayerBoost;
                 break;
             case StateEffectType.DeadBoost:
                 break;
@@ -2277,10 +2278,10 @@ public class PlayerController : MonoBehaviour, ICameraTarget, ICollideMessageRec
                 blockSensor.SetEnable(false);
                 MoveType = PlayerMoveType.Boost;
                 MoveSpeed = baseMoveSpeed;
-                boostController.attackBox.damage.attackType = Gravity.IxvoVia.GenericAttackType.PlayerSpecialSkill;
+                boostController.attackBox.damage.attackType = GenericAttackType.PlayerSpecialSkill;
                 boostController.StartBoost(BoostController.AttackType.Gaint);
                 characterController.center = gaintCenter;
-                hintViewModel.AnimationEvent(true);
+                hintViewModel.AnimationEvent.Invoke(true);
                 hintViewModel.EnableGaintHint = true;
                 revertInput = true;
                 if (customization.currentPet)
@@ -2300,7 +2301,7 @@ public class PlayerController : MonoBehaviour, ICameraTarget, ICollideMessageRec
                     return;
                 }
                 hsm.ForceChangeState("PrepareDriveState");
-                hintViewModel.AnimationEvent(true);
+                hintViewModel.AnimationEvent.Invoke(true);
                 hintViewModel.EnableCarHint = true;
                 break;
             case StateEffectType.Flying:
@@ -2309,7 +2310,7 @@ public class PlayerController : MonoBehaviour, ICameraTarget, ICollideMessageRec
                     return;
                 }
                 hsm.ForceChangeState("PrepareFlyState");
-                hintViewModel.AnimationEvent(true);
+                hintViewModel.AnimationEvent.Invoke(true);
                 hintViewModel.EnableFlyHint = true;
                 break;
             case StateEffectType.Spring:
