@@ -580,7 +580,7 @@ namespace Gravity.IxvoVia
                     continue;
                 }
                 goldOrDiamond = gameData.GetCurrencyItemData(reward.ItemID);
-                if ((goldOrDiamond == null || goldOrDiamond.CurrencyType == CurrencyType.Diamond))
+                if ((goldOrDiamond != null && goldOrDiamond.CurrencyType == CurrencyType.Diamond))
                 {
                     objectiveManager.PostEvent(KPIType.BuyRubleCount, goldOrDiamond.Amount * reward.Amount);
                 }
@@ -814,8 +814,6 @@ namespace Gravity.IxvoVia
 
             gameData = GameDataSet.Instance;
             gameData.Init();
-
-            GameDataSet.Instance.Init();
 
             timeService = TimeService.Instance;
 
@@ -4109,12 +4107,12 @@ namespace Gravity.IxvoVia
         public void ClaimLevelChapterStarTreasure(int treasureID)
         {
             LevelChapterStarItemData treasureData = gameData.GetLevelChapterStarItemData(treasureID);
-            LevelChapterState chapterState = state.GetLevelChapterState(treasureData.ChapterID);
             if (treasureData == null)
             {
                 clientService.RaiseReplyClaimLevelChapterStarTreasureEvent(MissionResult.InvalidMissionID, treasureID);
                 return;
             }
+            LevelChapterState chapterState = state.GetLevelChapterState(treasureData.ChapterID);
 
             if (chapterState.LevelChapterStarNumber < treasureData.TargetStarNumber)
             {
@@ -4464,13 +4462,13 @@ namespace Gravity.IxvoVia
 
             if (levelState.ChallengeCount == data.ChallengeCount)
             {
-                clientService.RaiseReplyStartStoryLevelEvent(LevelResult.ChallengeCountReachMax);
+                clientService.RaiseReplyResetLevelChallengeCountEvent(LevelResult.ChallengeCountReachMax);
                 return;
             }
 
             if (levelState.DailyResetCount >= player.LevelChallengeResetMax)
             {
-                clientService.RaiseReplyStartStoryLevelEvent(LevelResult.ResetChallengeCountReachUpperLimit);
+                clientService.RaiseReplyResetLevelChallengeCountEvent(LevelResult.ResetChallengeCountReachUpperLimit);
                 return;
             }
 
@@ -4777,7 +4775,7 @@ namespace Gravity.IxvoVia
                     }
                     else
                     {
-                        rewardDic.Add(reward.ItemID, reward);
+                        rewardDic.Add(reward.ItemID, new Reward(reward.ItemType, reward.ItemID, reward.Amount));
                     }
                 }
             }
@@ -5382,7 +5380,7 @@ namespace Gravity.IxvoVia
                     }
                     else
                     {
-                        rewardDic.Add(rewardData.ItemID, rewardData);
+                        rewardDic.Add(rewardData.ItemID, new Reward(rewardData.ItemType, rewardData.ItemID, rewardData.Amount));
                     }
                 }
                 data.Value.State = MissionState.Claimed;
@@ -5757,9 +5755,9 @@ namespace Gravity.IxvoVia
                 case PopupCondition.Gold:
                     result = ReplyPopupResult.Success;
                     replyMsg.PackageType = packageType;
-                    if (config.DiamondPanel.Enable)
+                    if (config.GoldPanel.Enable)
                     {
-                        SetPopupReplyMsg(replyMsg, config.DiamondPanel);
+                        SetPopupReplyMsg(replyMsg, config.GoldPanel);
                     }
                     break;
                 case PopupCondition.Other:
