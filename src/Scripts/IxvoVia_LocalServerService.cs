@@ -631,6 +631,7 @@ namespace Gravity.IxvoVia
 
                 ItemReferenceData itemRef = new ItemReferenceData(entry.ItemType, entry.ItemID);
                 rewards.Add(new Reward(itemRef, entry.Amount));
+                AddItem(itemRef.ItemType, itemRef.ItemID, entry.Amount);
                 typeBsuccess = true;
             }
             else
