@@ -2,12 +2,6 @@ using UnityEngine;
 using System;
 using FluffyUnderware.Curvy;
 
-public class Lane : MonoBehaviour
-{
-    public CurvySpline leftSpline;
-    public CurvySpline rightSpline;
-}
-
 public class LaneLocomotion : MonoBehaviour
 {
     public enum SwitchDirection
