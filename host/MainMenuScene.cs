@@ -1,0 +1,508 @@
+// The "MainMenu" scene as the Unity project held it, built in code: the objects that the menu's code finds
+// (FindObjectOfType, X.Instance, GetInstance) and the serialized field values that it reads.
+//
+// Layout, as the code implies it:
+// - "Canvas" holds ScreenManager (+ ScreenManagerInitState) and one panel GameObject per screen state; ScreenManager
+//   opens and closes them. The main menu's UI controller (MainMenuController) sits on MainMenuPanel.
+// - The view models sit on "ViewModels", which stays active: they register their binding sources and their
+//   ScreenStates enter/exit handlers in Start (ShopViewModel, RoleViewModel …) and TimeGachaboxViewModel drops its
+//   GlobleEvent handlers in OnDisable, so they cannot sit on the panels that ScreenManager switches off in Awake
+//   (a panel's Start would come after its first enter, and its handlers would go at its first close).
+// - MessageBoxManager holds one child per message box name opened anywhere; PopManager's popItemObject carries every
+//   BaseBundleViewModel, one per PackageCategoryFlag.
+// Missing art (cameras, models, UI widgets) is a blank GameObject.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace IxvoVia.Host
+{
+    public static class MainMenuScene
+    {
+        public const string Name = "MainMenu";
+        public const string StartState = "MainMenuPanel";
+
+        // Screen states entered by name (ScreenManager.EnterMenu / RegisterStateEvent, ScreenStates constants);
+        // each state shows the panel of the same name.
+        public static readonly string[] PanelStates =
+        {
+            "MainMenuPanel", "ShopPanel", "RolePanel", "WeaponPanel", "PetPanel", "MissionPanel", "GameStoryPanel",
+            "VIPPanel", "LuckDrawPanel", "TimerDropsPanel", "EndlessPanel", "ImprintPanel", "RankPanel",
+        };
+
+        // Message boxes opened by name anywhere on the menu's path (MessageBoxManager.Open, ScreenStates constants).
+        public static readonly string[] MessageBoxes =
+        {
+            "MechaEvolutionMessageBox", "MechaRunesMessageBox", "StoryModeBeginMessageBox", "StarDropsMessageBox",
+            "SettingMessageBox", "SignMessageBox", "TimeGachaboxMessageBox", "PetGachaboxMessageBox",
+            "CollectFragmentMessagebox", "CurrencyMessagebox", "CollectRewardMessagebox", "PlayerInfoMessageBox",
+            "PlayerChangeNameMessageBox", "SkillPreviewMessageBox", "MailBoxMessageBox", "MailInfoMessageBox",
+            "RuleMessageBox", "GeneralRewardMessagebox", "ItemInfoMessageBox", "GeneralTextMessagebox",
+            "NetworkMessageBox", "LadderToEndlessMessageBox", "LadderUpMessageBox", "AboutUsMessageBox",
+            "FeedbackMessageBox", "ExchangeCodeMessageBox", "GameExitMessagebox", "MaskMessageBox",
+        };
+
+        // The gift-bundle boxes: the view model's class name, its box and its PackageCategoryFlag (by name).
+        // Box names are the ScreenStates constants; those that ScreenStates does not name follow their pattern.
+        public static readonly string[,] Bundles =
+        {
+            { "ActorBundleViewModel", "ActorBundleMessagebox", "ActorBundle" },
+            { "AllCharacterBundleViewModel", "AllDragonMessagebox", "AllCharacterBundle" },
+            { "BenefitsBundleViewModel", "BenefitsBundleMessagebox", "BenefitsBundle" },
+            { "BigDiamondBundleViewModel", "BigDiamondBundleMessagebox", "BigDiamondBundle" },
+            { "CabenetMechaViewModel", "CabenetMechaMessagebox", "CabenetMechaBundle" },
+            { "ClearLevelBundleViewModel", "ClearLevelBundleMessagebox", "ClearLevelBundle" },
+            { "ClearLevelRewardBundleViewModel", "ClearLevelRewardBundleMessagebox", "ClearLevelRewardBundle" },
+            { "ClearLevelViewModel", "ClearLevelMessagebox", "ClearLevelReward" },
+            { "CoinBundleViewModel", "CoinBundleMessagebox", "CoinBundle" },
+            { "GiardaMechaViewModel", "GiardaMechaMessagebox", "GiardaMechaBundle" },
+            { "HHClearLevelBundleViewModel", "HHClearLevelBundleMessagebox", "HHClearLevelBundle" },
+            { "HugeDiamondBundleViewModel", "HugeDiamondBundleMessagebox", "HugeDiamondBundle" },
+            { "ImprintBundleViewModel", "ImprintBundleMessagebox", "ImprintBundle" },
+            { "KaweiliMechaViewModel", "KaweiliMechaMessagebox", "KaweiliMechaBundle" },
+            { "MaxClearLevelBundleViewModel", "MaxClearLevelBundleMessagebox", "MaxClearLevelBundle" },
+            { "NewPlayerBundleViewModel", "NewPlayerBundleMessagebox", "NewPlayerBundle" },
+            { "PetBundleViewModel", "PetBundleMessagebox", "PetBundle" },
+            { "PetsBundleViewModel", "SPetBundleMessagebox", "SPetBundle" },
+            { "RayGuManMechaViewModel", "RayGuManMechaMessagebox", "RayGuManMechaBundle" },
+            { "SammyMechaViewModel", "SammyMechaMessagebox", "SammyMechaBundle" },
+            { "SmallDiamondBundleViewModel", "SmallDiamondBundleMessagebox", "LitteDiamondBundle" },
+            { "SorieMechaViewModel", "SorieMechaMessagebox", "SorieMechaBundle" },
+            { "VIPBundleViewModel", "VIPBundleMessagebox", "VIPBundle" },
+            { "WeaponBundleViewModel", "WeaponBundleMessagebox", "WeaponBundle" },
+        };
+
+        // The view models under "ViewModels", one GameObject each, named after the class (looked up by that name).
+        public static readonly string[] ViewModels =
+        {
+            "MainMenuViewModel", "PlayerViewModel", "ShopViewModel", "QuickPaymentViewModel", "RoleViewModel",
+            "MechaViewModel", "MechaEvolveViewModel", "MechaRunesViewModel", "ChoosePetViewModel", "LuckDrawViewModel",
+            "TimeGachaboxViewModel", "TimerDropsViewModel", "MissionViewModel", "VIPViewModel", "SignInViewModel",
+            "MailBoxViewModel", "NoticeboardViewModel", "GameBagViewModel", "ImprintViewModel", "GrothUpViewModel",
+            "LevelNodeViewModel", "GameStoryViewModel", "StarTreasureViewModel", "UnlockLevelViewModel",
+            "LevelBeginViewModel", "EndlessModelViewModel", "LadderViewModel", "LadderGroupUpViewModel",
+            "CollectFragmentViewModel", "CollectRewardViewModel", "RuleViewModel", "GeneralRewardPopViewModel",
+            "ItemInfoViewModel", "ToastViewModel", "GameSettingViewModel", "FeedbackViewModel", "ExchangeCodeViewModel",
+            "ChangeNameViewModel", "PlayerChangeAvaterViewModel", "PlayerDetailInfoViewModel", "FriendViewModel",
+            "InviteViewModel", "AdvertisementViewModel",
+        };
+
+        // Scene roots in the order they wake.
+        static readonly List<GameObject> roots = new List<GameObject>();
+
+        public static void Build()
+        {
+            roots.Clear();
+            var boxes = BuildMessageBoxes();
+            BuildRedPoints();
+#if MENU_PENDING
+            BuildServices();
+            BuildMenuModels();
+            var viewModels = BuildViewModels();
+            BuildInstanceManager(viewModels);
+            BuildPopManager();
+            BuildSettingBox(boxes);
+            BuildScreens();
+#endif
+            foreach (var root in roots)
+            {
+                root.SetActive(true);
+            }
+            roots.Clear();
+        }
+
+        // A scene root, inactive until the scene is complete (so fields are set before Awake, as Unity deserializes
+        // a scene), or a child of parent.
+        static GameObject Make(string name, Transform parent = null)
+        {
+            var go = new GameObject(name);
+            if (parent == null)
+            {
+                go.SetActive(false);
+                roots.Add(go);
+            }
+            else
+            {
+                go.transform.SetParent(parent, false);
+            }
+            return go;
+        }
+
+        static T Child<T>(GameObject parent, string name) where T : Component
+        {
+            return Make(name, parent.transform).AddComponent<T>();
+        }
+
+        // MessageBoxManager: a child per box; the manager closes them in Awake.
+        static GameObject BuildMessageBoxes()
+        {
+            var boxes = Make("MessageBoxManager");
+            boxes.AddComponent<MessageBoxManager>();
+            foreach (var name in MessageBoxes)
+            {
+                Make(name, boxes.transform);
+            }
+            for (int i = 0; i < Bundles.GetLength(0); i++)
+            {
+                Make(Bundles[i, 1], boxes.transform);
+            }
+            return boxes;
+        }
+
+        // RedPointManager: which items light which red points, and how the points pass up (item → tab → icon).
+        static void BuildRedPoints()
+        {
+            var go = Make("RedPointManager");
+            var manager = go.AddComponent<RedPointManager>();
+            manager.itemArray = new[]
+            {
+                RedItem(BaseNodeType.DailyMissionItem, ObserverType.DailyMissionTab),
+                RedItem(BaseNodeType.ActivityScoreItem, ObserverType.DailyMissionTab),
+                RedItem(BaseNodeType.AchievementMissionItem, ObserverType.AchievementMissionTab),
+                RedItem(BaseNodeType.DailyRewardItem, ObserverType.DailyRewardIcon),
+                RedItem(BaseNodeType.VIPDailyReward, ObserverType.VIPIcon),
+                RedItem(BaseNodeType.ImprintUpgrade, ObserverType.ImprintTab),
+                RedItem(BaseNodeType.TimeGachaboxItem, ObserverType.TimeGachaboxIcon),
+                RedItem(BaseNodeType.LadderMission, ObserverType.EndlessRankIcon),
+                RedItem(BaseNodeType.StoryLevelTreasureA, ObserverType.StoryLevelTreasureA),
+                RedItem(BaseNodeType.StoryLevelTreasureB, ObserverType.StoryLevelTreasureB),
+                RedItem(BaseNodeType.StoryLevelTreasureC, ObserverType.StoryLevelTreasureC),
+                RedItem(BaseNodeType.AdvancePetLottery, ObserverType.PetLotteryIcon),
+                RedItem(BaseNodeType.NormalPetLottery, ObserverType.PetLotteryIcon),
+                RedItem(BaseNodeType.EvolutionItem, ObserverType.EvolutionIcon),
+                RedItem(BaseNodeType.RuneItem, ObserverType.RuneIcon),
+                RedItem(BaseNodeType.MailItem, ObserverType.MailIcon),
+            };
+            manager.observerArray = new[]
+            {
+                Observer(ObserverType.DailyMissionTab, ObserverType.MissionIcon),
+                Observer(ObserverType.AchievementMissionTab, ObserverType.MissionIcon),
+                Observer(ObserverType.MissionIcon),
+                Observer(ObserverType.DailyRewardIcon),
+                Observer(ObserverType.VIPIcon),
+                Observer(ObserverType.ImprintTab, ObserverType.ImprintIcon),
+                Observer(ObserverType.ImprintIcon),
+                Observer(ObserverType.TimeGachaboxIcon),
+                Observer(ObserverType.EndlessRankIcon, ObserverType.EndlessIcon),
+                Observer(ObserverType.EndlessIcon),
+                Observer(ObserverType.StoryLevelTreasureA, ObserverType.StoryLevelTabA),
+                Observer(ObserverType.StoryLevelTreasureB, ObserverType.StoryLevelTabB),
+                Observer(ObserverType.StoryLevelTreasureC, ObserverType.StoryLevelTabC),
+                Observer(ObserverType.StoryLevelTabA, ObserverType.StoryLevelIcon),
+                Observer(ObserverType.StoryLevelTabB, ObserverType.StoryLevelIcon),
+                Observer(ObserverType.StoryLevelTabC, ObserverType.StoryLevelIcon),
+                Observer(ObserverType.StoryLevelIcon),
+                Observer(ObserverType.PetLotteryIcon, ObserverType.PetIcon),
+                Observer(ObserverType.PetIcon),
+                Observer(ObserverType.EvolutionIcon, ObserverType.MechaIcon),
+                Observer(ObserverType.RuneIcon, ObserverType.MechaIcon),
+                Observer(ObserverType.MechaIcon),
+                Observer(ObserverType.RoleIcon),
+                Observer(ObserverType.MailIcon),
+            };
+        }
+
+        static RedPointManager.RedNodeItem RedItem(BaseNodeType category, params ObserverType[] observers)
+        {
+            return new RedPointManager.RedNodeItem { category = category, observerNodes = observers };
+        }
+
+        static RedPointManager.RedNodeObserverItem Observer(ObserverType observer, params ObserverType[] next)
+        {
+            return new RedPointManager.RedNodeObserverItem { observer = observer, nextNodeItems = next };
+        }
+
+#if MENU_PENDING
+        // Waits for: ServiceProviderManager (ProductDataCollection), GameAudioManager (AudioSource), SDKManager
+        // (DataLoader, PopManager, LocalMode, GlobleEvent …).
+        static void BuildServices()
+        {
+            Make("ServiceProviderManager").AddComponent<Gravity.Platform.ServiceProviderManager>();
+
+            // GameAudioManager: an AudioSource child per AudioName (its Awake reads each child's AudioSource);
+            // baseAudioPrefab is instantiated for overlapping sounds.
+            var audio = Make("GameAudioManager");
+            var audioManager = audio.AddComponent<GameAudioManager>();
+            foreach (AudioName name in Enum.GetValues(typeof(AudioName)))
+            {
+                Child<AudioSource>(audio, name.ToString());
+            }
+            var baseAudio = Make("BaseAudio");
+            baseAudio.AddComponent<AudioSource>();
+            audioManager.baseAudioPrefab = baseAudio;
+
+            // Named so that the Android side's UnitySendMessage("SDKManager", …) finds it.
+            Make("SDKManager").AddComponent<SDKManager>();
+        }
+
+        // Waits for: GameMainMenuModelManager (Animator), MainMenuCameraGroupManager (Camera, Header),
+        // CharacterCustomManager (Animator).
+        static void BuildMenuModels()
+        {
+            // The 3D menu's model groups, by the names the code activates and loads into.
+            var models = Make("GameMainMenuModelManager");
+            var modelManager = models.AddComponent<GameMainMenuModelManager>();
+            modelManager.mainMenuModels = new List<GameMainMenuModelManager.ModelItem>();
+            string[] groups =
+            {
+                GameMainMenuModelManager.LotteryBoxs, GameMainMenuModelManager.PetModelPoint,
+                GameMainMenuModelManager.AwardModelPoint, GameMainMenuModelManager.PokerCardPoint,
+                GameMainMenuModelManager.GetModelRewardModelPoint, GameMainMenuModelManager.PetLotteryShopPoint,
+                GameMainMenuModelManager.PetLotteryEggPoint, GameMainMenuModelManager.OpenAdvancedPetLotteryEgg,
+                GameMainMenuModelManager.OpenNormalPetLotteryEgg, GameMainMenuModelManager.GetWeaponModelRewardModelPoint,
+                GameMainMenuModelManager.GetWeaponModelRewardModelPoint_Other, GameMainMenuModelManager.FirstPayPetPointString,
+                GameMainMenuModelManager.StoryModelRolePointString, GameMainMenuModelManager.CollectPetModelPointString,
+                GameMainMenuModelManager.RolePayPointString, GameMainMenuModelManager.CharacterModel,
+                GameMainMenuModelManager.MechaModel, GameMainMenuModelManager.MainMenuScene,
+                GameMainMenuModelManager.RoleScene, GameMainMenuModelManager.MechaScene,
+                GameMainMenuModelManager.NormalTimeGachabox, GameMainMenuModelManager.MiddleTimeGachabox,
+                GameMainMenuModelManager.AdvanceTimeGachabox, GameMainMenuModelManager.NormalPetGachabox,
+                GameMainMenuModelManager.AdvancePetGachabox, GameMainMenuModelManager.NormalPetIdle,
+                GameMainMenuModelManager.AdvancePetIdle, GameMainMenuModelManager.TimeGacbaboxIdle,
+                GameMainMenuModelManager.NormalTimeGachaboxIdleGroup, GameMainMenuModelManager.NewCharacterModel,
+                GameMainMenuModelManager.NewPetModel, GameMainMenuModelManager.PreviewRoleModel,
+                GameMainMenuModelManager.MechaShadow,
+            };
+            foreach (var group in groups)
+            {
+                // PetModelPoint and PetModel are the same name ("PetModel"): one group.
+                if (modelManager.mainMenuModels.Exists(m => m.name == group))
+                {
+                    continue;
+                }
+                modelManager.mainMenuModels.Add(new GameMainMenuModelManager.ModelItem
+                {
+                    name = group,
+                    root = Make(group, models.transform),
+                    models = new List<GameObject>(),
+                });
+            }
+
+            // The menu's cameras, one group each; only the main menu's is on at the start.
+            var cameras = Make("MainMenuCameraGroupManager");
+            var cameraManager = cameras.AddComponent<MainMenuCameraGroupManager>();
+            string[] cameraGroups =
+            {
+                MainMenuCameraGroupManager.PlayerDetailInfoString, MainMenuCameraGroupManager.RoomCameraString,
+                MainMenuCameraGroupManager.GetGoodsShowString, MainMenuCameraGroupManager.FirstPayPetCameraString,
+                MainMenuCameraGroupManager.PockerCameraString, MainMenuCameraGroupManager.LotteryTreasureCameraString,
+                MainMenuCameraGroupManager.StoryModelRoleCameraString, MainMenuCameraGroupManager.LotteryTreasureOpenCameraString,
+                MainMenuCameraGroupManager.LotteryPetCameratring, MainMenuCameraGroupManager.EndlessBoxCamera,
+                MainMenuCameraGroupManager.MechaEvolveCamera, MainMenuCameraGroupManager.MainMenuCharacter,
+                MainMenuCameraGroupManager.CharacterPanel, MainMenuCameraGroupManager.MechaPanel,
+                MainMenuCameraGroupManager.TimeGachaboxCamera, MainMenuCameraGroupManager.GachaboxIdleCamera,
+                MainMenuCameraGroupManager.RolePanel,
+            };
+            var cameraItems = new List<MainMenuCameraGroupManager.CameraGroupItem>();
+            foreach (var group in cameraGroups)
+            {
+                cameraItems.Add(new MainMenuCameraGroupManager.CameraGroupItem
+                {
+                    groupName = group,
+                    initEnable = group == MainMenuCameraGroupManager.MainMenuCharacter,
+                    camera = Child<Camera>(cameras, group),
+                });
+            }
+            cameraManager.cameraGroup = cameraItems.ToArray();
+
+            // The character, mecha and pet models of the menu: the points they are placed at.
+            var custom = Make("CharacterCustomManager");
+            var customManager = custom.AddComponent<CharacterCustomManager>();
+            customManager.modelOriginalPoint = Make("ModelOriginalPoint", custom.transform).transform;
+            customManager.mechaModelOriginalPoint = Make("MechaModelOriginalPoint", custom.transform).transform;
+            customManager.rolePreviewPoint = Make("RolePreviewPoint", custom.transform).transform;
+        }
+
+        // Waits for every panel view model below (see the Compile Remove list: PlayerCharacter, BooleanEvent,
+        // RewardReplyMessage, PopupReplyMessage, GameStateManager …).
+        static GameObject BuildViewModels()
+        {
+            var holder = Make("ViewModels");
+            var t = holder.transform;
+            Make("MainMenuViewModel", t).AddComponent<MainMenuViewModel>();
+            Make("PlayerViewModel", t).AddComponent<PlayerViewModel>();
+            Make("ShopViewModel", t).AddComponent<ShopViewModel>();
+            Make("QuickPaymentViewModel", t).AddComponent<QuickPaymentViewModel>();
+            Make("RoleViewModel", t).AddComponent<RoleViewModel>();
+            Make("MechaViewModel", t).AddComponent<MechaViewModel>();
+            Make("MechaEvolveViewModel", t).AddComponent<MechaEvolveViewModel>();
+            Make("MechaRunesViewModel", t).AddComponent<MechaRunesViewModel>();
+            Make("ChoosePetViewModel", t).AddComponent<ChoosePetViewModel>();
+            Make("LuckDrawViewModel", t).AddComponent<LuckDrawViewModel>();
+            Make("TimeGachaboxViewModel", t).AddComponent<TimeGachaboxViewModel>();
+            Make("TimerDropsViewModel", t).AddComponent<TimerDropsViewModel>();
+            Make("MissionViewModel", t).AddComponent<MissionViewModel>();
+            Make("VIPViewModel", t).AddComponent<VIPViewModel>();
+            Make("SignInViewModel", t).AddComponent<SignInViewModel>();
+            Make("MailBoxViewModel", t).AddComponent<MailBoxViewModel>();
+            Make("NoticeboardViewModel", t).AddComponent<NoticeboardViewModel>();
+            Make("GameBagViewModel", t).AddComponent<GameBagViewModel>();
+            Make("ImprintViewModel", t).AddComponent<ImprintViewModel>();
+            Make("GrothUpViewModel", t).AddComponent<GrothUpViewModel>();
+            Make("LevelNodeViewModel", t).AddComponent<LevelNodeViewModel>();
+            Make("GameStoryViewModel", t).AddComponent<GameStoryViewModel>();
+            Make("StarTreasureViewModel", t).AddComponent<StarTreasureViewModel>();
+            Make("UnlockLevelViewModel", t).AddComponent<UnlockLevelViewModel>();
+            Make("LevelBeginViewModel", t).AddComponent<LevelBeginViewModel>();
+            Make("EndlessModelViewModel", t).AddComponent<EndlessModelViewModel>();
+            Make("LadderViewModel", t).AddComponent<LadderViewModel>();
+            Make("LadderGroupUpViewModel", t).AddComponent<LadderGroupUpViewModel>();
+            Make("CollectFragmentViewModel", t).AddComponent<CollectFragmentViewModel>();
+            Make("CollectRewardViewModel", t).AddComponent<CollectRewardViewModel>();
+            Make("RuleViewModel", t).AddComponent<RuleViewModel>();
+            Make("GeneralRewardPopViewModel", t).AddComponent<GeneralRewardPopViewModel>();
+            Make("ItemInfoViewModel", t).AddComponent<ItemInfoViewModel>();
+            Make("ToastViewModel", t).AddComponent<ToastViewModel>();
+            Make("GameSettingViewModel", t).AddComponent<GameSettingViewModel>();
+            Make("FeedbackViewModel", t).AddComponent<FeedbackViewModel>();
+            Make("ExchangeCodeViewModel", t).AddComponent<ExchangeCodeViewModel>();
+            Make("ChangeNameViewModel", t).AddComponent<ChangeNameViewModel>();
+            Make("PlayerChangeAvaterViewModel", t).AddComponent<PlayerChangeAvaterViewModel>();
+            Make("PlayerDetailInfoViewModel", t).AddComponent<PlayerDetailInfoViewModel>();
+            Make("FriendViewModel", t).AddComponent<FriendViewModel>();
+            Make("InviteViewModel", t).AddComponent<InviteViewModel>();
+            Make("AdvertisementViewModel", t).AddComponent<AdvertisementViewModel>();
+            return holder;
+        }
+
+        static T ViewModel<T>(GameObject viewModels) where T : Component
+        {
+            return viewModels.transform.Find(typeof(T).Name).GetComponent<T>();
+        }
+
+        // Waits for: InstanceManager (MainMenuViewModel, MechaViewModel, RuleViewModel, GeneralRewardPopViewModel …).
+        static void BuildInstanceManager(GameObject viewModels)
+        {
+            var go = Make("InstanceManager");
+            var instances = go.AddComponent<InstanceManager>();
+            instances.shopViewModel = ViewModel<ShopViewModel>(viewModels);
+            instances.mainMenu = ViewModel<MainMenuViewModel>(viewModels);
+            instances.roleViewModel = ViewModel<RoleViewModel>(viewModels);
+            instances.mechaViewModel = ViewModel<MechaViewModel>(viewModels);
+            instances.levelNode = ViewModel<LevelNodeViewModel>(viewModels);
+            instances.starTreasureViewModel = ViewModel<StarTreasureViewModel>(viewModels);
+            instances.collectFragment = ViewModel<CollectFragmentViewModel>(viewModels);
+            instances.collectReward = ViewModel<CollectRewardViewModel>(viewModels);
+            instances.ruleViewModel = ViewModel<RuleViewModel>(viewModels);
+            instances.generalReward = ViewModel<GeneralRewardPopViewModel>(viewModels);
+            instances.itemInfoViewModel = ViewModel<ItemInfoViewModel>(viewModels);
+            instances.toast = ViewModel<ToastViewModel>(viewModels);
+            instances.ladderViewModel = ViewModel<LadderViewModel>(viewModels);
+            instances.eventSystem = Make("EventSystem", go.transform);
+        }
+
+        // Waits for: PopManager (PopupReplyMessage), BaseBundleViewModel and its subclasses (ClientService,
+        // RewardItemModel …).
+        static void BuildPopManager()
+        {
+            var go = Make("PopManager");
+            var pop = go.AddComponent<PopManager>();
+            var items = Make("PopItems", go.transform);
+            pop.popItemObject = items;
+            pop.clearLevel = Bundle<ClearLevelViewModel>(items, "ClearLevelViewModel");
+            Bundle<ActorBundleViewModel>(items, "ActorBundleViewModel");
+            Bundle<AllCharacterBundleViewModel>(items, "AllCharacterBundleViewModel");
+            Bundle<BenefitsBundleViewModel>(items, "BenefitsBundleViewModel");
+            Bundle<BigDiamondBundleViewModel>(items, "BigDiamondBundleViewModel");
+            Bundle<CabenetMechaViewModel>(items, "CabenetMechaViewModel");
+            Bundle<ClearLevelBundleViewModel>(items, "ClearLevelBundleViewModel");
+            Bundle<ClearLevelRewardBundleViewModel>(items, "ClearLevelRewardBundleViewModel");
+            Bundle<CoinBundleViewModel>(items, "CoinBundleViewModel");
+            Bundle<GiardaMechaViewModel>(items, "GiardaMechaViewModel");
+            Bundle<HHClearLevelBundleViewModel>(items, "HHClearLevelBundleViewModel");
+            Bundle<HugeDiamondBundleViewModel>(items, "HugeDiamondBundleViewModel");
+            Bundle<ImprintBundleViewModel>(items, "ImprintBundleViewModel");
+            Bundle<KaweiliMechaViewModel>(items, "KaweiliMechaViewModel");
+            Bundle<MaxClearLevelBundleViewModel>(items, "MaxClearLevelBundleViewModel");
+            Bundle<NewPlayerBundleViewModel>(items, "NewPlayerBundleViewModel");
+            Bundle<PetBundleViewModel>(items, "PetBundleViewModel");
+            Bundle<PetsBundleViewModel>(items, "PetsBundleViewModel");
+            Bundle<RayGuManMechaViewModel>(items, "RayGuManMechaViewModel");
+            Bundle<SammyMechaViewModel>(items, "SammyMechaViewModel");
+            Bundle<SmallDiamondBundleViewModel>(items, "SmallDiamondBundleViewModel");
+            Bundle<SorieMechaViewModel>(items, "SorieMechaViewModel");
+            Bundle<VIPBundleViewModel>(items, "VIPBundleViewModel");
+            Bundle<WeaponBundleViewModel>(items, "WeaponBundleViewModel");
+        }
+
+        // A bundle view model on popItemObject, with its box and category from the Bundles table.
+        static T Bundle<T>(GameObject items, string className) where T : BaseBundleViewModel
+        {
+            for (int i = 0; i < Bundles.GetLength(0); i++)
+            {
+                if (Bundles[i, 0] == className)
+                {
+                    var bundle = items.AddComponent<T>();
+                    bundle.messageboxName = Bundles[i, 1];
+                    bundle.packageCategory = (Gravity.IxvoVia.PackageCategoryFlag)Enum.Parse(
+                        typeof(Gravity.IxvoVia.PackageCategoryFlag), Bundles[i, 2]);
+                    return bundle;
+                }
+            }
+            throw new ArgumentException("No bundle row for " + className);
+        }
+
+        // Waits for: SettingController (UIEventListenerForUGUI, GameDataSet, DataLoader, PopManager). It sits on the
+        // settings box and finds its "OutGame" and "ExchangeCode" buttons in Awake.
+        static void BuildSettingBox(GameObject boxes)
+        {
+            var box = boxes.transform.Find("SettingMessageBox").gameObject;
+            Make("OutGame", box.transform);
+            Make("ExchangeCode", box.transform);
+            box.AddComponent<SettingController>();
+        }
+
+        // Waits for: ScreenManager (EnchantingController, GameMain), ScreenManagerInitState (ScreenManager,
+        // GameDataManager), MainMenuController (UnityEngine.UI Button/Text, DG, UIEventListenerForUGUI).
+        static void BuildScreens()
+        {
+            var canvas = Make("Canvas");
+            var panels = new List<GameObject>();
+            var states = new List<ScreenManager.ScreenState>();
+            foreach (var name in PanelStates)
+            {
+                var panel = Make(name, canvas.transform);
+                panels.Add(panel);
+                states.Add(new ScreenManager.ScreenState
+                {
+                    name = name,
+                    tag = ScreenManager.ScreenStateTag.BackSpace,
+                    panels = new List<GameObject> { panel },
+                });
+            }
+            BuildMainMenuController(canvas.transform.Find(StartState).gameObject);
+
+            var screens = canvas.AddComponent<ScreenManager>();
+            screens.startState = StartState;
+            screens.panels = panels.ToArray();
+            screens.screenStates = states.ToArray();
+            screens.weaponPanel = canvas.transform.Find("WeaponPanel").gameObject;
+            // Reopens the menus recorded by the scene that sent the player back (GameDataManager.OpenMenuRecord).
+            canvas.AddComponent<ScreenManagerInitState>();
+        }
+
+        // The main menu's switch and upsell buttons, found by name in MainMenuController.Awake.
+        static void BuildMainMenuController(GameObject mainMenuPanel)
+        {
+            var t = mainMenuPanel.transform;
+            Make("LeftPackage", t);
+            var right = Make("RightPackage", t);
+            foreach (MainMenuController.RightButton button in Enum.GetValues(typeof(MainMenuController.RightButton)))
+            {
+                Make(button.ToString(), right.transform);
+            }
+            var middle = Make("BottomMid", t);
+            foreach (MainMenuController.MiddleButton button in Enum.GetValues(typeof(MainMenuController.MiddleButton)))
+            {
+                Child<UnityEngine.UI.Button>(middle, button.ToString());
+            }
+            Child<UnityEngine.UI.Text>(middle, "Price");
+            foreach (var name in new[] { "GoLeft", "GoRight", "StoryUnlockCharacter", "EndlessUnlockCharacter", "MechaLock", "MoreGame", "TimeBox" })
+            {
+                Make(name, t);
+            }
+            mainMenuPanel.AddComponent<MainMenuController>();
+        }
+#endif
+    }
+}
