@@ -23,6 +23,8 @@ namespace IxvoVia.Host
         public static void Register()
         {
             EngineLoop.RegisterScene(Startup, BuildStartup);
+            EngineLoop.RegisterScene(MainMenuScene.Name, MainMenuScene.Build);
+            EngineLoop.RegisterScene(SceneLoaderScene.Name, SceneLoaderScene.Build);
         }
 
         // A scene object, inactive until the scene is complete, as Unity deserializes one before Awake.
