@@ -572,6 +572,14 @@ namespace gamedef
             get { return _RangeThreshold; }
             set { _RangeThreshold = value; }
         }
+        private int _HeartCountFailedReturn = default(int);
+        [global::ProtoBuf.ProtoMember(29, IsRequired = false, Name=@"HeartCountFailedReturn", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+        [global::System.ComponentModel.DefaultValue(default(int))]
+        public int HeartCountFailedReturn
+        {
+            get { return _HeartCountFailedReturn; }
+            set { _HeartCountFailedReturn = value; }
+        }
         private global::ProtoBuf.IExtension extensionObject;
         global::ProtoBuf.IExtension global::ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)
             { return global::ProtoBuf.Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }

@@ -17,6 +17,7 @@ namespace Gravity.IxvoVia
         public int HeartCount = 0;
         [DisplayName("挑战次数")]
         public int ChallengeCount = 0;
+        public int heartCountFailedReturn = 0;
 
         [DisplayName("关卡分类")]
         public LevelCategory levelCategory;

@@ -1,0 +1,24 @@
+using System;
+using System.Collections.Generic;
+using ProtoBuf;
+
+namespace gamedef
+{
+    [global::System.Serializable, global::ProtoBuf.ProtoContract(Name="PackageFile")]
+    public class PackageFile : global::ProtoBuf.IExtensible
+    {
+		
+		public PackageFile() {}
+		
+		private readonly global::System.Collections.Generic.List<gamedef.PackageDefine> _Property = new global::System.Collections.Generic.List<gamedef.PackageDefine>();
+        [global::ProtoBuf.ProtoMember(1, Name="Property", DataFormat = global::ProtoBuf.DataFormat.Default)]
+        public global::System.Collections.Generic.List<gamedef.PackageDefine> Property
+        {
+            get { return _Property; }
+        }
+  
+        private global::ProtoBuf.IExtension extensionObject;
+        global::ProtoBuf.IExtension global::ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)
+            => global::ProtoBuf.Extensible.GetExtensionObject(ref extensionObject, createIfMissing);
+    }
+}

@@ -1,0 +1,24 @@
+using System;
+using System.Collections.Generic;
+using ProtoBuf;
+
+namespace gamedef
+{
+    [global::System.Serializable, global::ProtoBuf.ProtoContract(Name="SkillMagicFile")]
+    public class SkillMagicFile : global::ProtoBuf.IExtensible
+    {
+		
+		public SkillMagicFile() {}
+		
+		private readonly global::System.Collections.Generic.List<gamedef.SkillMagicDefine> _Property = new global::System.Collections.Generic.List<gamedef.SkillMagicDefine>();
+        [global::ProtoBuf.ProtoMember(1, Name="Property", DataFormat = global::ProtoBuf.DataFormat.Default)]
+        public global::System.Collections.Generic.List<gamedef.SkillMagicDefine> Property
+        {
+            get { return _Property; }
+        }
+  
+        private global::ProtoBuf.IExtension extensionObject;
+        global::ProtoBuf.IExtension global::ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)
+            => global::ProtoBuf.Extensible.GetExtensionObject(ref extensionObject, createIfMissing);
+    }
+}
