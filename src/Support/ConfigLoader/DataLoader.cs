@@ -4,6 +4,7 @@ using gamedef;
 using System;
 using Gravity;
 using Gravity.IxvoVia;
+using Gravity.ExcelSerializer;
 
 /// <summary>
 /// 数据加载类。
@@ -1135,13 +1136,13 @@ public class DataLoader
         return levelChallengeDynamicDataDefine;
     }
     //读取LevelConfig 关卡挑战， 取代 LevelChallengeData关卡挑战
-    public List<LevelConfig> LoadLevelChallenge()
+    public List<Gravity.IxvoVia.LevelConfig> LoadLevelChallenge()
     {
         List<LevelChallengeDefine> levelChallengeList = this.LoadLevelChallengeData();
-        List<LevelConfig> levelConfig = new List<LevelConfig>();
+        List<Gravity.IxvoVia.LevelConfig> levelConfig = new List<Gravity.IxvoVia.LevelConfig>();
         for (int i = 0; i < levelChallengeList.Count; i++)
         {
-            LevelConfig itemData = new LevelConfig();
+            Gravity.IxvoVia.LevelConfig itemData = new Gravity.IxvoVia.LevelConfig();
             LevelChallengeDefine levelChallenge = levelChallengeList[i];
 			itemData.ResetChallengeCountPrice = levelChallenge.Price;
             levelConfig.Add(itemData);

@@ -8,6 +8,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Gravity.LuckDraw;
+using Gravity.ExcelSerializer;
 using UnityEngine;
 
 
@@ -138,7 +139,7 @@ namespace Gravity.IxvoVia
         #region 教學數據
 
         public Dictionary<int, TutorialMissionData> tutorialMissionDic;
-        public Dictionary<Gravity.TutorialManager.TutorialTrigger, TutorialItemData> tutorialItemDictionary;
+        public Dictionary<TutorialManager.TutorialTrigger, TutorialItemData> tutorialItemDictionary;
 
         #endregion
 

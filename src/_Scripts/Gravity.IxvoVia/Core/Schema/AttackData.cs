@@ -1,0 +1,10 @@
+namespace Gravity.IxvoVia
+{
+    //攻击目标类型
+    public class AttackData
+    {
+        public string Title;
+        public string Description;
+        public string IconName;
+    }
+}
