@@ -370,20 +370,21 @@ public class DataLoader
 			PetItemStarUpgradeData petTable = new PetItemStarUpgradeData();
 			petTable.MaxStarLevel = (int)petStarFileList[0].MaxStarLevel;
 			petTable.ItemID = itemIDList[i];
+			petTable.CostColumn = new ListDataColumn<int>();
+			petTable.CostColumn.defaultValue = default(int?);
+			petTable.CostColumn.rowStart = 1;
+			petTable.CostColumn.valueList = new List<int>();
+			petTable.FragmentCostColumn = new ListDataColumn<int>();
+			petTable.FragmentCostColumn.defaultValue = default(int?);
+			petTable.FragmentCostColumn.rowStart = 1;
+			petTable.FragmentCostColumn.valueList = new List<int>();
 			for(int j = 0; j < petStarFileList.Count; j++)//这个for循环相当于for循环petStarFileList.Count次
 			{
-				PetStarDefine petStar = petStarFileList[i];
+				PetStarDefine petStar = petStarFileList[j];
+				if(petStar.ItemID != petTable.ItemID)
+					continue;
 				petTable.FragmentID = petStar.FragmentID;
-				petTable.CostColumn = new ListDataColumn<int>();
-				petTable.CostColumn.defaultValue = default(int?);
-				petTable.CostColumn.rowStart = 1;
-				petTable.CostColumn.valueList = new List<int>();
 				petTable.CostColumn.valueList.Add((int)petStar.Price);
-				
-				petTable.FragmentCostColumn = new ListDataColumn<int>();
-				petTable.FragmentCostColumn.defaultValue = default(int?);
-				petTable.FragmentCostColumn.rowStart = 1;
-				petTable.FragmentCostColumn.valueList = new List<int>();
 				petTable.FragmentCostColumn.valueList.Add((int)petStar.FragmentCostColumn);
 			}
 			
@@ -785,7 +786,7 @@ public class DataLoader
 			itemData.Description = PowerUp.Des;
 			itemData.effectOpportunity = (EffectOpportunity)PowerUp.EffectOpportunity;
 			itemData.IconName = PowerUp.IconName;
-			itemData.isDeadRemove = PowerUp.IsDeadRemove == 1?false:true;
+			itemData.isDeadRemove = PowerUp.IsDeadRemove == 1?true:false;
 			itemData.ItemID = PowerUp.ID.ToString();
 			itemData.ItemType = GetType<ItemType>(PowerUp.ItemType);
 			itemData.Name = PowerUp.Name;
@@ -1737,8 +1738,8 @@ public class DataLoader
 			petSkillData.SkillParaColumn.valueList = new List<float>();
 			for(int j = 0; j < petSkillLevelList.Count; j ++)
 			{
-				petSkillData.CoolDownColumn.valueList.Add(petSkillLevel.CoolDownValue);
-				petSkillData.SkillParaColumn.valueList.Add(petSkillLevel.SkillParaValue);
+				petSkillData.CoolDownColumn.valueList.Add(petSkillLevelList[j].CoolDownValue);
+				petSkillData.SkillParaColumn.valueList.Add(petSkillLevelList[j].SkillParaValue);
 			}
 			petSkillLevelDefine.Add(petSkillData);
 		}
