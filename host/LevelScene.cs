@@ -1,0 +1,808 @@
+// The level scene as the Unity project held it, built in code: the level's real classes with the field values that
+// their Awake/Start/Update read, the track as CurvySpline lanes, and the physics engine's part (trigger callbacks).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+using FluffyUnderware.Curvy;
+using UnityEngine;
+
+namespace IxvoVia.Host
+{
+    public static class LevelScene
+    {
+        // The scene that EndlessModelViewModel loads (EndlessLevelName); a story level loads LevelData.SceneName,
+        // which the level table names; every name below is built by Build().
+        public const string EndlessSceneName = "ForestScene";
+        public static readonly string[] SceneNames = { EndlessSceneName };
+
+        // The track: three lanes this far apart, chunks this long, control points this far apart.
+        public const float LaneWidth = 3f;
+        public const float ChunkLength = 60f;
+        public const float PointSpacing = 20f;
+        public const int StoryChunkCount = 4;
+
+        public static void Build()
+        {
+#if LEVEL_PENDING
+            BuildLevel();
+#else
+            // What compiles today: the time controller and the opening track.
+            var time = Make("TimeController");
+            Add<TimeController>(time);
+            var track = Make("Track");
+            LaneSplines(track.transform, "IntroChunk");
+            Activate(time, track);
+#endif
+        }
+
+        // ---- scene-building helpers (the pattern of Scenes.cs) ----
+
+        // A scene object, inactive until the scene is complete, as Unity deserializes one before Awake.
+        static GameObject Make(string name, Transform parent = null)
+        {
+            var go = new GameObject(name);
+            if (parent == null)
+            {
+                go.SetActive(false);
+            }
+            else
+            {
+                go.transform.SetParent(parent, false);
+            }
+            return go;
+        }
+
+        static GameObject Make(string name, Transform parent, Vector3 localPosition)
+        {
+            var go = Make(name, parent);
+            go.transform.localPosition = localPosition;
+            return go;
+        }
+
+        // Roots come alive in this order: what an Awake finds with FindObjectOfType is already active.
+        static void Activate(params GameObject[] roots)
+        {
+            foreach (var root in roots)
+            {
+                root.SetActive(true);
+            }
+        }
+
+        // A component as Unity deserializes it: its serialized class fields, lists and arrays are never null.
+        static T Add<T>(GameObject go) where T : Component
+        {
+            var c = go.AddComponent<T>();
+            Serialized(c);
+            return c;
+        }
+
+        static T Serialized<T>(T target) where T : class
+        {
+            Fill(target, 0);
+            return target;
+        }
+
+        static void Fill(object target, int depth)
+        {
+            if (target == null || depth > 7)
+            {
+                return;
+            }
+            const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+            Assembly engine = typeof(GameObject).Assembly;
+            for (Type t = target.GetType(); t != null && t != typeof(object) && t.Assembly != engine; t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(flags))
+                {
+                    if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && !HasAttribute(f, "SerializeField")))
+                    {
+                        continue;
+                    }
+                    Type ft = f.FieldType;
+                    object value = f.GetValue(target);
+                    if (value == null)
+                    {
+                        value = NewSerialized(ft);
+                        if (value == null)
+                        {
+                            continue;
+                        }
+                        f.SetValue(target, value);
+                    }
+                    if (value is IList list)
+                    {
+                        foreach (object item in list)
+                        {
+                            if (item != null && IsSerializableClass(item.GetType()))
+                            {
+                                Fill(item, depth + 1);
+                            }
+                        }
+                    }
+                    else if (IsSerializableClass(ft))
+                    {
+                        Fill(value, depth + 1);
+                    }
+                }
+            }
+        }
+
+        static object NewSerialized(Type ft)
+        {
+            if (ft == typeof(string))
+            {
+                return string.Empty;
+            }
+            if (ft.IsArray)
+            {
+                return ft.GetArrayRank() == 1 && IsSerializableElement(ft.GetElementType()) ? Array.CreateInstance(ft.GetElementType(), 0) : null;
+            }
+            if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
+            {
+                return IsSerializableElement(ft.GetGenericArguments()[0]) ? Activator.CreateInstance(ft) : null;
+            }
+            if (IsSerializableClass(ft))
+            {
+                return Activator.CreateInstance(ft, true);
+            }
+            return null;
+        }
+
+        static bool IsSerializableElement(Type t)
+        {
+            return t.IsPrimitive || t.IsEnum || t == typeof(string) || t.IsValueType || typeof(UnityEngine.Object).IsAssignableFrom(t) || IsSerializableClass(t);
+        }
+
+        // A plain [Serializable] class of the game or the engine (not a UnityEngine.Object, not a system collection).
+        static bool IsSerializableClass(Type t)
+        {
+            return t.IsClass && !t.IsAbstract && t.IsSerializable && !t.IsGenericType && !typeof(UnityEngine.Object).IsAssignableFrom(t)
+                && !typeof(Delegate).IsAssignableFrom(t) && t.Assembly != typeof(object).Assembly
+                && t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null;
+        }
+
+        static bool HasAttribute(FieldInfo f, string name)
+        {
+            foreach (object a in f.GetCustomAttributes(true))
+            {
+                string n = a.GetType().Name;
+                if (n == name || n == name + "Attribute")
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        // ---- the track ----
+
+        // A CurvySpline with its control points as children, straight ahead (+z) for the given length.
+        static CurvySpline Spline(string name, Transform parent, float x, float length)
+        {
+            var go = Make(name, parent, new Vector3(x, 0f, 0f));
+            var spline = go.AddComponent<CurvySpline>();
+            int count = Math.Max(2, (int)Math.Ceiling(length / PointSpacing) + 1);
+            for (int i = 0; i < count; i++)
+            {
+                var cp = Make("CP" + i.ToString("000"), go.transform, new Vector3(0f, 0f, length * i / (count - 1)));
+                cp.AddComponent<CurvySplineSegment>();
+            }
+            return spline;
+        }
+
+        // The three lanes of a chunk (left, center, right), each a spline with its Lane naming its neighbours.
+        static Lane[] LaneSplines(Transform chunk, string prefix)
+        {
+            var left = Spline(prefix + "_LaneLeft", chunk, -LaneWidth, ChunkLength);
+            var center = Spline(prefix + "_LaneCenter", chunk, 0f, ChunkLength);
+            var right = Spline(prefix + "_LaneRight", chunk, LaneWidth, ChunkLength);
+            var leftLane = left.gameObject.AddComponent<Lane>();
+            var centerLane = center.gameObject.AddComponent<Lane>();
+            var rightLane = right.gameObject.AddComponent<Lane>();
+            leftLane.rightSpline = center;
+            centerLane.leftSpline = left;
+            centerLane.rightSpline = right;
+            rightLane.leftSpline = center;
+            return new[] { leftLane, centerLane, rightLane };
+        }
+
+#if LEVEL_PENDING
+        // Waits for (Compile Remove in src/IxvoVia.csproj): LevelManager, LevelStateMachine, GameManager, GameData,
+        // PlayerController (+ PlayerConfig, CustomizationController, SensorController, SensorEnterHandler, AttackController,
+        // AttackBox, CounterController, PerfectAttackController, BoostController, ComboController, AvailableTargets,
+        // TimeScaleController, SkillManager, SpriteShadow, AnimatorStateController), LaneLocomotion, GameInput, TouchInput,
+        // ChunkManager, Chunk, LevelConfig, GeneralTrigger, CoinSpawner, CollectableItemSpawner and the CollectableItem
+        // kinds, EnemySpawner and the enemies, BossBattleController, ItemEffectManager, PowerUpItemCreator, GamePropManager,
+        // InGamePowerUpShop, QuickPaymentViewModel, AdvertisementViewModel, TaskViewModel, GameResumeViewModel,
+        // TutorialManager, InputGuiderHint, FeverTimeViewModel, CameraController, CameraEffectManager and its effects,
+        // RunnerCamera, ShakeCameraController, GameAudioManager, ParticlePool, GameElementController, GameElementSplineMove,
+        // ScoreAddController, AmbientManager, GameGUIInstance; the engine's Collider, BoxCollider, SphereCollider,
+        // CharacterController, Rigidbody, Camera, Animator, ParticleSystem, AudioSource (unity stand-in branch).
+
+        static bool IsEndless
+        {
+            get { return GameDataManager.GetInstance().statisticData.levelModel != Gravity.IxvoVia.GameLevelModeType.StoryMode; }
+        }
+
+        // Prefabs live under this root, which never comes alive: Instantiate copies them, active, at the scene root.
+        static Transform prefabs;
+
+        static GameObject Prefab(string name)
+        {
+            return Make(name, prefabs);
+        }
+
+        static void BuildLevel()
+        {
+            var prefabRoot = Make("Prefabs");
+            prefabs = prefabRoot.transform;
+
+            var managers = BuildManagers();
+            var gameData = BuildGameData();
+            var gui = BuildGui();
+            var cameraRig = BuildCamera();
+            var audio = BuildAudio();
+            var spawners = BuildSpawners();
+            var input = BuildInput();
+            var track = BuildTrack(out Chunk introChunk);
+            var player = BuildPlayer(introChunk);
+            var tutorial = BuildTutorial();
+            Activate(managers, gameData, gui, cameraRig, audio, spawners, input, track, player, tutorial);
+        }
+
+        // LevelManager, LevelStateMachine, GameManager, TimeController, the element pool and the fx pool.
+        static GameObject BuildManagers()
+        {
+            var root = Make("GameManagers");
+            var level = Add<LevelManager>(Make("LevelManager", root.transform));
+            level.levelType = IsEndless ? LevelType.EndlessLevel : LevelType.MissionLevel;
+            Add<LevelStateMachine>(Make("LevelStateMachine", root.transform));
+            Add<GameManager>(Make("GameManager", root.transform));
+            Add<TimeController>(Make("TimeController", root.transform));
+            Add<AmbientManager>(Make("AmbientManager", root.transform));
+
+            var elements = Make("GameElementController", root.transform);
+            Add<ObjectPool>(elements);
+            var controller = Add<GameElementController>(elements);
+            controller.dogFood = Prefab("DogFood");
+            Add<DogFood>(controller.dogFood);
+            Trigger(controller.dogFood, 0.5f);
+            controller.dogFood.tag = "Collectable";
+
+            var fx = Make("ParticlePool", root.transform);
+            Add<ParticlePool>(fx).fxPool = Add<ObjectPool>(fx);
+
+            Add<GameElementSplineMove>(Make("GameElementSplineMove", root.transform));
+            Add<ScoreAddController>(Make("ScoreAddController", root.transform));
+            return root;
+        }
+
+        static GameObject BuildGameData()
+        {
+            var root = Make("GameData");
+            Add<GameData>(root);
+            return root;
+        }
+
+        // The in-level GUI: the targets that pickups fly to, and the level's view models (binding sources).
+        static GameObject BuildGui()
+        {
+            var root = Make("GameGUI");
+            var gui = Add<GameGUIInstance>(root);
+            gui.scoreTarget = Make("ScoreTarget", root.transform).transform;
+            gui.goldTarget = Make("GoldTarget", root.transform).transform;
+            gui.hpTarget = Make("HpTarget", root.transform).transform;
+            gui.energyTarget = Make("EnergyTarget", root.transform).transform;
+            gui.treasureTarget = Make("TreasureTarget", root.transform).transform;
+            gui.taskTarget = Make("TaskTarget", root.transform).transform;
+            gui.counterZone = Make("CounterZone", root.transform).transform;
+            gui.effectRoot = Make("EffectRoot", root.transform).transform;
+            gui.skillButton = Make("SkillButton", root.transform);
+            gui.pauseButton = Make("PauseButton", root.transform);
+
+            var models = Make("ViewModels", root.transform).transform;
+            Add<AdvertisementViewModel>(Make("AdvertisementViewModel", models));
+            var payment = Add<QuickPaymentViewModel>(Make("QuickPaymentViewModel", models));
+            var resume = Add<GameResumeViewModel>(Make("GameResumeViewModel", models));
+            var props = Add<GamePropManager>(Make("GamePropManager", models));
+            props.quickPaymentViewModel = payment;
+            props.gameResumeViewModel = resume;
+            Add<TaskViewModel>(Make("TaskViewModel", models)).isEndlessLevel = IsEndless;
+            Add<InputGuiderHint>(Make("InputGuiderHint", models));
+            Add<FeverTimeViewModel>(Make("FeverTimeViewModel", models));
+            Add<InGamePowerUpShop>(Make("InGamePowerUpShop", models));
+            Add<ItemEffectManager>(Make("ItemEffectManager", models));
+            Add<PowerUpItemCreator>(Make("PowerUpItemCreator", models));
+            return root;
+        }
+
+        // RunnerCamera > pivot > Main Camera (CameraController); CameraEffectManager with its named effects;
+        // the boss battle's camera.
+        static GameObject BuildCamera()
+        {
+            var root = Make("CameraRig");
+            var runner = Add<RunnerCamera>(root);
+            runner.autoTargetPlayer = true;
+            runner.autoSnap = true;
+            var pivot = Make("CameraPivot", root.transform);
+            var cameraObject = Make("Main Camera", pivot.transform, new Vector3(0f, 4f, -8f));
+            cameraObject.tag = "MainCamera";
+            var camera = cameraObject.AddComponent<Camera>();
+            Add<CameraController>(cameraObject);
+
+            var effects = Add<CameraEffectManager>(Make("CameraEffectManager", root.transform));
+            effects.cameraPivot = pivot.transform;
+            effects.mainCamera = camera;
+            effects.skillCamera = pivot.AddComponent<Animator>();
+            effects.effectItems = new[]
+            {
+                Effect<FocusTargetEffect>(effects.transform, "FocusTargetEffect"),
+                Effect<ShakeCameraController>(effects.transform, "ShakeCameraEffect"),
+                Effect<CameraRotateEffect>(effects.transform, "RotateCameraEffect"),
+                Effect<MoveToTargetEffect>(effects.transform, "MoveToTargetEffect"),
+                Effect<CameraFovEffect>(effects.transform, "FovEffect"),
+                Effect<CameraRotateAroundEffect>(effects.transform, "RotateAround"),
+                Effect<ShakeCameraController>(effects.transform, "GaintShake"),
+            };
+            var speedline = Make("Speedline", effects.transform).AddComponent<ParticleSystem>();
+            effects.screenEffects = new[] { speedline };
+
+            var boss = Make("BossBattleController", root.transform);
+            var battle = Add<BossBattleController>(boss);
+            battle.colors = new[] { Color.white, Color.red };
+            battle.bgColors = new[] { Color.black, Color.black };
+            battle.cameraPivot = pivot.transform;
+            battle.cameraNode = cameraObject.transform;
+            battle.targetPivot = Make("BossTargetPivot", boss.transform).transform;
+            battle.mainCamera = camera;
+            battle.cameraInstance = Make("BossCamera", boss.transform).AddComponent<Camera>();
+            battle.clearCamera = Make("ClearCamera", boss.transform).AddComponent<Camera>();
+            return root;
+        }
+
+        // A camera effect: a child object, inactive until CameraEffectManager starts it by name.
+        static GameObject Effect<T>(Transform parent, string name) where T : BaseCameraEffect
+        {
+            var go = Make(name, parent);
+            Add<T>(go);
+            go.SetActive(false);
+            return go;
+        }
+
+        // GameAudioManager plays its children's AudioSources by their names (one per AudioName).
+        static GameObject BuildAudio()
+        {
+            var root = Make("GameAudioManager");
+            foreach (string name in Enum.GetNames(typeof(AudioName)))
+            {
+                Make(name, root.transform).AddComponent<AudioSource>();
+            }
+            var manager = Add<GameAudioManager>(root);
+            manager.loopBgm = root.transform.Find("Level_BGM") ? root.transform.Find("Level_BGM").GetComponent<AudioSource>() : null;
+            return root;
+        }
+
+        // CoinSpawner, CollectableItemSpawner and EnemySpawner with a pooled prefab for each kind.
+        static GameObject BuildSpawners()
+        {
+            var root = Make("Spawners");
+
+            var coins = Make("CoinSpawner", root.transform);
+            var coinSpawner = Add<CoinSpawner>(coins);
+            coinSpawner.coinPool = Add<ObjectPool>(coins);
+            var coinConfigs = new List<CoinSpawner.CoinConfig>();
+            foreach (CoinSpawner.CoinType type in Enum.GetValues(typeof(CoinSpawner.CoinType)))
+            {
+                var prefab = Pickup<CoinItem>(type.ToString());
+                coinConfigs.Add(Serialized(new CoinSpawner.CoinConfig { type = type, prefab = prefab, preloadNumber = 5 }));
+            }
+            coinSpawner.configs = coinConfigs.ToArray();
+
+            var items = Make("CollectableItemSpawner", root.transform);
+            var itemSpawner = Add<CollectableItemSpawner>(items);
+            itemSpawner.colletableItemPool = Add<ObjectPool>(items);
+            var itemConfigs = new List<CollectableItemSpawner.CollectableItemConfig>();
+            foreach (CollectableGPEType type in Enum.GetValues(typeof(CollectableGPEType)))
+            {
+                var prefab = PickupOf(type);
+                itemConfigs.Add(Serialized(new CollectableItemSpawner.CollectableItemConfig { type = type, prefab = prefab, preloadNumber = 2, capacity = 20 }));
+            }
+            itemSpawner.configs = itemConfigs.ToArray();
+
+            var enemies = Make("EnemySpawner", root.transform);
+            var enemySpawner = Add<EnemySpawner>(enemies);
+            enemySpawner.enemyPool = Add<ObjectPool>(enemies);
+            enemySpawner.configs = new[]
+            {
+                EnemyConfig<AttackEnemy>(EnemySpawner.EnemyType.NormalAttack, "Enemy", 1f),
+                EnemyConfig<CounterEnemy>(EnemySpawner.EnemyType.DashEnemy, "Enemy", 1f),
+                EnemyConfig<FlyingEnemy>(EnemySpawner.EnemyType.FlyingEnemy, "FlyingEnemy", 1f),
+            };
+            return root;
+        }
+
+        static EnemySpawner.EnemyConfig EnemyConfig<T>(EnemySpawner.EnemyType type, string tag, float weight) where T : Component
+        {
+            var prefab = Prefab(type.ToString());
+            prefab.tag = tag;
+            Add<T>(prefab);
+            prefab.AddComponent<Animator>();
+            Trigger(prefab, 1f);
+            return Serialized(new EnemySpawner.EnemyConfig { type = type, prefab = prefab, preloadNumber = 2, probabilityWeight = weight });
+        }
+
+        // A pickup prefab: the item's component on a trigger sphere, tagged as the pickups are.
+        static GameObject Pickup<T>(string name) where T : CollectableItem
+        {
+            var prefab = Prefab(name);
+            prefab.tag = "Collectable";
+            Add<T>(prefab);
+            Trigger(prefab, 0.5f);
+            return prefab;
+        }
+
+        static GameObject PickupOf(CollectableGPEType type)
+        {
+            string name = type.ToString();
+            if (name.StartsWith("Coin"))
+            {
+                return Pickup<CoinItem>(name);
+            }
+            if (name.StartsWith("Score"))
+            {
+                return Pickup<ScoreItem>(name);
+            }
+            switch (type)
+            {
+                case CollectableGPEType.Diamond: return Pickup<DiamondItem>(name);
+                case CollectableGPEType.Energy: return Pickup<EnergyItem>(name);
+                default: return Pickup<ScoreItem>(name);
+            }
+        }
+
+        static Collider Trigger(GameObject go, float radius)
+        {
+            var sphere = go.AddComponent<SphereCollider>();
+            sphere.radius = radius;
+            sphere.isTrigger = true;
+            return sphere;
+        }
+
+        // GameInput reads TouchInput's swipes and taps (and the axes): left/right switch lanes, up jumps, down
+        // slides, a double tap attacks (Bomb), a single tap takes the weapon skill.
+        static GameObject BuildInput()
+        {
+            var root = Make("GameInput");
+            var touch = Add<TouchInput>(root);
+            var input = Add<GameInput>(root);
+            input.touchInput = touch;
+            input.EnableInput = true;
+            input.inputConfigs = new[]
+            {
+                InputConfig(GameInput.VirtualButton.Left, GameInput.AxisInput.Negative, "Horizontal", GameInput.SwipeInput.SwipeLeft),
+                InputConfig(GameInput.VirtualButton.Right, GameInput.AxisInput.Positive, "Horizontal", GameInput.SwipeInput.SwipeRight),
+                InputConfig(GameInput.VirtualButton.Up, GameInput.AxisInput.Positive, "Vertical", GameInput.SwipeInput.SwipeUp),
+                InputConfig(GameInput.VirtualButton.Down, GameInput.AxisInput.Negative, "Vertical", GameInput.SwipeInput.SwipeDown),
+                InputConfig(GameInput.VirtualButton.Bomb, GameInput.AxisInput.Button, "Fire1", GameInput.SwipeInput.DoubleTap),
+                InputConfig(GameInput.VirtualButton.SingleTap, GameInput.AxisInput.None, string.Empty, GameInput.SwipeInput.SingleTap),
+            };
+            return root;
+        }
+
+        static GameInput.InputConfig InputConfig(GameInput.VirtualButton button, GameInput.AxisInput axis, string axisName, GameInput.SwipeInput swipe)
+        {
+            return new GameInput.InputConfig { input = button, axisInput = axis, axisName = axisName, swipeInput = swipe };
+        }
+
+        // ChunkManager with the level config (one scene style, its random, treasure and boss groups), the intro
+        // chunk the player starts on, and the nodes the chunks are laid under.
+        static GameObject BuildTrack(out Chunk introChunk)
+        {
+            var root = Make("ChunkManager");
+            var manager = Add<ChunkManager>(root);
+            manager.freeNode = Make("FreeNode", root.transform).transform;
+            manager.generatedNode = Make("GeneratedNode", root.transform).transform;
+            manager.sceneStartNode = Make("SceneStartNode", root.transform).transform;
+            manager.levelType = IsEndless ? ChunkManager.LevelType.Endless : ChunkManager.LevelType.StoryMode;
+            manager.useNewRandomMode = true;
+            manager.minDistance = 80f;
+            manager.maxDistance = 120f;
+            manager.pendingDistance = 100f;
+            manager.pendingQueueCount = 3;
+            manager.changeStyleDistance = float.MaxValue;
+            manager.treasureDistance = float.MaxValue;
+            manager.currentActiveStyle = new[] { "Forest" };
+
+            var config = ScriptableObject.CreateInstance<LevelConfig>();
+            var style = Serialized(new LevelConfig.SceneStyle { sceneStyle = "Forest" });
+            style.levelGroupList.Add(Group("Group1", LevelConfig.GroupType.Random, "Forest_A", "Forest_B"));
+            style.levelGroupList.Add(Group(LevelConfig.TreasueGroupName, LevelConfig.GroupType.Treaure, "Forest_Chest"));
+            config.sceneStyleList.Add(style);
+            manager.levelConfig = config;
+
+            manager.storyModeChunks = new List<Chunk>();
+            for (int i = 0; i < StoryChunkCount; i++)
+            {
+                manager.storyModeChunks.Add(ChunkPrefab("Story_" + i, false));
+            }
+            manager.storyModeChunks.Add(ChunkPrefab("Story_Goal", true));
+
+            introChunk = Chunk(Make("IntroChunk", root.transform), "IntroChunk", false);
+            introChunk.markInUse = false;
+            manager.lastChunk = introChunk;
+            return root;
+        }
+
+        static LevelConfig.LevelGroup Group(string name, LevelConfig.GroupType type, params string[] chunkNames)
+        {
+            var group = Serialized(new LevelConfig.LevelGroup { groupName = name, groupType = type });
+            foreach (var chunkName in chunkNames)
+            {
+                group.levelPrefabList.Add(ChunkPrefab(chunkName, false));
+                group.chunkNameList.Add(chunkName);
+            }
+            return group;
+        }
+
+        static Chunk ChunkPrefab(string name, bool goal)
+        {
+            return Chunk(Prefab(name), name, goal);
+        }
+
+        // A chunk: its three lanes, start and end nodes, the trigger at its start that recycles the chunk behind,
+        // a coin spawn point in the middle, and (for the last story chunk) the goal zone.
+        static Chunk Chunk(GameObject go, string name, bool goal)
+        {
+            var chunk = Add<Chunk>(go);
+            var lanes = LaneSplines(go.transform, name);
+            chunk.centerLane = lanes[1];
+            chunk.extraLanes = new Lane[0];
+            chunk.splines = new[] { lanes[0].GetComponent<CurvySpline>(), lanes[1].GetComponent<CurvySpline>(), lanes[2].GetComponent<CurvySpline>() };
+            chunk.startNode = Make("StartNode", go.transform).transform;
+            chunk.endNode = Make("EndNode", go.transform, new Vector3(0f, 0f, ChunkLength)).transform;
+            chunk.trigger = Make("Trigger", go.transform, new Vector3(0f, 0f, 1f)).transform;
+            chunk.distance = ChunkLength;
+            chunk.style = "Forest";
+            var box = go.AddComponent<BoxCollider>();
+            box.isTrigger = true;
+            box.center = new Vector3(0f, 1f, 1f);
+            box.size = new Vector3(LaneWidth * 3f, 2f, 1f);
+
+            var spawn = Make("CoinSpawnPoint", go.transform, new Vector3(0f, 0f, ChunkLength / 2f));
+            spawn.tag = "CoinSpawnPoint";
+            Trigger(spawn, 1f);
+
+            if (goal)
+            {
+                var goalZone = Make("GoalZone", go.transform, new Vector3(0f, 0f, ChunkLength - 5f));
+                var trigger = Add<GeneralTrigger>(goalZone);
+                trigger.triggerType = GeneralTrigger.TriggerType.GoalZone;
+                trigger.spline = chunk.splines[1];
+                trigger.trigger = goalZone;
+                var goalBox = goalZone.AddComponent<BoxCollider>();
+                goalBox.isTrigger = true;
+                goalBox.size = new Vector3(LaneWidth * 3f, 4f, 1f);
+            }
+            return chunk;
+        }
+
+        // The player: CharacterController tagged "Player", PlayerController with its configs and helpers,
+        // LaneLocomotion on the intro chunk's center lane, the model (CustomizationController), the sensors and the
+        // attack boxes, and the particle systems that the states play.
+        static GameObject BuildPlayer(Chunk introChunk)
+        {
+            var root = Make("Player");
+            root.tag = "Player";
+            root.transform.position = new Vector3(0f, 0f, 2f);
+            var body = root.AddComponent<CharacterController>();
+            body.center = new Vector3(0f, 1f, 0f);
+            body.height = 2f;
+            body.radius = 0.5f;
+
+            var locomotion = Add<LaneLocomotion>(root);
+            var player = Add<PlayerController>(root);
+            player.locomotion = locomotion;
+            player.enableMove = true;
+            player.attributeConfig = Add<PlayerConfig>(root);
+            player.skillManager = Add<SkillManager>(root);
+            player.attackController = Add<AttackController>(root);
+            player.counterController = Add<CounterController>(root);
+            player.perfectAttackController = Add<PerfectAttackController>(root);
+            player.boostController = Add<BoostController>(root);
+            player.comboController = Add<ComboController>(root);
+            player.availableTargets = Add<AvailableTargets>(root);
+            player.hurtTimeScaleController = Add<TimeScaleController>(Make("HurtTimeScale", root.transform));
+            player.goalZoneScaleController = Add<TimeScaleController>(Make("GoalZoneTimeScale", root.transform));
+            player.throwScaleController = Add<TimeScaleController>(Make("ThrowTimeScale", root.transform));
+
+            var model = Make("Model", root.transform);
+            player.customization = Add<CustomizationController>(model);
+            player.customization.petPoint = Make("PetPoint", model.transform).transform;
+            player.customization.attackFxPoint = Make("AttackFxPoint", model.transform).transform;
+            player.customization.airAttackFxPoint = Make("AirAttackFxPoint", model.transform).transform;
+            player.customization.springAttachPoint = Make("SpringAttachPoint", model.transform).transform;
+            PrepareModels(player.customization);
+            Add<SpriteShadow>(Make("Shadow", root.transform));
+
+            player.blockSensor = Sensor(root.transform, "BlockSensor", new Vector3(0f, 1f, 0.8f), "Block", "Enemy");
+            player.footSensor = Sensor(root.transform, "FootSensor", Vector3.zero, "Ground");
+            player.enemySensor = Sensor(root.transform, "EnemySensor", new Vector3(0f, 1f, 8f), "Enemy", "FlyingEnemy");
+            player.footObstacleSensor = Sensor(root.transform, "FootObstacleSensor", new Vector3(0f, 0.2f, 0.5f), "Block");
+
+            player.rollingConfig.attackBox = Add<AttackBox>(Make("RollingAttackBox", root.transform));
+            player.rollingConfig.attackSensor = Sensor(root.transform, "RollingAttackSensor", new Vector3(0f, 0.5f, 1f), "Enemy");
+            player.rollingConfig.colliderHeight = 1f;
+            player.rollingConfig.colliderCenter = new Vector3(0f, 0.5f, 0f);
+            player.rollingConfig.duration = 0.8f;
+            player.impactConfig.attackBox = Add<AttackBox>(Make("ImpactAttackBox", root.transform));
+
+            var fx = Make("Fx", root.transform).transform;
+            foreach (FieldInfo f in typeof(PlayerController).GetFields(BindingFlags.Instance | BindingFlags.Public))
+            {
+                if (f.FieldType == typeof(ParticleSystem))
+                {
+                    f.SetValue(player, Make(f.Name, fx).AddComponent<ParticleSystem>());
+                }
+            }
+            player.engineFx = Make("engineFx", fx).transform;
+            player.rollingConfig.slideFx = Make("slideFx", fx).AddComponent<ParticleSystem>();
+
+            var move = player.moveConfig;
+            move.spline = introChunk.centerLane.GetComponent<CurvySpline>();
+            move.moveSpeed = 10f;
+            move.boostMoveSpeed = 20f;
+            move.forwardAcceleration = 1f;
+            move.gravitySpeed = 20f;
+            move.switchDuration = 0.25f;
+            move.switchInputDetectTime = 0.2f;
+            move.inputTTL = 0.3f;
+            player.jumpConfig.jumpTime = 0.6f;
+            player.jumpConfig.height = 2f;
+            player.jumpConfig.upPercentage = 0.5f;
+            player.speedRange = new Vector2(10f, 20f);
+            player.deadDuration = 1f;
+            player.reviveDuration = 1f;
+            return root;
+        }
+
+        // The models that CustomizationController loads from Resources carry the art's Animator and
+        // AnimatorStateController; the blank stand-in of each gets them here, as the model prefab held them.
+        static void PrepareModels(CustomizationController customization)
+        {
+            var names = new List<string>();
+            var bag = BagManager.Instance;
+            if (bag != null && bag.CurrentCharacterItem != null)
+            {
+                names.Add("CharacterPrefabs/" + bag.CurrentCharacterItem.AssetName);
+            }
+            if (bag != null && bag.CurrentMechaItem != null)
+            {
+                names.Add("MechaPrefabs/" + bag.CurrentMechaItem.AssetName);
+            }
+            foreach (string name in Enum.GetNames(typeof(CustomizationController.CharacterName)))
+            {
+                names.Add("CharacterPrefabs/" + name);
+            }
+            foreach (string path in names)
+            {
+                Resources.Load<Animator>(path);
+                Resources.Load<AnimatorStateController>(path);
+            }
+        }
+
+        // A sensor: a kinematic trigger box whose SensorEnterHandler hands the engine's trigger calls to the
+        // SensorController, which keeps those of the target tags.
+        static SensorController Sensor(Transform parent, string name, Vector3 localPosition, params string[] targetTags)
+        {
+            var go = Make(name, parent, localPosition);
+            var body = go.AddComponent<Rigidbody>();
+            body.isKinematic = true;
+            body.useGravity = false;
+            var box = go.AddComponent<BoxCollider>();
+            box.isTrigger = true;
+            box.size = new Vector3(1f, 1f, 1f);
+            var sensor = Add<SensorController>(go);
+            sensor.targetTags = targetTags;
+            Add<SensorEnterHandler>(go);
+            return sensor;
+        }
+
+        static GameObject BuildTutorial()
+        {
+            var root = Make("TutorialManager");
+            Add<TutorialManager>(root);
+            return root;
+        }
+
+        // ---- the physics engine's part: trigger callbacks ----
+
+        // Collider a enters trigger b (or b enters a): each side's scripts get OnTriggerEnter with the other
+        // collider, on the collider's object and on its rigidbody's object, as the physics engine sends them.
+        public static void Touch(Collider a, Collider b)
+        {
+            Send("OnTriggerEnter", a, b);
+        }
+
+        // The two colliders part: OnTriggerExit on both sides.
+        public static void Leave(Collider a, Collider b)
+        {
+            Send("OnTriggerExit", a, b);
+        }
+
+        static void Send(string message, Collider a, Collider b)
+        {
+            if (a == null || b == null || !a.gameObject.activeInHierarchy || !b.gameObject.activeInHierarchy)
+            {
+                return;
+            }
+            Deliver(message, a, b);
+            Deliver(message, b, a);
+        }
+
+        static void Deliver(string message, Collider receiver, Collider other)
+        {
+            receiver.gameObject.SendMessage(message, other, SendMessageOptions.DontRequireReceiver);
+            Rigidbody body = receiver.attachedRigidbody;
+            if (body != null && body.gameObject != receiver.gameObject)
+            {
+                body.gameObject.SendMessage(message, other, SendMessageOptions.DontRequireReceiver);
+            }
+        }
+
+        // The player's body (its CharacterController) touches this object's first collider: pickups, the goal zone,
+        // a chunk's start trigger, a coin spawn point.
+        public static void PlayerTouches(GameObject target)
+        {
+            var player = PlayerController.Instance;
+            if (player == null || target == null)
+            {
+                return;
+            }
+            Touch(player.GetComponent<CharacterController>(), target.GetComponent<Collider>());
+        }
+
+        // One of the player's sensors (blockSensor, enemySensor …) meets this object's first collider.
+        public static void SensorTouches(SensorController sensor, GameObject target)
+        {
+            if (sensor == null || target == null)
+            {
+                return;
+            }
+            Touch(sensor.GetComponent<Collider>(), target.GetComponent<Collider>());
+        }
+
+        // ---- the touch screen's part: swipes and taps as TouchInput reports them ----
+
+        public static void Swipe(TouchInput.SwipeDirection direction)
+        {
+            Raise("OnSwipe", direction);
+        }
+
+        public static void Tap()
+        {
+            Raise("OnSingleTap");
+        }
+
+        public static void DoubleTap()
+        {
+            Raise("OnDoubleTap");
+        }
+
+        static void Raise(string eventName, params object[] args)
+        {
+            var touch = UnityEngine.Object.FindObjectOfType<TouchInput>();
+            if (touch == null || !touch.AcceptInput)
+            {
+                return;
+            }
+            FieldInfo field = typeof(TouchInput).GetField(eventName, BindingFlags.Instance | BindingFlags.NonPublic);
+            var handler = field == null ? null : field.GetValue(touch) as Delegate;
+            if (handler != null)
+            {
+                handler.DynamicInvoke(args);
+            }
+        }
+#endif
+    }
+}
