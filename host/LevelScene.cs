@@ -14,7 +14,7 @@ namespace IxvoVia.Host
         // The scene that EndlessModelViewModel loads (EndlessLevelName); a story level loads LevelData.SceneName,
         // which the level table names; every name below is built by Build().
         public const string EndlessSceneName = "ForestScene";
-        public static readonly string[] SceneNames = { EndlessSceneName };
+        public static readonly string[] SceneNames = { EndlessSceneName, "Level_1_1", "Level_1_2", "Level_1_3", "Level_2_1", "Level_2_2", "Level_2_3" };
 
         // The track: three lanes this far apart, chunks this long, control points this far apart.
         public const float LaneWidth = 3f;

@@ -25,6 +25,10 @@ namespace IxvoVia.Host
             EngineLoop.RegisterScene(Startup, BuildStartup);
             EngineLoop.RegisterScene(MainMenuScene.Name, MainMenuScene.Build);
             EngineLoop.RegisterScene(SceneLoaderScene.Name, SceneLoaderScene.Build);
+            foreach (var level in LevelScene.SceneNames)
+            {
+                EngineLoop.RegisterScene(level, LevelScene.Build);
+            }
         }
 
         // A scene object, inactive until the scene is complete, as Unity deserializes one before Awake.
