@@ -10,6 +10,21 @@ namespace IxvoVia.Host
         public const string Startup = "Startup";
         public const string MessageBoxName = "MessageBoxYesNoPanel";
 
+        // The tables that DataPreloadTask hands to DataManager (path, type), as the scene listed them.
+        static readonly KeyValuePair<string, string>[] PreloadedData =
+        {
+            new KeyValuePair<string, string>("Common/MechaItemData", "Gravity.IxvoVia.MechaItemContainer"),
+            new KeyValuePair<string, string>("Common/TimeGachaboxData", "Gravity.IxvoVia.TimeGachaboxContainer"),
+            new KeyValuePair<string, string>("Common/GachaboxData", "Gravity.IxvoVia.GachaboxContainer"),
+            new KeyValuePair<string, string>("Common/MissionData", "Gravity.IxvoVia.MissionContainer"),
+            new KeyValuePair<string, string>("Common/FeatureUnlockData", "Gravity.IxvoVia.FeatureUnlockContainer"),
+            new KeyValuePair<string, string>("Common/SkillItemData", "Gravity.IxvoVia.SkillItemContainer"),
+            new KeyValuePair<string, string>("Client/HintTextItemData", "Gravity.IxvoVia.HintTextItemContainer"),
+            new KeyValuePair<string, string>("Client/PlayerAvaterItemData", "Gravity.IxvoVia.PlayerAvaterItemContainer"),
+            new KeyValuePair<string, string>("Client/PlayerNameItemData", "Gravity.IxvoVia.PlayerNameItemContainer"),
+            new KeyValuePair<string, string>("Common/AdvertisementData", "Gravity.IxvoVia.AdvertisementContainer"),
+        };
+
         public static string CdnUrl
         {
             get { return Environment.GetEnvironmentVariable("IXVOVIA_CDN") ?? "file://" + Application.streamingAssetsPath + "/CDN"; }
@@ -74,6 +89,17 @@ namespace IxvoVia.Host
             var startUp = Make("StartUp");
             var tasks = new List<StartupController.TaskConfig>();
             Task<DownloadConfigTask>(startUp, "DownloadConfigTask", tasks);
+            var patch = Task<CheckPatchTask>(startUp, "CheckPatchTask", tasks);
+            patch.bundleUri = "ixvovia/bundles";
+            patch.messageBoxName = MessageBoxName;
+            var preload = Task<DataPreloadTask>(startUp, "DataPreloadTask", tasks);
+            preload.messageBoxName = MessageBoxName;
+            preload.dataList = new List<DataPreloadTask.DataItem>();
+            foreach (var data in PreloadedData)
+            {
+                preload.dataList.Add(new DataPreloadTask.DataItem { path = data.Key, typeName = data.Value });
+            }
+            Task<VerifyGameDoc>(startUp, "VerifyGameDoc", tasks).messageBoxName = MessageBoxName;
             var dummy = Task<DummyTask>(startUp, "DummyTask", tasks);
             dummy.stepNumber = 5;
             dummy.duration = 0.5f;

@@ -1,4 +1,8 @@
+using System;
+using System.IO;
+using System.Linq;
 using Gravity.DataBinding;
+using Gravity.IxvoVia;
 using IxvoVia.Host;
 using Xunit;
 
@@ -9,14 +13,26 @@ namespace IxvoVia.Tests
         [Fact]
         public void StartupRunsItsTasksInOrderToDone()
         {
-            Program.Start();
+            var log = new StringWriter();
+            var console = Console.Out;
+            Console.SetOut(log);
+            try
+            {
+                Program.Start();
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
             var startup = Find<StartupController>();
-            Assert.NotNull(startup);
+            var started = log.ToString().Split('\n').Where(l => l.StartsWith("Start next task ")).Select(l => l.Substring(16).Trim());
+            Assert.Equal(startup.configs.Select(c => c.worker.name), started);
             foreach (var config in startup.configs)
             {
                 Assert.True(config.worker.GetComponent<ITask>().IsDone, config.worker.name);
             }
             Assert.Equal(1f, PropertyPath.Resolve(BindingManager.Instance, "Startup.Progress"));
+            Assert.NotEmpty(DataManager.Instance.Load<MechaItemContainer>("Common/MechaItemData").MechaItems);
         }
     }
 }
