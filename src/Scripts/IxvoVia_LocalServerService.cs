@@ -1,4 +1,4 @@
-using Gravity.IO;
+using Gravity;
 using Lidgren.Network;
 using System;
 using System.Collections;
@@ -580,7 +580,7 @@ namespace Gravity.IxvoVia
                     continue;
                 }
                 goldOrDiamond = gameData.GetCurrencyItemData(reward.ItemID);
-                if ((goldOrDiamond == null || goldOrDiamond.CurrencyType == CurrencyType.Diamond))
+                if ((goldOrDiamond != null && goldOrDiamond.CurrencyType == CurrencyType.Diamond))
                 {
                     objectiveManager.PostEvent(KPIType.BuyRubleCount, goldOrDiamond.Amount * reward.Amount);
                 }
@@ -597,7 +597,7 @@ namespace Gravity.IxvoVia
         }
         private void LocalClaimDailyReward()
         {
-            var now = Gravity.IO.TimeUtility.Now();
+            var now = Gravity.TimeUtility.Now();
 
             if (TimeUtility.IsSameDay(player.LastSignTime, now))
             {
@@ -631,6 +631,7 @@ namespace Gravity.IxvoVia
 
                 ItemReferenceData itemRef = new ItemReferenceData(entry.ItemType, entry.ItemID);
                 rewards.Add(new Reward(itemRef, entry.Amount));
+                AddItem(itemRef.ItemType, itemRef.ItemID, entry.Amount);
                 typeBsuccess = true;
             }
             else
@@ -814,8 +815,6 @@ namespace Gravity.IxvoVia
 
             gameData = GameDataSet.Instance;
             gameData.Init();
-
-            GameDataSet.Instance.Init();
 
             timeService = TimeService.Instance;
 
@@ -1445,7 +1444,7 @@ namespace Gravity.IxvoVia
 
         private void AddWeaponItem(WeaponItemData data)
         {
-            var weapon = Gravity.IxvoVia.WeaponConfigHelper.Instance.GetWeaponLowestLevel(uint.Parse(data.ItemID));
+            var weapon = global::WeaponConfigHelper.Instance.GetWeaponLowestLevel(uint.Parse(data.ItemID));
             BaseSingleton<SaveDataManager>.Instance.SaveWeaponData(new SaveDataManager.WeaponData(weapon.ID, false));
               
         }
@@ -4109,12 +4108,12 @@ namespace Gravity.IxvoVia
         public void ClaimLevelChapterStarTreasure(int treasureID)
         {
             LevelChapterStarItemData treasureData = gameData.GetLevelChapterStarItemData(treasureID);
-            LevelChapterState chapterState = state.GetLevelChapterState(treasureData.ChapterID);
             if (treasureData == null)
             {
                 clientService.RaiseReplyClaimLevelChapterStarTreasureEvent(MissionResult.InvalidMissionID, treasureID);
                 return;
             }
+            LevelChapterState chapterState = state.GetLevelChapterState(treasureData.ChapterID);
 
             if (chapterState.LevelChapterStarNumber < treasureData.TargetStarNumber)
             {
@@ -4464,13 +4463,13 @@ namespace Gravity.IxvoVia
 
             if (levelState.ChallengeCount == data.ChallengeCount)
             {
-                clientService.RaiseReplyStartStoryLevelEvent(LevelResult.ChallengeCountReachMax);
+                clientService.RaiseReplyResetLevelChallengeCountEvent(LevelResult.ChallengeCountReachMax);
                 return;
             }
 
             if (levelState.DailyResetCount >= player.LevelChallengeResetMax)
             {
-                clientService.RaiseReplyStartStoryLevelEvent(LevelResult.ResetChallengeCountReachUpperLimit);
+                clientService.RaiseReplyResetLevelChallengeCountEvent(LevelResult.ResetChallengeCountReachUpperLimit);
                 return;
             }
 
@@ -4681,7 +4680,7 @@ namespace Gravity.IxvoVia
             foreach (var data in message.valueDictionary)
             {
                 kpiConfig = gameData.GetKPIConfig(data.Key);
-                if (kpiConfig.Category != KPICategory.StoryLevel)
+                if (kpiConfig.Category != KPICategory.Level)
                 {
                     continue;
                 }
@@ -4777,7 +4776,7 @@ namespace Gravity.IxvoVia
                     }
                     else
                     {
-                        rewardDic.Add(reward.ItemID, reward);
+                        rewardDic.Add(reward.ItemID, new Reward(reward.ItemType, reward.ItemID, reward.Amount));
                     }
                 }
             }
@@ -5382,7 +5381,7 @@ namespace Gravity.IxvoVia
                     }
                     else
                     {
-                        rewardDic.Add(rewardData.ItemID, rewardData);
+                        rewardDic.Add(rewardData.ItemID, new Reward(rewardData.ItemType, rewardData.ItemID, rewardData.Amount));
                     }
                 }
                 data.Value.State = MissionState.Claimed;
@@ -5757,9 +5756,9 @@ namespace Gravity.IxvoVia
                 case PopupCondition.Gold:
                     result = ReplyPopupResult.Success;
                     replyMsg.PackageType = packageType;
-                    if (config.DiamondPanel.Enable)
+                    if (config.GoldPanel.Enable)
                     {
-                        SetPopupReplyMsg(replyMsg, config.DiamondPanel);
+                        SetPopupReplyMsg(replyMsg, config.GoldPanel);
                     }
                     break;
                 case PopupCondition.Other:
@@ -6031,7 +6030,7 @@ namespace Gravity.IxvoVia
             foreach (var data in message.valueDictionary)
             {
                 KPIConfig config = gameData.GetKPIConfig(data.Key);
-                if (config.Category != KPICategory.StoryLevel)
+                if (config.Category != KPICategory.Level)
                 {
                     continue;
                 }
@@ -6047,7 +6046,7 @@ namespace Gravity.IxvoVia
             foreach (var data in message.valueDictionary)
             {
                 KPIConfig config = gameData.GetKPIConfig(data.Key);
-                if (config.Category != KPICategory.StoryLevel)
+                if (config.Category != KPICategory.Level)
                 {
                     continue;
                 }
@@ -6248,7 +6247,7 @@ namespace Gravity.IxvoVia
         {
             var reviveItemData = GameDataSet.Instance.reviveItemDataDictionary.Values.FirstOrDefault();
 
-            var package = Gravity.IxvoVia.DataLoader.Instance.GetPackage("Revive");
+            var package = global::DataLoader.Instance.GetPackage("Revive");
             string[] dataIDs = package.DataID.Split('/');
             string[] dataTypes = package.DataType.Split('/');
             string[] dataCounts = package.DataCount.Split('/');
