@@ -1,6 +1,7 @@
 // Stand-in for Unity's Canvas: the root of a UI tree; keeps its sorting order and camera (nothing is drawn).
 namespace UnityEngine
 {
+    [RequireComponent(typeof(RectTransform))]
     public sealed class Canvas : Behaviour
     {
         [SerializeField]
