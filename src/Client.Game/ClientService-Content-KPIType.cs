@@ -181,5 +181,6 @@ namespace Gravity.IxvoVia
 		GetSoilImprint = 168,
 
 		BuyPackageCount = 169,
+		DiscardWeapon,
 	}
 }

@@ -224,7 +224,7 @@ public abstract class BaseEffect : BindableMonoBehaviour, IParaModifiable
         }
     }
 
-    public abstract void ModifyValue(float newValue);
+    public virtual void ModifyValue(float newValue) { }
 
     public virtual void ModifyDuration(float newDuration)
     {

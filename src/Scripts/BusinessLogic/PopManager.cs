@@ -83,7 +83,7 @@ public class PopManager : MonoBehaviour
 
 
 
-    public void PopItemWithNoramlState(PackageCategoryFlag category, System.Action enter, System.Action exit)
+    public void PopItemWithNoramlState(PackageCategoryFlag category, System.Action enter = null, System.Action exit = null)
     {
         UnityEngine.Debug.Log(category);
         BaseBundleViewModel model = null;

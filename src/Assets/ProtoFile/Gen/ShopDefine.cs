@@ -88,6 +88,14 @@ namespace gamedef
             get { return _LinkItemID; }
             set { _LinkItemID = value; }
         }
+        private int _Count;
+        [global::ProtoBuf.ProtoMember(11, IsRequired = false, Name="Count", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+        [DefaultValue(default(int))]
+        public int Count
+        {
+            get { return _Count; }
+            set { _Count = value; }
+        }
         private global::ProtoBuf.IExtension extensionObject;
         global::ProtoBuf.IExtension global::ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)
             => global::ProtoBuf.Extensible.GetExtensionObject(ref extensionObject, createIfMissing);

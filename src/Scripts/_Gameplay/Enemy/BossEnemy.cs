@@ -1594,6 +1594,11 @@ public class BossEnemy : MonoBehaviour, IBossBattleElement, ISupportCounter, ICo
         }
     }
 
+    public void ResetBossAI()
+    {
+        if (!IsDead) hsm.ChangeState("IdleState", true);
+    }
+
     public bool IsCountered
     {
         get

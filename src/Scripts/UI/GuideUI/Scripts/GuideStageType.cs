@@ -19,5 +19,8 @@ public enum GuideStageType
     /// 挑战第二关
     /// </summary>
     ChallengeLevel2,
-    MaxCount
+    PlayRechallengeLevel2,
+    MaxCount,
+    GachaSticker,
+    Finished,
 }

@@ -180,5 +180,6 @@ public enum GuideStepType
     /// 前往符文
     /// </summary>
     GoToRunesWay,
-    MaxCount
+    MaxCount,
+    ClickAvatar,
 }

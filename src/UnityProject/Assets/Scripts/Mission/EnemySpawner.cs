@@ -7,6 +7,7 @@ public class EnemySpawner : MonoBehaviour
 {
     public enum EnemyType
     {
+        None = -1,
         NormalAttack = 0,
         JumpAttack = 1,
         ShootAttack = 2,

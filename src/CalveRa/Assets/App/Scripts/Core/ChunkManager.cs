@@ -65,7 +65,7 @@ public class ChunkManager : MonoBehaviour
         EnemySpawner.EnemyType.FireBoss,
         EnemySpawner.EnemyType.WaterBoss
     };
-    private EnemySpawner.EnemyType enemyType;
+    private EnemySpawner.EnemyType enemyType = EnemySpawner.EnemyType.None;
 
     private Queue<string> currentGroupSequence;
     private Queue<string> currentStyleSequence;

@@ -37,7 +37,7 @@ namespace Gravity.IxvoVia
 			return ret;
 		}
 
-		public void PostEvent(KPIType type, int value)
+		public void PostEvent(KPIType type, int value = 1)
 		{
 			{
 				// 任务完成检查
