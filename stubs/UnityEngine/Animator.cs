@@ -81,8 +81,8 @@ namespace UnityEngine
         // Starts the state with this name hash (0: the layer's current state) on the layer, normalizedTime into it.
         public void Play(int stateNameHash, int layer, float normalizedTime)
         {
-            var state = GetLayer(Math.Max(layer, 0));
-            layers[Math.Max(layer, 0)] = new LayerState { nameHash = stateNameHash == 0 ? state.nameHash : stateNameHash, startClock = Clock - normalizedTime };
+            var state = GetLayer(Mathf.Max(layer, 0));
+            layers[Mathf.Max(layer, 0)] = new LayerState { nameHash = stateNameHash == 0 ? state.nameHash : stateNameHash, startClock = Clock - normalizedTime };
         }
 
         // Steps the animator by hand.
