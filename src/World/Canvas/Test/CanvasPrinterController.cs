@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Gravity.DataBinding;
-using Test.NodeMetadata;
+using static Test.NodeMetadata;
 using Gravity;
 using Gravity.IxvoVia;
 
@@ -73,7 +73,7 @@ public class CanvasPrinterController : BindableMonoBehaviour
         {
             case MetadataType.Level:
             {
-                var levelData = meta.data as LevelData;
+                var levelData = meta.data as Test.NodeMetadata.LevelData;
                 var dc = args.instance.GetComponent<IDataContext>();
                 if(dc != null)
                 {
