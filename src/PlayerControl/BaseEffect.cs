@@ -1,6 +1,5 @@
 using System;
 using Gravity.DataBinding;
-using Framework.Extensions;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,5 +1,4 @@
 using Gravity.DataBinding;
-using Framework.Extensions;
 using UnityEngine;
 
 public class CoinUpgradeEffect : BaseEffect, IEffectCombinable

@@ -1,4 +1,3 @@
-using Framework.Extensions;
 using UnityEngine;
 
 public class DoubleCoinEffect : BaseEffect, IEffectCombinable

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Gravity.DataBinding;
 using Gravity.IxvoVia;
-using Enemy;
 using System.Reflection;
 
 /// <summary>
