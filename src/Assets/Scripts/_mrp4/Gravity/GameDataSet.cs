@@ -8,6 +8,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Gravity.LuckDraw;
+using Gravity.ExcelSerializer;
 using UnityEngine;
 
 
