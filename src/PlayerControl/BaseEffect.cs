@@ -6,9 +6,9 @@ using UnityEngine.UI;
 public abstract class BaseEffect : BindableMonoBehaviour, IParaModifiable
 {
     public ParticleSystem effectFx;
-    public abstract string EffectName
+    public virtual string EffectName
     {
-        get;
+        get { return GetType().Name; }
     }
     [SerializeField]
     private string iconName;
@@ -223,7 +223,7 @@ public abstract class BaseEffect : BindableMonoBehaviour, IParaModifiable
         }
     }
 
-    public abstract void ModifyValue(float newValue);
+    public virtual void ModifyValue(float newValue) { }
 
     public virtual void ModifyDuration(float newDuration)
     {

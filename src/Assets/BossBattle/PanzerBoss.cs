@@ -500,6 +500,7 @@ public class PanzerBoss : MonoBehaviour, ISlicableTarget, IBossBattleElement, IS
 	}
 
     public bool IsPreparingAttack => false;
+    public AttackBox CurrentAttackBox => cannonAttackConfig.attackBox;
 
     public IDamageable DamageInstance => this;
 

@@ -19,8 +19,6 @@ public interface IEnemy
 
     AttackBox CurrentAttackBox { get; }
 
-    Vector3 CurrentPosition { get; }
-
     void Init(InitConfig config);
 
     void UpdateSlideTask();

@@ -10,7 +10,7 @@ public interface ISupportCounter : IEnemy, IDamageable
 
     float CounterTimeSpan { get; }
 
-    bool IsCountered { get; }
+    bool IsCountered { get; set; }
 
     CounterInputType InputType { get; }
 

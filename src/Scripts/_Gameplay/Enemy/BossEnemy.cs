@@ -809,6 +809,12 @@ public class BossEnemy : MonoBehaviour, IBossBattleElement, ISupportCounter, ICo
         hsm.ChangeState("MoveState", true);
     }
 
+    public void ResetBossAI()
+    {
+        if (isDead || hsm.In("IdleState", "MoveInState", "TauntState", "RelaxState", "EscapeState")) return;
+        ChangeToMoveState();
+    }
+
     #region HsmStates
     private class IdleState : State<BossEnemy>
     {
