@@ -66,7 +66,7 @@ public class ClearLevelViewModel : BaseBundleViewModel
             buyBtnStatetext = buyBtnText;
 
             MessageBoxManager.Instance.Open(messageboxName);
-            ServiceProviderManager.Instance.PopupSale(packageCategory.ToString());
+            Gravity.Platform.ServiceProviderManager.Instance.PopupSale(packageCategory.ToString());
         }
         else if (isPopPayment)
         {

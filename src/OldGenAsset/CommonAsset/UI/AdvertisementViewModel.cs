@@ -200,7 +200,7 @@ public class AdvertisementViewModel : BindableMonoBehaviour
 		StopTimeout();
 		instance.viewingAds = false;
 
-		if (result != ViewAdResult.Success)
+		if (result != ViewAdResult.Finished)
 		{
 			return;
 		}

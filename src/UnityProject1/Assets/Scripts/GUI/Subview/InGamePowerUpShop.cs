@@ -65,7 +65,7 @@ public class InGamePowerUpShop : BindableMonoBehaviour
 
     private void Instance_ReplyViewAdEvent(ViewAdResult arg1, ViewAdReplyMessage arg2)
     {
-        if (arg1 == ViewAdResult.Success && arg2.Category == AdCategory.FreeMagnet)
+        if (arg1 == ViewAdResult.Finished && arg2.Category == AdCategory.FreeMagnet)
         {
             InstanceManager.Instance.collectReward.CollectRewardItems(arg2.EntryList, ExitPackagePanel);
         }
