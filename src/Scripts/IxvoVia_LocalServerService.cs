@@ -2816,7 +2816,7 @@ namespace Gravity.IxvoVia
                 PackageItemData packageData = gameData.GetPackageItemData(shopData.ItemRef.ItemID);
                 StringBuilder builder = new StringBuilder();
                 builder.AppendFormat("{0}_{1}", ItemType.Package, packageData.ItemID);
-                ItemGetType getType = shopData.Currency == CurrencyType.CNY ? ItemGetType.Purchase : ItemGetType.Gain;
+                ItemGetType getType = shopData.Currency == CurrencyType.CNY ? ItemGetType.RMB : ItemGetType.Exchange;
                 Gravity.Platform.ServiceProviderManager.Instance.GetEquipment(builder.ToString(), (int)getType);
             }
         }

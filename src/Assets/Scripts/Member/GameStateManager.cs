@@ -191,7 +191,7 @@ public class GameStateManager
         MissionMessage missionMsg = null;
         foreach (var item in stateMsg.TutorialMissions)
         {
-            if (item.Value.State == MissionState.Accepted)
+            if (item.Value.State == MissionState.Uncompleted)
             {
                 missionMsg = item.Value;
                 break;

@@ -547,7 +547,7 @@ public class ChoosePetViewModel : BindableMonoBehaviour, ISelectCondition
 
     private void clientService_ReplySelectPetEvent(SelectionResult result)
     {
-        if (result == SelectionResult.Ok)
+        if (result == SelectionResult.Success)
         {
             NotifyPropertyChanged("IsEquiped");
             currentEquipPet = currentSelectPet;

@@ -144,7 +144,7 @@ public class LadderGroupUpViewModel : BindableMonoBehaviour
 
     private void Instance_ReplyClaimLadderGroupUpRewardEvent(LadderGroupUpResult result, RewardReplyMessage msg)
     {
-        if (result == LadderGroupUpResult.Succeed)
+        if (result == LadderGroupUpResult.Success)
         {
             InstanceManager.Instance.collectReward.CollectRewardItems(msg.Rewards, null);
         }

@@ -56,7 +56,7 @@ public class SuitSkillLevelInfo : BindableObject
 
 	public SuitSkillLevelInfo(EquipmentSuitSkill suitSkill, EquipmentSuitSkillGrade _level) 
 	{
-		if (_level == EquipmentSuitSkillGrade.Grade_None) {
+		if (_level == default(EquipmentSuitSkillGrade)) {
 			this.Level = (int)suitSkill.SkillGrade;
 			IsCurrentLevelInfo = true;
 		} else {

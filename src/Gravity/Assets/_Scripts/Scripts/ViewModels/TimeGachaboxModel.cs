@@ -267,7 +267,7 @@ public class TimeGachaboxModel : Gravity.DataBinding.BindableObject {
 				RedPointUtility.RemoveItem (BaseNodeType.TimeGachaboxItem, this);
 			}
 		} else
-		if (nestConfig.type == TimeGachaboxType.TimedGachaBox) {
+		if (nestConfig.type == TimeGachaboxType.FreeGachabox) {
 			if (IsCountdown) {
 				RedPointUtility.RemoveItem (BaseNodeType.TimeGachaboxItem, this);
 			} else {
