@@ -664,7 +664,7 @@ public class TutorialGuideManagerIxvoVia : MonoBehaviour
             }
         }
 
-        if (currentStage <= GuideStageType.PlayRechallengeLevel2)
+        if (currentStage <= GuideStageType.ChallengeLevel2)
         {
             return true;
         }
@@ -1453,7 +1453,7 @@ public class TutorialGuideManagerIxvoVia : MonoBehaviour
         tutorialConfigData = new List<TutorialStageState>();
         foreach (var value in enums)
         {
-            if ((int)value == (int)GuideStageType.GachaSticker || (int)value == (int)GuideStageType.Finished)
+            if ((int)value == (int)GuideStageType.None || (int)value == (int)GuideStageType.MaxCount)
                 continue;
             tutorialConfigData.Add(new TutorialStageState((GuideStageType)(int)value));
         }
@@ -1476,7 +1476,7 @@ public class TutorialGuideManagerIxvoVia : MonoBehaviour
         var values = Enum.GetNames(typeof (GuideStepType));
         foreach (var value in values)
         {
-            if (value == GuideStepType.ClickAvatar.ToString())
+            if (value == GuideStepType.CharacterButton.ToString())
             {
                 builder.AppendLine(string.Format("{0}{1}{2}", TutorialLoacalize, value,"1") );
                 builder.AppendLine(string.Format("{0}{1}{2}", TutorialLoacalize, value, "2"));
