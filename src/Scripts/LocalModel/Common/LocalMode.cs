@@ -98,6 +98,11 @@ public class LocalMode
         CheckBuy((float)price, currency, onSuccess, shopPoint, onFailed);
     }
 
+    public void CheckBuy(int price, CurrencyType currency, Action onSuccess, int shopPoint = 0, Action onFailed = null)
+    {
+        CheckBuy((float)price, currency, onSuccess, shopPoint, onFailed);
+    }
+
     /// <summary>
     /// Pays <paramref name="price"/> and then calls <paramref name="onSuccess"/>; calls <paramref name="onFailed"/>
     /// when the player cannot pay. Gold and diamonds come from the local account; CNY goes to the

@@ -94,10 +94,10 @@ public class BreakableEnement : Obstacle, IDamageable
 		if (gameData)
 		{
 			var dataSource = gameData.dataSource;
-			var extraScore = dataSource.GetFloatParameter(ModifyDataType.DamageObstacleExtraScore);
+			var extraScore = dataSource.GetFloatParameter(Gravity.IxvoVia.ModifyDataType.DamageObstacleExtraScore);
 			gameData.Score+= extraScore + GameData.CalculateFloatScore(score * multiplier);
 
-			var extraCoin = dataSource.GetFloatParameter(ModifyDataType.DamageObstacleExtraCoin);
+			var extraCoin = dataSource.GetFloatParameter(Gravity.IxvoVia.ModifyDataType.DamageObstacleExtraCoin);
 			gameData.GoldNumber += extraCoin;
 
 			ScoreAddController.Instance.AddScoreItem((int)extraScore);

@@ -848,7 +848,7 @@ public class ChunkManager : MonoBehaviour
 
     void ResetBossChunkQueue(Queue<Chunk> chunkQueue, List<Chunk> sourceData)
     {
-        if (enemyType == EnemySpawner.EnemyType.None)
+        if (enemyType == default(EnemySpawner.EnemyType))
         {
             int index = UnityEngine.Random.Range(0, sourceData.Count);
             chunkQueue.Enqueue(sourceData[index]);
