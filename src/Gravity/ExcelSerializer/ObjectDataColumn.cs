@@ -27,7 +27,7 @@ namespace Gravity.ExcelSerializer
         public T defaultValue;
         public List<Entry> entryList = new List<Entry>();
 
-        public T GetValue(int row)
+        public T GetValue(long row)
         {
             if (entryList != null)
             {

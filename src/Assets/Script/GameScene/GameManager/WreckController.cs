@@ -38,11 +38,6 @@ public class WreckController : MonoBehaviour
         {
             ps.Play();
         }
-        var animator = GetComponentInChildren<Animator>();
-        if (animator != null)
-        {
-            animator.Play(0, 0, 0f);
-        }
         Follow(0f);
     }
 

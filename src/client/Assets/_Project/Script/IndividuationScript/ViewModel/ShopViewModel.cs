@@ -181,7 +181,7 @@ public class ShopViewModel : BindableMonoBehaviour
         {
             #region 加载商店礼包
 
-            if (item.ItemShopType == ShopCategory.Package)
+            if (item.NestedShopItemData.Category == ShopCategory.Package)
             {
                 shopPackageItemList.Add(item);
             }
