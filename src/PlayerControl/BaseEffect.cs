@@ -1,15 +1,14 @@
 using System;
 using Gravity.DataBinding;
-using Framework.Extensions;
 using UnityEngine;
 using UnityEngine.UI;
 
 public abstract class BaseEffect : BindableMonoBehaviour, IParaModifiable
 {
     public ParticleSystem effectFx;
-    public abstract string EffectName
+    public virtual string EffectName
     {
-        get;
+        get { return GetType().Name; }
     }
     [SerializeField]
     private string iconName;
