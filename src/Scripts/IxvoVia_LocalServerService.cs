@@ -452,7 +452,7 @@ namespace Gravity.IxvoVia
 
         public void SetUsername(string name)
         {
-            this.objectiveManager.PostEvent(KPIType.ChangeUserNameCount, 1);
+            this.objectiveManager.PostEvent(KPIType.ChangeUserNameCount);
             if (networkMode == NetworkMode.Offline)
             {
                 clientService.RaiseReplySetUsernameEvent(AccountResult.NeedOnline);
@@ -515,7 +515,7 @@ namespace Gravity.IxvoVia
                     this.objectiveManager.PostEvent(KPIType.BuyBoostPowerUpItemCount, id);
                 }
 
-                objectiveManager.PostEvent(KPIType.BuyAnyShopConsumeProp, 1);
+                objectiveManager.PostEvent(KPIType.BuyAnyShopConsumeProp);
             }
             else if (data.Category == ShopCategory.Package)
             {
@@ -530,14 +530,14 @@ namespace Gravity.IxvoVia
                     }
                     SetPackageFlag(packageData.ItemCategory);
                 }
-                this.objectiveManager.PostEvent(KPIType.BuyPackageCount, 1);
+                this.objectiveManager.PostEvent(KPIType.BuyPackageCount);
 
             }
             else if (data.Category == ShopCategory.Heart)
             {
-                this.objectiveManager.PostEvent(KPIType.BuyHeartCount, 1);
+                this.objectiveManager.PostEvent(KPIType.BuyHeartCount);
             }
-            objectiveManager.PostEvent(KPIType.GoToShopBuyAnyItem, 1);
+            objectiveManager.PostEvent(KPIType.GoToShopBuyAnyItem);
 
             int price = data.IntPrice;
             price = CalculateDiscount(data, price);
@@ -1602,7 +1602,7 @@ namespace Gravity.IxvoVia
 
             SaveDataManager.Instance.SaveDefaultWeapon(characterItemData.ItemID);
             CheckAllCharacterBundleState();
-            this.objectiveManager.PostEvent(KPIType.GetRoleCount, 1);
+            this.objectiveManager.PostEvent(KPIType.GetRoleCount);
 
         }
 
@@ -1668,7 +1668,7 @@ namespace Gravity.IxvoVia
             {
                 inventory.AddPet(petItemData);
                 CheckPetPackageBundleState(petItemData.ItemID);
-                this.objectiveManager.PostEvent(KPIType.GetPetCount, 1);
+                this.objectiveManager.PostEvent(KPIType.GetPetCount);
             }
             else
             {
@@ -5268,7 +5268,7 @@ namespace Gravity.IxvoVia
 
         private void HandleAchievementMissionCompleted(int missionID)
         {
-            this.objectiveManager.PostEvent(KPIType.DoneAchievementTaskCount, 1);
+            this.objectiveManager.PostEvent(KPIType.DoneAchievementTaskCount);
         }
 
         private void HandleTutorialMissionCompleted(int missionID)
@@ -5280,8 +5280,8 @@ namespace Gravity.IxvoVia
 
         private void HandleDailyMissionCompleted(int missionID)
         {
-            this.objectiveManager.PostEvent(KPIType.DoneDailyMissionCount, 1);
-            this.objectiveManager.PostEvent(KPIType.DoneAnyMissionCount, 1);
+            this.objectiveManager.PostEvent(KPIType.DoneDailyMissionCount);
+            this.objectiveManager.PostEvent(KPIType.DoneAnyMissionCount);
         }
 
         private void HandleVipMissionCompleted(VipData vipData)

@@ -78,13 +78,6 @@ namespace UnityEngine
             layers[layer] = new LayerState { nameHash = StringToHash(stateName), startClock = Clock - normalizedTime };
         }
 
-        // Starts the state with this name hash (0: the layer's current state) on the layer, normalizedTime into it.
-        public void Play(int stateNameHash, int layer, float normalizedTime)
-        {
-            var state = GetLayer(Mathf.Max(layer, 0));
-            layers[Mathf.Max(layer, 0)] = new LayerState { nameHash = stateNameHash == 0 ? state.nameHash : stateNameHash, startClock = Clock - normalizedTime };
-        }
-
         // Steps the animator by hand.
         public void Update(float deltaTime)
         {

@@ -597,7 +597,6 @@ public class PanzerBoss : MonoBehaviour, ISlicableTarget, IBossBattleElement, IS
 	public Transform EnemyTransform => transform;
 
     public Vector3 CurrentPosition => transform.position + characterController.center;
-    public AttackBox CurrentAttackBox => cannonAttackConfig.attackBox;
 
     public Vector3 wreckOffset = new Vector3(0f, 4f, 0f);
 

@@ -540,21 +540,21 @@ public class MainMenuViewModel : BindableMonoBehaviour
     private void OpenClearLevelBundle()
     {
         PlayConfirmAudio();
-        PopManager.Instance.PopItemWithNoramlState(PackageCategoryFlag.ClearLevelBundle, null, null);
+        PopManager.Instance.PopItemWithNoramlState(PackageCategoryFlag.ClearLevelBundle);
         AdvertisementViewModel.ViewAd(AdCategory.MainMenuBundle);
     }
 
     private void OpenWeaponBundle()
     {
         PlayConfirmAudio();
-        PopManager.Instance.PopItemWithNoramlState(PackageCategoryFlag.WeaponBundle, null, null);
+        PopManager.Instance.PopItemWithNoramlState(PackageCategoryFlag.WeaponBundle);
         AdvertisementViewModel.ViewAd(AdCategory.MainMenuBundle);
     }
 
     private void OpenSPet()
     {
         PlayConfirmAudio();
-        PopManager.Instance.PopItemWithNoramlState(PackageCategoryFlag.SPetBundle, null, null);
+        PopManager.Instance.PopItemWithNoramlState(PackageCategoryFlag.SPetBundle);
         AdvertisementViewModel.ViewAd(AdCategory.MainMenuBundle);
     }
 
@@ -641,7 +641,7 @@ public class MainMenuViewModel : BindableMonoBehaviour
     private void OpenAllCharacter()
     {
         PlayConfirmAudio();
-        PopManager.Instance.PopItemWithNoramlState(PackageCategoryFlag.AllCharacterBundle, null, null);
+        PopManager.Instance.PopItemWithNoramlState(PackageCategoryFlag.AllCharacterBundle);
 
         AdvertisementViewModel.ViewAd(AdCategory.MainMenuBundle);
     }
@@ -649,7 +649,7 @@ public class MainMenuViewModel : BindableMonoBehaviour
     private void OpenBenefits()
     {
         PlayConfirmAudio();
-        PopManager.Instance.PopItemWithNoramlState(PackageCategoryFlag.BenefitsBundle, null, null);
+        PopManager.Instance.PopItemWithNoramlState(PackageCategoryFlag.BenefitsBundle);
 
         AdvertisementViewModel.ViewAd(AdCategory.MainMenuBundle);
     }
@@ -660,7 +660,7 @@ public class MainMenuViewModel : BindableMonoBehaviour
     private void OpenMaxClearLevelBundle()
     {
         PlayConfirmAudio();
-        PopManager.Instance.PopItemWithNoramlState(PackageCategoryFlag.MaxClearLevelBundle, null, null);
+        PopManager.Instance.PopItemWithNoramlState(PackageCategoryFlag.MaxClearLevelBundle);
 
         AdvertisementViewModel.ViewAd(AdCategory.MainMenuBundle);
     }

@@ -2,7 +2,6 @@ using UnityEngine;
 
 public enum EquipmentSuitSkillGrade
 {
-    Grade_None = 0,
     Grade_A = 1,
     Grade_B = 2,
     Grade_C = 3,

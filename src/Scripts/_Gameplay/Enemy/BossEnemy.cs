@@ -1600,11 +1600,6 @@ public class BossEnemy : MonoBehaviour, IBossBattleElement, ISupportCounter, ICo
         }
     }
 
-    public void ResetBossAI()
-    {
-        if (!IsDead) hsm.ChangeState("IdleState", true);
-    }
-
     public bool IsCountered
     {
         get

@@ -19,8 +19,5 @@ public enum GuideStageType
     /// 挑战第二关
     /// </summary>
     ChallengeLevel2,
-    PlayRechallengeLevel2,
-    MaxCount,
-    GachaSticker,
-    Finished,
+    MaxCount
 }

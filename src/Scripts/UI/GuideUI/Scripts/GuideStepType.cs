@@ -180,6 +180,5 @@ public enum GuideStepType
     /// 前往符文
     /// </summary>
     GoToRunesWay,
-    MaxCount,
-    ClickAvatar,
+    MaxCount
 }

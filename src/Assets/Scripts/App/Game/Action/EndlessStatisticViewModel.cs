@@ -873,7 +873,7 @@ public class EndlessStatisticViewModel : BindableMonoBehaviour {
         }
         foreach (KeyValuePair<KPIType, GameTaskModel> kv in gameDataManager.taskModelDataDic)
         {
-            if(kv.Value.dataType >= KPIType.UpgradeMetalLevel)
+            if(kv.Value.dataType >= KPIType.DiscardWeapon)
             {
                 // skip to TaskDataModel Count
                 break;

@@ -848,7 +848,7 @@ public class ChunkManager : MonoBehaviour
 
     void ResetBossChunkQueue(Queue<Chunk> chunkQueue, List<Chunk> sourceData)
     {
-        if (enemyType == default(EnemySpawner.EnemyType))
+        if (enemyType == EnemySpawner.EnemyType.None)
         {
             int index = UnityEngine.Random.Range(0, sourceData.Count);
             chunkQueue.Enqueue(sourceData[index]);
