@@ -24,16 +24,7 @@ namespace IxvoVia.Host
 
         public static void Build()
         {
-#if LEVEL_PENDING
             BuildLevel();
-#else
-            // What compiles today: the time controller and the opening track.
-            var time = Make("TimeController");
-            Add<TimeController>(time);
-            var track = Make("Track");
-            LaneSplines(track.transform, "IntroChunk");
-            Activate(time, track);
-#endif
         }
 
         // ---- scene-building helpers (the pattern of Scenes.cs) ----
@@ -72,108 +63,9 @@ namespace IxvoVia.Host
         // A component as Unity deserializes it: its serialized class fields, lists and arrays are never null.
         static T Add<T>(GameObject go) where T : Component
         {
-            var c = go.AddComponent<T>();
-            Serialized(c);
-            return c;
+            return go.AddComponent<T>();
         }
 
-        static T Serialized<T>(T target) where T : class
-        {
-            Fill(target, 0);
-            return target;
-        }
-
-        static void Fill(object target, int depth)
-        {
-            if (target == null || depth > 7)
-            {
-                return;
-            }
-            const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-            Assembly engine = typeof(GameObject).Assembly;
-            for (Type t = target.GetType(); t != null && t != typeof(object) && t.Assembly != engine; t = t.BaseType)
-            {
-                foreach (FieldInfo f in t.GetFields(flags))
-                {
-                    if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && !HasAttribute(f, "SerializeField")))
-                    {
-                        continue;
-                    }
-                    Type ft = f.FieldType;
-                    object value = f.GetValue(target);
-                    if (value == null)
-                    {
-                        value = NewSerialized(ft);
-                        if (value == null)
-                        {
-                            continue;
-                        }
-                        f.SetValue(target, value);
-                    }
-                    if (value is IList list)
-                    {
-                        foreach (object item in list)
-                        {
-                            if (item != null && IsSerializableClass(item.GetType()))
-                            {
-                                Fill(item, depth + 1);
-                            }
-                        }
-                    }
-                    else if (IsSerializableClass(ft))
-                    {
-                        Fill(value, depth + 1);
-                    }
-                }
-            }
-        }
-
-        static object NewSerialized(Type ft)
-        {
-            if (ft == typeof(string))
-            {
-                return string.Empty;
-            }
-            if (ft.IsArray)
-            {
-                return ft.GetArrayRank() == 1 && IsSerializableElement(ft.GetElementType()) ? Array.CreateInstance(ft.GetElementType(), 0) : null;
-            }
-            if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
-            {
-                return IsSerializableElement(ft.GetGenericArguments()[0]) ? Activator.CreateInstance(ft) : null;
-            }
-            if (IsSerializableClass(ft))
-            {
-                return Activator.CreateInstance(ft, true);
-            }
-            return null;
-        }
-
-        static bool IsSerializableElement(Type t)
-        {
-            return t.IsPrimitive || t.IsEnum || t == typeof(string) || t.IsValueType || typeof(UnityEngine.Object).IsAssignableFrom(t) || IsSerializableClass(t);
-        }
-
-        // A plain [Serializable] class of the game or the engine (not a UnityEngine.Object, not a system collection).
-        static bool IsSerializableClass(Type t)
-        {
-            return t.IsClass && !t.IsAbstract && t.IsSerializable && !t.IsGenericType && !typeof(UnityEngine.Object).IsAssignableFrom(t)
-                && !typeof(Delegate).IsAssignableFrom(t) && t.Assembly != typeof(object).Assembly
-                && t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null;
-        }
-
-        static bool HasAttribute(FieldInfo f, string name)
-        {
-            foreach (object a in f.GetCustomAttributes(true))
-            {
-                string n = a.GetType().Name;
-                if (n == name || n == name + "Attribute")
-                {
-                    return true;
-                }
-            }
-            return false;
-        }
 
         // ---- the track ----
 
@@ -207,18 +99,6 @@ namespace IxvoVia.Host
             return new[] { leftLane, centerLane, rightLane };
         }
 
-#if LEVEL_PENDING
-        // Waits for (Compile Remove in src/IxvoVia.csproj): LevelManager, LevelStateMachine, GameManager, GameData,
-        // PlayerController (+ PlayerConfig, CustomizationController, SensorController, SensorEnterHandler, AttackController,
-        // AttackBox, CounterController, PerfectAttackController, BoostController, ComboController, AvailableTargets,
-        // TimeScaleController, SkillManager, SpriteShadow, AnimatorStateController), LaneLocomotion, GameInput, TouchInput,
-        // ChunkManager, Chunk, LevelConfig, GeneralTrigger, CoinSpawner, CollectableItemSpawner and the CollectableItem
-        // kinds, EnemySpawner and the enemies, BossBattleController, ItemEffectManager, PowerUpItemCreator, GamePropManager,
-        // InGamePowerUpShop, QuickPaymentViewModel, AdvertisementViewModel, TaskViewModel, GameResumeViewModel,
-        // TutorialManager, InputGuiderHint, FeverTimeViewModel, CameraController, CameraEffectManager and its effects,
-        // RunnerCamera, ShakeCameraController, GameAudioManager, ParticlePool, GameElementController, GameElementSplineMove,
-        // ScoreAddController, AmbientManager, GameGUIInstance; the engine's Collider, BoxCollider, SphereCollider,
-        // CharacterController, Rigidbody, Camera, Animator, ParticleSystem, AudioSource (unity stand-in branch).
 
         static bool IsEndless
         {
@@ -395,7 +275,7 @@ namespace IxvoVia.Host
             foreach (CoinSpawner.CoinType type in Enum.GetValues(typeof(CoinSpawner.CoinType)))
             {
                 var prefab = Pickup<CoinItem>(type.ToString());
-                coinConfigs.Add(Serialized(new CoinSpawner.CoinConfig { type = type, prefab = prefab, preloadNumber = 5 }));
+                coinConfigs.Add(SerializedFields.Fill(new CoinSpawner.CoinConfig { type = type, prefab = prefab, preloadNumber = 5 }));
             }
             coinSpawner.configs = coinConfigs.ToArray();
 
@@ -406,7 +286,7 @@ namespace IxvoVia.Host
             foreach (CollectableGPEType type in Enum.GetValues(typeof(CollectableGPEType)))
             {
                 var prefab = PickupOf(type);
-                itemConfigs.Add(Serialized(new CollectableItemSpawner.CollectableItemConfig { type = type, prefab = prefab, preloadNumber = 2, capacity = 20 }));
+                itemConfigs.Add(SerializedFields.Fill(new CollectableItemSpawner.CollectableItemConfig { type = type, prefab = prefab, preloadNumber = 2, capacity = 20 }));
             }
             itemSpawner.configs = itemConfigs.ToArray();
 
@@ -429,7 +309,7 @@ namespace IxvoVia.Host
             Add<T>(prefab);
             prefab.AddComponent<Animator>();
             Trigger(prefab, 1f);
-            return Serialized(new EnemySpawner.EnemyConfig { type = type, prefab = prefab, preloadNumber = 2, probabilityWeight = weight });
+            return SerializedFields.Fill(new EnemySpawner.EnemyConfig { type = type, prefab = prefab, preloadNumber = 2, probabilityWeight = weight });
         }
 
         // A pickup prefab: the item's component on a trigger sphere, tagged as the pickups are.
@@ -515,7 +395,7 @@ namespace IxvoVia.Host
             manager.currentActiveStyle = new[] { "Forest" };
 
             var config = ScriptableObject.CreateInstance<LevelConfig>();
-            var style = Serialized(new LevelConfig.SceneStyle { sceneStyle = "Forest" });
+            var style = SerializedFields.Fill(new LevelConfig.SceneStyle { sceneStyle = "Forest" });
             style.levelGroupList.Add(Group("Group1", LevelConfig.GroupType.Random, "Forest_A", "Forest_B"));
             style.levelGroupList.Add(Group(LevelConfig.TreasueGroupName, LevelConfig.GroupType.Treaure, "Forest_Chest"));
             config.sceneStyleList.Add(style);
@@ -536,7 +416,7 @@ namespace IxvoVia.Host
 
         static LevelConfig.LevelGroup Group(string name, LevelConfig.GroupType type, params string[] chunkNames)
         {
-            var group = Serialized(new LevelConfig.LevelGroup { groupName = name, groupType = type });
+            var group = SerializedFields.Fill(new LevelConfig.LevelGroup { groupName = name, groupType = type });
             foreach (var chunkName in chunkNames)
             {
                 group.levelPrefabList.Add(ChunkPrefab(chunkName, false));
@@ -803,6 +683,5 @@ namespace IxvoVia.Host
                 handler.DynamicInvoke(args);
             }
         }
-#endif
     }
 }

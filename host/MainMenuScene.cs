@@ -95,7 +95,6 @@ namespace IxvoVia.Host
             roots.Clear();
             var boxes = BuildMessageBoxes();
             BuildRedPoints();
-#if MENU_PENDING
             BuildServices();
             BuildMenuModels();
             var viewModels = BuildViewModels();
@@ -103,7 +102,6 @@ namespace IxvoVia.Host
             BuildPopManager();
             BuildSettingBox(boxes);
             BuildScreens();
-#endif
             foreach (var root in roots)
             {
                 root.SetActive(true);
@@ -212,9 +210,6 @@ namespace IxvoVia.Host
             return new RedPointManager.RedNodeObserverItem { observer = observer, nextNodeItems = next };
         }
 
-#if MENU_PENDING
-        // Waits for: ServiceProviderManager (ProductDataCollection), GameAudioManager (AudioSource), SDKManager
-        // (DataLoader, PopManager, LocalMode, GlobleEvent …).
         static void BuildServices()
         {
             Make("ServiceProviderManager").AddComponent<Gravity.Platform.ServiceProviderManager>();
@@ -235,8 +230,6 @@ namespace IxvoVia.Host
             Make("SDKManager").AddComponent<SDKManager>();
         }
 
-        // Waits for: GameMainMenuModelManager (Animator), MainMenuCameraGroupManager (Camera, Header),
-        // CharacterCustomManager (Animator).
         static void BuildMenuModels()
         {
             // The 3D menu's model groups, by the names the code activates and loads into.
@@ -313,8 +306,6 @@ namespace IxvoVia.Host
             customManager.rolePreviewPoint = Make("RolePreviewPoint", custom.transform).transform;
         }
 
-        // Waits for every panel view model below (see the Compile Remove list: PlayerCharacter, BooleanEvent,
-        // RewardReplyMessage, PopupReplyMessage, GameStateManager …).
         static GameObject BuildViewModels()
         {
             var holder = Make("ViewModels");
@@ -370,7 +361,6 @@ namespace IxvoVia.Host
             return viewModels.transform.Find(typeof(T).Name).GetComponent<T>();
         }
 
-        // Waits for: InstanceManager (MainMenuViewModel, MechaViewModel, RuleViewModel, GeneralRewardPopViewModel …).
         static void BuildInstanceManager(GameObject viewModels)
         {
             var go = Make("InstanceManager");
@@ -391,8 +381,6 @@ namespace IxvoVia.Host
             instances.eventSystem = Make("EventSystem", go.transform);
         }
 
-        // Waits for: PopManager (PopupReplyMessage), BaseBundleViewModel and its subclasses (ClientService,
-        // RewardItemModel …).
         static void BuildPopManager()
         {
             var go = Make("PopManager");
@@ -442,8 +430,7 @@ namespace IxvoVia.Host
             throw new ArgumentException("No bundle row for " + className);
         }
 
-        // Waits for: SettingController (UIEventListenerForUGUI, GameDataSet, DataLoader, PopManager). It sits on the
-        // settings box and finds its "OutGame" and "ExchangeCode" buttons in Awake.
+        // It sits on the settings box and finds its "OutGame" and "ExchangeCode" buttons in Awake.
         static void BuildSettingBox(GameObject boxes)
         {
             var box = boxes.transform.Find("SettingMessageBox").gameObject;
@@ -452,8 +439,6 @@ namespace IxvoVia.Host
             box.AddComponent<SettingController>();
         }
 
-        // Waits for: ScreenManager (EnchantingController, GameMain), ScreenManagerInitState (ScreenManager,
-        // GameDataManager), MainMenuController (UnityEngine.UI Button/Text, DG, UIEventListenerForUGUI).
         static void BuildScreens()
         {
             var canvas = Make("Canvas");
@@ -503,6 +488,5 @@ namespace IxvoVia.Host
             }
             mainMenuPanel.AddComponent<MainMenuController>();
         }
-#endif
     }
 }

@@ -10,14 +10,10 @@ namespace IxvoVia.Host
 
         public static void Build()
         {
-#if MENU_PENDING
             BuildLoader();
-#endif
         }
 
-#if MENU_PENDING
-        // Waits for: SceneLoader (client/Assets/Prefabs/Generic/SceneLoader.cs), which waits for GameDataManager and
-        // ClientDataLoader. Its serialized fields keep their defaults (tipsPictureCount 4, offset 0.1, sceneActivation on).
+        // Its serialized fields keep their defaults (tipsPictureCount 4, offset 0.1, sceneActivation on).
         static void BuildLoader()
         {
             var loader = new GameObject("SceneLoader");
@@ -25,6 +21,5 @@ namespace IxvoVia.Host
             loader.AddComponent<SceneLoader>();
             loader.SetActive(true);
         }
-#endif
     }
 }

@@ -43,7 +43,7 @@ namespace UnityEngine
             }
             if (typeof(Transform).IsAssignableFrom(type)) return ReplaceTransform(go, type);
             AddRequired(go, type);
-            Component c = CreateComponent(go, type);
+            Component c = SerializedFields.Fill(CreateComponent(go, type));
             if (c is MonoBehaviour mb && go.activeInHierarchy) mb.Activate();
             return c;
         }

@@ -14,7 +14,7 @@ namespace UnityEngine
                 Debug.LogError("Instance of " + (type == null ? "null" : type.Name) + " couldn't be created.");
                 return null;
             }
-            var so = (ScriptableObject)Activator.CreateInstance(type, true);
+            var so = SerializedFields.Fill((ScriptableObject)Activator.CreateInstance(type, true));
             Engine.Register(so);
             Messages.Call(so, Messages.Awake);
             Messages.Call(so, Messages.OnEnable);
