@@ -212,8 +212,7 @@ namespace IxvoVia.Host
 
         static void BuildServices()
         {
-            Make("ServiceProviderManager").AddComponent<Gravity.Platform.ServiceProviderManager>();
-
+            // ServiceProviderManager and SDKManager stay from the startup scene's GameSystem.
             // GameAudioManager: an AudioSource child per AudioName (its Awake reads each child's AudioSource);
             // baseAudioPrefab is instantiated for overlapping sounds.
             var audio = Make("GameAudioManager");
@@ -226,8 +225,6 @@ namespace IxvoVia.Host
             baseAudio.AddComponent<AudioSource>();
             audioManager.baseAudioPrefab = baseAudio;
 
-            // Named so that the Android side's UnitySendMessage("SDKManager", …) finds it.
-            Make("SDKManager").AddComponent<SDKManager>();
         }
 
         static void BuildMenuModels()

@@ -81,30 +81,63 @@ namespace IxvoVia.Host
             var master = Make("MasterServer");
             master.AddComponent<MasterServer>().cdnUrl = CdnUrl;
 
+            // The splash's screens: the splash, then the info panel that Continue enters.
+            var canvas = Make("Canvas");
+            var screens = canvas.AddComponent<ScreenManager>();
+            screens.startState = "Splash";
+            screens.panels = new[] { Make("SplashPanel", canvas.transform), Make("InfoPanel", canvas.transform) };
+            screens.screenStates = new[] { Screen("Splash", screens.panels[0]), Screen("InfoPanel", screens.panels[1]) };
+
             var boxes = Make("MessageBoxManager");
             boxes.AddComponent<MessageBoxManager>();
             Make(MessageBoxName, boxes.transform);
 
-            // The startup tasks, run in order by StartupController.
+            // Kept across scene loads by TutorialGuideManagerIxvoVia, with SDKManager (named "GameSystem" for the
+            // Android side's callbacks) and the store that GameLogin wakes.
+            var system = Make("GameSystem");
+            var tutorial = system.AddComponent<TutorialGuideManagerIxvoVia>();
+            system.AddComponent<SDKManager>();
+            tutorial.mask = Make("Mask", system.transform).AddComponent<UnityEngine.UI.Image>();
+            Make("Skip", system.transform).AddComponent<UnityEngine.UI.Button>();
+            var store = Make("Store", system.transform);
+            store.SetActive(false);
+            store.AddComponent<Gravity.Platform.ServiceProviderManager>();
+
+            // The startup tasks, run in order by StartupController once the splash's Continue has loaded the config.
             var startUp = Make("StartUp");
             var tasks = new List<StartupController.TaskConfig>();
+            var dummy = Task<DummyTask>(startUp, "DummyTask", tasks);
+            dummy.stepNumber = 5;
+            dummy.duration = 0.5f;
             Task<DownloadConfigTask>(startUp, "DownloadConfigTask", tasks);
             var patch = Task<CheckPatchTask>(startUp, "CheckPatchTask", tasks);
             patch.bundleUri = "ixvovia/bundles";
             patch.messageBoxName = MessageBoxName;
             var preload = Task<DataPreloadTask>(startUp, "DataPreloadTask", tasks);
             preload.messageBoxName = MessageBoxName;
-            preload.dataList = new List<DataPreloadTask.DataItem>();
             foreach (var data in PreloadedData)
             {
                 preload.dataList.Add(new DataPreloadTask.DataItem { path = data.Key, typeName = data.Value });
             }
             Task<VerifyGameDoc>(startUp, "VerifyGameDoc", tasks).messageBoxName = MessageBoxName;
-            var dummy = Task<DummyTask>(startUp, "DummyTask", tasks);
-            dummy.stepNumber = 5;
-            dummy.duration = 0.5f;
+            var login = Task<GameLogin>(startUp, "GameLogin", tasks);
+            login.serverList = new List<string> { ServerAddress };
+            login.store = store;
+            login.messageBoxName = MessageBoxName;
+            login.loadingTask = Task<SceneLoadingTask>(startUp, "SceneLoadingTask", tasks);
             startUp.AddComponent<StartupController>().configs = tasks.ToArray();
-            Activate(master, boxes, startUp);
+
+            var splash = Make("SplashScene");
+            var controller = splash.AddComponent<SplashSceneController>();
+            controller.startUp = startUp;
+            controller.actions = new[] { new SplashSceneController.Action { duration = 1f, function = SplashSceneController.Function.ChangeMenu, stringValue = "Splash" } };
+
+            Activate(master, canvas, boxes, system, splash);
+        }
+
+        static ScreenManager.ScreenState Screen(string name, GameObject panel)
+        {
+            return new ScreenManager.ScreenState { name = name, panels = new List<GameObject> { panel } };
         }
     }
 }

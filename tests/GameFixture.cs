@@ -30,6 +30,14 @@ namespace IxvoVia.Tests
             }
         }
 
+        // Starts the game as a user does: the start, then the splash's Continue, then game time for the startup tasks.
+        protected static void StartGame(float seconds = 20f)
+        {
+            Program.Start();
+            new Clicks(TextWriter.Null).Run("SplashSceneController.ContinueCommand");
+            Program.Run(seconds);
+        }
+
         protected static T Find<T>() where T : UnityEngine.Object
         {
             return UnityEngine.Object.FindObjectOfType<T>();

@@ -18,7 +18,7 @@ namespace IxvoVia.Tests
             Console.SetOut(log);
             try
             {
-                Program.Start();
+                StartGame();
             }
             finally
             {
@@ -26,12 +26,13 @@ namespace IxvoVia.Tests
             }
             var startup = Find<StartupController>();
             var started = log.ToString().Split('\n').Where(l => l.StartsWith("Start next task ")).Select(l => l.Substring(16).Trim());
-            Assert.Equal(startup.configs.Select(c => c.worker.name), started);
-            foreach (var config in startup.configs)
+            var names = startup.configs.Select(c => c.worker.name).ToList();
+            Assert.Equal(names.Take(started.Count()), started);
+            Assert.Contains("GameLogin", started);
+            foreach (var config in startup.configs.TakeWhile(c => c.worker.name != "GameLogin"))
             {
                 Assert.True(config.worker.GetComponent<ITask>().IsDone, config.worker.name);
             }
-            Assert.Equal(1f, PropertyPath.Resolve(BindingManager.Instance, "Startup.Progress"));
             Assert.NotEmpty(DataManager.Instance.Load<MechaItemContainer>("Common/MechaItemData").MechaItems);
         }
     }

@@ -1,4 +1,5 @@
 // Stand-in for the Unity engine's WWW (reads file:// URLs and paths from disk; http(s) fails as with no network).
+// As a download, it is done from the frame after the one that started it.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,10 +12,12 @@ namespace UnityEngine
         byte[] m_Bytes = new byte[0];
         string m_Error;
         bool m_Done;
+        readonly int m_StartFrame;
 
         public WWW(string url)
         {
             m_Url = url;
+            m_StartFrame = Time.frameCount;
             Fetch();
         }
 
@@ -60,16 +63,16 @@ namespace UnityEngine
         }
 
         public string url => m_Url;
-        public bool isDone => m_Done;
-        public float progress => m_Done ? 1f : 0f;
-        public float uploadProgress => m_Done ? 1f : 0f;
+        public bool isDone => m_Done && Time.frameCount > m_StartFrame;
+        public float progress => isDone ? 1f : 0f;
+        public float uploadProgress => isDone ? 1f : 0f;
         public string error => m_Error;
         public byte[] bytes => m_Error == null ? m_Bytes : new byte[0];
         public int bytesDownloaded => bytes.Length;
         public string text => m_Error == null ? TextAsset.DecodeText(m_Bytes) : "";
         public Dictionary<string, string> responseHeaders => new Dictionary<string, string>();
 
-        public override bool keepWaiting => !m_Done;
+        public override bool keepWaiting => !isDone;
 
         public void Dispose() { }
 
