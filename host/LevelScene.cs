@@ -21,6 +21,7 @@ namespace IxvoVia.Host
         public const float ChunkLength = 60f;
         public const float PointSpacing = 20f;
         public const int StoryChunkCount = 4;
+        public const string GroundLayer = "Ground";
 
         public static void Build()
         {
@@ -449,6 +450,13 @@ namespace IxvoVia.Host
             box.center = new Vector3(0f, 1f, 1f);
             box.size = new Vector3(LaneWidth * 3f, 2f, 1f);
 
+            // The road: a solid box under the three lanes, its top at the lanes' height, on the ground layer.
+            var ground = Make("Ground", go.transform);
+            ground.layer = LayerMask.NameToLayer(GroundLayer);
+            var road = ground.AddComponent<BoxCollider>();
+            road.center = new Vector3(0f, -0.5f, ChunkLength / 2f);
+            road.size = new Vector3(LaneWidth * 4f, 1f, ChunkLength);
+
             var spawn = Make("CoinSpawnPoint", go.transform, new Vector3(0f, 0f, ChunkLength / 2f));
             spawn.tag = "CoinSpawnPoint";
             Trigger(spawn, 1f);
@@ -503,6 +511,7 @@ namespace IxvoVia.Host
             player.customization.airAttackFxPoint = Make("AirAttackFxPoint", model.transform).transform;
             player.customization.springAttachPoint = Make("SpringAttachPoint", model.transform).transform;
             PrepareModels(player.customization);
+            PrepareSkills();
             Add<SpriteShadow>(Make("Shadow", root.transform));
 
             player.blockSensor = Sensor(root.transform, "BlockSensor", new Vector3(0f, 1f, 0.8f), "Block", "Enemy");
@@ -516,6 +525,22 @@ namespace IxvoVia.Host
             player.rollingConfig.colliderCenter = new Vector3(0f, 0.5f, 0f);
             player.rollingConfig.duration = 0.8f;
             player.impactConfig.attackBox = Add<AttackBox>(Make("ImpactAttackBox", root.transform));
+            player.skillManager.transformSkill = Add<TransformSkill>(Make("TransformSkill", root.transform));
+            player.attackController.targetSensor = Sensor(root.transform, "TargetSensor", new Vector3(0f, 1f, 10f), "Enemy", "FlyingEnemy");
+            player.counterController.counterTargetSensor = Sensor(root.transform, "CounterTargetSensor", new Vector3(0f, 1f, 4f), "Enemy");
+            player.counterController.counterPerfectTimeScale = Add<TimeScaleController>(Make("CounterPerfectTimeScale", root.transform));
+            player.counterController.counterTimeScale = Add<TimeScaleController>(Make("CounterTimeScale", root.transform));
+            player.counterController.multipleTouchTimeScale = Add<TimeScaleController>(Make("MultipleTouchTimeScale", root.transform));
+            player.perfectAttackController.timeController = Add<TimeScaleController>(Make("PerfectAttackTimeScale", root.transform));
+            player.boostController.attackBox = PlayerAttackBox(root.transform, "BoostAttackBox");
+            player.boostController.gaintAttackBox = PlayerAttackBox(root.transform, "GaintAttackBox");
+            player.boostController.accelerationAttackBox = PlayerAttackBox(root.transform, "AccelerationAttackBox");
+            player.availableTargets.attackSensor = Sensor(root.transform, "AttackSensor", new Vector3(0f, 1f, 6f), "Enemy");
+            player.availableTargets.airAttackSensor = Sensor(root.transform, "AirAttackSensor", new Vector3(0f, 4f, 6f), "FlyingEnemy");
+            player.attributeConfig.attackBoxs = new[] { player.rollingConfig.attackBox, player.impactConfig.attackBox, player.boostController.attackBox };
+            player.attributeConfig.sliceAttackBox = player.availableTargets;
+            player.attributeConfig.counterAttackBox = player.counterController;
+            player.availableTargets.tutorialModeSliceTargetSensor = Sensor(root.transform, "TutorialSliceTargetSensor", new Vector3(0f, 1f, 6f), "Enemy");
 
             var fx = Make("Fx", root.transform).transform;
             foreach (FieldInfo f in typeof(PlayerController).GetFields(BindingFlags.Instance | BindingFlags.Public))
@@ -533,7 +558,9 @@ namespace IxvoVia.Host
             move.moveSpeed = 10f;
             move.boostMoveSpeed = 20f;
             move.forwardAcceleration = 1f;
-            move.gravitySpeed = 20f;
+            move.gravitySpeed = -20f;
+            move.impactSpeed = -30f;
+            player.groundLayerMask = LayerMask.GetMask(GroundLayer);
             move.switchDuration = 0.25f;
             move.switchInputDetectTime = 0.2f;
             move.inputTTL = 0.3f;
@@ -546,8 +573,9 @@ namespace IxvoVia.Host
             return root;
         }
 
-        // The models that CustomizationController loads from Resources carry the art's Animator and
-        // AnimatorStateController; the blank stand-in of each gets them here, as the model prefab held them.
+        // The models that CustomizationController loads from Resources carry the art: the Animator and
+        // AnimatorStateController, a body Renderer, and (characters and mechas) the CharactorCustomer with its bullets;
+        // the blank stand-in of each gets them here, as the model prefab held them.
         static void PrepareModels(CustomizationController customization)
         {
             var names = new List<string>();
@@ -564,11 +592,99 @@ namespace IxvoVia.Host
             {
                 names.Add("CharacterPrefabs/" + name);
             }
+            var bullet = BulletPrefab("Bullets/NormalBullet");
+            var mechaBullet = BulletPrefab("Bullets/MechaBullet");
+            var missile = BulletPrefab("Bullets/Missile");
             foreach (string path in names)
             {
-                Resources.Load<Animator>(path);
-                Resources.Load<AnimatorStateController>(path);
+                var model = Model(path);
+                var customer = model.GetComponent<CharactorCustomer>() ?? model.AddComponent<CharactorCustomer>();
+                customer.normalBullet = bullet;
+                customer.mechaBullet = mechaBullet;
+                customer.missile = missile;
             }
+            if (bag != null && bag.CurrentPetItem != null)
+            {
+                Model("PetPrefabs/" + bag.CurrentPetItem.AssetName);
+            }
+        }
+
+        // The active skills of the equipped character and mecha, loaded from Resources/Skill/<SkillType> by
+        // SkillManager: each blank template gets the skill class that the skill's name stands for.
+        static readonly Dictionary<Gravity.IxvoVia.SkillType, Type> SkillClasses = new Dictionary<Gravity.IxvoVia.SkillType, Type>
+        {
+            { Gravity.IxvoVia.SkillType.RedDragonSkill, typeof(FurySkill) },
+            { Gravity.IxvoVia.SkillType.GoldDragonSkill, typeof(ShootAttackSkill) },
+            { Gravity.IxvoVia.SkillType.EarthDragonSkill, typeof(RocketTubeSkill) },
+            { Gravity.IxvoVia.SkillType.WaterDragonSkill, typeof(BeamSkill) },
+            { Gravity.IxvoVia.SkillType.LightDragonSkill, typeof(ContinousAttackSkill) },
+        };
+
+        static void PrepareSkills()
+        {
+            var bag = BagManager.Instance;
+            if (bag == null || bag.SkillOwnerList == null)
+            {
+                return;
+            }
+            foreach (var owner in bag.SkillOwnerList)
+            {
+                if (owner == null || owner.ActiveSkill == null)
+                {
+                    continue;
+                }
+                Type type;
+                var name = owner.ActiveSkill.ActiveSkillEffectName;
+                if (!SkillClasses.TryGetValue(name, out type))
+                {
+                    type = typeof(BoostCharacterSkill);
+                }
+                var prefab = Resources.Load<GameObject>("Skill/" + name);
+                if (prefab.GetComponent<BaseSkill>() == null)
+                {
+                    prefab.AddComponent(type);
+                }
+            }
+        }
+
+        // A model template from Resources with its Animator, AnimatorStateController and a body Renderer.
+        static GameObject Model(string path)
+        {
+            var model = Resources.Load<GameObject>(path);
+            Resources.Load<Animator>(path);
+            Resources.Load<AnimatorStateController>(path);
+            if (model.GetComponentInChildren<Renderer>(true) == null)
+            {
+                var body = new GameObject("Body");
+                body.transform.SetParent(model.transform, false);
+                body.AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null);
+            }
+            return model;
+        }
+
+        static GameObject BulletPrefab(string path)
+        {
+            var prefab = Resources.Load<GameObject>(path);
+            if (prefab.GetComponent<Bullet>() == null)
+            {
+                prefab.AddComponent<Bullet>();
+                var sphere = prefab.AddComponent<SphereCollider>();
+                sphere.isTrigger = true;
+                sphere.radius = 0.3f;
+            }
+            return prefab;
+        }
+
+        // One of the player's attack boxes: a trigger box that hurts what carries the enemy tags.
+        static AttackBox PlayerAttackBox(Transform parent, string name)
+        {
+            var go = Make(name, parent, new Vector3(0f, 1f, 1f));
+            var box = go.AddComponent<BoxCollider>();
+            box.isTrigger = true;
+            box.size = new Vector3(LaneWidth, 2f, 2f);
+            var attack = Add<AttackBox>(go);
+            attack.targetTags = new[] { "Enemy", "FlyingEnemy" };
+            return attack;
         }
 
         // A sensor: a kinematic trigger box whose SensorEnterHandler hands the engine's trigger calls to the
