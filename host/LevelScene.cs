@@ -180,6 +180,11 @@ namespace IxvoVia.Host
             gui.counterZone = Make("CounterZone", root.transform).transform;
             gui.effectRoot = Make("EffectRoot", root.transform).transform;
             gui.skillButton = Make("SkillButton", root.transform);
+            Make("Progress", gui.skillButton.transform).AddComponent<UnityEngine.UI.Image>();
+            Make("SkillIcon", gui.skillButton.transform).AddComponent<UnityEngine.UI.Image>();
+            Make("UI_Change_huo", gui.skillButton.transform).AddComponent<ParticleSystem>();
+            Make("UI_Trail_Skill", gui.skillButton.transform).AddComponent<ParticleSystem>();
+            Add<PlayerSkill>(gui.skillButton);
             gui.pauseButton = Make("PauseButton", root.transform);
 
             var models = Make("ViewModels", root.transform).transform;
@@ -307,10 +312,59 @@ namespace IxvoVia.Host
         {
             var prefab = Prefab(type.ToString());
             prefab.tag = tag;
-            Add<T>(prefab);
-            prefab.AddComponent<Animator>();
-            Trigger(prefab, 1f);
+            var body = prefab.AddComponent<CharacterController>();
+            body.center = new Vector3(0f, 1f, 0f);
+            var enemy = Add<T>(prefab);
+            EnemyModel(prefab.transform);
+            Parts(enemy, "Player");
             return SerializedFields.Fill(new EnemySpawner.EnemyConfig { type = type, prefab = prefab, preloadNumber = 2, probabilityWeight = weight });
+        }
+
+        // An enemy's model: its Animator and AnimatorStateController with a body Renderer under them.
+        static void EnemyModel(Transform parent)
+        {
+            var model = Make("Model", parent);
+            model.AddComponent<Animator>();
+            Add<AnimatorStateController>(model);
+            Make("Body", model.transform).AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null);
+        }
+
+        // The parts that a prefab held as its own children, one per serialized reference of the component left empty:
+        // sensors and attack boxes (trigger boxes aimed at the given tags), its LaneLocomotion, its particle systems
+        // and time-scale helpers, each named after the field.
+        static void Parts(Component owner, params string[] targetTags)
+        {
+            var root = owner.transform;
+            foreach (FieldInfo f in owner.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+            {
+                var current = f.GetValue(owner) as UnityEngine.Object;
+                if (current)
+                {
+                    continue;
+                }
+                if (f.FieldType == typeof(SensorController))
+                {
+                    f.SetValue(owner, Sensor(root, f.Name, new Vector3(0f, 1f, -4f), targetTags));
+                }
+                else if (f.FieldType == typeof(AttackBox))
+                {
+                    var box = PlayerAttackBox(root, f.Name);
+                    box.targetTags = targetTags;
+                    f.SetValue(owner, box);
+                }
+                else if (f.FieldType == typeof(LaneLocomotion))
+                {
+                    f.SetValue(owner, owner.GetComponent<LaneLocomotion>() ?? Add<LaneLocomotion>(owner.gameObject));
+                }
+                else if (f.FieldType == typeof(ParticleSystem))
+                {
+                    f.SetValue(owner, Make(f.Name, root).AddComponent<ParticleSystem>());
+                }
+                else if (f.FieldType == typeof(TimeScaleController))
+                {
+                    f.SetValue(owner, Add<TimeScaleController>(Make(f.Name, root)));
+                }
+            }
         }
 
         // A pickup prefab: the item's component on a trigger sphere, tagged as the pickups are.
@@ -495,6 +549,7 @@ namespace IxvoVia.Host
             player.attributeConfig = Add<PlayerConfig>(root);
             player.skillManager = Add<SkillManager>(root);
             player.attackController = Add<AttackController>(root);
+            player.attackController.owner = player;
             player.counterController = Add<CounterController>(root);
             player.perfectAttackController = Add<PerfectAttackController>(root);
             player.boostController = Add<BoostController>(root);
@@ -642,7 +697,7 @@ namespace IxvoVia.Host
                 var prefab = Resources.Load<GameObject>("Skill/" + name);
                 if (prefab.GetComponent<BaseSkill>() == null)
                 {
-                    prefab.AddComponent(type);
+                    Parts(prefab.AddComponent(type), "Enemy", "FlyingEnemy");
                 }
             }
         }
