@@ -129,7 +129,9 @@ namespace IxvoVia.Host
             var track = BuildTrack(out Chunk introChunk);
             var player = BuildPlayer(introChunk);
             var tutorial = BuildTutorial();
-            Activate(managers, gameData, gui, cameraRig, audio, spawners, input, track, player, tutorial);
+            var contacts = Make("TriggerContacts");
+            contacts.AddComponent<TriggerContacts>();
+            Activate(managers, gameData, gui, cameraRig, audio, spawners, input, track, player, tutorial, contacts);
         }
 
         // LevelManager, LevelStateMachine, GameManager, TimeController, the element pool and the fx pool.
@@ -184,6 +186,7 @@ namespace IxvoVia.Host
             Make("SkillIcon", gui.skillButton.transform).AddComponent<UnityEngine.UI.Image>();
             Make("UI_Change_huo", gui.skillButton.transform).AddComponent<ParticleSystem>();
             Make("UI_Trail_Skill", gui.skillButton.transform).AddComponent<ParticleSystem>();
+            gui.skillButton.AddComponent<UnityEngine.UI.Image>();
             Add<PlayerSkill>(gui.skillButton);
             gui.pauseButton = Make("PauseButton", root.transform);
 
@@ -507,6 +510,7 @@ namespace IxvoVia.Host
             // The road: a solid box under the three lanes, its top at the lanes' height, on the ground layer.
             var ground = Make("Ground", go.transform);
             ground.layer = LayerMask.NameToLayer(GroundLayer);
+            ground.tag = "Ground";
             var road = ground.AddComponent<BoxCollider>();
             road.center = new Vector3(0f, -0.5f, ChunkLength / 2f);
             road.size = new Vector3(LaneWidth * 4f, 1f, ChunkLength);
@@ -574,12 +578,12 @@ namespace IxvoVia.Host
             player.enemySensor = Sensor(root.transform, "EnemySensor", new Vector3(0f, 1f, 8f), "Enemy", "FlyingEnemy");
             player.footObstacleSensor = Sensor(root.transform, "FootObstacleSensor", new Vector3(0f, 0.2f, 0.5f), "Block");
 
-            player.rollingConfig.attackBox = Add<AttackBox>(Make("RollingAttackBox", root.transform));
+            player.rollingConfig.attackBox = PlayerAttackBox(root.transform, "RollingAttackBox");
             player.rollingConfig.attackSensor = Sensor(root.transform, "RollingAttackSensor", new Vector3(0f, 0.5f, 1f), "Enemy");
             player.rollingConfig.colliderHeight = 1f;
             player.rollingConfig.colliderCenter = new Vector3(0f, 0.5f, 0f);
             player.rollingConfig.duration = 0.8f;
-            player.impactConfig.attackBox = Add<AttackBox>(Make("ImpactAttackBox", root.transform));
+            player.impactConfig.attackBox = PlayerAttackBox(root.transform, "ImpactAttackBox");
             player.skillManager.transformSkill = Add<TransformSkill>(Make("TransformSkill", root.transform));
             player.attackController.targetSensor = Sensor(root.transform, "TargetSensor", new Vector3(0f, 1f, 10f), "Enemy", "FlyingEnemy");
             player.counterController.counterTargetSensor = Sensor(root.transform, "CounterTargetSensor", new Vector3(0f, 1f, 4f), "Enemy");
@@ -617,6 +621,7 @@ namespace IxvoVia.Host
             move.impactSpeed = -30f;
             player.groundLayerMask = LayerMask.GetMask(GroundLayer);
             move.switchDuration = 0.25f;
+            move.emotionConfig = new[] { new RandomAnimationConfig { animationTriggerName = "Emotion", probabilityWeight = 1f } };
             move.switchInputDetectTime = 0.2f;
             move.inputTTL = 0.3f;
             player.jumpConfig.jumpTime = 0.6f;
@@ -730,10 +735,13 @@ namespace IxvoVia.Host
             return prefab;
         }
 
-        // One of the player's attack boxes: a trigger box that hurts what carries the enemy tags.
+        // One of the player's attack boxes: a kinematic trigger box that hurts what carries the enemy tags.
         static AttackBox PlayerAttackBox(Transform parent, string name)
         {
             var go = Make(name, parent, new Vector3(0f, 1f, 1f));
+            var body = go.AddComponent<Rigidbody>();
+            body.isKinematic = true;
+            body.useGravity = false;
             var box = go.AddComponent<BoxCollider>();
             box.isTrigger = true;
             box.size = new Vector3(LaneWidth, 2f, 2f);
@@ -853,6 +861,73 @@ namespace IxvoVia.Host
             {
                 handler.DynamicInvoke(args);
             }
+        }
+    }
+
+    // The physics engine's trigger pass, once a frame after the scripts have moved things: each moving collider (one
+    // with a rigidbody, or a CharacterController) and each other collider, one of them a trigger, whose world bounds
+    // meet get OnTriggerEnter on the frame they start to meet and OnTriggerExit on the frame they part.
+    public class TriggerContacts : MonoBehaviour
+    {
+        readonly HashSet<KeyValuePair<Collider, Collider>> touching = new HashSet<KeyValuePair<Collider, Collider>>();
+
+        void LateUpdate()
+        {
+            var colliders = new List<Collider>();
+            foreach (Collider c in FindObjectsOfType<Collider>())
+            {
+                if (c.enabled)
+                {
+                    colliders.Add(c);
+                }
+            }
+            var now = new HashSet<KeyValuePair<Collider, Collider>>();
+            foreach (Collider mover in colliders)
+            {
+                Rigidbody body = mover.attachedRigidbody;
+                if (body == null && !(mover is CharacterController))
+                {
+                    continue;
+                }
+                Bounds a = mover.bounds;
+                foreach (Collider other in colliders)
+                {
+                    if (other == mover || (!mover.isTrigger && !other.isTrigger))
+                    {
+                        continue;
+                    }
+                    Rigidbody otherBody = other.attachedRigidbody;
+                    if (otherBody != null && otherBody == body)
+                    {
+                        continue;
+                    }
+                    // A pair of two movers is met once, from the side of the lower instance id.
+                    if ((otherBody != null || other is CharacterController) && other.GetInstanceID() < mover.GetInstanceID())
+                    {
+                        continue;
+                    }
+                    if (a.Intersects(other.bounds))
+                    {
+                        now.Add(new KeyValuePair<Collider, Collider>(mover, other));
+                    }
+                }
+            }
+            foreach (var pair in now)
+            {
+                if (!touching.Contains(pair))
+                {
+                    LevelScene.Touch(pair.Key, pair.Value);
+                }
+            }
+            foreach (var pair in touching)
+            {
+                if (!now.Contains(pair) && pair.Key && pair.Value)
+                {
+                    LevelScene.Leave(pair.Key, pair.Value);
+                }
+            }
+            touching.Clear();
+            touching.UnionWith(now);
         }
     }
 }
