@@ -454,7 +454,7 @@ namespace IxvoVia.Host
 
             var config = ScriptableObject.CreateInstance<LevelConfig>();
             var style = SerializedFields.Fill(new LevelConfig.SceneStyle { sceneStyle = "Forest" });
-            style.levelGroupList.Add(Group("Group1", LevelConfig.GroupType.Random, "Forest_A", "Forest_B"));
+            style.levelGroupList.Add(Group("Group1", LevelConfig.GroupType.Random, "Forest_A", "Forest_B", "Forest_C", "Forest_D", "Forest_E", "Forest_F"));
             style.levelGroupList.Add(Group(LevelConfig.TreasueGroupName, LevelConfig.GroupType.Treaure, "Forest_Chest"));
             config.sceneStyleList.Add(style);
             manager.levelConfig = config;
