@@ -21,6 +21,7 @@ namespace IxvoVia.Host
         public const float ChunkLength = 60f;
         public const float PointSpacing = 20f;
         public const int StoryChunkCount = 4;
+        public const string GroundLayer = "Ground";
 
         public static void Build()
         {
@@ -128,7 +129,9 @@ namespace IxvoVia.Host
             var track = BuildTrack(out Chunk introChunk);
             var player = BuildPlayer(introChunk);
             var tutorial = BuildTutorial();
-            Activate(managers, gameData, gui, cameraRig, audio, spawners, input, track, player, tutorial);
+            var contacts = Make("TriggerContacts");
+            contacts.AddComponent<TriggerContacts>();
+            Activate(managers, gameData, gui, cameraRig, audio, spawners, input, track, player, tutorial, contacts);
         }
 
         // LevelManager, LevelStateMachine, GameManager, TimeController, the element pool and the fx pool.
@@ -179,6 +182,12 @@ namespace IxvoVia.Host
             gui.counterZone = Make("CounterZone", root.transform).transform;
             gui.effectRoot = Make("EffectRoot", root.transform).transform;
             gui.skillButton = Make("SkillButton", root.transform);
+            Make("Progress", gui.skillButton.transform).AddComponent<UnityEngine.UI.Image>();
+            Make("SkillIcon", gui.skillButton.transform).AddComponent<UnityEngine.UI.Image>();
+            Make("UI_Change_huo", gui.skillButton.transform).AddComponent<ParticleSystem>();
+            Make("UI_Trail_Skill", gui.skillButton.transform).AddComponent<ParticleSystem>();
+            gui.skillButton.AddComponent<UnityEngine.UI.Image>();
+            Add<PlayerSkill>(gui.skillButton);
             gui.pauseButton = Make("PauseButton", root.transform);
 
             var models = Make("ViewModels", root.transform).transform;
@@ -306,10 +315,59 @@ namespace IxvoVia.Host
         {
             var prefab = Prefab(type.ToString());
             prefab.tag = tag;
-            Add<T>(prefab);
-            prefab.AddComponent<Animator>();
-            Trigger(prefab, 1f);
+            var body = prefab.AddComponent<CharacterController>();
+            body.center = new Vector3(0f, 1f, 0f);
+            var enemy = Add<T>(prefab);
+            EnemyModel(prefab.transform);
+            Parts(enemy, "Player");
             return SerializedFields.Fill(new EnemySpawner.EnemyConfig { type = type, prefab = prefab, preloadNumber = 2, probabilityWeight = weight });
+        }
+
+        // An enemy's model: its Animator and AnimatorStateController with a body Renderer under them.
+        static void EnemyModel(Transform parent)
+        {
+            var model = Make("Model", parent);
+            model.AddComponent<Animator>();
+            Add<AnimatorStateController>(model);
+            Make("Body", model.transform).AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null);
+        }
+
+        // The parts that a prefab held as its own children, one per serialized reference of the component left empty:
+        // sensors and attack boxes (trigger boxes aimed at the given tags), its LaneLocomotion, its particle systems
+        // and time-scale helpers, each named after the field.
+        static void Parts(Component owner, params string[] targetTags)
+        {
+            var root = owner.transform;
+            foreach (FieldInfo f in owner.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+            {
+                var current = f.GetValue(owner) as UnityEngine.Object;
+                if (current)
+                {
+                    continue;
+                }
+                if (f.FieldType == typeof(SensorController))
+                {
+                    f.SetValue(owner, Sensor(root, f.Name, new Vector3(0f, 1f, -4f), targetTags));
+                }
+                else if (f.FieldType == typeof(AttackBox))
+                {
+                    var box = PlayerAttackBox(root, f.Name);
+                    box.targetTags = targetTags;
+                    f.SetValue(owner, box);
+                }
+                else if (f.FieldType == typeof(LaneLocomotion))
+                {
+                    f.SetValue(owner, owner.GetComponent<LaneLocomotion>() ?? Add<LaneLocomotion>(owner.gameObject));
+                }
+                else if (f.FieldType == typeof(ParticleSystem))
+                {
+                    f.SetValue(owner, Make(f.Name, root).AddComponent<ParticleSystem>());
+                }
+                else if (f.FieldType == typeof(TimeScaleController))
+                {
+                    f.SetValue(owner, Add<TimeScaleController>(Make(f.Name, root)));
+                }
+            }
         }
 
         // A pickup prefab: the item's component on a trigger sphere, tagged as the pickups are.
@@ -396,7 +454,7 @@ namespace IxvoVia.Host
 
             var config = ScriptableObject.CreateInstance<LevelConfig>();
             var style = SerializedFields.Fill(new LevelConfig.SceneStyle { sceneStyle = "Forest" });
-            style.levelGroupList.Add(Group("Group1", LevelConfig.GroupType.Random, "Forest_A", "Forest_B"));
+            style.levelGroupList.Add(Group("Group1", LevelConfig.GroupType.Random, "Forest_A", "Forest_B", "Forest_C", "Forest_D", "Forest_E", "Forest_F"));
             style.levelGroupList.Add(Group(LevelConfig.TreasueGroupName, LevelConfig.GroupType.Treaure, "Forest_Chest"));
             config.sceneStyleList.Add(style);
             manager.levelConfig = config;
@@ -449,6 +507,14 @@ namespace IxvoVia.Host
             box.center = new Vector3(0f, 1f, 1f);
             box.size = new Vector3(LaneWidth * 3f, 2f, 1f);
 
+            // The road: a solid box under the three lanes, its top at the lanes' height, on the ground layer.
+            var ground = Make("Ground", go.transform);
+            ground.layer = LayerMask.NameToLayer(GroundLayer);
+            ground.tag = "Ground";
+            var road = ground.AddComponent<BoxCollider>();
+            road.center = new Vector3(0f, -0.5f, ChunkLength / 2f);
+            road.size = new Vector3(LaneWidth * 4f, 1f, ChunkLength);
+
             var spawn = Make("CoinSpawnPoint", go.transform, new Vector3(0f, 0f, ChunkLength / 2f));
             spawn.tag = "CoinSpawnPoint";
             Trigger(spawn, 1f);
@@ -487,6 +553,7 @@ namespace IxvoVia.Host
             player.attributeConfig = Add<PlayerConfig>(root);
             player.skillManager = Add<SkillManager>(root);
             player.attackController = Add<AttackController>(root);
+            player.attackController.owner = player;
             player.counterController = Add<CounterController>(root);
             player.perfectAttackController = Add<PerfectAttackController>(root);
             player.boostController = Add<BoostController>(root);
@@ -503,6 +570,7 @@ namespace IxvoVia.Host
             player.customization.airAttackFxPoint = Make("AirAttackFxPoint", model.transform).transform;
             player.customization.springAttachPoint = Make("SpringAttachPoint", model.transform).transform;
             PrepareModels(player.customization);
+            PrepareSkills();
             Add<SpriteShadow>(Make("Shadow", root.transform));
 
             player.blockSensor = Sensor(root.transform, "BlockSensor", new Vector3(0f, 1f, 0.8f), "Block", "Enemy");
@@ -510,12 +578,28 @@ namespace IxvoVia.Host
             player.enemySensor = Sensor(root.transform, "EnemySensor", new Vector3(0f, 1f, 8f), "Enemy", "FlyingEnemy");
             player.footObstacleSensor = Sensor(root.transform, "FootObstacleSensor", new Vector3(0f, 0.2f, 0.5f), "Block");
 
-            player.rollingConfig.attackBox = Add<AttackBox>(Make("RollingAttackBox", root.transform));
+            player.rollingConfig.attackBox = PlayerAttackBox(root.transform, "RollingAttackBox");
             player.rollingConfig.attackSensor = Sensor(root.transform, "RollingAttackSensor", new Vector3(0f, 0.5f, 1f), "Enemy");
             player.rollingConfig.colliderHeight = 1f;
             player.rollingConfig.colliderCenter = new Vector3(0f, 0.5f, 0f);
             player.rollingConfig.duration = 0.8f;
-            player.impactConfig.attackBox = Add<AttackBox>(Make("ImpactAttackBox", root.transform));
+            player.impactConfig.attackBox = PlayerAttackBox(root.transform, "ImpactAttackBox");
+            player.skillManager.transformSkill = Add<TransformSkill>(Make("TransformSkill", root.transform));
+            player.attackController.targetSensor = Sensor(root.transform, "TargetSensor", new Vector3(0f, 1f, 10f), "Enemy", "FlyingEnemy");
+            player.counterController.counterTargetSensor = Sensor(root.transform, "CounterTargetSensor", new Vector3(0f, 1f, 4f), "Enemy");
+            player.counterController.counterPerfectTimeScale = Add<TimeScaleController>(Make("CounterPerfectTimeScale", root.transform));
+            player.counterController.counterTimeScale = Add<TimeScaleController>(Make("CounterTimeScale", root.transform));
+            player.counterController.multipleTouchTimeScale = Add<TimeScaleController>(Make("MultipleTouchTimeScale", root.transform));
+            player.perfectAttackController.timeController = Add<TimeScaleController>(Make("PerfectAttackTimeScale", root.transform));
+            player.boostController.attackBox = PlayerAttackBox(root.transform, "BoostAttackBox");
+            player.boostController.gaintAttackBox = PlayerAttackBox(root.transform, "GaintAttackBox");
+            player.boostController.accelerationAttackBox = PlayerAttackBox(root.transform, "AccelerationAttackBox");
+            player.availableTargets.attackSensor = Sensor(root.transform, "AttackSensor", new Vector3(0f, 1f, 6f), "Enemy");
+            player.availableTargets.airAttackSensor = Sensor(root.transform, "AirAttackSensor", new Vector3(0f, 4f, 6f), "FlyingEnemy");
+            player.attributeConfig.attackBoxs = new[] { player.rollingConfig.attackBox, player.impactConfig.attackBox, player.boostController.attackBox };
+            player.attributeConfig.sliceAttackBox = player.availableTargets;
+            player.attributeConfig.counterAttackBox = player.counterController;
+            player.availableTargets.tutorialModeSliceTargetSensor = Sensor(root.transform, "TutorialSliceTargetSensor", new Vector3(0f, 1f, 6f), "Enemy");
 
             var fx = Make("Fx", root.transform).transform;
             foreach (FieldInfo f in typeof(PlayerController).GetFields(BindingFlags.Instance | BindingFlags.Public))
@@ -533,8 +617,11 @@ namespace IxvoVia.Host
             move.moveSpeed = 10f;
             move.boostMoveSpeed = 20f;
             move.forwardAcceleration = 1f;
-            move.gravitySpeed = 20f;
+            move.gravitySpeed = -20f;
+            move.impactSpeed = -30f;
+            player.groundLayerMask = LayerMask.GetMask(GroundLayer);
             move.switchDuration = 0.25f;
+            move.emotionConfig = new[] { new RandomAnimationConfig { animationTriggerName = "Emotion", probabilityWeight = 1f } };
             move.switchInputDetectTime = 0.2f;
             move.inputTTL = 0.3f;
             player.jumpConfig.jumpTime = 0.6f;
@@ -546,8 +633,9 @@ namespace IxvoVia.Host
             return root;
         }
 
-        // The models that CustomizationController loads from Resources carry the art's Animator and
-        // AnimatorStateController; the blank stand-in of each gets them here, as the model prefab held them.
+        // The models that CustomizationController loads from Resources carry the art: the Animator and
+        // AnimatorStateController, a body Renderer, and (characters and mechas) the CharactorCustomer with its bullets;
+        // the blank stand-in of each gets them here, as the model prefab held them.
         static void PrepareModels(CustomizationController customization)
         {
             var names = new List<string>();
@@ -564,11 +652,102 @@ namespace IxvoVia.Host
             {
                 names.Add("CharacterPrefabs/" + name);
             }
+            var bullet = BulletPrefab("Bullets/NormalBullet");
+            var mechaBullet = BulletPrefab("Bullets/MechaBullet");
+            var missile = BulletPrefab("Bullets/Missile");
             foreach (string path in names)
             {
-                Resources.Load<Animator>(path);
-                Resources.Load<AnimatorStateController>(path);
+                var model = Model(path);
+                var customer = model.GetComponent<CharactorCustomer>() ?? model.AddComponent<CharactorCustomer>();
+                customer.normalBullet = bullet;
+                customer.mechaBullet = mechaBullet;
+                customer.missile = missile;
             }
+            if (bag != null && bag.CurrentPetItem != null)
+            {
+                Model("PetPrefabs/" + bag.CurrentPetItem.AssetName);
+            }
+        }
+
+        // The active skills of the equipped character and mecha, loaded from Resources/Skill/<SkillType> by
+        // SkillManager: each blank template gets the skill class that the skill's name stands for.
+        static readonly Dictionary<Gravity.IxvoVia.SkillType, Type> SkillClasses = new Dictionary<Gravity.IxvoVia.SkillType, Type>
+        {
+            { Gravity.IxvoVia.SkillType.RedDragonSkill, typeof(FurySkill) },
+            { Gravity.IxvoVia.SkillType.GoldDragonSkill, typeof(ShootAttackSkill) },
+            { Gravity.IxvoVia.SkillType.EarthDragonSkill, typeof(RocketTubeSkill) },
+            { Gravity.IxvoVia.SkillType.WaterDragonSkill, typeof(BeamSkill) },
+            { Gravity.IxvoVia.SkillType.LightDragonSkill, typeof(ContinousAttackSkill) },
+        };
+
+        static void PrepareSkills()
+        {
+            var bag = BagManager.Instance;
+            if (bag == null || bag.SkillOwnerList == null)
+            {
+                return;
+            }
+            foreach (var owner in bag.SkillOwnerList)
+            {
+                if (owner == null || owner.ActiveSkill == null)
+                {
+                    continue;
+                }
+                Type type;
+                var name = owner.ActiveSkill.ActiveSkillEffectName;
+                if (!SkillClasses.TryGetValue(name, out type))
+                {
+                    type = typeof(BoostCharacterSkill);
+                }
+                var prefab = Resources.Load<GameObject>("Skill/" + name);
+                if (prefab.GetComponent<BaseSkill>() == null)
+                {
+                    Parts(prefab.AddComponent(type), "Enemy", "FlyingEnemy");
+                }
+            }
+        }
+
+        // A model template from Resources with its Animator, AnimatorStateController and a body Renderer.
+        static GameObject Model(string path)
+        {
+            var model = Resources.Load<GameObject>(path);
+            Resources.Load<Animator>(path);
+            Resources.Load<AnimatorStateController>(path);
+            if (model.GetComponentInChildren<Renderer>(true) == null)
+            {
+                var body = new GameObject("Body");
+                body.transform.SetParent(model.transform, false);
+                body.AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null);
+            }
+            return model;
+        }
+
+        static GameObject BulletPrefab(string path)
+        {
+            var prefab = Resources.Load<GameObject>(path);
+            if (prefab.GetComponent<Bullet>() == null)
+            {
+                prefab.AddComponent<Bullet>();
+                var sphere = prefab.AddComponent<SphereCollider>();
+                sphere.isTrigger = true;
+                sphere.radius = 0.3f;
+            }
+            return prefab;
+        }
+
+        // One of the player's attack boxes: a kinematic trigger box that hurts what carries the enemy tags.
+        static AttackBox PlayerAttackBox(Transform parent, string name)
+        {
+            var go = Make(name, parent, new Vector3(0f, 1f, 1f));
+            var body = go.AddComponent<Rigidbody>();
+            body.isKinematic = true;
+            body.useGravity = false;
+            var box = go.AddComponent<BoxCollider>();
+            box.isTrigger = true;
+            box.size = new Vector3(LaneWidth, 2f, 2f);
+            var attack = Add<AttackBox>(go);
+            attack.targetTags = new[] { "Enemy", "FlyingEnemy" };
+            return attack;
         }
 
         // A sensor: a kinematic trigger box whose SensorEnterHandler hands the engine's trigger calls to the
@@ -682,6 +861,73 @@ namespace IxvoVia.Host
             {
                 handler.DynamicInvoke(args);
             }
+        }
+    }
+
+    // The physics engine's trigger pass, once a frame after the scripts have moved things: each moving collider (one
+    // with a rigidbody, or a CharacterController) and each other collider, one of them a trigger, whose world bounds
+    // meet get OnTriggerEnter on the frame they start to meet and OnTriggerExit on the frame they part.
+    public class TriggerContacts : MonoBehaviour
+    {
+        readonly HashSet<KeyValuePair<Collider, Collider>> touching = new HashSet<KeyValuePair<Collider, Collider>>();
+
+        void LateUpdate()
+        {
+            var colliders = new List<Collider>();
+            foreach (Collider c in FindObjectsOfType<Collider>())
+            {
+                if (c.enabled)
+                {
+                    colliders.Add(c);
+                }
+            }
+            var now = new HashSet<KeyValuePair<Collider, Collider>>();
+            foreach (Collider mover in colliders)
+            {
+                Rigidbody body = mover.attachedRigidbody;
+                if (body == null && !(mover is CharacterController))
+                {
+                    continue;
+                }
+                Bounds a = mover.bounds;
+                foreach (Collider other in colliders)
+                {
+                    if (other == mover || (!mover.isTrigger && !other.isTrigger))
+                    {
+                        continue;
+                    }
+                    Rigidbody otherBody = other.attachedRigidbody;
+                    if (otherBody != null && otherBody == body)
+                    {
+                        continue;
+                    }
+                    // A pair of two movers is met once, from the side of the lower instance id.
+                    if ((otherBody != null || other is CharacterController) && other.GetInstanceID() < mover.GetInstanceID())
+                    {
+                        continue;
+                    }
+                    if (a.Intersects(other.bounds))
+                    {
+                        now.Add(new KeyValuePair<Collider, Collider>(mover, other));
+                    }
+                }
+            }
+            foreach (var pair in now)
+            {
+                if (!touching.Contains(pair))
+                {
+                    LevelScene.Touch(pair.Key, pair.Value);
+                }
+            }
+            foreach (var pair in touching)
+            {
+                if (!now.Contains(pair) && pair.Key && pair.Value)
+                {
+                    LevelScene.Leave(pair.Key, pair.Value);
+                }
+            }
+            touching.Clear();
+            touching.UnionWith(now);
         }
     }
 }
