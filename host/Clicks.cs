@@ -32,6 +32,11 @@ namespace IxvoVia.Host
                 Program.Run(float.Parse(line.Substring(5), CultureInfo.InvariantCulture));
                 return true;
             }
+            if (Touch(line))
+            {
+                Program.Run(ActionTime);
+                return true;
+            }
             if (line == "sources")
             {
                 output.WriteLine("> {0}", string.Join(" ", BindingManager.Instance.SourceNames));
@@ -47,6 +52,29 @@ namespace IxvoVia.Host
             }
             Program.Run(ActionTime);
             return true;
+        }
+
+        // In a level, the player's touches: `swipe left|right|up|down`, `tap`, `doubletap`.
+        static bool Touch(string line)
+        {
+            var parts = line.Split(' ');
+            TouchInput.SwipeDirection direction;
+            if (parts[0] == "swipe" && parts.Length == 2 && Enum.TryParse(parts[1], true, out direction))
+            {
+                LevelScene.Swipe(direction);
+                return true;
+            }
+            if (line == "tap")
+            {
+                LevelScene.Tap();
+                return true;
+            }
+            if (line == "doubletap")
+            {
+                LevelScene.DoubleTap();
+                return true;
+            }
+            return false;
         }
 
         // Game time that runs after each action, so that its effects take place before the next line.
