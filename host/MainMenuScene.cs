@@ -97,6 +97,7 @@ namespace IxvoVia.Host
             BuildRedPoints();
             BuildServices();
             BuildMenuModels();
+            BuildModelPrefabs();
             var viewModels = BuildViewModels();
             BuildInstanceManager(viewModels);
             BuildPopManager();
@@ -224,6 +225,8 @@ namespace IxvoVia.Host
             var baseAudio = Make("BaseAudio");
             baseAudio.AddComponent<AudioSource>();
             audioManager.baseAudioPrefab = baseAudio;
+            // The menu's background music, its own object (a child would be taken for a sound effect).
+            audioManager.loopBgm = Make("LoopBgm").AddComponent<AudioSource>();
 
         }
 
@@ -301,6 +304,34 @@ namespace IxvoVia.Host
             customManager.modelOriginalPoint = Make("ModelOriginalPoint", custom.transform).transform;
             customManager.mechaModelOriginalPoint = Make("MechaModelOriginalPoint", custom.transform).transform;
             customManager.rolePreviewPoint = Make("RolePreviewPoint", custom.transform).transform;
+        }
+
+        // The menu's character and pet model prefabs (Resources/MainMenuPrefabs/...): each carries its Animator and the
+        // AutoAnimate that CharacterCustomManager drives; the art itself is missing, so they are otherwise blank.
+        static void BuildModelPrefabs()
+        {
+            var data = Gravity.IxvoVia.GameDataSet.Instance;
+            foreach (var character in data.characterItemDataDictionary.Values)
+            {
+                ModelPrefab(CharacterCustomManager.rolePrefabPath + character.AssetName);
+            }
+            foreach (var pet in data.petItemDataDictionary.Values)
+            {
+                ModelPrefab(CharacterCustomManager.PetPrefabPath + pet.AssetName);
+            }
+        }
+
+        static void ModelPrefab(string path)
+        {
+            var prefab = Resources.Load<GameObject>(path);
+            if (prefab.GetComponent<Animator>() == null)
+            {
+                prefab.AddComponent<Animator>();
+            }
+            if (prefab.GetComponent<AutoAnimate>() == null)
+            {
+                prefab.AddComponent<AutoAnimate>();
+            }
         }
 
         static GameObject BuildViewModels()
