@@ -2,10 +2,10 @@
 // Small datagram protocol of its own: [kind byte][payload]. Work is done on the caller's thread, whenever the
 // peer is used (ReadMessage, SendMessage, Connect, status reads): datagrams are taken in, connect requests
 // re-sent, and a connection that gets no answer within Configuration.ConnectionTimeout is reported
-// Disconnected through a StatusChanged message (status byte, then the reason string).
+// Disconnected through a StatusChanged message (status byte, then the reason string). Its clock is the engine
+// stand-in's real-time clock, which the host's frame loop advances, so a time-out takes the same frames in every run.
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Net;
 using System.Net.Sockets;
 
@@ -21,7 +21,7 @@ namespace Lidgren.Network
 
         private readonly Queue<NetIncomingMessage> receivedMessages = new Queue<NetIncomingMessage>();
         private readonly List<NetConnection> connections = new List<NetConnection>();
-        private readonly Stopwatch clock = new Stopwatch();
+        private double startTime;
         private UdpClient socket;
 
         public NetPeer(NetPeerConfiguration config)
@@ -61,7 +61,7 @@ namespace Lidgren.Network
 
         private double Now
         {
-            get { return clock.Elapsed.TotalSeconds; }
+            get { return UnityEngine.Time.realtimeSinceStartup - startTime; }
         }
 
         public void Start()
@@ -72,7 +72,7 @@ namespace Lidgren.Network
             }
             Status = NetPeerStatus.Starting;
             socket = new UdpClient(new IPEndPoint(Configuration.LocalAddress ?? IPAddress.Any, Configuration.Port));
-            clock.Restart();
+            startTime = UnityEngine.Time.realtimeSinceStartup;
             Status = NetPeerStatus.Running;
         }
 
