@@ -124,10 +124,13 @@ namespace IxvoVia.Host
             var gui = BuildGui();
             var cameraRig = BuildCamera();
             var audio = BuildAudio();
-            var spawners = BuildSpawners();
+            GameObject spawnerTriggers;
+            var spawners = BuildSpawners(out spawnerTriggers);
             var input = BuildInput();
             var track = BuildTrack(out Chunk introChunk);
             var player = BuildPlayer(introChunk);
+            spawnerTriggers.transform.SetParent(player.transform, false);
+            spawnerTriggers.SetActive(true);
             var tutorial = BuildTutorial();
             var contacts = Make("TriggerContacts");
             contacts.AddComponent<TriggerContacts>();
@@ -156,7 +159,14 @@ namespace IxvoVia.Host
             var fx = Make("ParticlePool", root.transform);
             Add<ParticlePool>(fx).fxPool = Add<ObjectPool>(fx);
 
-            Add<GameElementSplineMove>(Make("GameElementSplineMove", root.transform));
+            // Collected pickups fly to their HUD target along one of the x-axis curves, seen by the trail camera.
+            var splineMove = Add<GameElementSplineMove>(Make("GameElementSplineMove", root.transform));
+            splineMove.lerpTime = 0.5f;
+            splineMove.xAxisCurve = new[] { AnimationCurve.Linear(0f, 0f, 1f, 1f), AnimationCurve.EaseInOut(0f, 0f, 1f, 1f) };
+            splineMove.trailCamera = Make("TrailCamera", splineMove.transform).AddComponent<Camera>();
+            splineMove.fxParent = Make("FxParent", splineMove.transform).transform;
+            splineMove.itemParentNode = Make("ItemParentNode", splineMove.transform).transform;
+            splineMove.goldModel = Prefab("GoldModel");
             Add<ScoreAddController>(Make("ScoreAddController", root.transform));
             return root;
         }
@@ -173,6 +183,7 @@ namespace IxvoVia.Host
         {
             var root = Make("GameGUI");
             var gui = Add<GameGUIInstance>(root);
+            gui.uiCamera = Make("UICamera", root.transform).AddComponent<Camera>();
             gui.scoreTarget = Make("ScoreTarget", root.transform).transform;
             gui.goldTarget = Make("GoldTarget", root.transform).transform;
             gui.hpTarget = Make("HpTarget", root.transform).transform;
@@ -272,25 +283,36 @@ namespace IxvoVia.Host
             return root;
         }
 
-        // CoinSpawner, CollectableItemSpawner and EnemySpawner with a pooled prefab for each kind.
-        static GameObject BuildSpawners()
+        // How far ahead of the player the spawners' trigger box reaches. What a spawner spawns goes into the dynamic
+        // group of the chunk that the player is on (ChunkManager.currentChunk, recycled with it), so the chunks' spawn
+        // points stand more than this far from their start: the player is on the chunk when they are met.
+        public const float SpawnAhead = 30f;
+
+        // CoinSpawner, CollectableItemSpawner and EnemySpawner with a pooled prefab for each kind. The pools stay at
+        // the scene root; the spawners themselves are trigger boxes (kinematic rigidbodies) that ride with the player,
+        // reaching ahead, and spawn from the spawn points ("CoinSpawnPoint", "EnemySpawnPoint") of the chunks they meet.
+        static GameObject BuildSpawners(out GameObject triggers)
         {
             var root = Make("Spawners");
+            triggers = Make("SpawnerTriggers");
 
-            var coins = Make("CoinSpawner", root.transform);
+            var coins = SpawnerBox("CoinSpawner", triggers.transform);
             var coinSpawner = Add<CoinSpawner>(coins);
-            coinSpawner.coinPool = Add<ObjectPool>(coins);
+            coinSpawner.coinPool = Add<ObjectPool>(Make("CoinPool", root.transform));
             var coinConfigs = new List<CoinSpawner.CoinConfig>();
             foreach (CoinSpawner.CoinType type in Enum.GetValues(typeof(CoinSpawner.CoinType)))
             {
-                var prefab = Pickup<CoinItem>(type.ToString());
+                var prefab = Prefab(type.ToString());
+                prefab.tag = "Collectable";
+                Add<Coin>(prefab).value = CoinValue(type.ToString());
+                Trigger(prefab, 0.5f);
                 coinConfigs.Add(SerializedFields.Fill(new CoinSpawner.CoinConfig { type = type, prefab = prefab, preloadNumber = 5 }));
             }
             coinSpawner.configs = coinConfigs.ToArray();
 
-            var items = Make("CollectableItemSpawner", root.transform);
+            var items = SpawnerBox("CollectableItemSpawner", triggers.transform);
             var itemSpawner = Add<CollectableItemSpawner>(items);
-            itemSpawner.colletableItemPool = Add<ObjectPool>(items);
+            itemSpawner.colletableItemPool = Add<ObjectPool>(Make("CollectableItemPool", root.transform));
             var itemConfigs = new List<CollectableItemSpawner.CollectableItemConfig>();
             foreach (CollectableGPEType type in Enum.GetValues(typeof(CollectableGPEType)))
             {
@@ -299,9 +321,9 @@ namespace IxvoVia.Host
             }
             itemSpawner.configs = itemConfigs.ToArray();
 
-            var enemies = Make("EnemySpawner", root.transform);
+            var enemies = SpawnerBox("EnemySpawner", triggers.transform);
             var enemySpawner = Add<EnemySpawner>(enemies);
-            enemySpawner.enemyPool = Add<ObjectPool>(enemies);
+            enemySpawner.enemyPool = Add<ObjectPool>(Make("EnemyPool", root.transform));
             enemySpawner.configs = new[]
             {
                 EnemyConfig<AttackEnemy>(EnemySpawner.EnemyType.NormalAttack, "Enemy", 1f),
@@ -309,6 +331,33 @@ namespace IxvoVia.Host
                 EnemyConfig<FlyingEnemy>(EnemySpawner.EnemyType.FlyingEnemy, "FlyingEnemy", 1f),
             };
             return root;
+        }
+
+        // A spawner's trigger: a box across the three lanes, SpawnAhead in front of the player, on a kinematic body.
+        static GameObject SpawnerBox(string name, Transform parent)
+        {
+            var go = Make(name, parent);
+            var body = go.AddComponent<Rigidbody>();
+            body.isKinematic = true;
+            body.useGravity = false;
+            var box = go.AddComponent<BoxCollider>();
+            box.isTrigger = true;
+            box.center = new Vector3(0f, 1f, SpawnAhead);
+            box.size = new Vector3(LaneWidth * 3f, 4f, 2f);
+            return go;
+        }
+
+        static int CoinValue(string name)
+        {
+            if (name.Contains("Big"))
+            {
+                return 10;
+            }
+            if (name.Contains("Gold"))
+            {
+                return 5;
+            }
+            return name.Contains("Silver") ? 2 : 1;
         }
 
         static EnemySpawner.EnemyConfig EnemyConfig<T>(EnemySpawner.EnemyType type, string tag, float weight) where T : Component
@@ -370,32 +419,68 @@ namespace IxvoVia.Host
             }
         }
 
-        // A pickup prefab: the item's component on a trigger sphere, tagged as the pickups are.
-        static GameObject Pickup<T>(string name) where T : CollectableItem
+        // A pickup prefab: the item's component on a trigger sphere, tagged as the pickups are, with its kind.
+        static T Pickup<T>(string name, CollectableGPEType type) where T : CollectableItem
         {
             var prefab = Prefab(name);
             prefab.tag = "Collectable";
-            Add<T>(prefab);
+            var item = Add<T>(prefab);
+            item.gpeType = type;
+            item.enableRotate = true;
             Trigger(prefab, 0.5f);
-            return prefab;
+            return item;
         }
+
+        // The effect that each power-up pickup starts (ItemEffectManager's prefab of that name).
+        static readonly Dictionary<CollectableGPEType, EffectType> PickupEffects = new Dictionary<CollectableGPEType, EffectType>
+        {
+            { CollectableGPEType.ItemHP, EffectType.HPModifyEffect },
+            { CollectableGPEType.ItemMagnet, EffectType.MagnetEffect },
+            { CollectableGPEType.ItemDef, EffectType.ShieldEffect },
+            { CollectableGPEType.ItemRush, EffectType.BoostPlayerStateEffect },
+            { CollectableGPEType.ItemDouble, EffectType.DoubleScoreEffect },
+            { CollectableGPEType.ItemGold, EffectType.DoubleCoinEffect },
+            { CollectableGPEType.ItemChange, EffectType.DangerConvertEffect },
+            { CollectableGPEType.ItemRevert, EffectType.CoinUpgradeEffect },
+            { CollectableGPEType.ItemGaint, EffectType.GaintPlayerStateEffect },
+            { CollectableGPEType.ItemDriving, EffectType.DrivingPlayerStateEffect },
+        };
 
         static GameObject PickupOf(CollectableGPEType type)
         {
             string name = type.ToString();
             if (name.StartsWith("Coin"))
             {
-                return Pickup<CoinItem>(name);
+                var coin = Pickup<CoinItem>(name, type);
+                coin.value = CoinValue(name);
+                return coin.gameObject;
             }
             if (name.StartsWith("Score"))
             {
-                return Pickup<ScoreItem>(name);
+                var score = Pickup<ScoreItem>(name, type);
+                score.value = name.StartsWith("ScoreMedium") || type == CollectableGPEType.ScoreFly ? 50f : 10f;
+                return score.gameObject;
+            }
+            EffectType effect;
+            if (PickupEffects.TryGetValue(type, out effect))
+            {
+                var item = Pickup<CollectableEffectItem>(name, type);
+                item.itemType = effect;
+                item.targetScale = Vector3.one;
+                return item.gameObject;
             }
             switch (type)
             {
-                case CollectableGPEType.Diamond: return Pickup<DiamondItem>(name);
-                case CollectableGPEType.Energy: return Pickup<EnergyItem>(name);
-                default: return Pickup<ScoreItem>(name);
+                case CollectableGPEType.Diamond:
+                    var diamond = Pickup<DiamondItem>(name, type);
+                    diamond.value = 1;
+                    return diamond.gameObject;
+                case CollectableGPEType.Energy: return Pickup<EnergyItem>(name, type).gameObject;
+                case CollectableGPEType.Treasure: return Pickup<TreasureItem>(name, type).gameObject;
+                default:
+                    var other = Pickup<ScoreItem>(name, type);
+                    other.value = 10f;
+                    return other.gameObject;
             }
         }
 
@@ -515,9 +600,7 @@ namespace IxvoVia.Host
             road.center = new Vector3(0f, -0.5f, ChunkLength / 2f);
             road.size = new Vector3(LaneWidth * 4f, 1f, ChunkLength);
 
-            var spawn = Make("CoinSpawnPoint", go.transform, new Vector3(0f, 0f, ChunkLength / 2f));
-            spawn.tag = "CoinSpawnPoint";
-            Trigger(spawn, 1f);
+            SpawnPoints(chunk, name);
 
             if (goal)
             {
@@ -531,6 +614,81 @@ namespace IxvoVia.Host
                 goalBox.size = new Vector3(LaneWidth * 3f, 4f, 1f);
             }
             return chunk;
+        }
+
+        // What each chunk holds besides its track: the kind of pickup that stands in the middle of its coin line,
+        // and the enemy that waits at its end (None: no enemy). The intro chunk holds neither.
+        static readonly Dictionary<string, KeyValuePair<CollectableGPEType, EnemySpawner.EnemyType>> ChunkContents = new Dictionary<string, KeyValuePair<CollectableGPEType, EnemySpawner.EnemyType>>
+        {
+            { "Forest_A", Contents(CollectableGPEType.ScoreSmall1, EnemySpawner.EnemyType.None) },
+            { "Forest_B", Contents(CollectableGPEType.Diamond, EnemySpawner.EnemyType.NormalAttack) },
+            { "Forest_C", Contents(CollectableGPEType.Energy, EnemySpawner.EnemyType.None) },
+            { "Forest_D", Contents(CollectableGPEType.ItemMagnet, EnemySpawner.EnemyType.DashEnemy) },
+            { "Forest_E", Contents(CollectableGPEType.ScoreMedium1, EnemySpawner.EnemyType.None) },
+            { "Forest_F", Contents(CollectableGPEType.ItemDef, EnemySpawner.EnemyType.FlyingEnemy) },
+            { "Forest_Chest", Contents(CollectableGPEType.Treasure, EnemySpawner.EnemyType.None) },
+            { "Story_0", Contents(CollectableGPEType.ScoreSmall1, EnemySpawner.EnemyType.None) },
+            { "Story_1", Contents(CollectableGPEType.Diamond, EnemySpawner.EnemyType.NormalAttack) },
+            { "Story_2", Contents(CollectableGPEType.Energy, EnemySpawner.EnemyType.None) },
+            { "Story_3", Contents(CollectableGPEType.ScoreMedium1, EnemySpawner.EnemyType.NormalAttack) },
+            { "Story_Goal", Contents(CollectableGPEType.Treasure, EnemySpawner.EnemyType.None) },
+        };
+
+        static KeyValuePair<CollectableGPEType, EnemySpawner.EnemyType> Contents(CollectableGPEType middle, EnemySpawner.EnemyType enemy)
+        {
+            return new KeyValuePair<CollectableGPEType, EnemySpawner.EnemyType>(middle, enemy);
+        }
+
+        // A chunk's spawn points, met by the spawners' trigger that rides ahead of the player:
+        // - a coin line on the center lane: a "CoinSpawnPoint" trigger with its CollectableItemSpwanPoint and a group of
+        //   five marks, the middle one overridden (GPESpawnElement) by the chunk's own kind of pickup;
+        // - in Forest_C also a single coin of the old CoinSpawner (a CoinSpawnPoint);
+        // - an "EnemySpawnPoint" trigger with the EnemySpawnPoint of the chunk's enemy on the center lane.
+        static void SpawnPoints(Chunk chunk, string name)
+        {
+            KeyValuePair<CollectableGPEType, EnemySpawner.EnemyType> contents;
+            if (!ChunkContents.TryGetValue(name, out contents))
+            {
+                return;
+            }
+            var lane = chunk.splines[1];
+
+            var line = Make("GPESpawnPoint", chunk.transform, new Vector3(0f, 1f, 35f));
+            line.tag = "CoinSpawnPoint";
+            Trigger(line, 1f);
+            var point = Add<CollectableItemSpwanPoint>(line);
+            point.gpeType = CollectableGPEType.CoinGold;
+            point.spline = lane;
+            point.groupNode = Make("Group", chunk.transform).transform;
+            for (int i = 0; i < 5; i++)
+            {
+                var mark = Make("Mark" + i, point.groupNode, new Vector3(0f, 1f, 38f + 4f * i));
+                if (i == 2)
+                {
+                    Add<GPESpawnElement>(mark).overrideType = contents.Key;
+                }
+            }
+
+            if (name == "Forest_C")
+            {
+                var coin = Make("CoinSpawnPoint", chunk.transform, new Vector3(0f, 1f, 40f));
+                coin.tag = "CoinSpawnPoint";
+                Trigger(coin, 0.5f);
+                Add<CoinSpawnPoint>(coin).coinType = CoinSpawner.CoinType.CoinSilver;
+            }
+
+            if (contents.Value != EnemySpawner.EnemyType.None)
+            {
+                var enemyPoint = Make("EnemySpawnPoint", chunk.transform, new Vector3(0f, 0f, 40f));
+                enemyPoint.tag = "EnemySpawnPoint";
+                Trigger(enemyPoint, 1f);
+                var enemy = Add<EnemySpawnPoint>(Make(contents.Value.ToString(), enemyPoint.transform, new Vector3(0f, 0f, 18f)));
+                enemy.enemyType = contents.Value;
+                enemy.enemyHP = 100f;
+                enemy.enemyScore = 50f;
+                enemy.feverEnergy = 10f;
+                enemy.initConfig.curvySpline = lane;
+            }
         }
 
         // The player: CharacterController tagged "Player", PlayerController with its configs and helpers,
