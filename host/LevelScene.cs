@@ -116,6 +116,7 @@ namespace IxvoVia.Host
 
         static void BuildLevel()
         {
+            enemyBullet = null;
             var prefabRoot = Make("Prefabs");
             prefabs = prefabRoot.transform;
 
@@ -167,6 +168,8 @@ namespace IxvoVia.Host
             splineMove.fxParent = Make("FxParent", splineMove.transform).transform;
             splineMove.itemParentNode = Make("ItemParentNode", splineMove.transform).transform;
             splineMove.goldModel = Prefab("GoldModel");
+            splineMove.perfectCoinWreck = Prefab("PerfectCoinWreck");
+            splineMove.bigCoinWreck = Prefab("BigCoinWreck");
             Add<ScoreAddController>(Make("ScoreAddController", root.transform));
             return root;
         }
@@ -369,7 +372,43 @@ namespace IxvoVia.Host
             var enemy = Add<T>(prefab);
             EnemyModel(prefab.transform);
             Parts(enemy, "Player");
+            var shootPoint = Make("ShootPoint", prefab.transform, new Vector3(0f, 1.5f, -0.5f)).transform;
+            var flying = enemy as FlyingEnemy;
+            if (flying != null)
+            {
+                flying.bulletPrefab = EnemyBullet();
+                flying.shootPoint = shootPoint;
+            }
+            var attack = enemy as AttackEnemy;
+            if (attack != null)
+            {
+                attack.shootConfig.bulletPrefab = EnemyBullet();
+                attack.shootConfig.shootPoint = shootPoint;
+            }
             return SerializedFields.Fill(new EnemySpawner.EnemyConfig { type = type, prefab = prefab, preloadNumber = 2, probabilityWeight = weight });
+        }
+
+        // The bullet that shooting enemies fire at the player: a TargetLockBullet on a kinematic trigger sphere, with
+        // the hint that marks where it lands and its explosion.
+        static GameObject enemyBullet;
+
+        static GameObject EnemyBullet()
+        {
+            if (enemyBullet != null)
+            {
+                return enemyBullet;
+            }
+            enemyBullet = Prefab("EnemyBullet");
+            var body = enemyBullet.AddComponent<Rigidbody>();
+            body.isKinematic = true;
+            body.useGravity = false;
+            Trigger(enemyBullet, 0.3f);
+            var bullet = Add<TargetLockBullet>(enemyBullet);
+            bullet.targetTags = new[] { "Player" };
+            bullet.groundMask = LayerMask.GetMask(GroundLayer);
+            bullet.hintItem = Make("HintItem", enemyBullet.transform);
+            bullet.explosionPrefab = Prefab("BulletExplosion");
+            return enemyBullet;
         }
 
         // An enemy's model: its Animator and AnimatorStateController with a body Renderer under them.
@@ -386,35 +425,53 @@ namespace IxvoVia.Host
         // and time-scale helpers, each named after the field.
         static void Parts(Component owner, params string[] targetTags)
         {
+            Parts(owner, owner, targetTags, 2);
+        }
+
+        // The same for the serialized config classes that the component holds (deathConfig.deadFx …), to this depth.
+        static void Parts(Component owner, object holder, string[] targetTags, int depth)
+        {
             var root = owner.transform;
-            foreach (FieldInfo f in owner.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+            foreach (FieldInfo f in holder.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
             {
-                var current = f.GetValue(owner) as UnityEngine.Object;
+                Type type = f.FieldType;
+                if (depth > 0 && type.IsClass && type != typeof(string) && !typeof(UnityEngine.Object).IsAssignableFrom(type)
+                    && type.IsDefined(typeof(SerializableAttribute), false))
+                {
+                    var config = f.GetValue(holder);
+                    if (config != null)
+                    {
+                        Parts(owner, config, targetTags, depth - 1);
+                    }
+                    continue;
+                }
+
+                var current = f.GetValue(holder) as UnityEngine.Object;
                 if (current)
                 {
                     continue;
                 }
                 if (f.FieldType == typeof(SensorController))
                 {
-                    f.SetValue(owner, Sensor(root, f.Name, new Vector3(0f, 1f, -4f), targetTags));
+                    f.SetValue(holder, Sensor(root, f.Name, new Vector3(0f, 1f, -4f), targetTags));
                 }
                 else if (f.FieldType == typeof(AttackBox))
                 {
                     var box = PlayerAttackBox(root, f.Name);
                     box.targetTags = targetTags;
-                    f.SetValue(owner, box);
+                    f.SetValue(holder, box);
                 }
                 else if (f.FieldType == typeof(LaneLocomotion))
                 {
-                    f.SetValue(owner, owner.GetComponent<LaneLocomotion>() ?? Add<LaneLocomotion>(owner.gameObject));
+                    f.SetValue(holder, owner.GetComponent<LaneLocomotion>() ?? Add<LaneLocomotion>(owner.gameObject));
                 }
                 else if (f.FieldType == typeof(ParticleSystem))
                 {
-                    f.SetValue(owner, Make(f.Name, root).AddComponent<ParticleSystem>());
+                    f.SetValue(holder, Make(f.Name, root).AddComponent<ParticleSystem>());
                 }
                 else if (f.FieldType == typeof(TimeScaleController))
                 {
-                    f.SetValue(owner, Add<TimeScaleController>(Make(f.Name, root)));
+                    f.SetValue(holder, Add<TimeScaleController>(Make(f.Name, root)));
                 }
             }
         }
@@ -679,7 +736,7 @@ namespace IxvoVia.Host
 
             if (contents.Value != EnemySpawner.EnemyType.None)
             {
-                var enemyPoint = Make("EnemySpawnPoint", chunk.transform, new Vector3(0f, 0f, 40f));
+                var enemyPoint = Make("EnemySpawnPoint", chunk.transform, new Vector3(0f, 0f, 32f));
                 enemyPoint.tag = "EnemySpawnPoint";
                 Trigger(enemyPoint, 1f);
                 var enemy = Add<EnemySpawnPoint>(Make(contents.Value.ToString(), enemyPoint.transform, new Vector3(0f, 0f, 18f)));
