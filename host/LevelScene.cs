@@ -132,6 +132,8 @@ namespace IxvoVia.Host
             var player = BuildPlayer(introChunk);
             spawnerTriggers.transform.SetParent(player.transform, false);
             spawnerTriggers.SetActive(true);
+            // The effects that ItemEffectManager starts sit at the manager (the magnet's sphere around the player).
+            itemEffectManager.transform.SetParent(player.transform, false);
             var tutorial = BuildTutorial();
             var contacts = Make("TriggerContacts");
             contacts.AddComponent<TriggerContacts>();
@@ -215,9 +217,74 @@ namespace IxvoVia.Host
             Add<InputGuiderHint>(Make("InputGuiderHint", models));
             Add<FeverTimeViewModel>(Make("FeverTimeViewModel", models));
             Add<InGamePowerUpShop>(Make("InGamePowerUpShop", models));
-            Add<ItemEffectManager>(Make("ItemEffectManager", models));
+            itemEffectManager = Add<ItemEffectManager>(Make("ItemEffectManager", models));
+            ItemEffects(itemEffectManager);
             Add<PowerUpItemCreator>(Make("PowerUpItemCreator", models));
             return root;
+        }
+
+        static ItemEffectManager itemEffectManager;
+
+        // The effect prefabs that ItemEffectManager instantiates by name (EffectType), each its effect class; the
+        // state effects are PlayerStateEffects of their StateEffectType; the magnet that pulls pickups is a trigger
+        // sphere, and one more magnet stays on the manager for the pickups that fly to the player.
+        static void ItemEffects(ItemEffectManager manager)
+        {
+            var list = new List<GameObject>();
+            list.Add(EffectPrefab<MagnetEffect>("MagnetEffect"));
+            list.Add(EffectPrefab<DangerConvertEffect>("DangerConvertEffect"));
+            list.Add(EffectPrefab<CoinUpgradeEffect>("CoinUpgradeEffect"));
+            list.Add(EffectPrefab<ShieldEffect>("ShieldEffect"));
+            list.Add(EffectPrefab<DoubleScoreEffect>("DoubleScoreEffect"));
+            list.Add(EffectPrefab<DoubleCoinEffect>("DoubleCoinEffect"));
+            list.Add(EffectPrefab<DecreaseMinionDifficultyEffect>("DecreaseMinionDifficultyEffect"));
+            list.Add(EffectPrefab<FuryAttackEffect>("FuryAttackEffect"));
+            list.Add(EffectPrefab<ScoreModifyEffect>("ScoreScaleModifyEffect"));
+            list.Add(EffectPrefab<ScoreModifyEffect>("CoinScaleModifyEffect"));
+            var states = new[]
+            {
+                new KeyValuePair<string, StateEffectType>("BoostPlayerStateEffect", StateEffectType.Boost),
+                new KeyValuePair<string, StateEffectType>("DeadBoostPlayerStateEffect", StateEffectType.DeadBoost),
+                new KeyValuePair<string, StateEffectType>("PerfectPlayerStateEffect", StateEffectType.Perfect),
+                new KeyValuePair<string, StateEffectType>("InvinciblePlayerStateEffect", StateEffectType.Invincible),
+                new KeyValuePair<string, StateEffectType>("GaintPlayerStateEffect", StateEffectType.Gaint),
+                new KeyValuePair<string, StateEffectType>("DrivingPlayerStateEffect", StateEffectType.Driving),
+                new KeyValuePair<string, StateEffectType>("FlyingPlayerStateEffect", StateEffectType.Flying),
+                new KeyValuePair<string, StateEffectType>("SpringPlayerStateEffect", StateEffectType.Spring),
+            };
+            foreach (var state in states)
+            {
+                var prefab = EffectPrefab<PlayerStateEffect>(state.Key);
+                prefab.GetComponent<PlayerStateEffect>().effectType = state.Value;
+                list.Add(prefab);
+            }
+            manager.prefabs = list.ToArray();
+
+            var magnet = Make("MoveToPlayerEffect", manager.transform);
+            MagnetSphere(magnet);
+            manager.moveToPlayerEffect = Add<MagnetEffect>(magnet);
+            manager.moveToPlayerEffect.ignoreUpdateTimer = true;
+        }
+
+        static GameObject EffectPrefab<T>(string name) where T : BaseEffect
+        {
+            var prefab = Prefab(name);
+            if (typeof(T) == typeof(MagnetEffect))
+            {
+                MagnetSphere(prefab);
+            }
+            var effect = Add<T>(prefab);
+            Parts(effect, "Enemy", "FlyingEnemy");
+            return prefab;
+        }
+
+        static void MagnetSphere(GameObject go)
+        {
+            var body = go.AddComponent<Rigidbody>();
+            body.isKinematic = true;
+            body.useGravity = false;
+            var sphere = Trigger(go, 6f) as SphereCollider;
+            sphere.center = new Vector3(0f, 1f, 0f);
         }
 
         // RunnerCamera > pivot > Main Camera (CameraController); CameraEffectManager with its named effects;
@@ -484,6 +551,9 @@ namespace IxvoVia.Host
             var item = Add<T>(prefab);
             item.gpeType = type;
             item.enableRotate = true;
+            var body = prefab.AddComponent<Rigidbody>();
+            body.isKinematic = true;
+            body.useGravity = false;
             Trigger(prefab, 0.5f);
             return item;
         }
