@@ -156,6 +156,7 @@ namespace IxvoVia.Host
             var controller = Add<GameElementController>(elements);
             controller.dogFood = Prefab("DogFood");
             Add<DogFood>(controller.dogFood);
+            Kinematic(controller.dogFood);
             Trigger(controller.dogFood, 0.5f);
             controller.dogFood.tag = "Collectable";
 
@@ -275,6 +276,17 @@ namespace IxvoVia.Host
             }
             var effect = Add<T>(prefab);
             Parts(effect, "Enemy", "FlyingEnemy");
+            var shield = effect as ShieldEffect;
+            if (shield != null)
+            {
+                shield.glowFx = Make("glowFx", prefab.transform);
+            }
+            var danger = effect as DangerConvertEffect;
+            if (danger != null)
+            {
+                danger.fx = Make("fx", prefab.transform);
+                danger.collectablePrefab = PickupOf(CollectableGPEType.CoinGold);
+            }
             return prefab;
         }
 
@@ -373,8 +385,8 @@ namespace IxvoVia.Host
             foreach (CoinSpawner.CoinType type in Enum.GetValues(typeof(CoinSpawner.CoinType)))
             {
                 var prefab = Prefab(type.ToString());
-                prefab.tag = "Collectable";
                 Add<Coin>(prefab).value = CoinValue(type.ToString());
+                Kinematic(prefab);
                 Trigger(prefab, 0.5f);
                 coinConfigs.Add(SerializedFields.Fill(new CoinSpawner.CoinConfig { type = type, prefab = prefab, preloadNumber = 5 }));
             }
@@ -551,9 +563,7 @@ namespace IxvoVia.Host
             var item = Add<T>(prefab);
             item.gpeType = type;
             item.enableRotate = true;
-            var body = prefab.AddComponent<Rigidbody>();
-            body.isKinematic = true;
-            body.useGravity = false;
+            Kinematic(prefab);
             Trigger(prefab, 0.5f);
             return item;
         }
@@ -609,6 +619,14 @@ namespace IxvoVia.Host
                     other.value = 10f;
                     return other.gameObject;
             }
+        }
+
+        // The pickups ride on kinematic bodies: the magnet pulls what it meets by its attachedRigidbody.
+        static void Kinematic(GameObject go)
+        {
+            var body = go.AddComponent<Rigidbody>();
+            body.isKinematic = true;
+            body.useGravity = false;
         }
 
         static Collider Trigger(GameObject go, float radius)
