@@ -10,7 +10,7 @@ namespace IxvoVia.Tests
         [Fact]
         public void TheCdnConfigReachesMasterServer()
         {
-            StartGame(5f);
+            StartGame(1f);
             var config = MasterServer.Instance.currentConfig;
             Assert.True(config.enableGameServer);
             Assert.Equal("127.0.0.1", config.gameServer);
@@ -21,7 +21,7 @@ namespace IxvoVia.Tests
         public void AMissingConfigKeepsTheDefaultAndTheTaskEnds()
         {
             Environment.SetEnvironmentVariable("IXVOVIA_CDN", "file://" + Path.Combine(saveFolder, "no-cdn"));
-            StartGame(5f);
+            StartGame(1f);
             Assert.False(MasterServer.Instance.currentConfig.enableGameServer);
             Assert.Null(MasterServer.Instance.currentConfig.gameServer);
             Assert.True(Find<DownloadConfigTask>().IsDone);

@@ -34,8 +34,45 @@ namespace IxvoVia.Tests
         protected static void StartGame(float seconds = 20f)
         {
             Program.Start();
-            new Clicks(TextWriter.Null).Run("SplashSceneController.ContinueCommand");
+            Click("SplashSceneController.ContinueCommand");
             Program.Run(seconds);
+        }
+
+        // Runs the game in its own process, as a user starts it, with these typed lines; answers what it printed.
+        // A game process holds its singletons for its lifetime, so each start that needs a fresh one runs here.
+        protected string[] Play(params string[] lines)
+        {
+            var start = new System.Diagnostics.ProcessStartInfo("dotnet", "\"" + typeof(Program).Assembly.Location + "\"")
+            {
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                UseShellExecute = false,
+            };
+            start.Environment["IXVOVIA_SAVE"] = saveFolder;
+            using (var process = System.Diagnostics.Process.Start(start))
+            {
+                var output = process.StandardOutput.ReadToEndAsync();
+                foreach (var line in lines)
+                {
+                    process.StandardInput.WriteLine(line);
+                }
+                process.StandardInput.WriteLine("quit");
+                process.StandardInput.Close();
+                Assert.True(process.WaitForExit(120000), "the game did not end");
+                return output.Result.Split('\n');
+            }
+        }
+
+        // A typed line, as the host plays it.
+        protected static void Click(string line)
+        {
+            new Clicks(TextWriter.Null).Run(line);
+        }
+
+        // A bound value, as a label shows it.
+        protected static object Value(string path)
+        {
+            return Gravity.DataBinding.PropertyPath.Resolve(Gravity.DataBinding.BindingManager.Instance, path);
         }
 
         protected static T Find<T>() where T : UnityEngine.Object
