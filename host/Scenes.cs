@@ -40,6 +40,8 @@ namespace IxvoVia.Host
             EngineLoop.RegisterScene(Startup, BuildStartup);
             EngineLoop.RegisterScene(MainMenuScene.Name, MainMenuScene.Build);
             EngineLoop.RegisterScene(SceneLoaderScene.Name, SceneLoaderScene.Build);
+            EngineLoop.RegisterScene(StatisticScene.StoryName, StatisticScene.BuildStory);
+            EngineLoop.RegisterScene(StatisticScene.EndlessName, StatisticScene.BuildEndless);
             foreach (var level in LevelScene.SceneNames)
             {
                 EngineLoop.RegisterScene(level, LevelScene.Build);
