@@ -824,7 +824,7 @@ namespace IxvoVia.Host
 
             if (contents.Value != EnemySpawner.EnemyType.None)
             {
-                var enemyPoint = Make("EnemySpawnPoint", chunk.transform, new Vector3(0f, 0f, 32f));
+                var enemyPoint = Make("EnemySpawnPoint", chunk.transform, new Vector3(0f, 0f, 36f));
                 enemyPoint.tag = "EnemySpawnPoint";
                 Trigger(enemyPoint, 1f);
                 var enemy = Add<EnemySpawnPoint>(Make(contents.Value.ToString(), enemyPoint.transform, new Vector3(0f, 0f, 18f)));
