@@ -173,6 +173,9 @@ namespace IxvoVia.Host
             splineMove.goldModel = Prefab("GoldModel");
             splineMove.perfectCoinWreck = Prefab("PerfectCoinWreck");
             splineMove.bigCoinWreck = Prefab("BigCoinWreck");
+            // The trail that flies from a killed enemy to the energy bar.
+            splineMove.trailFxPrefab = Prefab("EnergyTrailFx");
+            Make("Trail", splineMove.trailFxPrefab.transform).AddComponent<TrailRenderer>();
             Add<ScoreAddController>(Make("ScoreAddController", root.transform));
             return root;
         }
@@ -446,6 +449,9 @@ namespace IxvoVia.Host
         {
             var prefab = Prefab(type.ToString());
             prefab.tag = tag;
+            // Its own kinematic body: what meets it (the player's target sensor …) finds the enemy by attachedRigidbody,
+            // not the chunk's dynamic group that it stands in.
+            Kinematic(prefab);
             var body = prefab.AddComponent<CharacterController>();
             body.center = new Vector3(0f, 1f, 0f);
             var enemy = Add<T>(prefab);
@@ -829,7 +835,7 @@ namespace IxvoVia.Host
                 Trigger(enemyPoint, 1f);
                 var enemy = Add<EnemySpawnPoint>(Make(contents.Value.ToString(), enemyPoint.transform, new Vector3(0f, 0f, 18f)));
                 enemy.enemyType = contents.Value;
-                enemy.enemyHP = 100f;
+                enemy.enemyHP = 50f;
                 enemy.enemyScore = 50f;
                 enemy.feverEnergy = 10f;
                 enemy.initConfig.curvySpline = lane;
@@ -888,7 +894,22 @@ namespace IxvoVia.Host
             player.rollingConfig.duration = 0.8f;
             player.impactConfig.attackBox = PlayerAttackBox(root.transform, "ImpactAttackBox");
             player.skillManager.transformSkill = Add<TransformSkill>(Make("TransformSkill", root.transform));
-            player.attackController.targetSensor = Sensor(root.transform, "TargetSensor", new Vector3(0f, 1f, 10f), "Enemy", "FlyingEnemy");
+            // The shot's target sensor reaches 40 ahead across the three lanes.
+            player.attackController.targetSensor = Sensor(root.transform, "TargetSensor", new Vector3(0f, 1.5f, 20f), "Enemy", "FlyingEnemy");
+            player.attackController.targetSensor.GetComponent<BoxCollider>().size = new Vector3(LaneWidth * 3f, 3f, 40f);
+            // The automatic shot: a bullet from the left and the right shoot point in turn at the closest target, the
+            // player's damage sent from the player; fired bullets rest under the free node.
+            var attack = player.attackController;
+            attack.shootPoints = new[]
+            {
+                Make("ShootPointLeft", model.transform, new Vector3(-0.5f, 1.5f, 0.5f)).transform,
+                Make("ShootPointRight", model.transform, new Vector3(0.5f, 1.5f, 0.5f)).transform,
+            };
+            attack.freeNode = Make("BulletFreeNode", root.transform).transform;
+            attack.attackFrequency = 0.3f;
+            attack.velocity = 40f;
+            attack.damage.sender = root;
+            attack.mechaDamage.sender = root;
             player.counterController.counterTargetSensor = Sensor(root.transform, "CounterTargetSensor", new Vector3(0f, 1f, 4f), "Enemy");
             player.counterController.counterPerfectTimeScale = Add<TimeScaleController>(Make("CounterPerfectTimeScale", root.transform));
             player.counterController.counterTimeScale = Add<TimeScaleController>(Make("CounterTimeScale", root.transform));
@@ -1030,7 +1051,7 @@ namespace IxvoVia.Host
             var prefab = Resources.Load<GameObject>(path);
             if (prefab.GetComponent<Bullet>() == null)
             {
-                prefab.AddComponent<Bullet>();
+                prefab.AddComponent<Bullet>().targetTags = new[] { "Enemy", "FlyingEnemy" };
                 var sphere = prefab.AddComponent<SphereCollider>();
                 sphere.isTrigger = true;
                 sphere.radius = 0.3f;
