@@ -470,6 +470,13 @@ namespace IxvoVia.Host
                 attack.shootConfig.bulletPrefab = EnemyBullet();
                 attack.shootConfig.shootPoint = shootPoint;
             }
+            // The dash enemy is countered by three swipes, each in its 1.5 s.
+            var counter = enemy as CounterEnemy;
+            if (counter != null)
+            {
+                counter.counterMaxCount = 3;
+                counter.counterTimeSpan = 1.5f;
+            }
             return SerializedFields.Fill(new EnemySpawner.EnemyConfig { type = type, prefab = prefab, preloadNumber = 2, probabilityWeight = weight });
         }
 
