@@ -687,6 +687,9 @@ namespace IxvoVia.Host
             manager.sceneStartNode = Make("SceneStartNode", root.transform).transform;
             manager.levelType = IsEndless ? ChunkManager.LevelType.Endless : ChunkManager.LevelType.StoryMode;
             manager.useNewRandomMode = true;
+            // Each chunk laid is a fresh copy of its prefab, destroyed when recycled: a reused instance could be laid
+            // again while it still waited in the pending queue, and was then recycled under the player.
+            manager.useDynamicChunk = true;
             manager.minDistance = 80f;
             manager.maxDistance = 120f;
             manager.pendingDistance = 100f;
