@@ -173,6 +173,10 @@ namespace IxvoVia.Host
             splineMove.goldModel = Prefab("GoldModel");
             splineMove.perfectCoinWreck = Prefab("PerfectCoinWreck");
             splineMove.bigCoinWreck = Prefab("BigCoinWreck");
+            // The in-level tutorial's item hint (TutorialManager.SetEndlessTutorial): hidden until a hint shows, with its text.
+            splineMove.tutorialHint = Make("TutorialItemHint", splineMove.transform);
+            splineMove.tutorialHint.SetActive(false);
+            splineMove.tutorialDesc = Make("Desc", splineMove.tutorialHint.transform).AddComponent<UnityEngine.UI.Text>();
             // The trail that flies from a killed enemy to the energy bar.
             splineMove.trailFxPrefab = Prefab("EnergyTrailFx");
             Make("Trail", splineMove.trailFxPrefab.transform).AddComponent<TrailRenderer>();
