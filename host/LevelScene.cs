@@ -318,7 +318,10 @@ namespace IxvoVia.Host
             var cameraObject = Make("Main Camera", pivot.transform, new Vector3(0f, 4f, -8f));
             cameraObject.tag = "MainCamera";
             var camera = cameraObject.AddComponent<Camera>();
-            Add<CameraController>(cameraObject);
+            // The camera follows 4 above and 8 behind the player, across the three lanes.
+            var follow = Add<CameraController>(cameraObject);
+            follow.offset = new Vector3(0f, 4f, -8f);
+            follow.horizontalBlock = new Vector2(-LaneWidth, LaneWidth);
 
             var effects = Add<CameraEffectManager>(Make("CameraEffectManager", root.transform));
             effects.cameraPivot = pivot.transform;
@@ -365,10 +368,14 @@ namespace IxvoVia.Host
             var root = Make("GameAudioManager");
             foreach (string name in Enum.GetNames(typeof(AudioName)))
             {
-                Make(name, root.transform).AddComponent<AudioSource>();
+                Make(name, root.transform).AddComponent<AudioSource>().clip = new AudioClip();
             }
             var manager = Add<GameAudioManager>(root);
             manager.loopBgm = root.transform.Find("Level_BGM") ? root.transform.Find("Level_BGM").GetComponent<AudioSource>() : null;
+            if (manager.loopBgm != null)
+            {
+                manager.loopBgm.loop = true;
+            }
             return root;
         }
 
@@ -567,7 +574,7 @@ namespace IxvoVia.Host
                 }
                 else if (f.FieldType == typeof(TimeScaleController))
                 {
-                    f.SetValue(holder, Add<TimeScaleController>(Make(f.Name, root)));
+                    f.SetValue(holder, SlowMotion(Make(f.Name, root)));
                 }
             }
         }
@@ -882,9 +889,9 @@ namespace IxvoVia.Host
             player.boostController = Add<BoostController>(root);
             player.comboController = Add<ComboController>(root);
             player.availableTargets = Add<AvailableTargets>(root);
-            player.hurtTimeScaleController = Add<TimeScaleController>(Make("HurtTimeScale", root.transform));
-            player.goalZoneScaleController = Add<TimeScaleController>(Make("GoalZoneTimeScale", root.transform));
-            player.throwScaleController = Add<TimeScaleController>(Make("ThrowTimeScale", root.transform));
+            player.hurtTimeScaleController = SlowMotion(Make("HurtTimeScale", root.transform));
+            player.goalZoneScaleController = SlowMotion(Make("GoalZoneTimeScale", root.transform));
+            player.throwScaleController = SlowMotion(Make("ThrowTimeScale", root.transform));
 
             var model = Make("Model", root.transform);
             player.customization = Add<CustomizationController>(model);
@@ -925,10 +932,10 @@ namespace IxvoVia.Host
             attack.damage.sender = root;
             attack.mechaDamage.sender = root;
             player.counterController.counterTargetSensor = Sensor(root.transform, "CounterTargetSensor", new Vector3(0f, 1f, 4f), "Enemy");
-            player.counterController.counterPerfectTimeScale = Add<TimeScaleController>(Make("CounterPerfectTimeScale", root.transform));
-            player.counterController.counterTimeScale = Add<TimeScaleController>(Make("CounterTimeScale", root.transform));
-            player.counterController.multipleTouchTimeScale = Add<TimeScaleController>(Make("MultipleTouchTimeScale", root.transform));
-            player.perfectAttackController.timeController = Add<TimeScaleController>(Make("PerfectAttackTimeScale", root.transform));
+            player.counterController.counterPerfectTimeScale = SlowMotion(Make("CounterPerfectTimeScale", root.transform));
+            player.counterController.counterTimeScale = SlowMotion(Make("CounterTimeScale", root.transform));
+            player.counterController.multipleTouchTimeScale = SlowMotion(Make("MultipleTouchTimeScale", root.transform));
+            player.perfectAttackController.timeController = SlowMotion(Make("PerfectAttackTimeScale", root.transform));
             player.boostController.attackBox = PlayerAttackBox(root.transform, "BoostAttackBox");
             player.boostController.gaintAttackBox = PlayerAttackBox(root.transform, "GaintAttackBox");
             player.boostController.accelerationAttackBox = PlayerAttackBox(root.transform, "AccelerationAttackBox");
@@ -1103,6 +1110,16 @@ namespace IxvoVia.Host
             sensor.targetTags = targetTags;
             Add<SensorEnterHandler>(go);
             return sensor;
+        }
+
+        // A TimeScaleController that slows the game to a fifth and back to normal over half a second.
+        static TimeScaleController SlowMotion(GameObject go)
+        {
+            var slow = Add<TimeScaleController>(go);
+            // Its [SerializeField] duration, as the scene held it (the Duration setter needs the timer made in Start).
+            typeof(TimeScaleController).GetField("duration", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(slow, 0.5f);
+            slow.scaleCurve = AnimationCurve.Linear(0f, 0.2f, 1f, 1f);
+            return slow;
         }
 
         static GameObject BuildTutorial()
