@@ -22,6 +22,8 @@ namespace IxvoVia.Host
         public const float PointSpacing = 20f;
         public const int StoryChunkCount = 4;
         public const string GroundLayer = "Ground";
+        // How far the endless run goes before its boss chunk.
+        public const float BossDistance = 600f;
 
         public static void Build()
         {
@@ -350,6 +352,11 @@ namespace IxvoVia.Host
             battle.mainCamera = camera;
             battle.cameraInstance = Make("BossCamera", boss.transform).AddComponent<Camera>();
             battle.clearCamera = Make("ClearCamera", boss.transform).AddComponent<Camera>();
+            battle.timeScale = SlowMotion(Make("BossTimeScale", boss.transform));
+            battle.cameraLerpCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
+            battle.offsetToEnemy = new Vector3(0f, 3f, -8f);
+            battle.offsetToPlayer = new Vector3(0f, 4f, -8f);
+            battle.cameraLocalPosition = new Vector3(0f, 4f, -8f);
             return root;
         }
 
@@ -425,6 +432,7 @@ namespace IxvoVia.Host
                 EnemyConfig<AttackEnemy>(EnemySpawner.EnemyType.NormalAttack, "Enemy", 1f),
                 EnemyConfig<CounterEnemy>(EnemySpawner.EnemyType.DashEnemy, "Enemy", 1f),
                 EnemyConfig<FlyingEnemy>(EnemySpawner.EnemyType.FlyingEnemy, "FlyingEnemy", 1f),
+                BossConfig(EnemySpawner.EnemyType.FireBoss),
             };
             return root;
         }
@@ -489,6 +497,70 @@ namespace IxvoVia.Host
                 counter.counterTimeSpan = 1.5f;
             }
             return SerializedFields.Fill(new EnemySpawner.EnemyConfig { type = type, prefab = prefab, preloadNumber = 2, probabilityWeight = weight });
+        }
+
+        // The boss (BossEnemy) that a boss chunk's zone spawns: never drawn at random (weight 0). Its battle starts when the
+        // player comes into its target sensor, 30 behind it; it shoots projectiles down the lanes, which the player's shot
+        // sends back at it; the camera points, the HP display and the model that it hides while it flies in.
+        static EnemySpawner.EnemyConfig BossConfig(EnemySpawner.EnemyType type)
+        {
+            var config = EnemyConfig<BossEnemy>(type, "Enemy", 0f);
+            var prefab = config.prefab;
+            var boss = prefab.GetComponent<BossEnemy>();
+            boss.hp = 200f;
+            boss.attackPoint = 10f;
+            boss.battleDitance = 20f;
+            boss.cameraHoldTime = 1f;
+            boss.tauntDuration = 1f;
+            boss.dizzyDuration = 2f;
+            boss.relaxTime = new Vector2(3f, 5f);
+            boss.hpEventSequence = new[] { 0.5f };
+            boss.bossRoot = prefab.transform.Find("Model").gameObject;
+            var sensorBox = boss.targetSensor.GetComponent<BoxCollider>();
+            boss.targetSensor.transform.localPosition = new Vector3(0f, 1f, -15f);
+            sensorBox.size = new Vector3(LaneWidth * 3f, 4f, 30f);
+            boss.cameraPoints = new[] { Make("CameraPoint", prefab.transform, new Vector3(0f, 3f, -6f)).transform };
+            boss.cameraFollowPoint = Make("CameraFollowPoint", prefab.transform, new Vector3(0f, 2f, 0f)).transform;
+            boss.hurtFxPoints = new[] { Make("HurtFxPoint", prefab.transform, new Vector3(0f, 1.5f, 0f)).transform };
+            boss.hurtFx = Prefab("BossHurtFx");
+            var info = Make("Info", prefab.transform, new Vector3(0f, 3f, 0f));
+            boss.infoDisplay = Make("HP", info.transform).AddComponent<UnityEngine.UI.Text>();
+            boss.infoFill = Make("Fill", info.transform).AddComponent<UnityEngine.UI.Image>();
+            var shootPoint = prefab.transform.Find("ShootPoint");
+            var projectile = BossProjectile();
+            boss.shootConfig.projectile = projectile;
+            boss.shootConfig.shootPoint = shootPoint;
+            boss.shootConfig.weight = new[] { 1f, 1f, 1f };
+            boss.backShootConfig.projectile = projectile;
+            boss.backShootConfig.distance2Player = 10f;
+            boss.backShootConfig.attackAnimationCount = 1;
+            boss.backShootConfig.waitDuration = 1f;
+            boss.bigShootPrefab = projectile;
+            boss.moveInConfig.modelPoint = boss.bossRoot.transform;
+            boss.moveInConfig.moveInSpline = Spline("MoveInSpline", prefab.transform, 0f, 20f);
+            boss.moveInConfig.moveDuration = 1f;
+            boss.deadConfig.deadDelayDuration = 1f;
+            boss.deadConfig.deadBackDuration = 1f;
+            boss.deadConfig.deadBackSpeed = 5f;
+            boss.deadConfig.deadBackSpeedCurve = AnimationCurve.Linear(0f, 1f, 1f, 0f);
+            return config;
+        }
+
+        // The boss's shot: a Projectile that flies down its lane with an attack box that hurts the player, on a
+        // kinematic trigger (the player's bullets meet it and send it back).
+        static GameObject BossProjectile()
+        {
+            var prefab = Prefab("BossProjectile");
+            prefab.tag = "Enemy";
+            Kinematic(prefab);
+            Trigger(prefab, 0.5f);
+            var projectile = Add<Projectile>(prefab);
+            projectile.locomotion = Add<LaneLocomotion>(prefab);
+            projectile.attackBox = PlayerAttackBox(prefab.transform, "AttackBox");
+            projectile.attackBox.targetTags = new[] { "Player" };
+            projectile.fx = Make("fx", prefab.transform);
+            projectile.revertFx = Make("revertFx", prefab.transform);
+            return prefab;
         }
 
         // The bullet that shooting enemies fire at the player: a TargetLockBullet on a kinematic trigger sphere, with
@@ -705,7 +777,7 @@ namespace IxvoVia.Host
             manager.maxDistance = 120f;
             manager.pendingDistance = 100f;
             manager.pendingQueueCount = 3;
-            manager.changeStyleDistance = float.MaxValue;
+            manager.changeStyleDistance = IsEndless ? BossDistance : float.MaxValue;
             manager.treasureDistance = float.MaxValue;
             manager.currentActiveStyle = new[] { "Forest" };
 
@@ -713,6 +785,10 @@ namespace IxvoVia.Host
             var style = SerializedFields.Fill(new LevelConfig.SceneStyle { sceneStyle = "Forest" });
             style.levelGroupList.Add(Group("Group1", LevelConfig.GroupType.Random, "Forest_A", "Forest_B", "Forest_C", "Forest_D", "Forest_E", "Forest_F"));
             style.levelGroupList.Add(Group(LevelConfig.TreasueGroupName, LevelConfig.GroupType.Treaure, "Forest_Chest"));
+            // The boss: after BossDistance of run a boss chunk ("GroupBoss") with its zone, then the chunks run during the
+            // battle ("GroupBossChunk") until the boss dies.
+            style.levelGroupList.Add(Group("GroupBoss", LevelConfig.GroupType.Boss, "Forest_Boss"));
+            style.levelGroupList.Add(Group("GroupBossChunk", LevelConfig.GroupType.BossChunk, "Forest_BossRun_A", "Forest_BossRun_B", "Forest_BossRun_C", "Forest_BossRun_D", "Forest_BossRun_E", "Forest_BossRun_F"));
             config.sceneStyleList.Add(style);
             manager.levelConfig = config;
 
@@ -774,6 +850,11 @@ namespace IxvoVia.Host
 
             SpawnPoints(chunk, name);
 
+            if (name == "Forest_Boss")
+            {
+                BossZone(chunk);
+            }
+
             if (goal)
             {
                 var goalZone = Make("GoalZone", go.transform, new Vector3(0f, 0f, ChunkLength - 5f));
@@ -786,6 +867,43 @@ namespace IxvoVia.Host
                 goalBox.size = new Vector3(LaneWidth * 3f, 4f, 1f);
             }
             return chunk;
+        }
+
+        // The boss chunk's zone: a GeneralTrigger (BossZone) across the lanes that the player runs into, and its spawn point
+        // (FireBoss, with the BossEnemyConfig of its attack waves) ahead; the spawn point is the chunk's first element point,
+        // as ChunkManager reads the boss's kind from it.
+        static void BossZone(Chunk chunk)
+        {
+            var zone = Make("BossZone", chunk.transform, new Vector3(0f, 0f, 10f));
+            var trigger = Add<GeneralTrigger>(zone);
+            trigger.triggerType = GeneralTrigger.TriggerType.BossZone;
+            trigger.spline = chunk.splines[1];
+            trigger.trigger = zone;
+            var box = zone.AddComponent<BoxCollider>();
+            box.isTrigger = true;
+            box.center = new Vector3(0f, 1f, 0f);
+            box.size = new Vector3(LaneWidth * 3f, 4f, 1f);
+
+            var pointObject = Make("FireBoss", zone.transform, new Vector3(0f, 0f, 40f));
+            var spawnPoint = Add<EnemySpawnPoint>(pointObject);
+            spawnPoint.enemyType = EnemySpawner.EnemyType.FireBoss;
+            spawnPoint.enemyHP = 200f;
+            spawnPoint.enemyScore = 100f;
+            spawnPoint.feverEnergy = 20f;
+            spawnPoint.initConfig.curvySpline = chunk.splines[1];
+            var bossConfig = Add<BossEnemyConfig>(pointObject);
+            bossConfig.attackPatterns = new[]
+            {
+                SerializedFields.Fill(new BossEnemyConfig.AttackConfig { attackPattern = BossAttackPattern.ForwardShoot, attackWaveMin = 1, attackWaveMax = 2 }),
+            };
+            bossConfig.escapeCount = 1;
+            bossConfig.escapeDuration = 2;
+            bossConfig.relaxTimeRange = new Vector2(3f, 5f);
+            trigger.spawnPoint = spawnPoint;
+            var point = Add<GameElementPoint>(pointObject);
+            point.pointType = GameElementPoint.PointType.EnemyElement;
+            point.owner = chunk;
+            chunk.elementsPoints.Add(point);
         }
 
         // What each chunk holds besides its track: the kind of pickup that stands in the middle of its coin line,
