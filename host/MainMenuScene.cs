@@ -304,6 +304,64 @@ namespace IxvoVia.Host
             customManager.modelOriginalPoint = Make("ModelOriginalPoint", custom.transform).transform;
             customManager.mechaModelOriginalPoint = Make("MechaModelOriginalPoint", custom.transform).transform;
             customManager.rolePreviewPoint = Make("RolePreviewPoint", custom.transform).transform;
+
+            // The skill preview stage (SkillPreviewController): the previewed model's and skill's points, three preview
+            // enemies ahead, its camera (off until a preview), two shoot points, a bullet, a preview per character and
+            // mecha asset and per active skill; the fx pool that it creates hit and death fx from; the preview models
+            // and skill templates (Resources/SkillPreview/...) carry their Animator.
+            var preview = Make("SkillPreviewController");
+            var previewer = preview.AddComponent<SkillPreviewController>();
+            previewer.modelPoint = Make("ModelPoint", preview.transform).transform;
+            previewer.skillPoint = Make("SkillPoint", preview.transform).transform;
+            previewer.previewCamera = Make("PreviewCamera", preview.transform);
+            previewer.previewCamera.AddComponent<Camera>();
+            previewer.previewCamera.SetActive(false);
+            previewer.freeNode = Make("FreeNode", preview.transform).transform;
+            previewer.shootPoints = new[] { Make("ShootPointLeft", preview.transform).transform, Make("ShootPointRight", preview.transform).transform };
+            previewer.maxHP = 10f;
+            var enemyPoints = new List<Transform>();
+            var previewEnemies = new List<PreviewEnemy>();
+            for (int i = 0; i < 3; i++)
+            {
+                var enemy = Make("PreviewEnemy" + i, preview.transform);
+                enemy.transform.localPosition = new Vector3((i - 1) * 2.5f, 0f, 10f);
+                enemy.AddComponent<Animator>();
+                var enemyInfo = enemy.AddComponent<PreviewEnemy>();
+                enemyInfo.enemyInfo = Make("EnemyInfo", enemy.transform).AddComponent<EnemyInfoItem>();
+                enemyPoints.Add(enemy.transform);
+                previewEnemies.Add(enemyInfo);
+            }
+            previewer.enemyPoint = enemyPoints.ToArray();
+            previewer.previewEnemys = previewEnemies.ToArray();
+            var bullet = Make("PreviewBullet", preview.transform);
+            bullet.AddComponent<Bullet>().targetTags = new[] { "Enemy" };
+            bullet.AddComponent<SphereCollider>().isTrigger = true;
+            bullet.SetActive(false);
+            var configs = new List<SkillPreviewController.SkillPreviewConfig>();
+            var gameData = Gravity.IxvoVia.GameDataSet.Instance;
+            var names = new List<string>();
+            foreach (var character in gameData.characterItemDataDictionary.Values)
+            {
+                names.Add(character.AssetName);
+                Resources.Load<GameObject>("SkillPreview/Character/" + character.AssetName).AddComponent<Animator>();
+            }
+            foreach (var mecha in gameData.MechaItemDataDictionary.Values)
+            {
+                names.Add(mecha.AssetName);
+                Resources.Load<GameObject>("SkillPreview/Mecha/" + mecha.AssetName).AddComponent<Animator>();
+            }
+            foreach (Gravity.IxvoVia.SkillType skill in Enum.GetValues(typeof(Gravity.IxvoVia.SkillType)))
+            {
+                names.Add(skill.ToString());
+                Resources.Load<GameObject>("SkillPreview/Skill/" + skill).AddComponent<ParticleSystem>();
+            }
+            foreach (var name in names)
+            {
+                configs.Add(new SkillPreviewController.SkillPreviewConfig { skillName = name, prepareDuration = 0.5f, skillDuration = 1.5f, damagePoint = 0.5f, bulletPrefab = bullet, initVelocity = 30f });
+            }
+            previewer.previewConfigs = configs.ToArray();
+            var fxPool = Make("ParticlePool");
+            fxPool.AddComponent<ParticlePool>().fxPool = fxPool.AddComponent<ObjectPool>();
         }
 
         // The menu's character and pet model prefabs (Resources/MainMenuPrefabs/...): each carries its Animator and the
