@@ -101,6 +101,7 @@ namespace IxvoVia.Host
             var viewModels = BuildViewModels();
             BuildInstanceManager(viewModels);
             BuildPopManager();
+            BuildPackageController();
             BuildSettingBox(boxes);
             BuildScreens();
             foreach (var root in roots)
@@ -407,6 +408,16 @@ namespace IxvoVia.Host
             instances.toast = ViewModel<ToastViewModel>(viewModels);
             instances.ladderViewModel = ViewModel<LadderViewModel>(viewModels);
             instances.eventSystem = Make("EventSystem", go.transform);
+        }
+
+        // The benefits-bundle banner (source "PackageController"): its Awake finds the Text "Context" and, under it, "Desc".
+        static void BuildPackageController()
+        {
+            var go = Make("PackageController");
+            var context = Make("Context", go.transform);
+            context.AddComponent<UnityEngine.UI.Text>();
+            Make("Desc", context.transform).AddComponent<UnityEngine.UI.Text>();
+            go.AddComponent<Assets.Scripts.UI.PackageController>();
         }
 
         static void BuildPopManager()
