@@ -1,0 +1,80 @@
+using System.Collections.Generic;
+using System.IO;
+using Xunit;
+
+namespace IxvoVia.Tests
+{
+    // One short test a main-menu job, typed from the start as a user plays it.
+    public class MenuJobTests : GameTest
+    {
+        string[] Menu(params string[] lines)
+        {
+            var all = new List<string> { "SplashSceneController.ContinueCommand", "wait 30" };
+            all.AddRange(lines);
+            return Play(all.ToArray());
+        }
+
+        [Fact]
+        public void ShopBuysGoldWithDiamonds()
+        {
+            var output = Menu("MainMenuViewModel.ShopCommand", "ShopViewModel.GoldPageCommand", "ShopViewModel.ShopCoinItemList[0].BuyCommand",
+                "PlayerInfo.Gold", "PlayerInfo.Diamond");
+            Assert.Contains("> PlayerInfo.Gold = 3000", output);
+            Assert.Contains("> PlayerInfo.Diamond = 90", output);
+        }
+
+        [Fact]
+        public void CharacterLevelUpgradeCostsGold()
+        {
+            var output = Menu("MainMenuViewModel.RoleCommand", "RoleViewModel.UpgradeCommand", "RoleViewModel.CharacterItemList[0].Level", "PlayerInfo.Gold");
+            Assert.Contains("> RoleViewModel.CharacterItemList[0].Level = 2", output);
+            Assert.Contains("> PlayerInfo.Gold = 1900", output);
+        }
+
+        [Fact]
+        public void ADailyMissionDoneIsClaimedOnce()
+        {
+            var output = Menu("MainMenuViewModel.ShopCommand", "ShopViewModel.HeartPageCommand", "ShopViewModel.ShopHeartItemList[0].BuyCommand",
+                "ShopViewModel.BackCommand", "MainMenuViewModel.MissionCommand", "MissionViewModel.DailyMissionsItemList[3].IsDone",
+                "MissionViewModel.DailyMissionsItemList[3].GetAwardCommand", "PlayerInfo.Diamond", "MissionViewModel.TaskScore");
+            Assert.Contains("> MissionViewModel.DailyMissionsItemList[3].IsDone = True", output);
+            Assert.Contains("> PlayerInfo.Diamond = 100", output);
+            Assert.Contains("> MissionViewModel.TaskScore = 40", output);
+        }
+
+        [Fact]
+        public void DailySignInRewardsOnceADay()
+        {
+            var output = Menu("MainMenuViewModel.SignCommand", "SignInViewModel.SignCommand", "SignInViewModel.SignCommand", "PlayerInfo.Gold");
+            Assert.Contains("> PlayerInfo.Gold = 3000", output);
+        }
+
+        [Fact]
+        public void AGiftBundleOpensWithItsRewardsAndUnpaidStaysUnowned()
+        {
+            var output = Menu("MainMenuViewModel.ClearLevelBundleCommand", "ClearLevelBundleViewModel.RewardItemList",
+                "ClearLevelBundleViewModel.ClaimCommand", "wait 2", "ClearLevelBundleViewModel.IsOwnPackage");
+            Assert.Contains("> ClearLevelBundleViewModel.RewardItemList = [2 items]", output);
+            Assert.Contains("> ClearLevelBundleViewModel.IsOwnPackage = False", output);
+        }
+
+        [Fact]
+        public void HeartsAreSpentOnALevelAndBought()
+        {
+            var output = Menu("MainMenuViewModel.StoryNodeCommand", "ChapterA.SelectCommand", "GameStateManager.LevelNodeList[0].ClickLevelNode",
+                "LevelBeginViewModel.StartStoryLevelCommand", "PlayerInfo.StaminaString", "PlayerViewModel.IsCountDown",
+                "PlayerViewModel.AddHeartCommand", "ShopViewModel.ShopHeartItemList[0].BuyCommand", "PlayerInfo.StaminaString");
+            Assert.Contains("> PlayerInfo.StaminaString = 4/5", output);
+            Assert.Contains("> PlayerViewModel.IsCountDown = True", output);
+            Assert.Contains("> PlayerInfo.StaminaString = 10/5", output);
+        }
+
+        [Fact]
+        public void TheSoundSwitchIsKeptInPlayerPrefs()
+        {
+            var output = Menu("MainMenuViewModel.SettingCommand", "GameSettingViewModel.SwitchSoundCommand", "GameSettingViewModel.SoundSwitch");
+            Assert.Contains("> GameSettingViewModel.SoundSwitch = False", output);
+            Assert.Contains("SoundSwitch\t0", File.ReadAllText(Path.Combine(saveFolder, "playerprefs.txt")));
+        }
+    }
+}
