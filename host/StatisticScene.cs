@@ -1,4 +1,13 @@
-// The level-result scenes ("Statistic" for a story level, "EndlessStatistic" for an endless run), built in code.
+// The level-result scenes ("Statistic" for a story level, "EndlessStatistic" for an endless run), built in code:
+// the result view model with what it finds (ScreenManager and its panels, MessageBoxManager and its boxes, PopManager
+// with the clear-level bundles, the reward and ad view models, the star effects, the audio, the 3D model groups).
+//
+// StatisticViewModel.Start sends the level's KPI values (ServerService.EndStoryLevel) and pops the clear-level
+// package (PopManager → ServerService.Popup); the reply fills the rewards and rolls stars, score and coins, and its
+// buttons load "MainMenu" with the menus to reopen. EndlessStatisticViewModel.Start sends EndEndlessLevel; offline
+// it asks to reconnect ("GameExitMessagebox"), and its answer enters "EndlessStatisticPanel", which rolls the result.
+using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace IxvoVia.Host
@@ -8,12 +17,187 @@ namespace IxvoVia.Host
         public const string StoryName = "Statistic";
         public const string EndlessName = "EndlessStatistic";
 
+        // The screen states of each scene (the view models' panel constants); the first is the one it starts in.
+        // The story result starts on its statistics panel (the end reply shows it); the endless result starts on
+        // the treasure-box panel and enters its statistics panel when the end of the run is settled.
+        static readonly string[] StoryPanels = { "StatisticPanel", "RankPanel" };
+        static readonly string[] EndlessPanels = { "TreasureBoxPanel", "EndlessStatisticPanel", "RankPanel" };
+
+        // Message boxes opened by name on the result's path (the view models, PopManager's bundles, the reward popup).
+        static readonly string[] MessageBoxes =
+        {
+            "NetworkMessageBox", "GameExitMessagebox", "RankMessageBox", "CollectRewardMessagebox",
+            "ItemInfoMessageBox", "GeneralTextMessagebox", "MaskMessageBox", "CurrencyMessagebox",
+            "ClearLevelMessagebox", "ClearLevelBundleMessagebox", "ClearLevelRewardBundleMessagebox",
+            "HHClearLevelBundleMessagebox", "MaxClearLevelBundleMessagebox",
+        };
+
+        // The star and target effects that StatisticViewModel lights (MainMenuEffectManager's names).
+        static readonly string[] StarEffects =
+        {
+            MainMenuEffectManager.Star1String, MainMenuEffectManager.Star2String, MainMenuEffectManager.Star3String,
+            MainMenuEffectManager.Target1String, MainMenuEffectManager.Target2String, MainMenuEffectManager.Target3String,
+            MainMenuEffectManager.FullString,
+        };
+
+        static readonly List<GameObject> roots = new List<GameObject>();
+
         public static void BuildStory()
         {
+            roots.Clear();
+            BuildCommon(StoryPanels);
+            var effects = Make("MainMenuEffectManager");
+            var items = new List<MainMenuEffectManager.EffectItem>();
+            foreach (var name in StarEffects)
+            {
+                items.Add(new MainMenuEffectManager.EffectItem { name = name, fx = Make(name, effects.transform) });
+            }
+            effects.AddComponent<MainMenuEffectManager>().effectItems = items.ToArray();
+            Make("StatisticViewModel").AddComponent<StatisticViewModel>();
+            Activate();
         }
 
         public static void BuildEndless()
         {
+            roots.Clear();
+            BuildCommon(EndlessPanels);
+            BuildModels();
+            Make("EndlessStatisticViewModel").AddComponent<EndlessStatisticViewModel>();
+            Activate();
+        }
+
+        static void Activate()
+        {
+            foreach (var root in roots)
+            {
+                root.SetActive(true);
+            }
+            roots.Clear();
+        }
+
+        // A scene root, inactive until the scene is complete (fields set before Awake), or a child of parent.
+        static GameObject Make(string name, Transform parent = null)
+        {
+            var go = new GameObject(name);
+            if (parent == null)
+            {
+                go.SetActive(false);
+                roots.Add(go);
+            }
+            else
+            {
+                go.transform.SetParent(parent, false);
+            }
+            return go;
+        }
+
+        static void BuildCommon(string[] panelStates)
+        {
+            var boxes = Make("MessageBoxManager");
+            boxes.AddComponent<MessageBoxManager>();
+            foreach (var name in MessageBoxes)
+            {
+                Make(name, boxes.transform);
+            }
+
+            // The audio: an AudioSource child per AudioName, the base source for overlapping sounds, the music.
+            var audio = Make("GameAudioManager");
+            var audioManager = audio.AddComponent<GameAudioManager>();
+            foreach (AudioName name in Enum.GetValues(typeof(AudioName)))
+            {
+                Make(name.ToString(), audio.transform).AddComponent<AudioSource>();
+            }
+            var baseAudio = Make("BaseAudio");
+            baseAudio.AddComponent<AudioSource>();
+            audioManager.baseAudioPrefab = baseAudio;
+            audioManager.loopBgm = Make("LoopBgm").AddComponent<AudioSource>();
+
+            // The popups the result reaches: rewards (a bought package, an ad), toasts, the ad service.
+            var viewModels = Make("ViewModels");
+            var collectReward = Make("CollectRewardViewModel", viewModels.transform).AddComponent<CollectRewardViewModel>();
+            var toast = Make("ToastViewModel", viewModels.transform).AddComponent<ToastViewModel>();
+            var itemInfo = Make("ItemInfoViewModel", viewModels.transform).AddComponent<ItemInfoViewModel>();
+            Make("QuickPaymentViewModel", viewModels.transform).AddComponent<QuickPaymentViewModel>();
+            Make("AdvertisementViewModel", viewModels.transform).AddComponent<AdvertisementViewModel>();
+            var instances = Make("InstanceManager").AddComponent<InstanceManager>();
+            instances.collectReward = collectReward;
+            instances.toast = toast;
+            instances.itemInfoViewModel = itemInfo;
+
+            // PopManager with the clear-level packages that the result pops.
+            var pop = Make("PopManager");
+            var popManager = pop.AddComponent<PopManager>();
+            var popItems = Make("PopItems", pop.transform);
+            popManager.popItemObject = popItems;
+            popManager.clearLevel = Bundle<ClearLevelViewModel>(popItems, "ClearLevelMessagebox", Gravity.IxvoVia.PackageCategoryFlag.ClearLevelReward);
+            Bundle<ClearLevelBundleViewModel>(popItems, "ClearLevelBundleMessagebox", Gravity.IxvoVia.PackageCategoryFlag.ClearLevelBundle);
+            Bundle<ClearLevelRewardBundleViewModel>(popItems, "ClearLevelRewardBundleMessagebox", Gravity.IxvoVia.PackageCategoryFlag.ClearLevelRewardBundle);
+            Bundle<HHClearLevelBundleViewModel>(popItems, "HHClearLevelBundleMessagebox", Gravity.IxvoVia.PackageCategoryFlag.HHClearLevelBundle);
+            Bundle<MaxClearLevelBundleViewModel>(popItems, "MaxClearLevelBundleMessagebox", Gravity.IxvoVia.PackageCategoryFlag.MaxClearLevelBundle);
+
+            // The screens: one panel per state.
+            var canvas = Make("Canvas");
+            var panels = new List<GameObject>();
+            var states = new List<ScreenManager.ScreenState>();
+            foreach (var name in panelStates)
+            {
+                var panel = Make(name, canvas.transform);
+                panels.Add(panel);
+                states.Add(new ScreenManager.ScreenState
+                {
+                    name = name,
+                    tag = ScreenManager.ScreenStateTag.BackSpace,
+                    panels = new List<GameObject> { panel },
+                });
+            }
+            var screens = canvas.AddComponent<ScreenManager>();
+            screens.startState = panelStates[0];
+            screens.panels = panels.ToArray();
+            screens.screenStates = states.ToArray();
+        }
+
+        static T Bundle<T>(GameObject items, string box, Gravity.IxvoVia.PackageCategoryFlag category) where T : BaseBundleViewModel
+        {
+            var bundle = items.AddComponent<T>();
+            bundle.messageboxName = box;
+            bundle.packageCategory = category;
+            return bundle;
+        }
+
+        // The endless result's 3D stage: the treasure box and the character model groups, and the character's model.
+        static void BuildModels()
+        {
+            var models = Make("GameMainMenuModelManager");
+            var modelManager = models.AddComponent<GameMainMenuModelManager>();
+            modelManager.mainMenuModels = new List<GameMainMenuModelManager.ModelItem>();
+            foreach (var group in new[] { EndlessStatisticViewModel.EndlessGachaboxBox, EndlessStatisticViewModel.EndlessCharacterModel })
+            {
+                modelManager.mainMenuModels.Add(new GameMainMenuModelManager.ModelItem
+                {
+                    name = group,
+                    root = Make(group, models.transform),
+                    models = new List<GameObject>(),
+                });
+            }
+
+            var custom = Make("CharacterCustomManager");
+            var customManager = custom.AddComponent<CharacterCustomManager>();
+            var point = modelManager.mainMenuModels[1].root.transform;
+            customManager.modelOriginalPoint = point;
+            customManager.mechaModelOriginalPoint = point;
+            customManager.rolePreviewPoint = point;
+
+            // The character's model prefab carries its Animator and the AutoAnimate that CharacterCustomManager drives.
+            var character = BagManager.Instance.CurrentCharacterItem;
+            var prefab = Resources.Load<GameObject>(CharacterCustomManager.rolePrefabPath + character.AssetName);
+            if (prefab.GetComponent<Animator>() == null)
+            {
+                prefab.AddComponent<Animator>();
+            }
+            if (prefab.GetComponent<AutoAnimate>() == null)
+            {
+                prefab.AddComponent<AutoAnimate>();
+            }
         }
     }
 }
