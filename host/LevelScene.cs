@@ -214,7 +214,10 @@ namespace IxvoVia.Host
             var props = Add<GamePropManager>(Make("GamePropManager", models));
             props.quickPaymentViewModel = payment;
             props.gameResumeViewModel = resume;
-            Add<TaskViewModel>(Make("TaskViewModel", models)).isEndlessLevel = IsEndless;
+            var task = Add<TaskViewModel>(Make("TaskViewModel", models));
+            task.isEndlessLevel = IsEndless;
+            // Every KPI is counted for the level's end (TaskViewModel.taskModelDictionary → GameDataManager.taskModelDataDic).
+            task.enableDebug = true;
             Add<InputGuiderHint>(Make("InputGuiderHint", models));
             Add<FeverTimeViewModel>(Make("FeverTimeViewModel", models));
             Add<InGamePowerUpShop>(Make("InGamePowerUpShop", models));
