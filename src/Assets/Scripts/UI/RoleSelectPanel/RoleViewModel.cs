@@ -828,6 +828,7 @@ public class RoleViewModel : BindableMonoBehaviour
         if (item.IsLock || equipItem == null || selectedItem == null)
         {
             Debug.LogError("需解锁");
+            return;
         }
 
         //如果該角色已經裝備，直接返回
@@ -1061,7 +1062,7 @@ public class RoleViewModel : BindableMonoBehaviour
     private void SelectCharacter()
     {
         BagManager.Instance.UpdateFighting();
-        equipItem = selectedItem;
+        equipItem = bgm.CurrentCharacterItem;
     }
 
     /// <summary>
