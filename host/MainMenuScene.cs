@@ -314,6 +314,7 @@ namespace IxvoVia.Host
             foreach (var character in data.characterItemDataDictionary.Values)
             {
                 ModelPrefab(CharacterCustomManager.rolePrefabPath + character.AssetName);
+                CharacterPoints(CharacterCustomManager.rolePrefabPath + character.AssetName);
             }
             foreach (var pet in data.petItemDataDictionary.Values)
             {
@@ -331,6 +332,26 @@ namespace IxvoVia.Host
             if (prefab.GetComponent<AutoAnimate>() == null)
             {
                 prefab.AddComponent<AutoAnimate>();
+            }
+        }
+
+        // A character model carries its CharactorCustomer, whose petPoint holds the equipped pet
+        // (CharacterCustomManager.SetPetParent) and weaponPoint the weapon.
+        static void CharacterPoints(string path)
+        {
+            var prefab = Resources.Load<GameObject>(path);
+            var customer = prefab.GetComponent<CharactorCustomer>() ?? prefab.AddComponent<CharactorCustomer>();
+            if (customer.petPoint == null)
+            {
+                var point = new GameObject("PetPoint");
+                point.transform.SetParent(prefab.transform, false);
+                customer.petPoint = point.transform;
+            }
+            if (customer.weaponPoint == null)
+            {
+                var point = new GameObject("WeaponPoint");
+                point.transform.SetParent(prefab.transform, false);
+                customer.weaponPoint = point.transform;
             }
         }
 
