@@ -76,5 +76,44 @@ namespace IxvoVia.Tests
             Assert.Contains("> GameSettingViewModel.SoundSwitch = False", output);
             Assert.Contains("SoundSwitch\t0", File.ReadAllText(Path.Combine(saveFolder, "playerprefs.txt")));
         }
+            [Fact]
+        public void ABoughtCharacterIsUnlockedAndSelected()
+        {
+            var output = Menu("MainMenuViewModel.RoleCommand", "RoleViewModel.CharacterItemList[1].SelectCommand", "RoleViewModel.BuyCommand",
+                "PlayerInfo.PlayerMsg.SelectedCharacter", "RoleViewModel.CharacterItemList[1].IsLock", "PlayerInfo.Gold");
+            Assert.Contains("> PlayerInfo.PlayerMsg.SelectedCharacter = GoldDragon", output);
+            Assert.Contains("> RoleViewModel.CharacterItemList[1].IsLock = False", output);
+            Assert.Contains("> PlayerInfo.Gold = 1000", output);
+        }
+
+        [Fact]
+        public void TheFreePetGachaGivesAPetThenCountsDown()
+        {
+            var output = Menu("MainMenuViewModel.PetCommand", "PetViewModel.LuckGrawCommand", "NormalPetGachabox.ClaimCommnad", "LuckDrawViewModel.OpenCommand",
+                "wait 2", "LuckDrawViewModel.OpenCallBackCommand", "OnceRewardItem.ItemID", "LuckDrawViewModel.ConfirmCommand", "NormalPetGachabox.IsFree");
+            Assert.Contains(output, l => l.StartsWith("> OnceRewardItem.ItemID = Pet_"));
+            Assert.Contains("> NormalPetGachabox.IsFree = False", output);
+        }
+
+        [Fact]
+        public void ATimedGachaboxStartsItsCountdown()
+        {
+            var output = Menu("MainMenuViewModel.TimerDropsCommand", "FreeSlot.ClaimCommnad", "wait 3", "FreeSlot.IsCountdown");
+            Assert.Contains("> FreeSlot.IsCountdown = True", output);
+        }
+
+        [Fact]
+        public void AStoryLevelFromTheMapEndsInItsResultAndUnlocksTheNext()
+        {
+            var output = Menu("MainMenuViewModel.StoryNodeCommand", "ChapterA.SelectCommand", "GameStateManager.LevelNodeList[0].ClickLevelNode",
+                "LevelBeginViewModel.StartStoryLevelCommand", "LevelBeginViewModel.FlyCommand", "wait 75",
+                "StatisticViewModel.IsSuccess", "StatisticViewModel.StarNumber", "StatisticViewModel.ClickBackStoryButton", "wait 5",
+                "GameStateManager.LevelNodeList[1].IsLock", "LevelNodeViewModel.OpenDropsCommand",
+                "StarTreasureViewModel.StarTreasureItemList[0].ClaimRewardCommand", "StarTreasureViewModel.StarTreasureItemList[0].IsGetedAward");
+            Assert.Contains("> StatisticViewModel.IsSuccess = True", output);
+            Assert.Contains("> StatisticViewModel.StarNumber = 3", output);
+            Assert.Contains("> GameStateManager.LevelNodeList[1].IsLock = False", output);
+            Assert.Contains("> StarTreasureViewModel.StarTreasureItemList[0].IsGetedAward = True", output);
+        }
     }
 }
