@@ -54,7 +54,7 @@ namespace IxvoVia.Host
             return true;
         }
 
-        // In a level, the player's touches: `swipe left|right|up|down`, `tap`, `doubletap`.
+        // The player's touches in a level: `swipe left|right|up|down`, `tap`, `doubletap`; the device's keys: `key Escape`.
         static bool Touch(string line)
         {
             var parts = line.Split(' ');
@@ -62,6 +62,12 @@ namespace IxvoVia.Host
             if (parts[0] == "swipe" && parts.Length == 2 && Enum.TryParse(parts[1], true, out direction))
             {
                 LevelScene.Swipe(direction);
+                return true;
+            }
+            UnityEngine.KeyCode key;
+            if (parts[0] == "key" && parts.Length == 2 && Enum.TryParse(parts[1], true, out key))
+            {
+                UnityEngine.Input.Press(key);
                 return true;
             }
             if (line == "tap")

@@ -115,5 +115,13 @@ namespace IxvoVia.Tests
             Assert.Contains("> GameStateManager.LevelNodeList[1].IsLock = False", output);
             Assert.Contains("> StarTreasureViewModel.StarTreasureItemList[0].IsGetedAward = True", output);
         }
+        [Fact]
+        public void TheBackKeyOpensTheExitBoxAndNoKeepsPlaying()
+        {
+            var output = Menu("key Escape", "MessageBoxManager.CurrentMessageBox", "MessageBoxManager.NoCommand", "MessageBoxManager.CurrentMessageBox", "PlayerInfo.Gold");
+            Assert.Contains("> MessageBoxManager.CurrentMessageBox = GameExitMessagebox", output);
+            Assert.Contains("> MessageBoxManager.CurrentMessageBox = ", output);
+            Assert.Contains("> PlayerInfo.Gold = 2000", output);
+        }
     }
 }
