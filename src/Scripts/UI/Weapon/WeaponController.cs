@@ -1,7 +1,9 @@
 using gamedef;
+using Gravity.IxvoVia;
 using UnityEngine;
 
-/// <summary>The weapon panel: the list of weapons (grid), the selected one, its details and its model.</summary>
+/// <summary>The weapon (mecha) panel: the list of weapons (grid), the selected one, its details and its model;
+/// the panel's upgrade.</summary>
 public class WeaponController : BaseSingleton<WeaponController>
 {
     /// <summary>The list's parent; each child is a WeaponItem.</summary>
@@ -28,12 +30,17 @@ public class WeaponController : BaseSingleton<WeaponController>
         }
     }
 
-    /// <summary>Levels the selected weapon up by one.</summary>
+    /// <summary>
+    /// The panel's upgrade button: levels the mecha selected on the panel up by one through the server, which
+    /// answers with ReplyUpgradeItemLevelEvent (MechaViewModel shows the new level and unlocks the runes).
+    /// </summary>
     public void UpGradeOne()
     {
-        if (weaponDetails != null && currentWeapon != null)
+        InstanceManager instances = InstanceManager.Instance;
+        MechaItemModel mecha = instances != null && instances.mechaViewModel != null ? instances.mechaViewModel.SelectItem : null;
+        if (mecha != null && mecha.IsOwnItem)
         {
-            weaponDetails.UpGradeWeaponLevel();
+            ClientService.Instance.ServerService.UpgradeItemLevel(mecha.ItemType, mecha.ItemID);
         }
     }
 
