@@ -104,6 +104,7 @@ namespace IxvoVia.Host
             BuildPackageController();
             BuildSettingBox(boxes);
             BuildScreens();
+            BuildTutorialBinders(boxes);
             foreach (var root in roots)
             {
                 root.SetActive(true);
@@ -524,6 +525,54 @@ namespace IxvoVia.Host
             screens.weaponPanel = canvas.transform.Find("WeaponPanel").gameObject;
             // Reopens the menus recorded by the scene that sent the player back (GameDataManager.OpenMenuRecord).
             canvas.AddComponent<ScreenManagerInitState>();
+        }
+
+        // The menu tutorial's binders (TutorialItemBinder) on the widgets that the guide stages point at, one per stage
+        // and step (TutorialGuideManagerIxvoVia's stage config, host/Scenes.cs). A button step's value is the view
+        // model's click counter that the button's own command raises (ClickChallengeButton, LevelBeginButton …); a
+        // level node's extra condition is its NodeId; a content step has no value. Each binder has its DataContext
+        // (paths from the BindingManager) and the UI camera that the tutorial layer maps positions from.
+        static void BuildTutorialBinders(GameObject boxes)
+        {
+            var canvas = roots.Find(r => r.name == "Canvas").transform;
+            var uiCamera = Child<Camera>(canvas.gameObject, "UICamera");
+            var mainMenu = canvas.Find("MainMenuPanel").gameObject;
+            var story = canvas.Find("GameStoryPanel").gameObject;
+            var role = canvas.Find("RolePanel").gameObject;
+            var weapon = canvas.Find("WeaponPanel").gameObject;
+            var levelBegin = boxes.transform.Find("StoryModeBeginMessageBox").gameObject;
+
+            Binder(mainMenu, "Introduce", uiCamera, GuideStageType.ChallengeLevel1, GuideStepType.PlayIntroduce, null, true);
+            Binder(mainMenu, "StoryNodeButton", uiCamera, GuideStageType.ChallengeLevel1, GuideStepType.ChallengeButton, "MainMenuViewModel.ClickChallengeButton");
+            Binder(mainMenu, "StoryNodeButton2", uiCamera, GuideStageType.ChallengeLevel2, GuideStepType.ChallengeButton, "MainMenuViewModel.ClickChallengeButton");
+            Binder(mainMenu, "RoleButton", uiCamera, GuideStageType.CharacterPanel, GuideStepType.CharacterButton, "MainMenuViewModel.ClickRoleButton");
+            Binder(mainMenu, "ArmorButton", uiCamera, GuideStageType.MechaPanel, GuideStepType.MechaButton, "MainMenuViewModel.ClickMechaButton");
+            Binder(story, "LevelNode1", uiCamera, GuideStageType.ChallengeLevel1, GuideStepType.LevelNode, "GameStateManager.LevelNodeList[0].ClickNodeButton")
+                .extraConditionPath = "GameStateManager.LevelNodeList[0].NodeId";
+            Binder(story, "LevelNode2", uiCamera, GuideStageType.ChallengeLevel2, GuideStepType.LevelNode, "GameStateManager.LevelNodeList[1].ClickNodeButton")
+                .extraConditionPath = "GameStateManager.LevelNodeList[1].NodeId";
+            Binder(levelBegin, "StartButton", uiCamera, GuideStageType.ChallengeLevel1, GuideStepType.LevelNodePanel, "LevelBeginViewModel.LevelBeginButton");
+            Binder(levelBegin, "StartButton2", uiCamera, GuideStageType.ChallengeLevel2, GuideStepType.LevelNodePanel, "LevelBeginViewModel.LevelBeginButton");
+            Binder(role, "PreviewRole", uiCamera, GuideStageType.CharacterPanel, GuideStepType.PreviewRole, null, true);
+            Binder(role, "UpgradeButton", uiCamera, GuideStageType.CharacterPanel, GuideStepType.LevelUpButton, "RoleViewModel.UpgradeButton");
+            Binder(role, "BackButton", uiCamera, GuideStageType.CharacterPanel, GuideStepType.ExitCharacterPanel, "RoleViewModel.ExitButton");
+            Binder(weapon, "PreviewMecha", uiCamera, GuideStageType.MechaPanel, GuideStepType.PreviewMecha, null, true);
+            Binder(weapon, "UpgradeButton", uiCamera, GuideStageType.MechaPanel, GuideStepType.MechaUpgradeButton, "MechaViewModel.UpgradeButton");
+            Binder(weapon, "BackButton", uiCamera, GuideStageType.MechaPanel, GuideStepType.ExitMechaPanel, "MechaViewModel.ExitButton");
+        }
+
+        static TutorialItemBinder Binder(GameObject parent, string name, Camera uiCamera, GuideStageType stage, GuideStepType step,
+            string valuePath, bool onlyContent = false)
+        {
+            var go = Make(name, parent.transform);
+            go.AddComponent<Gravity.DataBinding.DataContext>();
+            var binder = go.AddComponent<TutorialItemBinder>();
+            binder.stage = stage;
+            binder.step = step;
+            binder.valuePath = valuePath;
+            binder.onlyContent = onlyContent;
+            binder.canvasCamera = uiCamera;
+            return binder;
         }
 
         // The main menu's switch and upsell buttons, found by name in MainMenuController.Awake.

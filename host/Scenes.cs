@@ -101,6 +101,7 @@ namespace IxvoVia.Host
             system.AddComponent<SDKManager>();
             tutorial.mask = Make("Mask", system.transform).AddComponent<UnityEngine.UI.Image>();
             Make("Skip", system.transform).AddComponent<UnityEngine.UI.Button>();
+            TutorialGuide(tutorial);
             var store = Make("Store", system.transform);
             store.SetActive(false);
             store.AddComponent<Gravity.Platform.ServiceProviderManager>();
@@ -135,6 +136,74 @@ namespace IxvoVia.Host
             controller.actions = new[] { new SplashSceneController.Action { duration = 1f, function = SplashSceneController.Function.ChangeMenu, stringValue = "Splash" } };
 
             Activate(master, canvas, boxes, system, splash);
+        }
+
+        // The menu tutorial's layer (render root, camera, hand, message boards, input mask; hidden until a step shows
+        // them) and its stages: each GuideStageType with the steps that GuideStepType names for it, in the order the
+        // manager's Reset*/MoveTo* methods index them. A step is done when its binder's bound value reaches targetValue
+        // (1: the guided button's click counter); a content step (target 0) passes as soon as its binder registers.
+        // The trailing Low step (the level's continue button, the panel's exit) may be skipped: the stage is saved on the
+        // server when its last High step is done. Condition tutorials and system unlocks are configured by none here.
+        static void TutorialGuide(TutorialGuideManagerIxvoVia tutorial)
+        {
+            var t = tutorial.transform;
+            tutorial.enableDebug = true;
+            tutorial.distance = 10f;
+            tutorial.renderRoot = Make("RenderRoot", t).transform;
+            tutorial.renderCamera = Make("TutorialCamera", t).AddComponent<Camera>();
+            tutorial.hand = Make("Hand", t).transform;
+            tutorial.contentPanel = Make("ContentPanel", t);
+            tutorial.contentText = Make("Text", tutorial.contentPanel.transform).AddComponent<UnityEngine.UI.Text>();
+            tutorial.centerContent = Make("CenterContent", t);
+            tutorial.centerContentText = Make("Text", tutorial.centerContent.transform).AddComponent<UnityEngine.UI.Text>();
+            tutorial.gachaContent = Make("GachaContent", t);
+            tutorial.gachaContentText = Make("Text", tutorial.gachaContent.transform).AddComponent<UnityEngine.UI.Text>();
+            tutorial.inputMask = Make("InputMask", t);
+            foreach (var hidden in new[] { tutorial.mask.gameObject, tutorial.hand.gameObject, tutorial.contentPanel, tutorial.centerContent, tutorial.gachaContent, tutorial.inputMask })
+            {
+                hidden.SetActive(false);
+            }
+            tutorial.contentMasks = new UnityEngine.UI.Image[0];
+
+            tutorial.tutorialConfigData = new List<TutorialGuideManagerIxvoVia.TutorialStageState>
+            {
+                Stage(GuideStageType.ChallengeLevel1,
+                    Step(GuideStepType.PlayIntroduce, 0), Step(GuideStepType.ChallengeButton, 1),
+                    Step(GuideStepType.LevelNode, 1, 1), Step(GuideStepType.LevelNodePanel, 1),
+                    Step(GuideStepType.ContinueChallenge, 1, 0, StepImportance.Low)),
+                Stage(GuideStageType.CharacterPanel,
+                    Step(GuideStepType.CharacterButton, 1), Step(GuideStepType.PreviewRole, 0),
+                    Step(GuideStepType.LevelUpButton, 1), Step(GuideStepType.ExitCharacterPanel, 1, 0, StepImportance.Low)),
+                Stage(GuideStageType.MechaPanel,
+                    Step(GuideStepType.MechaButton, 1), Step(GuideStepType.PreviewMecha, 0),
+                    Step(GuideStepType.MechaUpgradeButton, 1), Step(GuideStepType.ExitMechaPanel, 1, 0, StepImportance.Low)),
+                Stage(GuideStageType.ChallengeLevel2,
+                    Step(GuideStepType.ChallengeButton, 1), Step(GuideStepType.LevelNode, 1, 2),
+                    Step(GuideStepType.LevelNodePanel, 1), Step(GuideStepType.ContinueChallenge, 1, 0, StepImportance.Low)),
+            };
+        }
+
+        static TutorialGuideManagerIxvoVia.TutorialStageState Stage(GuideStageType stage, params TutorialGuideManagerIxvoVia.TutorialGuideStepItem[] steps)
+        {
+            var state = new TutorialGuideManagerIxvoVia.TutorialStageState(stage);
+            state.stepList.AddRange(steps);
+            return state;
+        }
+
+        // A step. A content step (target 0) shows its text, the key the manager names (TutorialLoacalize + step type);
+        // a button step shows the hand on its binder.
+        static TutorialGuideManagerIxvoVia.TutorialGuideStepItem Step(GuideStepType type, int targetValue, int extraValue = 0,
+            StepImportance importance = StepImportance.High)
+        {
+            return new TutorialGuideManagerIxvoVia.TutorialGuideStepItem
+            {
+                stepType = type,
+                content = targetValue == 0 ? TutorialGuideManagerIxvoVia.TutorialLoacalize + type : string.Empty,
+                targetValue = targetValue,
+                extraValue = extraValue,
+                completeFunction = Gravity.IxvoVia.KPICompleteFunction.Always,
+                stepImportance = importance,
+            };
         }
 
         static ScreenManager.ScreenState Screen(string name, GameObject panel)
