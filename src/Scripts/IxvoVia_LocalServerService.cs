@@ -4701,6 +4701,7 @@ namespace Gravity.IxvoVia
         public void SetTriggerTutorialState(uint triggerStep)
         {
             player.TriggerTutorialState = triggerStep;
+            SavePlayer();
             clientService.RaiseReplySetTriggerTutorialStateEvent(TutorialResult.Success, player.TriggerTutorialState);
         }
 
