@@ -123,5 +123,15 @@ namespace IxvoVia.Tests
             Assert.Contains("> MessageBoxManager.CurrentMessageBox = ", output);
             Assert.Contains("> PlayerInfo.Gold = 2000", output);
         }
+        [Fact]
+        public void TheFirstGuideStageRunsAndIsKeptThroughTheServer()
+        {
+            var first = Menu("MainMenuViewModel.StoryNodeCommand", "ChapterA.SelectCommand", "GameStateManager.LevelNodeList[0].ClickLevelNode",
+                "LevelBeginViewModel.StartStoryLevelCommand");
+            Assert.Contains(first, l => l.Contains("ChallengeLevel1/ChallengeButton completed"));
+            Assert.Contains(first, l => l.Contains("Current stage change from ChallengeLevel1 to CharacterPanel"));
+            var second = Menu();
+            Assert.Contains(second, l => l.Contains("Current stage is CharacterPanel"));
+        }
     }
 }
