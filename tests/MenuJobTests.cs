@@ -133,5 +133,31 @@ namespace IxvoVia.Tests
             var second = Menu();
             Assert.Contains(second, l => l.Contains("Current stage is CharacterPanel"));
         }
+        [Fact]
+        public void ANewNameAsksToBeOnlineOffline()
+        {
+            var output = Menu("MainMenuViewModel.SettingCommand", "GameSettingViewModel.PlayerInfoCommand", "MessageBoxManager.CurrentMessageBox",
+                "PlayerInfoViewModel.NewName = Tester", "PlayerInfoViewModel.ConfirmCommand", "ToastViewModel.GeneralText", "PlayerInfo.PlayerName");
+            Assert.Contains("> MessageBoxManager.CurrentMessageBox = PlayerInfoMessageBox", output);
+            Assert.Contains("> ToastViewModel.GeneralText = Need Online", output);
+            Assert.Contains("> PlayerInfo.PlayerName = ", output);
+        }
+
+        [Fact]
+        public void AGiftCodeIsCheckedThenRedeemedThroughTheServer()
+        {
+            var output = Menu("MainMenuViewModel.SettingCommand", "GameSettingViewModel.ExchangeCodeCommand", "ExchangeCodeViewModel.ConfrimCommand",
+                "ToastViewModel.GeneralText", "ExchangeCodeViewModel.ExchangeCodeString = GIFT2024", "ExchangeCodeViewModel.ConfrimCommand", "ToastViewModel.GeneralText");
+            Assert.Contains("> ToastViewModel.GeneralText = Exchange Code Not Empty", output);
+            Assert.Contains("> ToastViewModel.GeneralText = Exchange Fail Desc", output);
+        }
+
+        [Fact]
+        public void NoAdIsAvailableSoAFreeRewardGivesNothing()
+        {
+            var output = Menu("AdvertisementViewModel.EnableVideoAD", "AdvertisementViewModel.FreeGoldCommand", "PlayerInfo.Gold");
+            Assert.Contains("> AdvertisementViewModel.EnableVideoAD = False", output);
+            Assert.Contains("> PlayerInfo.Gold = 2000", output);
+        }
     }
 }
