@@ -159,5 +159,23 @@ namespace IxvoVia.Tests
             Assert.Contains("> AdvertisementViewModel.EnableVideoAD = False", output);
             Assert.Contains("> PlayerInfo.Gold = 2000", output);
         }
+        [Fact]
+        public void AMechaLevelsUpToItsMaximumAndUnlocksItsRunes()
+        {
+            var output = Menu("MainMenuViewModel.ArmorCommand", "MechaViewModel.UpgradeCommand", "MechaViewModel.UpgradeCommand",
+                "MechaViewModel.LevelInfo", "MechaViewModel.IsMechaRunesUnlocked", "MechaViewModel.UpgradeCommand", "PlayerInfo.Gold");
+            Assert.Contains("> MechaViewModel.LevelInfo = 3/3", output);
+            Assert.Contains("> MechaViewModel.IsMechaRunesUnlocked = True", output);
+            Assert.Contains("> PlayerInfo.Gold = 1400", output);
+        }
+
+        [Fact]
+        public void APassiveImprintIsBoughtOnce()
+        {
+            var output = Menu("MainMenuViewModel.ImprintCommand", "ImprintViewModel.PassivityItemList[0].BuyCommand", "PlayerInfo.Diamond",
+                "ImprintViewModel.PassivityItemList[0].BuyCommand", "PlayerInfo.Diamond", "ImprintViewModel.PassivityItemList[0].IsOwnPackage");
+            Assert.Equal(2, System.Array.FindAll(output, l => l == "> PlayerInfo.Diamond = 40").Length);
+            Assert.Contains("> ImprintViewModel.PassivityItemList[0].IsOwnPackage = True", output);
+        }
     }
 }
