@@ -101,8 +101,10 @@ namespace IxvoVia.Host
             var viewModels = BuildViewModels();
             BuildInstanceManager(viewModels);
             BuildPopManager();
+            BuildPackageController();
             BuildSettingBox(boxes);
             BuildScreens();
+            BuildTutorialBinders(boxes);
             foreach (var root in roots)
             {
                 root.SetActive(true);
@@ -372,6 +374,7 @@ namespace IxvoVia.Host
             foreach (var character in data.characterItemDataDictionary.Values)
             {
                 ModelPrefab(CharacterCustomManager.rolePrefabPath + character.AssetName);
+                CharacterPoints(CharacterCustomManager.rolePrefabPath + character.AssetName);
             }
             foreach (var pet in data.petItemDataDictionary.Values)
             {
@@ -389,6 +392,26 @@ namespace IxvoVia.Host
             if (prefab.GetComponent<AutoAnimate>() == null)
             {
                 prefab.AddComponent<AutoAnimate>();
+            }
+        }
+
+        // A character model carries its CharactorCustomer, whose petPoint holds the equipped pet
+        // (CharacterCustomManager.SetPetParent) and weaponPoint the weapon.
+        static void CharacterPoints(string path)
+        {
+            var prefab = Resources.Load<GameObject>(path);
+            var customer = prefab.GetComponent<CharactorCustomer>() ?? prefab.AddComponent<CharactorCustomer>();
+            if (customer.petPoint == null)
+            {
+                var point = new GameObject("PetPoint");
+                point.transform.SetParent(prefab.transform, false);
+                customer.petPoint = point.transform;
+            }
+            if (customer.weaponPoint == null)
+            {
+                var point = new GameObject("WeaponPoint");
+                point.transform.SetParent(prefab.transform, false);
+                customer.weaponPoint = point.transform;
             }
         }
 
@@ -465,6 +488,16 @@ namespace IxvoVia.Host
             instances.toast = ViewModel<ToastViewModel>(viewModels);
             instances.ladderViewModel = ViewModel<LadderViewModel>(viewModels);
             instances.eventSystem = Make("EventSystem", go.transform);
+        }
+
+        // The benefits-bundle banner (source "PackageController"): its Awake finds the Text "Context" and, under it, "Desc".
+        static void BuildPackageController()
+        {
+            var go = Make("PackageController");
+            var context = Make("Context", go.transform);
+            context.AddComponent<UnityEngine.UI.Text>();
+            Make("Desc", context.transform).AddComponent<UnityEngine.UI.Text>();
+            go.AddComponent<Assets.Scripts.UI.PackageController>();
         }
 
         static void BuildPopManager()
@@ -550,6 +583,54 @@ namespace IxvoVia.Host
             screens.weaponPanel = canvas.transform.Find("WeaponPanel").gameObject;
             // Reopens the menus recorded by the scene that sent the player back (GameDataManager.OpenMenuRecord).
             canvas.AddComponent<ScreenManagerInitState>();
+        }
+
+        // The menu tutorial's binders (TutorialItemBinder) on the widgets that the guide stages point at, one per stage
+        // and step (TutorialGuideManagerIxvoVia's stage config, host/Scenes.cs). A button step's value is the view
+        // model's click counter that the button's own command raises (ClickChallengeButton, LevelBeginButton …); a
+        // level node's extra condition is its NodeId; a content step has no value. Each binder has its DataContext
+        // (paths from the BindingManager) and the UI camera that the tutorial layer maps positions from.
+        static void BuildTutorialBinders(GameObject boxes)
+        {
+            var canvas = roots.Find(r => r.name == "Canvas").transform;
+            var uiCamera = Child<Camera>(canvas.gameObject, "UICamera");
+            var mainMenu = canvas.Find("MainMenuPanel").gameObject;
+            var story = canvas.Find("GameStoryPanel").gameObject;
+            var role = canvas.Find("RolePanel").gameObject;
+            var weapon = canvas.Find("WeaponPanel").gameObject;
+            var levelBegin = boxes.transform.Find("StoryModeBeginMessageBox").gameObject;
+
+            Binder(mainMenu, "Introduce", uiCamera, GuideStageType.ChallengeLevel1, GuideStepType.PlayIntroduce, null, true);
+            Binder(mainMenu, "StoryNodeButton", uiCamera, GuideStageType.ChallengeLevel1, GuideStepType.ChallengeButton, "MainMenuViewModel.ClickChallengeButton");
+            Binder(mainMenu, "StoryNodeButton2", uiCamera, GuideStageType.ChallengeLevel2, GuideStepType.ChallengeButton, "MainMenuViewModel.ClickChallengeButton");
+            Binder(mainMenu, "RoleButton", uiCamera, GuideStageType.CharacterPanel, GuideStepType.CharacterButton, "MainMenuViewModel.ClickRoleButton");
+            Binder(mainMenu, "ArmorButton", uiCamera, GuideStageType.MechaPanel, GuideStepType.MechaButton, "MainMenuViewModel.ClickMechaButton");
+            Binder(story, "LevelNode1", uiCamera, GuideStageType.ChallengeLevel1, GuideStepType.LevelNode, "GameStateManager.LevelNodeList[0].ClickNodeButton")
+                .extraConditionPath = "GameStateManager.LevelNodeList[0].NodeId";
+            Binder(story, "LevelNode2", uiCamera, GuideStageType.ChallengeLevel2, GuideStepType.LevelNode, "GameStateManager.LevelNodeList[1].ClickNodeButton")
+                .extraConditionPath = "GameStateManager.LevelNodeList[1].NodeId";
+            Binder(levelBegin, "StartButton", uiCamera, GuideStageType.ChallengeLevel1, GuideStepType.LevelNodePanel, "LevelBeginViewModel.LevelBeginButton");
+            Binder(levelBegin, "StartButton2", uiCamera, GuideStageType.ChallengeLevel2, GuideStepType.LevelNodePanel, "LevelBeginViewModel.LevelBeginButton");
+            Binder(role, "PreviewRole", uiCamera, GuideStageType.CharacterPanel, GuideStepType.PreviewRole, null, true);
+            Binder(role, "UpgradeButton", uiCamera, GuideStageType.CharacterPanel, GuideStepType.LevelUpButton, "RoleViewModel.UpgradeButton");
+            Binder(role, "BackButton", uiCamera, GuideStageType.CharacterPanel, GuideStepType.ExitCharacterPanel, "RoleViewModel.ExitButton");
+            Binder(weapon, "PreviewMecha", uiCamera, GuideStageType.MechaPanel, GuideStepType.PreviewMecha, null, true);
+            Binder(weapon, "UpgradeButton", uiCamera, GuideStageType.MechaPanel, GuideStepType.MechaUpgradeButton, "MechaViewModel.UpgradeButton");
+            Binder(weapon, "BackButton", uiCamera, GuideStageType.MechaPanel, GuideStepType.ExitMechaPanel, "MechaViewModel.ExitButton");
+        }
+
+        static TutorialItemBinder Binder(GameObject parent, string name, Camera uiCamera, GuideStageType stage, GuideStepType step,
+            string valuePath, bool onlyContent = false)
+        {
+            var go = Make(name, parent.transform);
+            go.AddComponent<Gravity.DataBinding.DataContext>();
+            var binder = go.AddComponent<TutorialItemBinder>();
+            binder.stage = stage;
+            binder.step = step;
+            binder.valuePath = valuePath;
+            binder.onlyContent = onlyContent;
+            binder.canvasCamera = uiCamera;
+            return binder;
         }
 
         // The main menu's switch and upsell buttons, found by name in MainMenuController.Awake.

@@ -1,0 +1,181 @@
+using System.Collections.Generic;
+using System.IO;
+using Xunit;
+
+namespace IxvoVia.Tests
+{
+    // One short test a main-menu job, typed from the start as a user plays it.
+    public class MenuJobTests : GameTest
+    {
+        string[] Menu(params string[] lines)
+        {
+            var all = new List<string> { "SplashSceneController.ContinueCommand", "wait 30" };
+            all.AddRange(lines);
+            return Play(all.ToArray());
+        }
+
+        [Fact]
+        public void ShopBuysGoldWithDiamonds()
+        {
+            var output = Menu("MainMenuViewModel.ShopCommand", "ShopViewModel.GoldPageCommand", "ShopViewModel.ShopCoinItemList[0].BuyCommand",
+                "PlayerInfo.Gold", "PlayerInfo.Diamond");
+            Assert.Contains("> PlayerInfo.Gold = 3000", output);
+            Assert.Contains("> PlayerInfo.Diamond = 90", output);
+        }
+
+        [Fact]
+        public void CharacterLevelUpgradeCostsGold()
+        {
+            var output = Menu("MainMenuViewModel.RoleCommand", "RoleViewModel.UpgradeCommand", "RoleViewModel.CharacterItemList[0].Level", "PlayerInfo.Gold");
+            Assert.Contains("> RoleViewModel.CharacterItemList[0].Level = 2", output);
+            Assert.Contains("> PlayerInfo.Gold = 1900", output);
+        }
+
+        [Fact]
+        public void ADailyMissionDoneIsClaimedOnce()
+        {
+            var output = Menu("MainMenuViewModel.ShopCommand", "ShopViewModel.HeartPageCommand", "ShopViewModel.ShopHeartItemList[0].BuyCommand",
+                "ShopViewModel.BackCommand", "MainMenuViewModel.MissionCommand", "MissionViewModel.DailyMissionsItemList[3].IsDone",
+                "MissionViewModel.DailyMissionsItemList[3].GetAwardCommand", "PlayerInfo.Diamond", "MissionViewModel.TaskScore");
+            Assert.Contains("> MissionViewModel.DailyMissionsItemList[3].IsDone = True", output);
+            Assert.Contains("> PlayerInfo.Diamond = 100", output);
+            Assert.Contains("> MissionViewModel.TaskScore = 40", output);
+        }
+
+        [Fact]
+        public void DailySignInRewardsOnceADay()
+        {
+            var output = Menu("MainMenuViewModel.SignCommand", "SignInViewModel.SignCommand", "SignInViewModel.SignCommand", "PlayerInfo.Gold");
+            Assert.Contains("> PlayerInfo.Gold = 3000", output);
+        }
+
+        [Fact]
+        public void AGiftBundleOpensWithItsRewardsAndUnpaidStaysUnowned()
+        {
+            var output = Menu("MainMenuViewModel.ClearLevelBundleCommand", "ClearLevelBundleViewModel.RewardItemList",
+                "ClearLevelBundleViewModel.ClaimCommand", "wait 2", "ClearLevelBundleViewModel.IsOwnPackage");
+            Assert.Contains("> ClearLevelBundleViewModel.RewardItemList = [2 items]", output);
+            Assert.Contains("> ClearLevelBundleViewModel.IsOwnPackage = False", output);
+        }
+
+        [Fact]
+        public void HeartsAreSpentOnALevelAndBought()
+        {
+            var output = Menu("MainMenuViewModel.StoryNodeCommand", "ChapterA.SelectCommand", "GameStateManager.LevelNodeList[0].ClickLevelNode",
+                "LevelBeginViewModel.StartStoryLevelCommand", "PlayerInfo.StaminaString", "PlayerViewModel.IsCountDown",
+                "PlayerViewModel.AddHeartCommand", "ShopViewModel.ShopHeartItemList[0].BuyCommand", "PlayerInfo.StaminaString");
+            Assert.Contains("> PlayerInfo.StaminaString = 4/5", output);
+            Assert.Contains("> PlayerViewModel.IsCountDown = True", output);
+            Assert.Contains("> PlayerInfo.StaminaString = 10/5", output);
+        }
+
+        [Fact]
+        public void TheSoundSwitchIsKeptInPlayerPrefs()
+        {
+            var output = Menu("MainMenuViewModel.SettingCommand", "GameSettingViewModel.SwitchSoundCommand", "GameSettingViewModel.SoundSwitch");
+            Assert.Contains("> GameSettingViewModel.SoundSwitch = False", output);
+            Assert.Contains("SoundSwitch\t0", File.ReadAllText(Path.Combine(saveFolder, "playerprefs.txt")));
+        }
+            [Fact]
+        public void ABoughtCharacterIsUnlockedAndSelected()
+        {
+            var output = Menu("MainMenuViewModel.RoleCommand", "RoleViewModel.CharacterItemList[1].SelectCommand", "RoleViewModel.BuyCommand",
+                "PlayerInfo.PlayerMsg.SelectedCharacter", "RoleViewModel.CharacterItemList[1].IsLock", "PlayerInfo.Gold");
+            Assert.Contains("> PlayerInfo.PlayerMsg.SelectedCharacter = GoldDragon", output);
+            Assert.Contains("> RoleViewModel.CharacterItemList[1].IsLock = False", output);
+            Assert.Contains("> PlayerInfo.Gold = 1000", output);
+        }
+
+        [Fact]
+        public void TheFreePetGachaGivesAPetThenCountsDown()
+        {
+            var output = Menu("MainMenuViewModel.PetCommand", "PetViewModel.LuckGrawCommand", "NormalPetGachabox.ClaimCommnad", "LuckDrawViewModel.OpenCommand",
+                "wait 2", "LuckDrawViewModel.OpenCallBackCommand", "OnceRewardItem.ItemID", "LuckDrawViewModel.ConfirmCommand", "NormalPetGachabox.IsFree");
+            Assert.Contains(output, l => l.StartsWith("> OnceRewardItem.ItemID = Pet_"));
+            Assert.Contains("> NormalPetGachabox.IsFree = False", output);
+        }
+
+        [Fact]
+        public void ATimedGachaboxStartsItsCountdown()
+        {
+            var output = Menu("MainMenuViewModel.TimerDropsCommand", "FreeSlot.ClaimCommnad", "wait 3", "FreeSlot.IsCountdown");
+            Assert.Contains("> FreeSlot.IsCountdown = True", output);
+        }
+
+        [Fact]
+        public void AStoryLevelFromTheMapEndsInItsResultAndUnlocksTheNext()
+        {
+            var output = Menu("MainMenuViewModel.StoryNodeCommand", "ChapterA.SelectCommand", "GameStateManager.LevelNodeList[0].ClickLevelNode",
+                "LevelBeginViewModel.StartStoryLevelCommand", "LevelBeginViewModel.FlyCommand", "wait 75",
+                "StatisticViewModel.IsSuccess", "StatisticViewModel.StarNumber", "StatisticViewModel.ClickBackStoryButton", "wait 5",
+                "GameStateManager.LevelNodeList[1].IsLock", "LevelNodeViewModel.OpenDropsCommand",
+                "StarTreasureViewModel.StarTreasureItemList[0].ClaimRewardCommand", "StarTreasureViewModel.StarTreasureItemList[0].IsGetedAward");
+            Assert.Contains("> StatisticViewModel.IsSuccess = True", output);
+            Assert.Contains("> StatisticViewModel.StarNumber = 3", output);
+            Assert.Contains("> GameStateManager.LevelNodeList[1].IsLock = False", output);
+            Assert.Contains("> StarTreasureViewModel.StarTreasureItemList[0].IsGetedAward = True", output);
+        }
+        [Fact]
+        public void TheBackKeyOpensTheExitBoxAndNoKeepsPlaying()
+        {
+            var output = Menu("key Escape", "MessageBoxManager.CurrentMessageBox", "MessageBoxManager.NoCommand", "MessageBoxManager.CurrentMessageBox", "PlayerInfo.Gold");
+            Assert.Contains("> MessageBoxManager.CurrentMessageBox = GameExitMessagebox", output);
+            Assert.Contains("> MessageBoxManager.CurrentMessageBox = ", output);
+            Assert.Contains("> PlayerInfo.Gold = 2000", output);
+        }
+        [Fact]
+        public void TheFirstGuideStageRunsAndIsKeptThroughTheServer()
+        {
+            var first = Menu("MainMenuViewModel.StoryNodeCommand", "ChapterA.SelectCommand", "GameStateManager.LevelNodeList[0].ClickLevelNode",
+                "LevelBeginViewModel.StartStoryLevelCommand");
+            Assert.Contains(first, l => l.Contains("ChallengeLevel1/ChallengeButton completed"));
+            Assert.Contains(first, l => l.Contains("Current stage change from ChallengeLevel1 to CharacterPanel"));
+            var second = Menu();
+            Assert.Contains(second, l => l.Contains("Current stage is CharacterPanel"));
+        }
+        [Fact]
+        public void ANewNameAsksToBeOnlineOffline()
+        {
+            var output = Menu("MainMenuViewModel.SettingCommand", "GameSettingViewModel.PlayerInfoCommand", "MessageBoxManager.CurrentMessageBox",
+                "PlayerInfoViewModel.NewName = Tester", "PlayerInfoViewModel.ConfirmCommand", "ToastViewModel.GeneralText", "PlayerInfo.PlayerName");
+            Assert.Contains("> MessageBoxManager.CurrentMessageBox = PlayerInfoMessageBox", output);
+            Assert.Contains("> ToastViewModel.GeneralText = Need Online", output);
+            Assert.Contains("> PlayerInfo.PlayerName = ", output);
+        }
+
+        [Fact]
+        public void AGiftCodeIsCheckedThenRedeemedThroughTheServer()
+        {
+            var output = Menu("MainMenuViewModel.SettingCommand", "GameSettingViewModel.ExchangeCodeCommand", "ExchangeCodeViewModel.ConfrimCommand",
+                "ToastViewModel.GeneralText", "ExchangeCodeViewModel.ExchangeCodeString = GIFT2024", "ExchangeCodeViewModel.ConfrimCommand", "ToastViewModel.GeneralText");
+            Assert.Contains("> ToastViewModel.GeneralText = Exchange Code Not Empty", output);
+            Assert.Contains("> ToastViewModel.GeneralText = Exchange Fail Desc", output);
+        }
+
+        [Fact]
+        public void NoAdIsAvailableSoAFreeRewardGivesNothing()
+        {
+            var output = Menu("AdvertisementViewModel.EnableVideoAD", "AdvertisementViewModel.FreeGoldCommand", "PlayerInfo.Gold");
+            Assert.Contains("> AdvertisementViewModel.EnableVideoAD = False", output);
+            Assert.Contains("> PlayerInfo.Gold = 2000", output);
+        }
+        [Fact]
+        public void AMechaLevelsUpToItsMaximumAndUnlocksItsRunes()
+        {
+            var output = Menu("MainMenuViewModel.ArmorCommand", "MechaViewModel.UpgradeCommand", "MechaViewModel.UpgradeCommand",
+                "MechaViewModel.LevelInfo", "MechaViewModel.IsMechaRunesUnlocked", "MechaViewModel.UpgradeCommand", "PlayerInfo.Gold");
+            Assert.Contains("> MechaViewModel.LevelInfo = 3/3", output);
+            Assert.Contains("> MechaViewModel.IsMechaRunesUnlocked = True", output);
+            Assert.Contains("> PlayerInfo.Gold = 1400", output);
+        }
+
+        [Fact]
+        public void APassiveImprintIsBoughtOnce()
+        {
+            var output = Menu("MainMenuViewModel.ImprintCommand", "ImprintViewModel.PassivityItemList[0].BuyCommand", "PlayerInfo.Diamond",
+                "ImprintViewModel.PassivityItemList[0].BuyCommand", "PlayerInfo.Diamond", "ImprintViewModel.PassivityItemList[0].IsOwnPackage");
+            Assert.Equal(2, System.Array.FindAll(output, l => l == "> PlayerInfo.Diamond = 40").Length);
+            Assert.Contains("> ImprintViewModel.PassivityItemList[0].IsOwnPackage = True", output);
+        }
+    }
+}
