@@ -223,19 +223,15 @@ namespace IxvoVia.Host
             var props = Add<GamePropManager>(Make("GamePropManager", models));
             props.quickPaymentViewModel = payment;
             props.gameResumeViewModel = resume;
-<<<<<<< HEAD
             // The revive offer after death counts down 5 seconds; a revive starts the invincible state for 3.
             props.counterDuration = 5f;
             props.reviveItem.effectName = "InvinciblePlayerStateEffect";
             props.reviveItem.duration = 3f;
             props.timeScale = SlowMotion(Make("ReviveTimeScale", props.transform));
-            Add<TaskViewModel>(Make("TaskViewModel", models)).isEndlessLevel = IsEndless;
-=======
             var task = Add<TaskViewModel>(Make("TaskViewModel", models));
             task.isEndlessLevel = IsEndless;
             // Every KPI is counted for the level's end (TaskViewModel.taskModelDictionary → GameDataManager.taskModelDataDic).
             task.enableDebug = true;
->>>>>>> main
             Add<InputGuiderHint>(Make("InputGuiderHint", models));
             Add<FeverTimeViewModel>(Make("FeverTimeViewModel", models));
             Add<InGamePowerUpShop>(Make("InGamePowerUpShop", models));
