@@ -1,0 +1,57 @@
+using System.Collections.Generic;
+using System.Linq;
+using Xunit;
+
+namespace IxvoVia.Tests
+{
+    // The in-level jobs, played from the start: story level 1 from the map, or an endless run.
+    public class LevelJobTests : GameTest
+    {
+        static readonly string[] StoryLevel =
+        {
+            "SplashSceneController.ContinueCommand", "wait 30", "MainMenuViewModel.StoryNodeCommand", "ChapterA.SelectCommand",
+            "GameStateManager.LevelNodeList[0].ClickLevelNode", "LevelBeginViewModel.StartStoryLevelCommand", "LevelBeginViewModel.FlyCommand",
+        };
+
+        string[] InStoryLevel(params string[] lines)
+        {
+            return Play(StoryLevel.Concat(lines).ToArray());
+        }
+
+        static int Number(string[] output, string path)
+        {
+            return int.Parse(output.Last(l => l.StartsWith("> " + path + " = ")).Substring(path.Length + 5));
+        }
+
+        [Fact]
+        public void TheCoinsOfTheCentreLaneAreMissedAfterASwipeToTheLeftLane()
+        {
+            var stay = InStoryLevel("wait 23", "GameDataModel.GoldNumber");
+            var swipe = InStoryLevel("wait 3", "swipe left", "wait 20", "GameDataModel.GoldNumber");
+            Assert.True(Number(stay, "GameDataModel.GoldNumber") > 0);
+            Assert.True(Number(swipe, "GameDataModel.GoldNumber") < Number(stay, "GameDataModel.GoldNumber"));
+        }
+
+        [Fact]
+        public void PauseStopsTheRunAndResumeGoesOn()
+        {
+            var output = InStoryLevel("wait 8", "GameResumeViewModel.PauseCommand", "GameDataModel.Distance", "wait 3", "GameDataModel.Distance",
+                "GameResumeViewModel.ResumeCommand", "wait 6", "GameDataModel.Distance");
+            var distances = output.Where(l => l.StartsWith("> GameDataModel.Distance = ")).Select(l => int.Parse(l.Substring(27))).ToList();
+            Assert.Equal(distances[0], distances[1]);
+            Assert.True(distances[2] > distances[1]);
+        }
+
+        [Fact]
+        public void AnEndlessRunLaysItsChunksUpToTheBoss()
+        {
+            var lines = new List<string> { "SplashSceneController.ContinueCommand", "wait 30", "MainMenuViewModel.ShopCommand", "ShopViewModel.HeartPageCommand" };
+            lines.AddRange(Enumerable.Repeat("ShopViewModel.ShopHeartItemList[0].BuyCommand", 5));
+            lines.AddRange(new[] { "ShopViewModel.BackCommand", "MainMenuViewModel.EndlessCommand", "wait 2", "EndlessModelViewModel.StartEndlessCommand",
+                "EndlessModelViewModel.FlyCommand", "wait 100", "BossBattleController.EnableBossHP", "GameDataModel.Distance" });
+            var output = Play(lines.ToArray());
+            Assert.Contains("> BossBattleController.EnableBossHP = True", output);
+            Assert.True(Number(output, "GameDataModel.Distance") > 600);
+        }
+    }
+}
