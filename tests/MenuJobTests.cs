@@ -177,5 +177,26 @@ namespace IxvoVia.Tests
             Assert.Equal(2, System.Array.FindAll(output, l => l == "> PlayerInfo.Diamond = 40").Length);
             Assert.Contains("> ImprintViewModel.PassivityItemList[0].IsOwnPackage = True", output);
         }
+        [Fact]
+        public void TheLadderShowsItsGroupOfflineWithoutARank()
+        {
+            var output = Menu("MainMenuViewModel.EndlessCommand", "EndlessModelViewModel.LadderGroupCommand", "LadderViewModel.IsDisconnect",
+                "LadderViewModel.LadderRank", "LadderViewModel.CurrentLadderName", "LadderViewModel.NextLadderName");
+            Assert.Contains("> LadderViewModel.IsDisconnect = True", output);
+            Assert.Contains("> LadderViewModel.LadderRank = 999+", output);
+            Assert.Contains("> LadderViewModel.CurrentLadderName = Bronze5", output);
+            Assert.Contains("> LadderViewModel.NextLadderName = Bronze4", output);
+        }
+
+        [Fact]
+        public void ABagItemIsSoldForItsPrice()
+        {
+            Menu("MainMenuViewModel.PetCommand", "NormalPetGachabox.ClaimCommnad", "LuckDrawViewModel.ConfirmCommand");
+            var output = Menu("GameBagViewModel.EnableAllTabCommand", "GameBagManager.BagItemCollectList[0].ClickCommand", "GameBagViewModel.OpenSellDetailCommand",
+                "GameBagViewModel.AddSellBagItemCountCommnad", "GameBagViewModel.SellBagItemPrices", "GameBagViewModel.ConfirmSellItemCommand", "PlayerInfo.Gold");
+            var price = int.Parse(System.Array.Find(output, l => l.StartsWith("> GameBagViewModel.SellBagItemPrices = ")).Substring(39));
+            Assert.True(price > 0);
+            Assert.Contains("> PlayerInfo.Gold = " + (2000 + price), output);
+        }
     }
 }
