@@ -105,28 +105,13 @@ namespace IxvoVia.Host
             BuildSettingBox(boxes);
             BuildScreens();
             BuildTutorialBinders(boxes);
-            foreach (var root in roots)
-            {
-                root.SetActive(true);
-            }
+            Scenes.Activate(roots);
             roots.Clear();
         }
 
-        // A scene root, inactive until the scene is complete (so fields are set before Awake, as Unity deserializes
-        // a scene), or a child of parent.
         static GameObject Make(string name, Transform parent = null)
         {
-            var go = new GameObject(name);
-            if (parent == null)
-            {
-                go.SetActive(false);
-                roots.Add(go);
-            }
-            else
-            {
-                go.transform.SetParent(parent, false);
-            }
-            return go;
+            return Scenes.Make(name, parent, roots);
         }
 
         static T Child<T>(GameObject parent, string name) where T : Component

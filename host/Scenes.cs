@@ -48,13 +48,18 @@ namespace IxvoVia.Host
             }
         }
 
-        // A scene object, inactive until the scene is complete, as Unity deserializes one before Awake.
-        static GameObject Make(string name, Transform parent = null)
+        // A scene object as Unity deserializes one: a root stays inactive until its scene is complete (so its fields
+        // are set before Awake) and joins roots when given; a child joins its parent.
+        internal static GameObject Make(string name, Transform parent = null, List<GameObject> roots = null)
         {
             var go = new GameObject(name);
             if (parent == null)
             {
                 go.SetActive(false);
+                if (roots != null)
+                {
+                    roots.Add(go);
+                }
             }
             else
             {
@@ -63,7 +68,8 @@ namespace IxvoVia.Host
             return go;
         }
 
-        static void Activate(params GameObject[] roots)
+        // Wakes a scene's roots in their order.
+        internal static void Activate(IEnumerable<GameObject> roots)
         {
             foreach (var root in roots)
             {
@@ -135,7 +141,7 @@ namespace IxvoVia.Host
             controller.startUp = startUp;
             controller.actions = new[] { new SplashSceneController.Action { duration = 1f, function = SplashSceneController.Function.ChangeMenu, stringValue = "Splash" } };
 
-            Activate(master, canvas, boxes, system, splash);
+            Activate(new[] { master, canvas, boxes, system, splash });
         }
 
         // The menu tutorial's layer (render root, camera, hand, message boards, input mask; hidden until a step shows
