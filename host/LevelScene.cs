@@ -551,7 +551,52 @@ namespace IxvoVia.Host
             boss.deadConfig.deadBackDuration = 1f;
             boss.deadConfig.deadBackSpeed = 5f;
             boss.deadConfig.deadBackSpeedCurve = AnimationCurve.Linear(0f, 1f, 1f, 0f);
+            prefab.GetComponentInChildren<Animator>(true).runtimeAnimatorController = BossAnimatorController();
             return config;
+        }
+
+        // The boss model's controller, as the states that BossEnemy waits for are tagged in it: the moves on the base
+        // layer; the attack (trigger Attack, tag Attack), the hurts (LeftHurt/RightHurt/CenterHurt, tag Hurt) and the
+        // counter hurt on layer 1; the death (Die, tag Death) on layer 2; each plays its clip once and leaves.
+        static UnityEditor.Animations.AnimatorController BossAnimatorController()
+        {
+            var controller = new UnityEditor.Animations.AnimatorController();
+            controller.name = "FireBoss";
+            foreach (var trigger in new[] { "Attack", "LeftHurt", "RightHurt", "CenterHurt", "CounterHurt", "Die" })
+            {
+                controller.AddParameter(trigger, AnimatorControllerParameterType.Trigger);
+            }
+            controller.AddParameter("Speed", AnimatorControllerParameterType.Int);
+            controller.AddLayer("Base");
+            controller.layers[0].stateMachine.AddState("Run");
+            controller.AddLayer("Action");
+            var action = controller.layers[1].stateMachine;
+            action.AddState("Null");
+            OnceState(action, "Attack", "Attack", 0.8f, "Attack");
+            OnceState(action, "LeftHurt", "Hurt", 1f, "LeftHurt");
+            OnceState(action, "RightHurt", "Hurt", 1f, "RightHurt");
+            OnceState(action, "CenterHurt", "Hurt", 1f, "CenterHurt");
+            OnceState(action, "CounterHurt", "CounterHurt", 0.5f, "CounterHurt");
+            controller.AddLayer("Death");
+            var death = controller.layers[2].stateMachine;
+            death.AddState("Null");
+            OnceState(death, "Death", "Death", 1.5f, "Die");
+            return controller;
+        }
+
+        // A state entered from any state by the trigger, that plays its clip of this length once and leaves.
+        static void OnceState(UnityEditor.Animations.AnimatorStateMachine machine, string name, string tag, float length, string trigger)
+        {
+            var state = machine.AddState(name);
+            state.tag = tag;
+            var clip = new AnimationClip();
+            clip.name = name;
+            clip.SetCurve(string.Empty, typeof(Transform), "localPosition.y", AnimationCurve.Linear(0f, 0f, length, 0f));
+            state.motion = clip;
+            machine.AddAnyStateTransition(state).AddCondition(UnityEditor.Animations.AnimatorConditionMode.If, 0f, trigger);
+            var leave = state.AddExitTransition();
+            leave.hasExitTime = true;
+            leave.exitTime = 1f;
         }
 
         // The boss's shot: a Projectile that flies down its lane with an attack box that hurts the player, on a
@@ -1057,6 +1102,9 @@ namespace IxvoVia.Host
             attack.velocity = 40f;
             attack.damage.sender = root;
             attack.mechaDamage.sender = root;
+            // The counter's blow is the player's QTE attack (what a dizzy boss and a dash enemy take).
+            player.counterController.args.sender = root;
+            player.counterController.args.attackType = GenericAttackType.PlayerQTE;
             player.counterController.counterTargetSensor = Sensor(root.transform, "CounterTargetSensor", new Vector3(0f, 1f, 4f), "Enemy");
             player.counterController.counterPerfectTimeScale = SlowMotion(Make("CounterPerfectTimeScale", root.transform));
             player.counterController.counterTimeScale = SlowMotion(Make("CounterTimeScale", root.transform));
