@@ -275,8 +275,8 @@ public class EndlessModelViewModel : BindableMonoBehaviour
 
 		if(ClientService.Instance != null)
 		{
-			ClientService.Instance.ServerService.StartEndlessLevel();
 			CanStartEndless = false;
+			ClientService.Instance.ServerService.StartEndlessLevel();
 
 			if(BaseSingleton<SaveDataManager>.Instance.Get<int>("EndlessComplete") == 0)
 			{
