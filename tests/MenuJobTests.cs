@@ -198,5 +198,17 @@ namespace IxvoVia.Tests
             Assert.True(price > 0);
             Assert.Contains("> PlayerInfo.Gold = " + (2000 + price), output);
         }
+        [Fact]
+        public void AnEndlessRunNeedsItsHeartsAndStartsOnceTheyAreBought()
+        {
+            var lines = new List<string> { "MainMenuViewModel.EndlessCommand", "wait 2", "EndlessModelViewModel.StartEndlessCommand", "wait 1",
+                "EndlessModelViewModel.CanStartEndless", "MainMenuViewModel.ShopCommand", "ShopViewModel.HeartPageCommand" };
+            lines.AddRange(System.Linq.Enumerable.Repeat("ShopViewModel.ShopHeartItemList[0].BuyCommand", 5));
+            lines.AddRange(new[] { "ShopViewModel.BackCommand", "MainMenuViewModel.EndlessCommand", "wait 2", "EndlessModelViewModel.StartEndlessCommand",
+                "wait 1", "EndlessModelViewModel.FlyCommand", "wait 3" });
+            var output = Menu(lines.ToArray());
+            Assert.Contains("> EndlessModelViewModel.CanStartEndless = True", output);
+            Assert.Contains(output, l => l.Contains("level begin") && l.Contains("EndlessLevel"));
+        }
     }
 }
