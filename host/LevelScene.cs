@@ -32,19 +32,9 @@ namespace IxvoVia.Host
 
         // ---- scene-building helpers (the pattern of Scenes.cs) ----
 
-        // A scene object, inactive until the scene is complete, as Unity deserializes one before Awake.
         static GameObject Make(string name, Transform parent = null)
         {
-            var go = new GameObject(name);
-            if (parent == null)
-            {
-                go.SetActive(false);
-            }
-            else
-            {
-                go.transform.SetParent(parent, false);
-            }
-            return go;
+            return Scenes.Make(name, parent);
         }
 
         static GameObject Make(string name, Transform parent, Vector3 localPosition)
@@ -57,10 +47,7 @@ namespace IxvoVia.Host
         // Roots come alive in this order: what an Awake finds with FindObjectOfType is already active.
         static void Activate(params GameObject[] roots)
         {
-            foreach (var root in roots)
-            {
-                root.SetActive(true);
-            }
+            Scenes.Activate(roots);
         }
 
         // A component as Unity deserializes it: its serialized class fields, lists and arrays are never null.
@@ -1336,28 +1323,6 @@ namespace IxvoVia.Host
             {
                 body.gameObject.SendMessage(message, other, SendMessageOptions.DontRequireReceiver);
             }
-        }
-
-        // The player's body (its CharacterController) touches this object's first collider: pickups, the goal zone,
-        // a chunk's start trigger, a coin spawn point.
-        public static void PlayerTouches(GameObject target)
-        {
-            var player = PlayerController.Instance;
-            if (player == null || target == null)
-            {
-                return;
-            }
-            Touch(player.GetComponent<CharacterController>(), target.GetComponent<Collider>());
-        }
-
-        // One of the player's sensors (blockSensor, enemySensor …) meets this object's first collider.
-        public static void SensorTouches(SensorController sensor, GameObject target)
-        {
-            if (sensor == null || target == null)
-            {
-                return;
-            }
-            Touch(sensor.GetComponent<Collider>(), target.GetComponent<Collider>());
         }
 
         // ---- the touch screen's part: swipes and taps as TouchInput reports them ----

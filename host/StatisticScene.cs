@@ -68,27 +68,13 @@ namespace IxvoVia.Host
 
         static void Activate()
         {
-            foreach (var root in roots)
-            {
-                root.SetActive(true);
-            }
+            Scenes.Activate(roots);
             roots.Clear();
         }
 
-        // A scene root, inactive until the scene is complete (fields set before Awake), or a child of parent.
         static GameObject Make(string name, Transform parent = null)
         {
-            var go = new GameObject(name);
-            if (parent == null)
-            {
-                go.SetActive(false);
-                roots.Add(go);
-            }
-            else
-            {
-                go.transform.SetParent(parent, false);
-            }
-            return go;
+            return Scenes.Make(name, parent, roots);
         }
 
         static void BuildCommon(string[] panelStates)
