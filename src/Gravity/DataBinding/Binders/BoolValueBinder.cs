@@ -6,15 +6,11 @@ namespace Gravity.DataBinding
     /// Shows targets (this GameObject when none are set) while the bool at sourcePath is true
     /// (false with reverse). A disabled binder leaves its targets as they are.
     /// </summary>
-    public class BoolValueBinder : MonoBehaviour
+    public class BoolValueBinder : SourceValueBinder
     {
-        public string sourcePath;
-        public GameObject[] targets;
         public bool reverse;
 
         private bool boolValue;
-        private IBinding binding;
-        private IDataContext dataContext;
 
         public bool BoolValue
         {
@@ -29,33 +25,9 @@ namespace Gravity.DataBinding
             }
         }
 
-        void Start()
+        protected override string ValuePropertyName
         {
-            binding = new Binding(sourcePath, this, "BoolValue");
-            dataContext = BindingUtility.FindDataContext(transform);
-            if (dataContext == null)
-            {
-                Debug.LogError("Failed to find DataContext", gameObject);
-                return;
-            }
-
-            dataContext.AddBinding(binding);
-        }
-
-        void OnEnable()
-        {
-            if (binding != null)
-            {
-                binding.UpdateTarget();
-            }
-        }
-
-        void OnDestroy()
-        {
-            if (dataContext != null)
-            {
-                dataContext.RemoveBinding(binding);
-            }
+            get { return "BoolValue"; }
         }
 
         private void Apply()

@@ -6,14 +6,10 @@ namespace Gravity.DataBinding
     /// Shows the one of targets whose index is the int at sourcePath and hides the others
     /// (all hidden when the value is out of range). A disabled binder leaves its targets as they are.
     /// </summary>
-    public class IntValueBinder : MonoBehaviour
+    public class IntValueBinder : SourceValueBinder
     {
-        public string sourcePath;
-        public GameObject[] targets;
 
         private int intValue;
-        private IBinding binding;
-        private IDataContext dataContext;
 
         public int IntValue
         {
@@ -28,33 +24,9 @@ namespace Gravity.DataBinding
             }
         }
 
-        void Start()
+        protected override string ValuePropertyName
         {
-            binding = new Binding(sourcePath, this, "IntValue");
-            dataContext = BindingUtility.FindDataContext(transform);
-            if (dataContext == null)
-            {
-                Debug.LogError("Failed to find DataContext", gameObject);
-                return;
-            }
-
-            dataContext.AddBinding(binding);
-        }
-
-        void OnEnable()
-        {
-            if (binding != null)
-            {
-                binding.UpdateTarget();
-            }
-        }
-
-        void OnDestroy()
-        {
-            if (dataContext != null)
-            {
-                dataContext.RemoveBinding(binding);
-            }
+            get { return "IntValue"; }
         }
 
         private void Apply()
