@@ -604,7 +604,7 @@ namespace IxvoVia.Host
             Binder(weapon, "BackButton", uiCamera, GuideStageType.MechaPanel, GuideStepType.ExitMechaPanel, "MechaViewModel.ExitButton");
         }
 
-        static TutorialItemBinder Binder(GameObject parent, string name, Camera uiCamera, GuideStageType stage, GuideStepType step,
+        internal static TutorialItemBinder Binder(GameObject parent, string name, Camera uiCamera, GuideStageType stage, GuideStepType step,
             string valuePath, bool onlyContent = false)
         {
             var go = Make(name, parent.transform);

@@ -54,6 +54,14 @@ namespace IxvoVia.Host
             }
             effects.AddComponent<MainMenuEffectManager>().effectItems = items.ToArray();
             Make("StatisticViewModel").AddComponent<StatisticViewModel>();
+
+            // The continue button's tutorial binders: the challenge stages' last step (ContinueChallenge), done when
+            // ContinueCommand raises the view model's click counter; the menu's binders are in MainMenuScene.
+            var canvas = roots.Find(r => r.name == "Canvas");
+            var panel = canvas.transform.Find(StoryPanels[0]).gameObject;
+            var uiCamera = Make("UICamera", canvas.transform).AddComponent<Camera>();
+            MainMenuScene.Binder(panel, "ContinueButton", uiCamera, GuideStageType.ChallengeLevel1, GuideStepType.ContinueChallenge, "StatisticViewModel.ClickMainMenuButton");
+            MainMenuScene.Binder(panel, "ContinueButton2", uiCamera, GuideStageType.ChallengeLevel2, GuideStepType.ContinueChallenge, "StatisticViewModel.ClickMainMenuButton");
             Activate();
         }
 

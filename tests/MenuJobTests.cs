@@ -134,6 +134,14 @@ namespace IxvoVia.Tests
             Assert.Contains(second, l => l.Contains("Current stage is CharacterPanel"));
         }
         [Fact]
+        public void TheGuideGoesOnFromLevel1sResultToTheCharacterPanel()
+        {
+            var output = Menu("MainMenuViewModel.StoryNodeCommand", "ChapterA.SelectCommand", "GameStateManager.LevelNodeList[0].ClickLevelNode",
+                "LevelBeginViewModel.StartStoryLevelCommand", "LevelBeginViewModel.FlyCommand", "wait 75", "ClearLevelViewModel.ExitCommand",
+                "StatisticViewModel.ContinueCommand", "wait 5", "MainMenuViewModel.RoleCommand");
+            Assert.Contains(output, l => l.Contains("CharacterPanel/CharacterButton completed"));
+        }
+        [Fact]
         public void ANewNameAsksToBeOnlineOffline()
         {
             var output = Menu("MainMenuViewModel.SettingCommand", "GameSettingViewModel.PlayerInfoCommand", "MessageBoxManager.CurrentMessageBox",
