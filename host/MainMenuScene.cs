@@ -602,6 +602,25 @@ namespace IxvoVia.Host
             Binder(weapon, "PreviewMecha", uiCamera, GuideStageType.MechaPanel, GuideStepType.PreviewMecha, null, true);
             Binder(weapon, "UpgradeButton", uiCamera, GuideStageType.MechaPanel, GuideStepType.MechaUpgradeButton, "MechaViewModel.UpgradeButton");
             Binder(weapon, "BackButton", uiCamera, GuideStageType.MechaPanel, GuideStepType.ExitMechaPanel, "MechaViewModel.ExitButton");
+            Unlocker(mainMenu, "Endless", uiCamera, ConditionTutorialStage.UnlockEndlessMode);
+            Unlocker(mainMenu, "Pet", uiCamera, ConditionTutorialStage.UnlockPetAnimation);
+        }
+
+        // A system unlocker (SystemUnlocker) on the main menu's button of a system that unlocks with the story: the
+        // button (EndlessCommand, PetCommand) shows once the system is unlocked, its locked twin (EndlessLockCommand,
+        // PetLockCommand: a toast) until then. When the system has just unlocked, the unlock action shows the button
+        // and saves the unlock on the server (the condition flag).
+        static void Unlocker(GameObject parent, string name, Camera uiCamera, ConditionTutorialStage system)
+        {
+            var go = Make(name + "Unlocker", parent.transform);
+            go.AddComponent<Gravity.DataBinding.DataContext>();
+            var unlocker = go.AddComponent<SystemUnlocker>();
+            unlocker.Condition = system;
+            unlocker.RelateSystem = system;
+            unlocker.canvasCamera = uiCamera;
+            unlocker.trueTargets = new[] { Make(name + "Button", go.transform) };
+            unlocker.falseTargets = new[] { Make(name + "LockButton", go.transform) };
+            unlocker.actionList = new List<SystemUnlocker.ActionItem> { new SystemUnlocker.ActionItem { triggerPoint = 1f, enableTarget = true } };
         }
 
         internal static TutorialItemBinder Binder(GameObject parent, string name, Camera uiCamera, GuideStageType stage, GuideStepType step,

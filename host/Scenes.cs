@@ -149,7 +149,9 @@ namespace IxvoVia.Host
         // manager's Reset*/MoveTo* methods index them. A step is done when its binder's bound value reaches targetValue
         // (1: the guided button's click counter); a content step (target 0) passes as soon as its binder registers.
         // The trailing Low step (the level's continue button, the panel's exit) may be skipped: the stage is saved on the
-        // server when its last High step is done. Condition tutorials and system unlocks are configured by none here.
+        // server when its last High step is done. Condition tutorials are configured by none here. The systems that
+        // unlock with the story (CheckIsUnlocked, SystemUnlocker) and the cleared level each needs: endless mode at 3
+        // (FeatureUnlockData's UnlockEndlessMode mission), pets at 4 (the hint text PetLockText).
         static void TutorialGuide(TutorialGuideManagerIxvoVia tutorial)
         {
             var t = tutorial.transform;
@@ -186,6 +188,11 @@ namespace IxvoVia.Host
                 Stage(GuideStageType.ChallengeLevel2,
                     Step(GuideStepType.ChallengeButton, 1), Step(GuideStepType.LevelNode, 1, 2),
                     Step(GuideStepType.LevelNodePanel, 1), Step(GuideStepType.ContinueChallenge, 1, 0, StepImportance.Low)),
+            };
+            tutorial.unlockSystemData = new List<TutorialGuideManagerIxvoVia.UnlockSystemConfig>
+            {
+                new TutorialGuideManagerIxvoVia.UnlockSystemConfig { systemType = ConditionTutorialStage.UnlockEndlessMode, targetLevel = 3 },
+                new TutorialGuideManagerIxvoVia.UnlockSystemConfig { systemType = ConditionTutorialStage.UnlockPetAnimation, targetLevel = 4 },
             };
         }
 

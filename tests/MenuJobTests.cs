@@ -142,6 +142,26 @@ namespace IxvoVia.Tests
             Assert.Contains(output, l => l.Contains("CharacterPanel/CharacterButton completed"));
         }
         [Fact]
+        public void EndlessModeUnlocksOnceItsStoryLevelsAreCleared()
+        {
+            StartGame(30f);
+            Click("NormalASlot.ClaimCommnad");
+            Assert.Equal("MainMenuPanel", ScreenManager.Instance.GetCurrentMenuName());
+            var server = Gravity.IxvoVia.ClientService.Instance.ServerService;
+            for (int level = 1; level <= 3; level++)
+            {
+                server.StartStoryLevel(level);
+                var end = new Gravity.IxvoVia.StoryLevelEndMessage { isClearLevel = true };
+                end.valueDictionary[Gravity.IxvoVia.KPIType.Distance] = end.valueDictionary[Gravity.IxvoVia.KPIType.CollectCoin] = 10000;
+                server.EndStoryLevel(end);
+                SceneLoaderManager.LoadScene("MainMenu");
+                Host.Program.Run(5f);
+            }
+            Click("NormalASlot.ClaimCommnad");
+            Assert.Equal("EndlessPanel", ScreenManager.Instance.GetCurrentMenuName());
+            Assert.True(TutorialGuideManagerIxvoVia.Instance.CheckConditionStageStateComplete(ConditionTutorialStage.UnlockEndlessMode));
+        }
+        [Fact]
         public void ANewNameAsksToBeOnlineOffline()
         {
             var output = Menu("MainMenuViewModel.SettingCommand", "GameSettingViewModel.PlayerInfoCommand", "MessageBoxManager.CurrentMessageBox",
