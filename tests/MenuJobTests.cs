@@ -134,6 +134,34 @@ namespace IxvoVia.Tests
             Assert.Contains(second, l => l.Contains("Current stage is CharacterPanel"));
         }
         [Fact]
+        public void TheGuideGoesOnFromLevel1sResultToTheCharacterPanel()
+        {
+            var output = Menu("MainMenuViewModel.StoryNodeCommand", "ChapterA.SelectCommand", "GameStateManager.LevelNodeList[0].ClickLevelNode",
+                "LevelBeginViewModel.StartStoryLevelCommand", "LevelBeginViewModel.FlyCommand", "wait 75", "ClearLevelViewModel.ExitCommand",
+                "StatisticViewModel.ContinueCommand", "wait 5", "MainMenuViewModel.RoleCommand");
+            Assert.Contains(output, l => l.Contains("CharacterPanel/CharacterButton completed"));
+        }
+        [Fact]
+        public void EndlessModeUnlocksOnceItsStoryLevelsAreCleared()
+        {
+            StartGame(30f);
+            Click("NormalASlot.ClaimCommnad");
+            Assert.Equal("MainMenuPanel", ScreenManager.Instance.GetCurrentMenuName());
+            var server = Gravity.IxvoVia.ClientService.Instance.ServerService;
+            for (int level = 1; level <= 3; level++)
+            {
+                server.StartStoryLevel(level);
+                var end = new Gravity.IxvoVia.StoryLevelEndMessage { isClearLevel = true };
+                end.valueDictionary[Gravity.IxvoVia.KPIType.Distance] = end.valueDictionary[Gravity.IxvoVia.KPIType.CollectCoin] = 10000;
+                server.EndStoryLevel(end);
+                SceneLoaderManager.LoadScene("MainMenu");
+                Host.Program.Run(5f);
+            }
+            Click("NormalASlot.ClaimCommnad");
+            Assert.Equal("EndlessPanel", ScreenManager.Instance.GetCurrentMenuName());
+            Assert.True(TutorialGuideManagerIxvoVia.Instance.CheckConditionStageStateComplete(ConditionTutorialStage.UnlockEndlessMode));
+        }
+        [Fact]
         public void ANewNameAsksToBeOnlineOffline()
         {
             var output = Menu("MainMenuViewModel.SettingCommand", "GameSettingViewModel.PlayerInfoCommand", "MessageBoxManager.CurrentMessageBox",
