@@ -560,6 +560,7 @@ namespace IxvoVia.Host
                 });
             }
             BuildMainMenuController(canvas.transform.Find(StartState).gameObject);
+            BuildActorController(canvas.transform.Find("RolePanel").gameObject);
 
             var screens = canvas.AddComponent<ScreenManager>();
             screens.startState = StartState;
@@ -639,6 +640,15 @@ namespace IxvoVia.Host
                 Make(name, t);
             }
             mainMenuPanel.AddComponent<MainMenuController>();
+        }
+
+        // The role panel's level-max offer (ActorController): its Awake finds "Body" and under it "Btn_UpgradeMax", whose
+        // "Desc" shows the price.
+        static void BuildActorController(GameObject rolePanel)
+        {
+            var upgradeMax = Make("Btn_UpgradeMax", Make("Body", rolePanel.transform).transform);
+            Child<UnityEngine.UI.Text>(upgradeMax, "Desc");
+            rolePanel.AddComponent<ActorController>();
         }
     }
 }
