@@ -63,10 +63,10 @@ public class WeaponController : BaseSingleton<WeaponController>
         }
     }
 
-    /// <summary>Back to the main menu: leaves the panel and hides it.</summary>
+    /// <summary>Back to the main menu: leaves the panel through ScreenManager, as the other panels' Back does.</summary>
     public void BackToMain()
     {
         OnExitPanel();
-        gameObject.SetActive(false);
+        ScreenManager.Instance.ExitCurrentMenu();
     }
 }
