@@ -561,6 +561,7 @@ namespace IxvoVia.Host
             }
             BuildMainMenuController(canvas.transform.Find(StartState).gameObject);
             BuildActorController(canvas.transform.Find("RolePanel").gameObject);
+            BuildWeaponPanel(canvas.transform.Find("WeaponPanel").gameObject);
 
             var screens = canvas.AddComponent<ScreenManager>();
             screens.startState = StartState;
@@ -649,6 +650,56 @@ namespace IxvoVia.Host
             var upgradeMax = Make("Btn_UpgradeMax", Make("Body", rolePanel.transform).transform);
             Child<UnityEngine.UI.Text>(upgradeMax, "Desc");
             rolePanel.AddComponent<ActorController>();
+        }
+
+        // The mecha panel's weapon list (WeaponController, on the panel that ScreenManager.weaponPanel names): under "Grid"
+        // a WeaponItem per weapon kind at its lowest level (its "Select", "Equip", "Text" and "Icon"), the first one
+        // selected; the binder with a blank model per kind; the details, whose widgets WeaponDetails finds by name (the
+        // next level's attack on its own row, which hides at the maximum; the level-up button first in "ButtonGrid").
+        static void BuildWeaponPanel(GameObject weaponPanel)
+        {
+            var t = weaponPanel.transform;
+            var controller = weaponPanel.AddComponent<WeaponController>();
+            controller.grid = Make("Grid", t).transform;
+            controller.bingder = Make("WeaponBinder", t).AddComponent<WeaponBinder>();
+            var kinds = new List<uint>();
+            foreach (var weapon in ConfigLoader.Config.Weapon.Property)
+            {
+                if (kinds.Contains(weapon.ItemID))
+                {
+                    continue;
+                }
+                kinds.Add(weapon.ItemID);
+                var item = Make("Weapon" + weapon.ItemID, controller.grid);
+                Make("Select", item.transform);
+                Make("Equip", item.transform);
+                Child<UnityEngine.UI.Text>(item, "Text");
+                Child<UnityEngine.UI.Image>(item, "Icon");
+                var weaponItem = item.AddComponent<WeaponItem>();
+                weaponItem.def = WeaponConfigHelper.Instance.GetWeaponLowestLevel(weapon.ItemID);
+                controller.currentWeapon = controller.currentWeapon ?? weaponItem;
+                controller.bingder.models.Add(new WeaponBinder.WeaponModel { itemID = weapon.ItemID, model = Make("Model" + weapon.ItemID, controller.bingder.transform) });
+            }
+
+            var details = Make("WeaponDetails", t);
+            foreach (var name in new[] { "Name", "Level", "WeaponAtk", "SkillName", "SkillAtk", "CoolingTime", "SkillDesc" })
+            {
+                Child<UnityEngine.UI.Text>(details, name);
+            }
+            Child<UnityEngine.UI.Text>(Make("NextAtk", details.transform), "WeaponNextAtk");
+            Child<UnityEngine.UI.Image>(details, "SkillIcon");
+            Make("MaxLevel", details.transform);
+            Make("EnchantingBtn", details.transform);
+            var buttons = Make("ButtonGrid", details.transform);
+            foreach (var name in new[] { "LevelUp", "Buy", "Equip", "OneKeyMax" })
+            {
+                var button = Make(name, buttons.transform);
+                button.AddComponent<UnityEngine.UI.Image>();
+                Child<UnityEngine.UI.Text>(button, "Text").gameObject.AddComponent<UnityEngine.UI.Outline>();
+                Child<UnityEngine.UI.Image>(Child<UnityEngine.UI.Text>(button, "Price").gameObject, "Icon");
+            }
+            controller.weaponDetails = details.AddComponent<WeaponDetails>();
+            controller.weaponDetails.icons = new Sprite[0];
         }
     }
 }
