@@ -291,7 +291,7 @@ public class AchievementMissionItemModel : BindableObject, IComparable, IMission
     private void UpdateAwardData()
     {
         awardList.Clear();
-        int listIndex = Math.Max(nestMissionMsg.Level - 1,0);
+        int listIndex = Math.Min(nestMissionMsg.Level, nestMissionData.RewardIDList.Count - 1);
         string rewardID = nestMissionData.RewardIDList[listIndex];
         AchievementRewardData data = GameDataSet.Instance.GetAchievementRewardData(rewardID);
         if(rewardID == null)
