@@ -251,7 +251,10 @@ public class SignInViewModel : BindableMonoBehaviour
     /// <param name="item"></param>
     private void ClickSignInAction(DailyRewardItemModel item)
     {
-
+        if (item.IsCurrentSign)
+        {
+            SignAction();
+        }
     }
 
     #region Audio
