@@ -789,6 +789,14 @@ public class BagManager : BindableObject, IDataModifier
         switch (args.Action)
         {
             case NotifyCollectionChangedAction.Add:
+                GameBagViewModel bagViewModel = GameObject.FindObjectOfType<GameBagViewModel>();
+                if (bagViewModel != null)
+                {
+                    foreach (IBagItemCollect bagItem in args.NewItems)
+                    {
+                        bagViewModel.SetBagItemCommand(bagItem);
+                    }
+                }
                 break;
 
             default:

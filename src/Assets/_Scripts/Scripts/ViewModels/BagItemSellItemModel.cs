@@ -113,5 +113,6 @@ public class BagItemSellItemModel : BindableObject
 		IconBgName = other.IconBgName;
 		IconName = other.IconName;
 		BagDesc = other.BagDesc;
+		SellPrices = other.SellPrices;
 	}
 }
