@@ -210,5 +210,52 @@ namespace IxvoVia.Tests
             Assert.Contains("> EndlessModelViewModel.CanStartEndless = True", output);
             Assert.Contains(output, l => l.Contains("level begin") && l.Contains("EndlessLevel"));
         }
+
+        [Fact]
+        public void ShopPricesShowTheirAmountAndAnAchievementCardShowsItsNextTiersReward()
+        {
+            var output = Menu("MainMenuViewModel.ShopCommand", "ShopViewModel.HeartPageCommand", "ShopViewModel.ShopHeartItemList[0].PaymentFormat",
+                "ShopViewModel.ShopHeartItemList[0].BuyCommand", "ShopViewModel.BackCommand", "MainMenuViewModel.MissionCommand",
+                "MissionViewModel.AchievementCommand", "MissionViewModel.AchievrmentList[0].GetAwardCommand", "MissionViewModel.AchievrmentList[0].RewardCount");
+            Assert.Contains("> ShopViewModel.ShopHeartItemList[0].PaymentFormat = 5 icon_diamonds", output);
+            Assert.Contains("> MissionViewModel.AchievrmentList[0].RewardCount = 500", output);
+        }
+
+        [Fact]
+        public void TheFinalEvolveShowsItsMoneyPriceAndMechaBackLeavesThePanel()
+        {
+            var output = Menu("MainMenuViewModel.RoleCommand", "RoleViewModel.EvolutionCommand", "MechaEvolveViewModel.FinalEvolveBtnDesc",
+                "MechaEvolveViewModel.FianlEvolveBtnCostIconName", "MechaEvolveViewModel.CloseEvolutionCommand", "RoleViewModel.BackCommand",
+                "MainMenuViewModel.ArmorCommand", "MechaViewModel.BackCommand", "MainMenuViewModel.ShopCommand", "ShopViewModel.BackCommand");
+            Assert.Contains("> MechaEvolveViewModel.FinalEvolveBtnDesc = 12", output);
+            Assert.Contains("> MechaEvolveViewModel.FianlEvolveBtnCostIconName = Icon_money", output);
+            int shop = System.Array.IndexOf(output, "> MainMenuViewModel.ShopCommand done");
+            int back = System.Array.IndexOf(output, "> ShopViewModel.BackCommand done");
+            Assert.InRange(System.Array.IndexOf(output, "Enter view MainMenuPanel", shop), shop, back);
+        }
+
+        [Fact]
+        public void TheVIPOffersTheVIPBundle()
+        {
+            var output = Menu("MainMenuViewModel.VIPCommand", "GameStateManager.VipItemModelList[0].PackageAwardList[0].Count");
+            Assert.Contains("> GameStateManager.VipItemModelList[0].PackageAwardList[0].Count = 200", output);
+        }
+
+        [Fact]
+        public void TodaysSignInCellSignsInAndOthersDoNothing()
+        {
+            var output = Menu("MainMenuViewModel.SignCommand", "SignInViewModel.SignInItemList[1].SignCommand", "PlayerInfo.Gold",
+                "SignInViewModel.SignInItemList[0].SignCommand", "PlayerInfo.Gold");
+            Assert.Contains("> PlayerInfo.Gold = 2000", output);
+            Assert.Contains("> PlayerInfo.Gold = 3000", output);
+        }
+
+        [Fact]
+        public void AFragmentGotThisSessionShowsItsDetailsAndSellPrice()
+        {
+            var output = Menu("MainMenuViewModel.PetCommand", "NormalPetGachabox.ClaimCommnad", "LuckDrawViewModel.ConfirmCommand",
+                "GameBagViewModel.EnableAllTabCommand", "GameBagManager.BagItemCollectList[0].ClickCommand", "SelectedBagItemInfo.SellPrices");
+            Assert.Contains("> SelectedBagItemInfo.SellPrices = 10", output);
+        }
     }
 }
