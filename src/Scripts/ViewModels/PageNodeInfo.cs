@@ -216,6 +216,11 @@ public class PageNodeInfo : BindableObject {
     void ClickLockedChapter() {
         int star = GameStateManager.Instance.StateMsg.LevelStarAmount;
         if (star < this.nestLevelChapterData.UnlockStarNumber) {
+            UnlockLevelViewModel unlockLevel = UnityEngine.Object.FindObjectOfType<UnlockLevelViewModel>();
+            if (unlockLevel.CheckChapterNeedUnlock(this)) {
+                unlockLevel.UnlockLevelNode(this);
+                return;
+            }
             LevelChapterData levelChapter = null;
             if (this.ChapterID >= 1) {
                 levelChapter = GameDataSet.Instance.GetLevelChapterData(this.ChapterID - 1);

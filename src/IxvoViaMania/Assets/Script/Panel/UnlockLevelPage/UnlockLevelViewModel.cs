@@ -55,6 +55,7 @@ public class UnlockLevelViewModel : BindableMonoBehaviour
     public ICommand CloseCommand { get; private set; }
 
     private const string BindName = "UnlockLevelViewModel";
+    private const string MessageBoxName = "UnlockLevelMessageBox";
     void Start()
     {
         UnlockCommand = new RelayCommand(UnlockLevelChapter);
@@ -123,6 +124,7 @@ public class UnlockLevelViewModel : BindableMonoBehaviour
         chapterData = nodePage;
         paymentData = chapterData.NestLevelChapterData.UnlockPayment;
         NotifyAllPropertiesChanged();
+        MessageBoxManager.Instance.Open(MessageBoxName);
     }
 
     /// <summary>
@@ -164,6 +166,7 @@ public class UnlockLevelViewModel : BindableMonoBehaviour
     //退出此消息框窗
     private void ExitMessagebox()
     {
+        MessageBoxManager.Instance.Close(MessageBoxName, true);
     }
 
     //解锁章节的返回命令
