@@ -484,6 +484,7 @@ public class StatisticViewModel : BindableMonoBehaviour
         {
           levelEndMsg.valueDictionary.Add(taskData.Key,Mathf.CeilToInt(taskData.Value.CurrentDoneProgress));
         }
+        lastBestScore = GameStateManager.Instance.SelectedLevelNode.BestLevelScore;
         if (Gravity.IxvoVia.ClientService.Instance != null)
         {
             ClientService.Instance.ServerService.EndStoryLevel(levelEndMsg);
@@ -723,10 +724,10 @@ public class StatisticViewModel : BindableMonoBehaviour
         {
             PlayDefeatAudio();
         }
-        LevelNodeInfo levelNodeInfo = GameStateManager.Instance.SelectedLevelNode;
-        StartCoroutine(TaskStarHighLight(data.starLevel, levelNodeInfo.BestLevelScore, data.score, data.coinCount, data.dogFoodCount));
+        StartCoroutine(TaskStarHighLight(data.starLevel, lastBestScore, data.score, data.coinCount, data.dogFoodCount));
     }
 
+    long lastBestScore;
     GameDataType.StatisticData data;
     void LoadData()
     {
@@ -933,7 +934,7 @@ public class StatisticViewModel : BindableMonoBehaviour
         this.DogFood = dogFoodCount;
         if (isSuccess)
         { PlaySettlementScoreAudio(); }
-        IsBestScore = Score > bestScore;
+        IsBestScore = isSuccess && Score > bestScore;
 
         ShowScaleItems = true;
     }
