@@ -62,7 +62,7 @@ public class PlayerViewModel : BindableMonoBehaviour
 
     private void Update()
     {
-        if (!player.StartRecoverStamina)
+        if (!player.StartRecoverStamina && !IsCountDown)
         {
             return;
         }
