@@ -159,7 +159,7 @@ public class PlayerDetailInfoViewModel : BindableMonoBehaviour
         EnableEquipmentTabCommand = new RelayCommand(ClickEquipmentTab);
         EnablePetTabCommand = new RelayCommand(ClickPetTab);
 
-        ChangeNameCommand = new RelayCommand(()=>{});
+        ChangeNameCommand = new RelayCommand(()=>{ MessageBoxManager.Instance.Open(ScreenStates.PlayerChangeNameMessageBox); });
         ChangeAvaterCommand = new RelayCommand(ChangeAvaterHandler);
 
         BindingManager m = BindingManager.Instance;
@@ -270,6 +270,7 @@ public class PlayerDetailInfoViewModel : BindableMonoBehaviour
 
     private void ChangeAvaterHandler()
     {
+        MessageBoxManager.Instance.Open(ScreenStates.PlayerInfoMessageBox);
     }
 
     void ClickStampTab()
