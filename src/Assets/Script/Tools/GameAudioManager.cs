@@ -167,6 +167,7 @@ public class GameAudioManager : MonoBehaviour
 		if (isMute) {
 			loopBgm.mute = true;
 		}else{
+			loopBgm.mute = false;
 		}
 	}
 		
