@@ -40,6 +40,7 @@ namespace IxvoVia.Host
             "RuleMessageBox", "GeneralRewardMessagebox", "ItemInfoMessageBox", "GeneralTextMessagebox",
             "NetworkMessageBox", "LadderToEndlessMessageBox", "LadderUpMessageBox", "AboutUsMessageBox",
             "FeedbackMessageBox", "ExchangeCodeMessageBox", "GameExitMessagebox", "MaskMessageBox",
+            "UnlockLevelMessageBox",
         };
 
         // The gift-bundle boxes: the view model's class name, its box and its PackageCategoryFlag (by name).
@@ -103,6 +104,7 @@ namespace IxvoVia.Host
             BuildPopManager();
             BuildPackageController();
             BuildSettingBox(boxes);
+            BuildCollectRewardBox(boxes);
             BuildScreens();
             BuildTutorialBinders(boxes);
             Scenes.Activate(roots);
@@ -541,6 +543,41 @@ namespace IxvoVia.Host
             Make("OutGame", box.transform);
             Make("ExchangeCode", box.transform);
             box.AddComponent<SettingController>();
+        }
+
+        // The collect-reward box lists CollectRewardViewModel.RewardItemList, a copy of its item template an item. An item's
+        // icon opens the item's info box (PopItemController); on the item's FlyEvent its ViewFlyItemBinder flies an icon
+        // to ItemFlyManager's collect target and then runs the item's FlyFinishCommand (the last item's closes the box).
+        static void BuildCollectRewardBox(GameObject boxes)
+        {
+            var flyManager = Make("ItemFlyManager").AddComponent<ItemFlyManager>();
+            flyManager.flyItemParent = flyManager.transform;
+            flyManager.collectTarget = Make("CollectTarget", flyManager.transform).transform;
+            flyManager.collectTarget.localPosition = new Vector3(0f, 5f, 0f);
+            // The flying icon's prefab, under a root that never comes alive (Instantiate copies it, active).
+            var flyIcon = Make("FlyIcon", Scenes.Make("Prefabs").transform).AddComponent<ViewFlyItem>();
+            flyIcon.holdTime = 0.2f;
+            flyIcon.isDestroy = true;
+
+            var box = boxes.transform.Find("CollectRewardMessagebox").gameObject;
+            box.AddComponent<Gravity.DataBinding.DataContext>();
+            var item = Make("RewardItem", box.transform);
+            var root = item.AddComponent<RectTransform>();
+            var pop = item.AddComponent<PopItemController>();
+            pop.popButton = Child<UnityEngine.UI.Button>(item, "Icon");
+            pop.rootTransform = root;
+            var fly = item.AddComponent<ViewFlyItemBinder>();
+            fly.sourcePath = "FlyEvent";
+            fly.callbackPath = "FlyFinishCommand";
+            fly.prefab = flyIcon.gameObject;
+            fly.spawnNumberMin = 1;
+            fly.spawnNumberMax = 2;
+            fly.holdSpan = 0.1f;
+            typeof(ViewFlyItemBinder).GetField("targetType", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .SetValue(fly, ItemFlyManager.TargetType.Collect);
+            var list = box.AddComponent<Gravity.DataBinding.ContainerControlBinder>();
+            list.sourcePath = "CollectRewardViewModel.RewardItemList";
+            list.itemTemplate = item;
         }
 
         static void BuildScreens()

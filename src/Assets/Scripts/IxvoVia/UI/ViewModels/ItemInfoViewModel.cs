@@ -105,6 +105,7 @@ public class ItemInfoViewModel : BindableMonoBehaviour
         ItemName = name;
         ItemDesc = desc;
         IsShowBG = isShowBG;
+        MessageBoxManager.Instance.Open("ItemInfoMessageBox", new MessageBoxManager.MessageBoxArgs());
     }
 
     public void PopItemInfoMessageBox(Vector2 offsetMin, Vector2 offsetMax)
