@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using Gravity.IxvoVia;
 using Xunit;
 
 namespace IxvoVia.Tests
@@ -12,6 +13,82 @@ namespace IxvoVia.Tests
             var all = new List<string> { "SplashSceneController.ContinueCommand", "wait 30" };
             all.AddRange(lines);
             return Play(all.ToArray());
+        }
+
+        [Fact]
+        public void ALockedChapterOpensItsUnlockBoxAndDiamondsUnlockIt()
+        {
+            // A save with chapter A's levels cleared at one star each: 3 stars, chapter B asks for 6.
+            Menu();
+            var path = Path.Combine(saveFolder, DatabaseService.AccountFileName);
+            var data = SaveHelper.Load<NewUserData>(path, EncryptionService.Instance);
+            for (int level = 1; level <= 3; level++)
+            {
+                data.state.LevelStates[level].BestStarLevel = data.state.LevelStates[level].LastStarLevel = LevelStarNumber.One;
+            }
+            data.state.LevelChapterStates[1].LevelChapterStarNumber = data.state.LevelStarAmount = data.state.UnlockedLevels = 3;
+            SaveHelper.Save(path, data, EncryptionService.Instance);
+
+            var output = Menu("MainMenuViewModel.StoryNodeCommand", "ChapterB.ClickLockedCommand", "MessageBoxManager.CurrentMessageBox",
+                "UnlockLevelViewModel.UnlockCommand", "ChapterB.IsUnlock", "PlayerInfo.Diamond", "MessageBoxManager.CurrentMessageBox");
+            Assert.Contains("> MessageBoxManager.CurrentMessageBox = UnlockLevelMessageBox", output);
+            Assert.Contains("> ChapterB.IsUnlock = True", output);
+            Assert.Contains("> PlayerInfo.Diamond = 50", output);
+            Assert.Equal("> MessageBoxManager.CurrentMessageBox = ", System.Array.FindLast(output, l => l.StartsWith("> MessageBoxManager.CurrentMessageBox")));
+        }
+
+        [Fact]
+        public void ANewBestScoreIsAFirstClearOnlyAndFullHeartsEndTheCountdown()
+        {
+            var output = Menu("MainMenuViewModel.StoryNodeCommand", "ChapterA.SelectCommand", "GameStateManager.LevelNodeList[0].ClickLevelNode",
+                "LevelBeginViewModel.StartStoryLevelCommand", "LevelBeginViewModel.FlyCommand", "wait 75", "StatisticViewModel.IsBestScore",
+                "StatisticViewModel.ClickBackStoryButton", "wait 5", "GameStateManager.LevelNodeList[1].ClickLevelNode",
+                "LevelBeginViewModel.StartStoryLevelCommand", "LevelBeginViewModel.FlyCommand", "wait 75", "StatisticViewModel.IsSuccess",
+                "StatisticViewModel.IsBestScore", "StatisticViewModel.ClickBackStoryButton", "wait 5", "PlayerViewModel.IsCountDown",
+                "PlayerViewModel.AddHeartCommand", "ShopViewModel.ShopHeartItemList[0].BuyCommand", "wait 2", "PlayerViewModel.IsCountDown");
+            var best = System.Array.FindAll(output, l => l.StartsWith("> StatisticViewModel.IsBestScore"));
+            Assert.Equal(new[] { "> StatisticViewModel.IsBestScore = True", "> StatisticViewModel.IsBestScore = False" }, best);
+            Assert.Contains("> StatisticViewModel.IsSuccess = False", output);
+            var countDown = System.Array.FindAll(output, l => l.StartsWith("> PlayerViewModel.IsCountDown"));
+            Assert.Equal(new[] { "> PlayerViewModel.IsCountDown = True", "> PlayerViewModel.IsCountDown = False" }, countDown);
+        }
+
+        [Fact]
+        public void TheWeaponBundleOpensWithItsRewards()
+        {
+            var output = Menu("MainMenuViewModel.WeaponCommand", "MessageBoxManager.CurrentMessageBox", "WeaponBundleViewModel.RewardItemList");
+            Assert.Contains("> MessageBoxManager.CurrentMessageBox = WeaponBundleMessagebox", output);
+            Assert.Contains("> WeaponBundleViewModel.RewardItemList = [2 items]", output);
+        }
+
+        [Fact]
+        public void ThePlayerDetailOpensTheNameAndTheAvatarBoxes()
+        {
+            var output = Menu("GamePlayerDetailViewModel.ChangeNameCommand", "MessageBoxManager.CurrentMessageBox", "ChangeNameViewModel.CancelCommand",
+                "GamePlayerDetailViewModel.ChangeAvaterCommand", "MessageBoxManager.CurrentMessageBox");
+            Assert.Contains("> MessageBoxManager.CurrentMessageBox = PlayerChangeNameMessageBox", output);
+            Assert.Contains("> MessageBoxManager.CurrentMessageBox = PlayerInfoMessageBox", output);
+        }
+
+        [Fact]
+        public void SwitchingTheSoundOffAndOnUnmutesTheMusic()
+        {
+            var audio = new UnityEngine.GameObject("GameAudioManager").AddComponent<GameAudioManager>();
+            audio.loopBgm = new UnityEngine.GameObject("LoopBgm").AddComponent<UnityEngine.AudioSource>();
+            audio.SetSoundSwitch(false);
+            Assert.True(audio.loopBgm.mute);
+            audio.SetSoundSwitch(true);
+            Assert.False(audio.loopBgm.mute);
+        }
+
+        [Fact]
+        public void ARewardsDetailOpensItsInfoBoxAndCollectingClosesTheRewardBox()
+        {
+            var output = Menu("MainMenuViewModel.ShopCommand", "ShopViewModel.GoldPageCommand", "ShopViewModel.ShopCoinItemList[0].BuyCommand",
+                "CollectRewardViewModel.RewardItemList[0].ShowRewardDetailCommand", "MessageBoxManager.CurrentMessageBox", "ItemInfoViewModel.ExitCommand",
+                "CollectRewardViewModel.CollectCommand", "wait 2", "MessageBoxManager.CurrentMessageBox");
+            Assert.Contains("> MessageBoxManager.CurrentMessageBox = ItemInfoMessageBox", output);
+            Assert.Equal("> MessageBoxManager.CurrentMessageBox = ", System.Array.FindLast(output, l => l.StartsWith("> MessageBoxManager.CurrentMessageBox")));
         }
 
         [Fact]
