@@ -150,7 +150,8 @@ namespace IxvoVia.Host
             controller.dogFood.tag = "Collectable";
 
             var fx = Make("ParticlePool", root.transform);
-            Add<ParticlePool>(fx).fxPool = Add<ObjectPool>(fx);
+            particlePool = Add<ParticlePool>(fx);
+            particlePool.fxPool = Add<ObjectPool>(fx);
 
             // Collected pickups fly to their HUD target along one of the x-axis curves, seen by the trail camera.
             var splineMove = Add<GameElementSplineMove>(Make("GameElementSplineMove", root.transform));
@@ -171,6 +172,18 @@ namespace IxvoVia.Host
             Make("Trail", splineMove.trailFxPrefab.transform).AddComponent<TrailRenderer>();
             Add<ScoreAddController>(Make("ScoreAddController", root.transform));
             return root;
+        }
+
+        static ParticlePool particlePool;
+
+        // An fx prefab (a blank particle system: the art is missing) that the level's scripts create through
+        // ParticlePool.CreateFx, listed in the fx pool as the scene's pool listed it; it grows as CreateFxDynamic lets it.
+        static GameObject Fx(string name)
+        {
+            var prefab = Prefab(name);
+            prefab.AddComponent<ParticleSystem>();
+            particlePool.fxPool.RegisterPrefab(prefab, 2, true);
+            return prefab;
         }
 
         static GameObject BuildGameData()
@@ -288,7 +301,7 @@ namespace IxvoVia.Host
             var danger = effect as DangerConvertEffect;
             if (danger != null)
             {
-                danger.fx = Make("fx", prefab.transform);
+                danger.fx = Fx("DangerConvertFx");
                 danger.collectablePrefab = PickupOf(CollectableGPEType.CoinGold);
             }
             return prefab;
@@ -491,6 +504,16 @@ namespace IxvoVia.Host
                 counter.counterMaxCount = 3;
                 counter.counterTimeSpan = 1.5f;
             }
+            // The fx that a hit creates (and the attack enemy's wreck where it dies), from the fx pool.
+            if (attack != null)
+            {
+                attack.hitFx = Fx(type + "HitFx");
+                attack.deadWreck = Fx(type + "DeadWreck");
+            }
+            if (flying != null)
+            {
+                flying.hitFx = Fx(type + "HitFx");
+            }
             return SerializedFields.Fill(new EnemySpawner.EnemyConfig { type = type, prefab = prefab, preloadNumber = 2, probabilityWeight = weight });
         }
 
@@ -598,8 +621,8 @@ namespace IxvoVia.Host
             projectile.locomotion = Add<LaneLocomotion>(prefab);
             projectile.attackBox = PlayerAttackBox(prefab.transform, "AttackBox");
             projectile.attackBox.targetTags = new[] { "Player" };
-            projectile.fx = Make("fx", prefab.transform);
-            projectile.revertFx = Make("revertFx", prefab.transform);
+            projectile.fx = Fx("BossProjectileFx");
+            projectile.revertFx = Fx("BossProjectileRevertFx");
             return prefab;
         }
 
@@ -622,7 +645,7 @@ namespace IxvoVia.Host
             bullet.targetTags = new[] { "Player" };
             bullet.groundMask = LayerMask.GetMask(GroundLayer);
             bullet.hintItem = Make("HintItem", enemyBullet.transform);
-            bullet.explosionPrefab = Prefab("BulletExplosion");
+            bullet.explosionPrefab = Fx("BulletExplosion");
             return enemyBullet;
         }
 

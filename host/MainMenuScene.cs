@@ -349,6 +349,11 @@ namespace IxvoVia.Host
             previewer.previewConfigs = configs.ToArray();
             var fxPool = Make("ParticlePool");
             fxPool.AddComponent<ParticlePool>().fxPool = fxPool.AddComponent<ObjectPool>();
+            // The fx where a preview enemy dies (a blank particle system), listed in the fx pool.
+            previewer.enemyDeadFx = Make("EnemyDeadFx", preview.transform);
+            previewer.enemyDeadFx.AddComponent<ParticleSystem>();
+            previewer.enemyDeadFx.SetActive(false);
+            fxPool.GetComponent<ObjectPool>().RegisterPrefab(previewer.enemyDeadFx, 3, true);
         }
 
         // The menu's character and pet model prefabs (Resources/MainMenuPrefabs/...): each carries its Animator and the
