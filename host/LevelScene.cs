@@ -349,6 +349,17 @@ namespace IxvoVia.Host
             };
             var speedline = Make("Speedline", effects.transform).AddComponent<ParticleSystem>();
             effects.screenEffects = new[] { speedline };
+            // After an effect the camera gets back its own field of view, easing back over half a second. A hit shakes it
+            // briefly (started without arguments, a shake runs on its own values); the giant's step harder, dying away.
+            effects.originalFov = camera.fieldOfView;
+            effects.resumeTime = 0.5f;
+            var shake = effects.transform.Find("ShakeCameraEffect").GetComponent<ShakeCameraController>();
+            shake.duration = 0.3f;
+            shake.factor = 0.2f;
+            var gaintShake = effects.transform.Find("GaintShake").GetComponent<ShakeCameraController>();
+            gaintShake.duration = 0.5f;
+            gaintShake.factor = 0.5f;
+            gaintShake.needAttenuation = true;
 
             var boss = Make("BossBattleController", root.transform);
             var battle = Add<BossBattleController>(boss);
@@ -1159,6 +1170,12 @@ namespace IxvoVia.Host
             player.speedRange = new Vector2(10f, 20f);
             player.deadDuration = 1f;
             player.reviveDuration = 1f;
+            // The camera's turns (RotateCameraEffect) last the victory's and the death's wait, and half a second into a
+            // counter; they keep the pivot's own pose (the camera's offset is its controller's).
+            player.victoryCameraArgs.duration = player.victoryDuration;
+            player.deadCameraArgs.duration = player.deadDuration;
+            player.counterController.bossCounterArgs.duration = 0.5f;
+            player.counterController.flyingCounterArgs.duration = 0.5f;
             return root;
         }
 
