@@ -896,7 +896,8 @@ namespace IxvoVia.Host
         }
 
         // A chunk: its three lanes, start and end nodes, the trigger at its start that recycles the chunk behind,
-        // a coin spawn point in the middle, and (for the last story chunk) the goal zone.
+        // a coin spawn point in the middle, and (for the last story chunk) the goal zone and, 20 further, its victory fx
+        // where the player stops (VictoryState), short of the chunk's end, where the track ends.
         static Chunk Chunk(GameObject go, string name, bool goal)
         {
             var chunk = Add<Chunk>(go);
@@ -931,11 +932,12 @@ namespace IxvoVia.Host
 
             if (goal)
             {
-                var goalZone = Make("GoalZone", go.transform, new Vector3(0f, 0f, ChunkLength - 5f));
+                var goalZone = Make("GoalZone", go.transform, new Vector3(0f, 0f, ChunkLength - 30f));
                 var trigger = Add<GeneralTrigger>(goalZone);
                 trigger.triggerType = GeneralTrigger.TriggerType.GoalZone;
                 trigger.spline = chunk.splines[1];
                 trigger.trigger = goalZone;
+                trigger.victoryFx = Make("VictoryFx", go.transform, new Vector3(0f, 0f, ChunkLength - 10f)).AddComponent<ParticleSystem>();
                 var goalBox = goalZone.AddComponent<BoxCollider>();
                 goalBox.isTrigger = true;
                 goalBox.size = new Vector3(LaneWidth * 3f, 4f, 1f);
