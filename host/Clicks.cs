@@ -37,6 +37,12 @@ namespace IxvoVia.Host
                 Program.Run(ActionTime);
                 return true;
             }
+            if (line.StartsWith("click "))
+            {
+                Press(line.Substring(6).Trim());
+                Program.Run(ActionTime);
+                return true;
+            }
             if (line == "sources")
             {
                 output.WriteLine("> {0}", string.Join(" ", BindingManager.Instance.SourceNames));
@@ -81,6 +87,27 @@ namespace IxvoVia.Host
                 return true;
             }
             return false;
+        }
+
+        // `click PATH`: a tap on the active UI Button whose path in the scene ends with PATH (its onClick, as the
+        // inspector wired it), e.g. `click TutorialItemHint/CloseButton`.
+        void Press(string path)
+        {
+            foreach (var button in UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Button>())
+            {
+                if (button.IsActive() && ("/" + PathOf(button.transform)).EndsWith("/" + path))
+                {
+                    button.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null));
+                    output.WriteLine("> click {0} done", path);
+                    return;
+                }
+            }
+            output.WriteLine("> not found: {0}", path);
+        }
+
+        static string PathOf(UnityEngine.Transform transform)
+        {
+            return transform.parent == null ? transform.name : PathOf(transform.parent) + "/" + transform.name;
         }
 
         // Game time that runs after each action, so that its effects take place before the next line.

@@ -24,6 +24,8 @@ namespace IxvoVia.Host
         public const string GroundLayer = "Ground";
         // How far the endless run goes before its boss chunk.
         public const float BossDistance = 600f;
+        // How far the endless run goes between treasure chunks (one before the boss).
+        public const float TreasureDistance = 300f;
 
         public static void Build()
         {
@@ -167,6 +169,10 @@ namespace IxvoVia.Host
             splineMove.tutorialHint = Make("TutorialItemHint", splineMove.transform);
             splineMove.tutorialHint.SetActive(false);
             splineMove.tutorialDesc = Make("Desc", splineMove.tutorialHint.transform).AddComponent<UnityEngine.UI.Text>();
+            // Its close button: the hint holds the run (time scale 0) until the button's click hides it.
+            var close = Make("CloseButton", splineMove.tutorialHint.transform);
+            close.AddComponent<UnityEngine.UI.Image>();
+            close.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(splineMove.DisableTutorialItemHint);
             // The trail that flies from a killed enemy to the energy bar.
             splineMove.trailFxPrefab = Prefab("EnergyTrailFx");
             Make("Trail", splineMove.trailFxPrefab.transform).AddComponent<TrailRenderer>();
@@ -852,7 +858,7 @@ namespace IxvoVia.Host
             manager.pendingDistance = 100f;
             manager.pendingQueueCount = 3;
             manager.changeStyleDistance = IsEndless ? BossDistance : float.MaxValue;
-            manager.treasureDistance = float.MaxValue;
+            manager.treasureDistance = IsEndless ? TreasureDistance : float.MaxValue;
             manager.currentActiveStyle = new[] { "Forest" };
 
             var config = ScriptableObject.CreateInstance<LevelConfig>();
@@ -1009,6 +1015,9 @@ namespace IxvoVia.Host
         // - a coin line on the center lane: a "CoinSpawnPoint" trigger with its CollectableItemSpwanPoint and a group of
         //   five marks, the middle one overridden (GPESpawnElement) by the chunk's own kind of pickup;
         // - in Forest_C also a single coin of the old CoinSpawner (a CoinSpawnPoint);
+        // - in Story_1 the level's gift package (PackageItem: one a level, GameData.maxPackageCount; hidden in an endless
+        //   run) on the center lane ahead of the coin line;
+        // - before an energy rune, the trigger of its in-level hint (TutorialTrigger, EnergyItemHint) across the lanes;
         // - an "EnemySpawnPoint" trigger with the EnemySpawnPoint of the chunk's enemy on the center lane.
         static void SpawnPoints(Chunk chunk, string name)
         {
@@ -1041,6 +1050,25 @@ namespace IxvoVia.Host
                 coin.tag = "CoinSpawnPoint";
                 Trigger(coin, 0.5f);
                 Add<CoinSpawnPoint>(coin).coinType = CoinSpawner.CoinType.CoinSilver;
+            }
+
+            if (name == "Story_1")
+            {
+                var package = Make("PackageItem", chunk.transform, new Vector3(0f, 1f, 20f));
+                package.tag = "Collectable";
+                Kinematic(package);
+                Trigger(package, 0.5f);
+                // GameMain.GameDropPackage pops the clear-level bundle.
+                Add<PackageItem>(package).configs = new[] { new PackageItem.PackageConfig { category = Gravity.IxvoVia.PackageCategoryFlag.ClearLevelBundle, probabilityWeight = 1f } };
+            }
+
+            if (contents.Key == CollectableGPEType.Energy)
+            {
+                var hint = Make("TutorialTrigger", chunk.transform, new Vector3(0f, 1f, 30f));
+                var hintBox = hint.AddComponent<BoxCollider>();
+                hintBox.isTrigger = true;
+                hintBox.size = new Vector3(LaneWidth * 3f, 2f, 1f);
+                Add<TutorialTrigger>(hint).triggerType = TutorialManager.TutorialTrigger.EnergyItemHint;
             }
 
             if (contents.Value != EnemySpawner.EnemyType.None)

@@ -96,8 +96,13 @@ public class ObjectPool : MonoBehaviour
         PrefabEntry entry;
         if (!instanceEntries.TryGetValue(instance, out entry))
         {
-            Debug.LogWarningFormat("ObjectPool: {0} does not come from the pool, destroyed", instance.name);
-            Destroy(instance);
+            // Not one of its instances: an item that stands in a chunk, which the chunk shows again (Chunk.RecycleChunk,
+            // CollectableItem.ActiveInstance), so it is only put away.
+            if (enableDebug)
+            {
+                Debug.LogWarningFormat("ObjectPool: {0} does not come from the pool", instance.name);
+            }
+            instance.SetActive(false);
             return;
         }
         if (entry.freeObjects.Contains(instance))
