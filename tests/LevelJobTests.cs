@@ -24,6 +24,27 @@ namespace IxvoVia.Tests
         }
 
         [Fact]
+        public void AStoryRunHintsTheRuneCountsItTakesThePackageAndStopsInTheGoalChunk()
+        {
+            var output = InStoryLevel("wait 23.5", "InputGuiderHint.EnableTutorialHintDesc", "wait 4", "InputGuiderHint.EnableTutorialHintDesc",
+                "TaskViewModel.taskModelDictionary[CollectRunes].CurrentDoneProgress", "GameDataModel.currentPackageCount", "wait 10");
+            Assert.Contains("> InputGuiderHint.EnableTutorialHintDesc = True", output);
+            Assert.Contains("> InputGuiderHint.EnableTutorialHintDesc = False", output);
+            Assert.Contains("> TaskViewModel.taskModelDictionary[CollectRunes].CurrentDoneProgress = 1", output);
+            Assert.Contains("> GameDataModel.currentPackageCount = 1", output);
+            Assert.Contains("[DataEye] level complete 1", output);
+            Assert.DoesNotContain(output, l => l.Contains("not registered") || l.Contains("Current spline is ended"));
+        }
+
+        [Fact]
+        public void TheSkillPreviewCreatesItsEnemiesDeathFx()
+        {
+            var output = Play("SplashSceneController.ContinueCommand", "wait 30", "MainMenuViewModel.RoleCommand", "RoleViewModel.SkillPreviewCommand", "wait 2");
+            Assert.Contains("> RoleViewModel.SkillPreviewCommand done", output);
+            Assert.DoesNotContain(output, l => l.Contains("not registered"));
+        }
+
+        [Fact]
         public void TheCoinsOfTheCentreLaneAreMissedAfterASwipeToTheLeftLane()
         {
             var stay = InStoryLevel("wait 23", "GameDataModel.GoldNumber");
@@ -48,10 +69,17 @@ namespace IxvoVia.Tests
             var lines = new List<string> { "SplashSceneController.ContinueCommand", "wait 30", "MainMenuViewModel.ShopCommand", "ShopViewModel.HeartPageCommand" };
             lines.AddRange(Enumerable.Repeat("ShopViewModel.ShopHeartItemList[0].BuyCommand", 5));
             lines.AddRange(new[] { "ShopViewModel.BackCommand", "MainMenuViewModel.EndlessCommand", "wait 2", "EndlessModelViewModel.StartEndlessCommand",
-                "EndlessModelViewModel.FlyCommand", "wait 100", "BossBattleController.EnableBossHP", "GameDataModel.Distance" });
+                "EndlessModelViewModel.FlyCommand", "wait 60", "GameDataModel.TreasureCount", "GameDataModel.Distance", "wait 2", "GameDataModel.Distance",
+                "click TutorialItemHint/CloseButton", "wait 50", "BossBattleController.EnableBossHP", "GameDataModel.Distance" });
             var output = Play(lines.ToArray());
+            // The treasure chunk's chest (the first run starts with one) and its hint, which holds the run until closed.
+            Assert.Contains("> GameDataModel.TreasureCount = 2", output);
+            var held = output.Where(l => l.StartsWith("> GameDataModel.Distance = ")).Take(2).Distinct();
+            Assert.Single(held);
+            Assert.Contains("> click TutorialItemHint/CloseButton done", output);
             Assert.Contains("> BossBattleController.EnableBossHP = True", output);
             Assert.True(Number(output, "GameDataModel.Distance") > 600);
+            Assert.DoesNotContain(output, l => l.Contains("not registered"));
         }
     }
 }
