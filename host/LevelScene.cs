@@ -24,6 +24,8 @@ namespace IxvoVia.Host
         public const string GroundLayer = "Ground";
         // How far the endless run goes before its boss chunk.
         public const float BossDistance = 600f;
+        // How far the endless run goes between treasure chunks (one before the boss).
+        public const float TreasureDistance = 300f;
 
         public static void Build()
         {
@@ -150,7 +152,8 @@ namespace IxvoVia.Host
             controller.dogFood.tag = "Collectable";
 
             var fx = Make("ParticlePool", root.transform);
-            Add<ParticlePool>(fx).fxPool = Add<ObjectPool>(fx);
+            particlePool = Add<ParticlePool>(fx);
+            particlePool.fxPool = Add<ObjectPool>(fx);
 
             // Collected pickups fly to their HUD target along one of the x-axis curves, seen by the trail camera.
             var splineMove = Add<GameElementSplineMove>(Make("GameElementSplineMove", root.transform));
@@ -166,11 +169,27 @@ namespace IxvoVia.Host
             splineMove.tutorialHint = Make("TutorialItemHint", splineMove.transform);
             splineMove.tutorialHint.SetActive(false);
             splineMove.tutorialDesc = Make("Desc", splineMove.tutorialHint.transform).AddComponent<UnityEngine.UI.Text>();
+            // Its close button: the hint holds the run (time scale 0) until the button's click hides it.
+            var close = Make("CloseButton", splineMove.tutorialHint.transform);
+            close.AddComponent<UnityEngine.UI.Image>();
+            close.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(splineMove.DisableTutorialItemHint);
             // The trail that flies from a killed enemy to the energy bar.
             splineMove.trailFxPrefab = Prefab("EnergyTrailFx");
             Make("Trail", splineMove.trailFxPrefab.transform).AddComponent<TrailRenderer>();
             Add<ScoreAddController>(Make("ScoreAddController", root.transform));
             return root;
+        }
+
+        static ParticlePool particlePool;
+
+        // An fx prefab (a blank particle system: the art is missing) that the level's scripts create through
+        // ParticlePool.CreateFx, listed in the fx pool as the scene's pool listed it; it grows as CreateFxDynamic lets it.
+        static GameObject Fx(string name)
+        {
+            var prefab = Prefab(name);
+            prefab.AddComponent<ParticleSystem>();
+            particlePool.fxPool.RegisterPrefab(prefab, 2, true);
+            return prefab;
         }
 
         static GameObject BuildGameData()
@@ -288,7 +307,7 @@ namespace IxvoVia.Host
             var danger = effect as DangerConvertEffect;
             if (danger != null)
             {
-                danger.fx = Make("fx", prefab.transform);
+                danger.fx = Fx("DangerConvertFx");
                 danger.collectablePrefab = PickupOf(CollectableGPEType.CoinGold);
             }
             return prefab;
@@ -336,6 +355,17 @@ namespace IxvoVia.Host
             };
             var speedline = Make("Speedline", effects.transform).AddComponent<ParticleSystem>();
             effects.screenEffects = new[] { speedline };
+            // After an effect the camera gets back its own field of view, easing back over half a second. A hit shakes it
+            // briefly (started without arguments, a shake runs on its own values); the giant's step harder, dying away.
+            effects.originalFov = camera.fieldOfView;
+            effects.resumeTime = 0.5f;
+            var shake = effects.transform.Find("ShakeCameraEffect").GetComponent<ShakeCameraController>();
+            shake.duration = 0.3f;
+            shake.factor = 0.2f;
+            var gaintShake = effects.transform.Find("GaintShake").GetComponent<ShakeCameraController>();
+            gaintShake.duration = 0.5f;
+            gaintShake.factor = 0.5f;
+            gaintShake.needAttenuation = true;
 
             var boss = Make("BossBattleController", root.transform);
             var battle = Add<BossBattleController>(boss);
@@ -491,6 +521,16 @@ namespace IxvoVia.Host
                 counter.counterMaxCount = 3;
                 counter.counterTimeSpan = 1.5f;
             }
+            // The fx that a hit creates (and the attack enemy's wreck where it dies), from the fx pool.
+            if (attack != null)
+            {
+                attack.hitFx = Fx(type + "HitFx");
+                attack.deadWreck = Fx(type + "DeadWreck");
+            }
+            if (flying != null)
+            {
+                flying.hitFx = Fx(type + "HitFx");
+            }
             return SerializedFields.Fill(new EnemySpawner.EnemyConfig { type = type, prefab = prefab, preloadNumber = 2, probabilityWeight = weight });
         }
 
@@ -598,8 +638,8 @@ namespace IxvoVia.Host
             projectile.locomotion = Add<LaneLocomotion>(prefab);
             projectile.attackBox = PlayerAttackBox(prefab.transform, "AttackBox");
             projectile.attackBox.targetTags = new[] { "Player" };
-            projectile.fx = Make("fx", prefab.transform);
-            projectile.revertFx = Make("revertFx", prefab.transform);
+            projectile.fx = Fx("BossProjectileFx");
+            projectile.revertFx = Fx("BossProjectileRevertFx");
             return prefab;
         }
 
@@ -622,7 +662,7 @@ namespace IxvoVia.Host
             bullet.targetTags = new[] { "Player" };
             bullet.groundMask = LayerMask.GetMask(GroundLayer);
             bullet.hintItem = Make("HintItem", enemyBullet.transform);
-            bullet.explosionPrefab = Prefab("BulletExplosion");
+            bullet.explosionPrefab = Fx("BulletExplosion");
             return enemyBullet;
         }
 
@@ -818,7 +858,7 @@ namespace IxvoVia.Host
             manager.pendingDistance = 100f;
             manager.pendingQueueCount = 3;
             manager.changeStyleDistance = IsEndless ? BossDistance : float.MaxValue;
-            manager.treasureDistance = float.MaxValue;
+            manager.treasureDistance = IsEndless ? TreasureDistance : float.MaxValue;
             manager.currentActiveStyle = new[] { "Forest" };
 
             var config = ScriptableObject.CreateInstance<LevelConfig>();
@@ -862,7 +902,8 @@ namespace IxvoVia.Host
         }
 
         // A chunk: its three lanes, start and end nodes, the trigger at its start that recycles the chunk behind,
-        // a coin spawn point in the middle, and (for the last story chunk) the goal zone.
+        // a coin spawn point in the middle, and (for the last story chunk) the goal zone and, 20 further, its victory fx
+        // where the player stops (VictoryState), short of the chunk's end, where the track ends.
         static Chunk Chunk(GameObject go, string name, bool goal)
         {
             var chunk = Add<Chunk>(go);
@@ -897,11 +938,12 @@ namespace IxvoVia.Host
 
             if (goal)
             {
-                var goalZone = Make("GoalZone", go.transform, new Vector3(0f, 0f, ChunkLength - 5f));
+                var goalZone = Make("GoalZone", go.transform, new Vector3(0f, 0f, ChunkLength - 30f));
                 var trigger = Add<GeneralTrigger>(goalZone);
                 trigger.triggerType = GeneralTrigger.TriggerType.GoalZone;
                 trigger.spline = chunk.splines[1];
                 trigger.trigger = goalZone;
+                trigger.victoryFx = Make("VictoryFx", go.transform, new Vector3(0f, 0f, ChunkLength - 10f)).AddComponent<ParticleSystem>();
                 var goalBox = goalZone.AddComponent<BoxCollider>();
                 goalBox.isTrigger = true;
                 goalBox.size = new Vector3(LaneWidth * 3f, 4f, 1f);
@@ -973,6 +1015,9 @@ namespace IxvoVia.Host
         // - a coin line on the center lane: a "CoinSpawnPoint" trigger with its CollectableItemSpwanPoint and a group of
         //   five marks, the middle one overridden (GPESpawnElement) by the chunk's own kind of pickup;
         // - in Forest_C also a single coin of the old CoinSpawner (a CoinSpawnPoint);
+        // - in Story_1 the level's gift package (PackageItem: one a level, GameData.maxPackageCount; hidden in an endless
+        //   run) on the center lane ahead of the coin line;
+        // - before an energy rune, the trigger of its in-level hint (TutorialTrigger, EnergyItemHint) across the lanes;
         // - an "EnemySpawnPoint" trigger with the EnemySpawnPoint of the chunk's enemy on the center lane.
         static void SpawnPoints(Chunk chunk, string name)
         {
@@ -1005,6 +1050,25 @@ namespace IxvoVia.Host
                 coin.tag = "CoinSpawnPoint";
                 Trigger(coin, 0.5f);
                 Add<CoinSpawnPoint>(coin).coinType = CoinSpawner.CoinType.CoinSilver;
+            }
+
+            if (name == "Story_1")
+            {
+                var package = Make("PackageItem", chunk.transform, new Vector3(0f, 1f, 20f));
+                package.tag = "Collectable";
+                Kinematic(package);
+                Trigger(package, 0.5f);
+                // GameMain.GameDropPackage pops the clear-level bundle.
+                Add<PackageItem>(package).configs = new[] { new PackageItem.PackageConfig { category = Gravity.IxvoVia.PackageCategoryFlag.ClearLevelBundle, probabilityWeight = 1f } };
+            }
+
+            if (contents.Key == CollectableGPEType.Energy)
+            {
+                var hint = Make("TutorialTrigger", chunk.transform, new Vector3(0f, 1f, 30f));
+                var hintBox = hint.AddComponent<BoxCollider>();
+                hintBox.isTrigger = true;
+                hintBox.size = new Vector3(LaneWidth * 3f, 2f, 1f);
+                Add<TutorialTrigger>(hint).triggerType = TutorialManager.TutorialTrigger.EnergyItemHint;
             }
 
             if (contents.Value != EnemySpawner.EnemyType.None)
@@ -1136,6 +1200,12 @@ namespace IxvoVia.Host
             player.speedRange = new Vector2(10f, 20f);
             player.deadDuration = 1f;
             player.reviveDuration = 1f;
+            // The camera's turns (RotateCameraEffect) last the victory's and the death's wait, and half a second into a
+            // counter; they keep the pivot's own pose (the camera's offset is its controller's).
+            player.victoryCameraArgs.duration = player.victoryDuration;
+            player.deadCameraArgs.duration = player.deadDuration;
+            player.counterController.bossCounterArgs.duration = 0.5f;
+            player.counterController.flyingCounterArgs.duration = 0.5f;
             return root;
         }
 
