@@ -222,19 +222,19 @@ namespace IxvoVia.Tests
         public void EndlessModeUnlocksOnceItsStoryLevelsAreCleared()
         {
             StartGame(30f);
-            Click("NormalASlot.ClaimCommnad");
+            Click("NormalDSlot.ClaimCommnad");
             Assert.Equal("MainMenuPanel", ScreenManager.Instance.GetCurrentMenuName());
-            var server = Gravity.IxvoVia.ClientService.Instance.ServerService;
-            for (int level = 1; level <= 3; level++)
+            Click("ChapterA.SelectCommand");
+            for (int level = 0; level < 3; level++)
             {
-                server.StartStoryLevel(level);
-                var end = new Gravity.IxvoVia.StoryLevelEndMessage { isClearLevel = true };
-                end.valueDictionary[Gravity.IxvoVia.KPIType.Distance] = end.valueDictionary[Gravity.IxvoVia.KPIType.CollectCoin] = 10000;
-                server.EndStoryLevel(end);
-                SceneLoaderManager.LoadScene("MainMenu");
-                Host.Program.Run(5f);
+                foreach (var line in new[] { "MainMenuViewModel.StoryNodeCommand", "GameStateManager.LevelNodeList[" + level + "].ClickLevelNode",
+                    "LevelBeginViewModel.StartStoryLevelCommand", "LevelBeginViewModel.FlyCommand", "wait 75", "ClearLevelViewModel.ExitCommand",
+                    "StatisticViewModel.ContinueCommand", "wait 5" })
+                {
+                    Click(line);
+                }
             }
-            Click("NormalASlot.ClaimCommnad");
+            Click("NormalDSlot.ClaimCommnad");
             Assert.Equal("EndlessPanel", ScreenManager.Instance.GetCurrentMenuName());
             Assert.True(TutorialGuideManagerIxvoVia.Instance.CheckConditionStageStateComplete(ConditionTutorialStage.UnlockEndlessMode));
         }
