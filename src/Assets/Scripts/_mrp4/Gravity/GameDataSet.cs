@@ -445,6 +445,7 @@ namespace Gravity.IxvoVia
             starMissionDataDictionary = new Dictionary<int, StarMissionData>();
             foreach (StarMissionData data in missionData.StarMissions)
             {
+                starMissionDataDictionary.Add(data.MissionID, data);
             }
 
             activityMissionDataDictionary = new Dictionary<int, ActivityMissionData>();
