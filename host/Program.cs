@@ -17,7 +17,6 @@ namespace IxvoVia.Host
                 {
                     case "--save": Environment.SetEnvironmentVariable("IXVOVIA_SAVE", Path.GetFullPath(args[i + 1])); break;
                     case "--cdn": Environment.SetEnvironmentVariable("IXVOVIA_CDN", args[i + 1]); break;
-                    case "--server": Environment.SetEnvironmentVariable("IXVOVIA_SERVER", args[i + 1]); break;
                     default: Console.Error.WriteLine("Unknown option {0}", args[i]); return 2;
                 }
             }

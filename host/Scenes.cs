@@ -30,11 +30,6 @@ namespace IxvoVia.Host
             get { return Environment.GetEnvironmentVariable("IXVOVIA_CDN") ?? "file://" + Application.streamingAssetsPath + "/CDN"; }
         }
 
-        public static string ServerAddress
-        {
-            get { return Environment.GetEnvironmentVariable("IXVOVIA_SERVER") ?? "127.0.0.1"; }
-        }
-
         public static void Register()
         {
             EngineLoop.RegisterScene(Startup, BuildStartup);
@@ -130,7 +125,6 @@ namespace IxvoVia.Host
             }
             Task<VerifyGameDoc>(startUp, "VerifyGameDoc", tasks).messageBoxName = MessageBoxName;
             var login = Task<GameLogin>(startUp, "GameLogin", tasks);
-            login.serverList = new List<string> { ServerAddress };
             login.store = store;
             login.messageBoxName = MessageBoxName;
             login.loadingTask = Task<SceneLoadingTask>(startUp, "SceneLoadingTask", tasks);
