@@ -1,5 +1,12 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using Gravity;
+using Gravity.IxvoVia;
+using Lidgren.Network;
 using Xunit;
 
 namespace IxvoVia.Tests
@@ -16,6 +23,23 @@ namespace IxvoVia.Tests
                 var output = Play("SplashSceneController.ContinueCommand", "wait 2", "GameLogin.Progress", "wait 30", "PlayerInfo.Gold");
                 Assert.True(heard.Wait(5000), "the client sent nothing to the configured server");
                 Assert.Contains("> GameLogin.Progress = 0.16666667", output);
+                Assert.Contains("> PlayerInfo.Gold = 2000", output);
+            }
+        }
+
+        [Fact]
+        public void GoingOfflineFromTheVersionBoxBeginsTheOfflineGameOnce()
+        {
+            var replies = new Dictionary<ServerNetworkServiceMsgType, Action<NetOutgoingMessage>>
+            {
+                { ServerNetworkServiceMsgType.GetServerVersion, m => { m.Write((ushort)23190); m.Write(2); } },
+            };
+            using (new GameServer(Path.Combine(saveFolder, "cdn"), replies))
+            {
+                // The box opens about 2 s after the start and is answered more than GameLogin's 10 s time-out later.
+                var output = Play("SplashSceneController.ContinueCommand", "wait 15", "MessageBoxManager.CurrentMessageBox", "MessageBoxManager.YesCommand", "wait 30", "PlayerInfo.Gold");
+                Assert.Contains("> MessageBoxManager.CurrentMessageBox = MessageBoxYesNoPanel", output);
+                Assert.Single(output, l => l.Contains("Current stage is ChallengeLevel1"));
                 Assert.Contains("> PlayerInfo.Gold = 2000", output);
             }
         }

@@ -4,6 +4,8 @@
 // re-sent, and a connection that gets no answer within Configuration.ConnectionTimeout is reported
 // Disconnected through a StatusChanged message (status byte, then the reason string). Its clock is the engine
 // stand-in's real-time clock, which the host's frame loop advances, so a time-out takes the same frames in every run.
+// As the host's frames take almost no real time, a read that follows a datagram sent on a live connection (or a first
+// connect request) waits up to 0.1 s of real time for a datagram, so a server on this machine answers within those frames.
 using System;
 using System.Collections.Generic;
 using System.Net;
@@ -23,6 +25,9 @@ namespace Lidgren.Network
         private readonly List<NetConnection> connections = new List<NetConnection>();
         private double startTime;
         private UdpClient socket;
+        private bool awaitingAnswer;
+
+        private const int AnswerWaitMicroseconds = 100000;
 
         public NetPeer(NetPeerConfiguration config)
         {
@@ -105,6 +110,11 @@ namespace Lidgren.Network
         /// <summary>Next received message (status changes and data), or null when there is none.</summary>
         public NetIncomingMessage ReadMessage()
         {
+            if (awaitingAnswer && socket != null)
+            {
+                awaitingAnswer = false;
+                socket.Client.Poll(AnswerWaitMicroseconds, SelectMode.SelectRead);
+            }
             Heartbeat();
             return receivedMessages.Count > 0 ? receivedMessages.Dequeue() : null;
         }
@@ -311,6 +321,7 @@ namespace Lidgren.Network
         private bool Send(NetConnection connection, byte[] datagram)
         {
             connection.lastSent = Now;
+            awaitingAnswer |= connection.Status == NetConnectionStatus.Connected || connection.startTime == Now;
             try
             {
                 socket.Send(datagram, datagram.Length, connection.RemoteEndPoint);
@@ -326,6 +337,7 @@ namespace Lidgren.Network
         {
             connection.Status = NetConnectionStatus.Disconnected;
             connections.Remove(connection);
+            awaitingAnswer = false;
             EnqueueStatus(connection, reason);
         }
 

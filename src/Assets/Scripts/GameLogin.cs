@@ -129,6 +129,7 @@ public class GameLogin : BindableMonoBehaviour, ITask
 
         ConnectionController.Instance.DisableNetwork = true;
         ConnectionController.Instance.Disconnect();
+        StopTimeout();
         TutorialGuideManagerIxvoVia.Instance.Init();
     }
 
@@ -212,6 +213,7 @@ public class GameLogin : BindableMonoBehaviour, ITask
 	{
 		if (clientVersion != serverVersion)
 		{
+            StopTimeout();
             var args = new MessageBoxManager.MessageBoxArgs();
             args.titleText = "版本更新提示";
             args.messageText = "请更新游戏到最新版本";
