@@ -40,6 +40,7 @@ namespace IxvoVia.Host
             "RuleMessageBox", "GeneralRewardMessagebox", "ItemInfoMessageBox", "GeneralTextMessagebox",
             "NetworkMessageBox", "LadderToEndlessMessageBox", "LadderUpMessageBox", "AboutUsMessageBox",
             "FeedbackMessageBox", "ExchangeCodeMessageBox", "GameExitMessagebox", "MaskMessageBox",
+            "NoticeboardMessageBox",
         };
 
         // The gift-bundle boxes: the view model's class name, its box and its PackageCategoryFlag (by name).

@@ -43,5 +43,25 @@ namespace IxvoVia.Tests
                 Assert.Contains("> PlayerInfo.Gold = 2000", output);
             }
         }
+
+        [Fact]
+        public void TheNoticeboardOpensAfterLoginAndClosesOnExit()
+        {
+            var replies = new Dictionary<ServerNetworkServiceMsgType, Action<NetOutgoingMessage>>
+            {
+                { ServerNetworkServiceMsgType.GetServerVersion, m => { m.Write((ushort)23190); m.Write(1); } },
+                { ServerNetworkServiceMsgType.Login, m => { m.Write((ushort)60295); m.Write((int)LoginResult.Success); } },
+                { ServerNetworkServiceMsgType.GetNoticeboard, m => { m.Write((ushort)48228); m.WriteObject(new NoticeboardMessage { enabled = true, title = "News", contentType = NoticeboardContentType.RichText, content = "A new chapter" }); } },
+            };
+            using (new GameServer(Path.Combine(saveFolder, "cdn"), replies))
+            {
+                var output = Play("SplashSceneController.ContinueCommand", "wait 30", "MessageBoxManager.CurrentMessageBox", "NoticeboardViewModel.Title",
+                    "NoticeboardViewModel.Content", "NoticeboardViewModel.ExitCommand", "MessageBoxManager.CurrentMessageBox");
+                Assert.Contains("> MessageBoxManager.CurrentMessageBox = NoticeboardMessageBox", output);
+                Assert.Contains("> NoticeboardViewModel.Title = News", output);
+                Assert.Contains("> NoticeboardViewModel.Content = A new chapter", output);
+                Assert.Equal("> MessageBoxManager.CurrentMessageBox = ", output.Last(l => l.StartsWith("> MessageBoxManager.CurrentMessageBox")));
+            }
+        }
     }
 }

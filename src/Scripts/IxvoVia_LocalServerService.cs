@@ -44,6 +44,7 @@ namespace Gravity.IxvoVia
         private AccountMessage accountMessage;
         private MailboxMessage mailboxMessage;
         private SocialMessage socialMessage;
+        private NoticeboardMessage noticeboardMessage;
         private Dictionary<PopupCondition, PopupData> popupMessageDic;
 
         // 网络通讯协议
@@ -77,6 +78,7 @@ namespace Gravity.IxvoVia
             networkService.PushAccountDataEvent += OnPushAccountData;
             networkService.PushMailboxDataEvent += OnPushMailboxData;
             networkService.PushSocialDataEvent += OnPushSocialData;
+            networkService.ReplyGetNoticeboardEvent += OnReplyGetNoticeboard;
             networkService.ReplySetUsernameEvent += OnSetUsernameEvent;
             networkService.ReplySetUserIconEvent += OnSetUserIconEvent;
             networkService.ReplyStartLadderTournamentEvent += OnStartLadderTournamentEvent;
@@ -116,6 +118,11 @@ namespace Gravity.IxvoVia
         private void OnPushSocialData(NetBuffer buffer)
         {
             socialMessage.Deserialize(buffer);
+        }
+
+        private void OnReplyGetNoticeboard(NoticeboardMessage msg)
+        {
+            noticeboardMessage = msg;
         }
 
         private void OnSetUsernameEvent(AccountResult result)
@@ -788,6 +795,11 @@ namespace Gravity.IxvoVia
             get { return socialMessage; }
         }
 
+        public NoticeboardMessage NoticeboardMessage
+        {
+            get { return noticeboardMessage; }
+        }
+
         #region Singleton
         private class Nested
         {
@@ -861,6 +873,7 @@ namespace Gravity.IxvoVia
             ClientNetworkService.Instance.ServerService.GetAccountData();
             ClientNetworkService.Instance.ServerService.GetMailboxData();
             ClientNetworkService.Instance.ServerService.GetSocialData();
+            ClientNetworkService.Instance.ServerService.GetNoticeboard();
 
             networkMode = NetworkMode.Online;
             if (NetworkModeChanged != null)

@@ -41,6 +41,7 @@ public class ScreenStates
     public const string SkillPreviewMessageBox = "SkillPreviewMessageBox";
     public const string MailBoxMessageBox = "MailBoxMessageBox";
     public const string MailInfoMessageBox = "MailInfoMessageBox";
+    public const string NoticeboardMessageBox = "NoticeboardMessageBox";
     public const string RuleMessageBox = "RuleMessageBox";
     public const string GeneralRewardMessagebox = "GeneralRewardMessagebox";
     public const string ItemInfoMessageBox = "ItemInfoMessageBox";

@@ -105,6 +105,13 @@ public class NoticeboardViewModel : BindableMonoBehaviour
         {
             client.ReplyGetNoticeboardEvent += OnReplyGetNoticeboardEvent;
         }
+
+        // 登录时（进入主菜单之前）已收到的公告板。
+        NoticeboardMessage notice = LocalServerService.Instance.NoticeboardMessage;
+        if (notice != null && !GameStateManager.Instance.IsGetNoticeboard)
+        {
+            OnReplyGetNoticeboardEvent(notice);
+        }
     }
 
     private void OnDestroy()
@@ -143,6 +150,7 @@ public class NoticeboardViewModel : BindableMonoBehaviour
             Title = msg.title;
             Content = msg.content;
             GameStateManager.Instance.IsGetNoticeboard = true;
+            MessageBoxManager.Instance.Open(ScreenStates.NoticeboardMessageBox);
         }
         else if (msg.contentType == NoticeboardContentType.Html)
         {
@@ -157,6 +165,7 @@ public class NoticeboardViewModel : BindableMonoBehaviour
     /// </summary>
     private void ExitAction()
     {
+        MessageBoxManager.Instance.Close(ScreenStates.NoticeboardMessageBox, true);
     }
 
     #endregion
