@@ -38,19 +38,14 @@ namespace IxvoVia.Tests
         }
 
         [Fact]
-        public void ANewBestScoreIsAFirstClearOnlyAndFullHeartsEndTheCountdown()
+        public void ANewBestScoreIsBeatenOnlyOnce()
         {
             var output = Menu("MainMenuViewModel.StoryNodeCommand", "ChapterA.SelectCommand", "GameStateManager.LevelNodeList[0].ClickLevelNode",
                 "LevelBeginViewModel.StartStoryLevelCommand", "LevelBeginViewModel.FlyCommand", "wait 75", "StatisticViewModel.IsBestScore",
-                "StatisticViewModel.ClickBackStoryButton", "wait 5", "GameStateManager.LevelNodeList[1].ClickLevelNode",
-                "LevelBeginViewModel.StartStoryLevelCommand", "LevelBeginViewModel.FlyCommand", "wait 75", "StatisticViewModel.IsSuccess",
-                "StatisticViewModel.IsBestScore", "StatisticViewModel.ClickBackStoryButton", "wait 5", "PlayerViewModel.IsCountDown",
-                "PlayerViewModel.AddHeartCommand", "ShopViewModel.ShopHeartItemList[0].BuyCommand", "wait 2", "PlayerViewModel.IsCountDown");
+                "StatisticViewModel.ClickBackStoryButton", "wait 5", "GameStateManager.LevelNodeList[0].ClickLevelNode",
+                "LevelBeginViewModel.StartStoryLevelCommand", "LevelBeginViewModel.FlyCommand", "wait 75", "StatisticViewModel.IsBestScore");
             var best = System.Array.FindAll(output, l => l.StartsWith("> StatisticViewModel.IsBestScore"));
             Assert.Equal(new[] { "> StatisticViewModel.IsBestScore = True", "> StatisticViewModel.IsBestScore = False" }, best);
-            Assert.Contains("> StatisticViewModel.IsSuccess = False", output);
-            var countDown = System.Array.FindAll(output, l => l.StartsWith("> PlayerViewModel.IsCountDown"));
-            Assert.Equal(new[] { "> PlayerViewModel.IsCountDown = True", "> PlayerViewModel.IsCountDown = False" }, countDown);
         }
 
         [Fact]
@@ -140,10 +135,12 @@ namespace IxvoVia.Tests
         {
             var output = Menu("MainMenuViewModel.StoryNodeCommand", "ChapterA.SelectCommand", "GameStateManager.LevelNodeList[0].ClickLevelNode",
                 "LevelBeginViewModel.StartStoryLevelCommand", "PlayerInfo.StaminaString", "PlayerViewModel.IsCountDown",
-                "PlayerViewModel.AddHeartCommand", "ShopViewModel.ShopHeartItemList[0].BuyCommand", "PlayerInfo.StaminaString");
+                "PlayerViewModel.AddHeartCommand", "ShopViewModel.ShopHeartItemList[0].BuyCommand", "PlayerInfo.StaminaString", "wait 2",
+                "PlayerViewModel.IsCountDown");
             Assert.Contains("> PlayerInfo.StaminaString = 4/5", output);
-            Assert.Contains("> PlayerViewModel.IsCountDown = True", output);
             Assert.Contains("> PlayerInfo.StaminaString = 10/5", output);
+            var countDown = System.Array.FindAll(output, l => l.StartsWith("> PlayerViewModel.IsCountDown"));
+            Assert.Equal(new[] { "> PlayerViewModel.IsCountDown = True", "> PlayerViewModel.IsCountDown = False" }, countDown);
         }
 
         [Fact]
