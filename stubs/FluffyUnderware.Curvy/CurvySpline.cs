@@ -22,7 +22,8 @@ namespace FluffyUnderware.Curvy
         /// <summary>Kept for the callers that set it; the stand-in pools nothing.</summary>
         public bool UsePooling = true;
 
-        /// <summary>Kept for the callers that set it; the stand-in reads the control points' positions on every query.</summary>
+        /// <summary>Whether the control points' transforms are checked for changes once a frame (as Curvy does); when
+        /// false the spline is measured again only when control points are added or taken away.</summary>
         public bool CheckTransform = true;
 
         /// <summary>An object handed to the move events as their Data while a move runs (set by the mover).</summary>
@@ -47,6 +48,13 @@ namespace FluffyUnderware.Curvy
 
         [NonSerialized]
         private readonly List<float> distances = new List<float>();
+
+        // When the geometry was last measured: the frame, and the number of children then.
+        [NonSerialized]
+        private int builtFrame = -1;
+
+        [NonSerialized]
+        private int builtChildCount = -1;
 
         /// <summary>Raised when a move passes a control point.</summary>
         public CurvySplineMoveEvent OnMoveControlPointReached
@@ -82,7 +90,7 @@ namespace FluffyUnderware.Curvy
             get { return initialized; }
         }
 
-        /// <summary>The control points, in order (a copy: the spline re-reads its children on every query).</summary>
+        /// <summary>The control points, in order (a copy).</summary>
         public List<CurvySplineSegment> ControlPoints
         {
             get
@@ -455,9 +463,20 @@ namespace FluffyUnderware.Curvy
             return index < 0 ? 0f : distances[index];
         }
 
-        /// <summary>Gathers the control points from the children and measures the spline.</summary>
+        /// <summary>
+        /// Gathers the control points from the children and measures the spline, as Curvy refreshes its cache: when
+        /// control points were added or taken away, and with CheckTransform once a frame.
+        /// </summary>
         private void Build()
         {
+            int childCount = transform.childCount;
+            if (childCount == builtChildCount && (!CheckTransform || builtFrame == Time.frameCount))
+            {
+                return;
+            }
+
+            builtChildCount = childCount;
+            builtFrame = Time.frameCount;
             controlPoints.Clear();
             points.Clear();
             distances.Clear();
@@ -522,10 +541,14 @@ namespace FluffyUnderware.Curvy
             return last;
         }
 
-        /// <summary>The next point (index into the points) met going from <paramref name="distance"/> along <paramref name="direction"/>.</summary>
+        /// <summary>
+        /// The next point (index into the points) met going from <paramref name="distance"/> along <paramref name="direction"/>.
+        /// A point closer than the rounding of a distance that went through a TF (a few float steps of its size) counts
+        /// as reached: a move that stopped on it goes on to the next one.
+        /// </summary>
         private void NextStop(float distance, int direction, out int index, out float stop)
         {
-            const float epsilon = 1e-5f;
+            float epsilon = Mathf.Max(1e-5f, Mathf.Abs(distance) * 1e-6f);
             if (direction > 0)
             {
                 for (int i = 0; i < points.Count; i++)
