@@ -1066,12 +1066,12 @@ namespace IxvoVia.Host
             player.enemySensor = Sensor(root.transform, "EnemySensor", new Vector3(0f, 1f, 8f), "Enemy", "FlyingEnemy");
             player.footObstacleSensor = Sensor(root.transform, "FootObstacleSensor", new Vector3(0f, 0.2f, 0.5f), "Block");
 
-            player.rollingConfig.attackBox = PlayerAttackBox(root.transform, "RollingAttackBox");
+            player.rollingConfig.attackBox = PlayerAttackBox(root.transform, "RollingAttackBox", GenericAttackType.PlayerSlide);
             player.rollingConfig.attackSensor = Sensor(root.transform, "RollingAttackSensor", new Vector3(0f, 0.5f, 1f), "Enemy");
             player.rollingConfig.colliderHeight = 1f;
             player.rollingConfig.colliderCenter = new Vector3(0f, 0.5f, 0f);
             player.rollingConfig.duration = 0.8f;
-            player.impactConfig.attackBox = PlayerAttackBox(root.transform, "ImpactAttackBox");
+            player.impactConfig.attackBox = PlayerAttackBox(root.transform, "ImpactAttackBox", GenericAttackType.PlayerImpact);
             player.skillManager.transformSkill = Add<TransformSkill>(Make("TransformSkill", root.transform));
             // The shot's target sensor reaches 40 ahead across the three lanes.
             player.attackController.targetSensor = Sensor(root.transform, "TargetSensor", new Vector3(0f, 1.5f, 20f), "Enemy", "FlyingEnemy");
@@ -1097,9 +1097,9 @@ namespace IxvoVia.Host
             player.counterController.counterTimeScale = SlowMotion(Make("CounterTimeScale", root.transform));
             player.counterController.multipleTouchTimeScale = SlowMotion(Make("MultipleTouchTimeScale", root.transform));
             player.perfectAttackController.timeController = SlowMotion(Make("PerfectAttackTimeScale", root.transform));
-            player.boostController.attackBox = PlayerAttackBox(root.transform, "BoostAttackBox");
-            player.boostController.gaintAttackBox = PlayerAttackBox(root.transform, "GaintAttackBox");
-            player.boostController.accelerationAttackBox = PlayerAttackBox(root.transform, "AccelerationAttackBox");
+            player.boostController.attackBox = PlayerAttackBox(root.transform, "BoostAttackBox", GenericAttackType.PlayerBoost);
+            player.boostController.gaintAttackBox = PlayerAttackBox(root.transform, "GaintAttackBox", GenericAttackType.PlayerBoost);
+            player.boostController.accelerationAttackBox = PlayerAttackBox(root.transform, "AccelerationAttackBox", GenericAttackType.AccelerationAttack);
             player.availableTargets.attackSensor = Sensor(root.transform, "AttackSensor", new Vector3(0f, 1f, 6f), "Enemy");
             player.availableTargets.airAttackSensor = Sensor(root.transform, "AirAttackSensor", new Vector3(0f, 4f, 6f), "FlyingEnemy");
             player.attributeConfig.attackBoxs = new[] { player.rollingConfig.attackBox, player.impactConfig.attackBox, player.boostController.attackBox };
@@ -1253,6 +1253,16 @@ namespace IxvoVia.Host
             box.size = new Vector3(LaneWidth, 2f, 2f);
             var attack = Add<AttackBox>(go);
             attack.targetTags = new[] { "Enemy", "FlyingEnemy" };
+            return attack;
+        }
+
+        // The player's own attack boxes: their blows come from the player, as the kind of attack each stands for
+        // (the slide, the impact, the boost and the giant's smash, the acceleration zone's dash).
+        static AttackBox PlayerAttackBox(Transform parent, string name, GenericAttackType attackType)
+        {
+            var attack = PlayerAttackBox(parent, name);
+            attack.damage.sender = parent.gameObject;
+            attack.damage.attackType = attackType;
             return attack;
         }
 
