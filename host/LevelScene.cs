@@ -483,6 +483,14 @@ namespace IxvoVia.Host
             {
                 attack.shootConfig.bulletPrefab = EnemyBullet();
                 attack.shootConfig.shootPoint = shootPoint;
+                // The normal enemy strikes (AttackType.Normal) when its attack sensor meets the player: the blow's box
+                // stands before it on the player's side, live for the half second the player takes from the sensor to
+                // the enemy, and takes the boss shot's attack point from the player.
+                attack.attackType = AttackEnemy.AttackType.Normal;
+                attack.normalAttackConfig.attackEndTime = 0.5f;
+                attack.attackBox.transform.localPosition = new Vector3(0f, 1f, -1.5f);
+                attack.attackBox.damage.sender = prefab;
+                attack.attackBox.damage.damagePoint = BossAttackPoint;
             }
             // The dash enemy is countered by three swipes, each in its 1.5 s.
             var counter = enemy as CounterEnemy;
@@ -493,6 +501,9 @@ namespace IxvoVia.Host
             }
             return SerializedFields.Fill(new EnemySpawner.EnemyConfig { type = type, prefab = prefab, preloadNumber = 2, probabilityWeight = weight });
         }
+
+        // What a boss shot takes from the player, or from the boss when it is sent back.
+        const float BossAttackPoint = 10f;
 
         // The boss (BossEnemy) that a boss chunk's zone spawns: never drawn at random (weight 0). Its battle starts when the
         // player comes into its target sensor, 30 behind it; it shoots projectiles down the lanes, which the player's shot
