@@ -24,6 +24,13 @@ namespace IxvoVia.Host
         public const string GroundLayer = "Ground";
         // How far the endless run goes before its boss chunk.
         public const float BossDistance = 600f;
+        // The boss chunk is the boss's arena: EnemySpawner puts the boss in its dynamic group, so the boss goes when the
+        // chunk is recycled, and the arena holds the fight, run at the player's pace. Past its first stage the fight waits,
+        // twice, for a shot that can be sent back to come down the player's lane (about two attacks in nine): such a fight
+        // runs some 1000, and the arena holds three times that.
+        public const float BossChunkLength = 3000f;
+        // The player's rush at a dizzy boss (PlayerController.moveConfig.boostMoveSpeed).
+        const float BoostMoveSpeed = 20f;
 
         public static void Build()
         {
@@ -74,11 +81,11 @@ namespace IxvoVia.Host
         }
 
         // The three lanes of a chunk (left, center, right), each a spline with its Lane naming its neighbours.
-        static Lane[] LaneSplines(Transform chunk, string prefix)
+        static Lane[] LaneSplines(Transform chunk, string prefix, float length)
         {
-            var left = Spline(prefix + "_LaneLeft", chunk, -LaneWidth, ChunkLength);
-            var center = Spline(prefix + "_LaneCenter", chunk, 0f, ChunkLength);
-            var right = Spline(prefix + "_LaneRight", chunk, LaneWidth, ChunkLength);
+            var left = Spline(prefix + "_LaneLeft", chunk, -LaneWidth, length);
+            var center = Spline(prefix + "_LaneCenter", chunk, 0f, length);
+            var right = Spline(prefix + "_LaneRight", chunk, LaneWidth, length);
             var leftLane = left.gameObject.AddComponent<Lane>();
             var centerLane = center.gameObject.AddComponent<Lane>();
             var rightLane = right.gameObject.AddComponent<Lane>();
@@ -505,6 +512,10 @@ namespace IxvoVia.Host
         // What a boss shot takes from the player, or from the boss when it is sent back.
         const float BossAttackPoint = 10f;
 
+        // The boss's HP: three of its shots sent back, one for each stage of its fight: above half its HP (hpEventSequence)
+        // a hit makes it dizzy for the player's counter, below half a hit makes it escape (escapeCount 1), the last kills it.
+        const float BossHP = 3f * BossAttackPoint;
+
         // The boss (BossEnemy) that a boss chunk's zone spawns: never drawn at random (weight 0). Its battle starts when the
         // player comes into its target sensor, 30 behind it; it shoots projectiles down the lanes, which the player's shot
         // sends back at it; the camera points, the HP display and the model that it hides while it flies in.
@@ -513,12 +524,14 @@ namespace IxvoVia.Host
             var config = EnemyConfig<BossEnemy>(type, "Enemy", 0f);
             var prefab = config.prefab;
             var boss = prefab.GetComponent<BossEnemy>();
-            boss.hp = 200f;
-            boss.attackPoint = 10f;
+            boss.hp = BossHP;
+            boss.attackPoint = BossAttackPoint;
             boss.battleDitance = 20f;
             boss.cameraHoldTime = 1f;
             boss.tauntDuration = 1f;
             boss.dizzyDuration = 2f;
+            // After the counter the boss backs off as fast as the player rushed at it, until it is battleDitance ahead again.
+            boss.backForwardSpeed = BoostMoveSpeed;
             boss.relaxTime = new Vector2(3f, 5f);
             boss.hpEventSequence = new[] { 0.5f };
             boss.bossRoot = prefab.transform.Find("Model").gameObject;
@@ -537,6 +550,8 @@ namespace IxvoVia.Host
             boss.shootConfig.projectile = projectile;
             boss.shootConfig.shootPoint = shootPoint;
             boss.shootConfig.weight = new[] { 1f, 1f, 1f };
+            // One shot in three can be sent back, as in the tutorial's waves (one of the three lanes' shots).
+            boss.shootConfig.revertPropability = 1f / 3f;
             boss.backShootConfig.projectile = projectile;
             boss.backShootConfig.distance2Player = 10f;
             boss.backShootConfig.attackAnimationCount = 1;
@@ -877,14 +892,15 @@ namespace IxvoVia.Host
         static Chunk Chunk(GameObject go, string name, bool goal)
         {
             var chunk = Add<Chunk>(go);
-            var lanes = LaneSplines(go.transform, name);
+            float length = name == "Forest_Boss" ? BossChunkLength : ChunkLength;
+            var lanes = LaneSplines(go.transform, name, length);
             chunk.centerLane = lanes[1];
             chunk.extraLanes = new Lane[0];
             chunk.splines = new[] { lanes[0].GetComponent<CurvySpline>(), lanes[1].GetComponent<CurvySpline>(), lanes[2].GetComponent<CurvySpline>() };
             chunk.startNode = Make("StartNode", go.transform).transform;
-            chunk.endNode = Make("EndNode", go.transform, new Vector3(0f, 0f, ChunkLength)).transform;
+            chunk.endNode = Make("EndNode", go.transform, new Vector3(0f, 0f, length)).transform;
             chunk.trigger = Make("Trigger", go.transform, new Vector3(0f, 0f, 1f)).transform;
-            chunk.distance = ChunkLength;
+            chunk.distance = length;
             chunk.style = "Forest";
             var box = go.AddComponent<BoxCollider>();
             box.isTrigger = true;
@@ -896,8 +912,8 @@ namespace IxvoVia.Host
             ground.layer = LayerMask.NameToLayer(GroundLayer);
             ground.tag = "Ground";
             var road = ground.AddComponent<BoxCollider>();
-            road.center = new Vector3(0f, -0.5f, ChunkLength / 2f);
-            road.size = new Vector3(LaneWidth * 4f, 1f, ChunkLength);
+            road.center = new Vector3(0f, -0.5f, length / 2f);
+            road.size = new Vector3(LaneWidth * 4f, 1f, length);
 
             SpawnPoints(chunk, name);
 
@@ -938,7 +954,7 @@ namespace IxvoVia.Host
             var pointObject = Make("FireBoss", zone.transform, new Vector3(0f, 0f, 40f));
             var spawnPoint = Add<EnemySpawnPoint>(pointObject);
             spawnPoint.enemyType = EnemySpawner.EnemyType.FireBoss;
-            spawnPoint.enemyHP = 200f;
+            spawnPoint.enemyHP = BossHP;
             spawnPoint.enemyScore = 100f;
             spawnPoint.feverEnergy = 20f;
             spawnPoint.initConfig.curvySpline = chunk.splines[1];
@@ -1132,7 +1148,7 @@ namespace IxvoVia.Host
             var move = player.moveConfig;
             move.spline = introChunk.centerLane.GetComponent<CurvySpline>();
             move.moveSpeed = 10f;
-            move.boostMoveSpeed = 20f;
+            move.boostMoveSpeed = BoostMoveSpeed;
             move.forwardAcceleration = 1f;
             move.gravitySpeed = -20f;
             move.impactSpeed = -30f;
