@@ -192,6 +192,9 @@ namespace IxvoVia.Host
         {
             var root = Make("GameGUI");
             var gui = Add<GameGUIInstance>(root);
+            // The canvas that the GUI's panels stand on; the confirm dialog (DialogController) is put on it.
+            Make("Canvas", root.transform).AddComponent<Canvas>();
+            DialogPrefab();
             gui.uiCamera = Make("UICamera", root.transform).AddComponent<Camera>();
             gui.scoreTarget = Make("ScoreTarget", root.transform).transform;
             gui.goldTarget = Make("GoldTarget", root.transform).transform;
@@ -233,6 +236,21 @@ namespace IxvoVia.Host
             ItemEffects(itemEffectManager);
             Add<PowerUpItemCreator>(Make("PowerUpItemCreator", models));
             return root;
+        }
+
+        // The confirm dialog that LocalMode.ShowDialog loads from Resources: the Title and the Desc, each with its Text
+        // below it, and the OK and Cancel buttons, as DialogController looks them up.
+        static void DialogPrefab()
+        {
+            var dialog = Resources.Load<GameObject>(LocalMode.DialogPrefabName);
+            if (dialog.transform.Find("Title") != null)
+            {
+                return;
+            }
+            Make("Text", Make("Title", dialog.transform).transform).AddComponent<UnityEngine.UI.Text>();
+            Make("Text", Make("Desc", dialog.transform).transform).AddComponent<UnityEngine.UI.Text>();
+            Make("OK", dialog.transform).AddComponent<UnityEngine.UI.Button>();
+            Make("Cancel", dialog.transform).AddComponent<UnityEngine.UI.Button>();
         }
 
         static ItemEffectManager itemEffectManager;
