@@ -45,13 +45,57 @@ namespace IxvoVia.Tests
         [Fact]
         public void AnEndlessRunLaysItsChunksUpToTheBoss()
         {
-            var lines = new List<string> { "SplashSceneController.ContinueCommand", "wait 30", "MainMenuViewModel.ShopCommand", "ShopViewModel.HeartPageCommand" };
-            lines.AddRange(Enumerable.Repeat("ShopViewModel.ShopHeartItemList[0].BuyCommand", 5));
-            lines.AddRange(new[] { "ShopViewModel.BackCommand", "MainMenuViewModel.EndlessCommand", "wait 2", "EndlessModelViewModel.StartEndlessCommand",
-                "EndlessModelViewModel.FlyCommand", "wait 100", "BossBattleController.EnableBossHP", "GameDataModel.Distance" });
-            var output = Play(lines.ToArray());
+            var output = Play(EndlessRun("wait 100", "BossBattleController.EnableBossHP", "GameDataModel.Distance"));
             Assert.Contains("> BossBattleController.EnableBossHP = True", output);
             Assert.True(Number(output, "GameDataModel.Distance") > 600);
+        }
+
+        // An endless run from the start, after buying the hearts it takes, then these lines.
+        static string[] EndlessRun(params string[] lines)
+        {
+            var run = new List<string> { "SplashSceneController.ContinueCommand", "wait 30", "MainMenuViewModel.ShopCommand", "ShopViewModel.HeartPageCommand" };
+            run.AddRange(Enumerable.Repeat("ShopViewModel.ShopHeartItemList[0].BuyCommand", 5));
+            run.AddRange(new[] { "ShopViewModel.BackCommand", "MainMenuViewModel.EndlessCommand", "wait 2", "EndlessModelViewModel.StartEndlessCommand",
+                "EndlessModelViewModel.FlyCommand" });
+            run.AddRange(lines);
+            return run.ToArray();
+        }
+
+        [Fact]
+        public void ASlideKillsTheEnemyItMeets()
+        {
+            var output = InStoryLevel("wait 17", "swipe down", "swipe down", "swipe down", "swipe down", "wait 2", "GameDataModel.Score");
+            Assert.DoesNotContain(output, l => l.Contains("Exception"));
+            Assert.True(Number(output, "GameDataModel.Score") > 0);
+        }
+
+        [Fact]
+        public void AnEnemyStrikesThePlayerForItsDamage()
+        {
+            var output = InStoryLevel("wait 20", "PlayerAttrModel.HP");
+            Assert.Contains("> PlayerAttrModel.HP = 90", output);
+        }
+
+        [Fact]
+        public void TheBossBacksOffAfterTheCounterAndComesBackForMore()
+        {
+            var lines = new List<string> { "wait 95" };
+            for (int i = 0; i < 20; i++)
+            {
+                lines.AddRange(new[] { "wait 1", "BossBattleController.EnableBossHP" });
+            }
+            // The boss's HP shows while it fights, not while it rests after its escape.
+            var shown = string.Concat(Play(EndlessRun(lines.ToArray())).Where(l => l.StartsWith("> BossBattleController.EnableBossHP = ")).Select(l => l.Substring(38, 1)));
+            Assert.Matches("TF+T", shown);
+        }
+
+        [Fact]
+        public void TheInLevelShopOpensItsDialogWhenNoPowerUpIsOwned()
+        {
+            var output = InStoryLevel("wait 3", "InGamePowerUpShop.ItemList[0].SelectCommand", "GameDataModel.Distance", "wait 2", "GameDataModel.Distance");
+            Assert.DoesNotContain(output, l => l.Contains("Exception"));
+            var distances = output.Where(l => l.StartsWith("> GameDataModel.Distance = ")).ToList();
+            Assert.Equal(distances[0], distances[1]);
         }
     }
 }
