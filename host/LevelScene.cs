@@ -26,6 +26,13 @@ namespace IxvoVia.Host
         public const float BossDistance = 600f;
         // How far the endless run goes between treasure chunks (one before the boss).
         public const float TreasureDistance = 300f;
+        // The boss chunk is the boss's arena: EnemySpawner puts the boss in its dynamic group, so the boss goes when the
+        // chunk is recycled, and the arena holds the fight, run at the player's pace. Past its first stage the fight waits,
+        // twice, for a shot that can be sent back to come down the player's lane (about two attacks in nine): such a fight
+        // runs some 1000, and the arena holds three times that.
+        public const float BossChunkLength = 3000f;
+        // The player's rush at a dizzy boss (PlayerController.moveConfig.boostMoveSpeed).
+        const float BoostMoveSpeed = 20f;
 
         public static void Build()
         {
@@ -76,11 +83,11 @@ namespace IxvoVia.Host
         }
 
         // The three lanes of a chunk (left, center, right), each a spline with its Lane naming its neighbours.
-        static Lane[] LaneSplines(Transform chunk, string prefix)
+        static Lane[] LaneSplines(Transform chunk, string prefix, float length)
         {
-            var left = Spline(prefix + "_LaneLeft", chunk, -LaneWidth, ChunkLength);
-            var center = Spline(prefix + "_LaneCenter", chunk, 0f, ChunkLength);
-            var right = Spline(prefix + "_LaneRight", chunk, LaneWidth, ChunkLength);
+            var left = Spline(prefix + "_LaneLeft", chunk, -LaneWidth, length);
+            var center = Spline(prefix + "_LaneCenter", chunk, 0f, length);
+            var right = Spline(prefix + "_LaneRight", chunk, LaneWidth, length);
             var leftLane = left.gameObject.AddComponent<Lane>();
             var centerLane = center.gameObject.AddComponent<Lane>();
             var rightLane = right.gameObject.AddComponent<Lane>();
@@ -204,6 +211,9 @@ namespace IxvoVia.Host
         {
             var root = Make("GameGUI");
             var gui = Add<GameGUIInstance>(root);
+            // The canvas that the GUI's panels stand on; the confirm dialog (DialogController) is put on it.
+            Make("Canvas", root.transform).AddComponent<Canvas>();
+            DialogPrefab();
             gui.uiCamera = Make("UICamera", root.transform).AddComponent<Camera>();
             gui.scoreTarget = Make("ScoreTarget", root.transform).transform;
             gui.goldTarget = Make("GoldTarget", root.transform).transform;
@@ -245,6 +255,21 @@ namespace IxvoVia.Host
             ItemEffects(itemEffectManager);
             Add<PowerUpItemCreator>(Make("PowerUpItemCreator", models));
             return root;
+        }
+
+        // The confirm dialog that LocalMode.ShowDialog loads from Resources: the Title and the Desc, each with its Text
+        // below it, and the OK and Cancel buttons, as DialogController looks them up.
+        static void DialogPrefab()
+        {
+            var dialog = Resources.Load<GameObject>(LocalMode.DialogPrefabName);
+            if (dialog.transform.Find("Title") != null)
+            {
+                return;
+            }
+            Make("Text", Make("Title", dialog.transform).transform).AddComponent<UnityEngine.UI.Text>();
+            Make("Text", Make("Desc", dialog.transform).transform).AddComponent<UnityEngine.UI.Text>();
+            Make("OK", dialog.transform).AddComponent<UnityEngine.UI.Button>();
+            Make("Cancel", dialog.transform).AddComponent<UnityEngine.UI.Button>();
         }
 
         static ItemEffectManager itemEffectManager;
@@ -513,6 +538,14 @@ namespace IxvoVia.Host
             {
                 attack.shootConfig.bulletPrefab = EnemyBullet();
                 attack.shootConfig.shootPoint = shootPoint;
+                // The normal enemy strikes (AttackType.Normal) when its attack sensor meets the player: the blow's box
+                // stands before it on the player's side, live for the half second the player takes from the sensor to
+                // the enemy, and takes the boss shot's attack point from the player.
+                attack.attackType = AttackEnemy.AttackType.Normal;
+                attack.normalAttackConfig.attackEndTime = 0.5f;
+                attack.attackBox.transform.localPosition = new Vector3(0f, 1f, -1.5f);
+                attack.attackBox.damage.sender = prefab;
+                attack.attackBox.damage.damagePoint = BossAttackPoint;
             }
             // The dash enemy is countered by three swipes, each in its 1.5 s.
             var counter = enemy as CounterEnemy;
@@ -534,6 +567,13 @@ namespace IxvoVia.Host
             return SerializedFields.Fill(new EnemySpawner.EnemyConfig { type = type, prefab = prefab, preloadNumber = 2, probabilityWeight = weight });
         }
 
+        // What a boss shot takes from the player, or from the boss when it is sent back.
+        const float BossAttackPoint = 10f;
+
+        // The boss's HP: three of its shots sent back, one for each stage of its fight: above half its HP (hpEventSequence)
+        // a hit makes it dizzy for the player's counter, below half a hit makes it escape (escapeCount 1), the last kills it.
+        const float BossHP = 3f * BossAttackPoint;
+
         // The boss (BossEnemy) that a boss chunk's zone spawns: never drawn at random (weight 0). Its battle starts when the
         // player comes into its target sensor, 30 behind it; it shoots projectiles down the lanes, which the player's shot
         // sends back at it; the camera points, the HP display and the model that it hides while it flies in.
@@ -542,12 +582,14 @@ namespace IxvoVia.Host
             var config = EnemyConfig<BossEnemy>(type, "Enemy", 0f);
             var prefab = config.prefab;
             var boss = prefab.GetComponent<BossEnemy>();
-            boss.hp = 200f;
-            boss.attackPoint = 10f;
+            boss.hp = BossHP;
+            boss.attackPoint = BossAttackPoint;
             boss.battleDitance = 20f;
             boss.cameraHoldTime = 1f;
             boss.tauntDuration = 1f;
             boss.dizzyDuration = 2f;
+            // After the counter the boss backs off as fast as the player rushed at it, until it is battleDitance ahead again.
+            boss.backForwardSpeed = BoostMoveSpeed;
             boss.relaxTime = new Vector2(3f, 5f);
             boss.hpEventSequence = new[] { 0.5f };
             boss.bossRoot = prefab.transform.Find("Model").gameObject;
@@ -566,6 +608,8 @@ namespace IxvoVia.Host
             boss.shootConfig.projectile = projectile;
             boss.shootConfig.shootPoint = shootPoint;
             boss.shootConfig.weight = new[] { 1f, 1f, 1f };
+            // One shot in three can be sent back, as in the tutorial's waves (one of the three lanes' shots).
+            boss.shootConfig.revertPropability = 1f / 3f;
             boss.backShootConfig.projectile = projectile;
             boss.backShootConfig.distance2Player = 10f;
             boss.backShootConfig.attackAnimationCount = 1;
@@ -907,14 +951,15 @@ namespace IxvoVia.Host
         static Chunk Chunk(GameObject go, string name, bool goal)
         {
             var chunk = Add<Chunk>(go);
-            var lanes = LaneSplines(go.transform, name);
+            float length = name == "Forest_Boss" ? BossChunkLength : ChunkLength;
+            var lanes = LaneSplines(go.transform, name, length);
             chunk.centerLane = lanes[1];
             chunk.extraLanes = new Lane[0];
             chunk.splines = new[] { lanes[0].GetComponent<CurvySpline>(), lanes[1].GetComponent<CurvySpline>(), lanes[2].GetComponent<CurvySpline>() };
             chunk.startNode = Make("StartNode", go.transform).transform;
-            chunk.endNode = Make("EndNode", go.transform, new Vector3(0f, 0f, ChunkLength)).transform;
+            chunk.endNode = Make("EndNode", go.transform, new Vector3(0f, 0f, length)).transform;
             chunk.trigger = Make("Trigger", go.transform, new Vector3(0f, 0f, 1f)).transform;
-            chunk.distance = ChunkLength;
+            chunk.distance = length;
             chunk.style = "Forest";
             var box = go.AddComponent<BoxCollider>();
             box.isTrigger = true;
@@ -926,8 +971,8 @@ namespace IxvoVia.Host
             ground.layer = LayerMask.NameToLayer(GroundLayer);
             ground.tag = "Ground";
             var road = ground.AddComponent<BoxCollider>();
-            road.center = new Vector3(0f, -0.5f, ChunkLength / 2f);
-            road.size = new Vector3(LaneWidth * 4f, 1f, ChunkLength);
+            road.center = new Vector3(0f, -0.5f, length / 2f);
+            road.size = new Vector3(LaneWidth * 4f, 1f, length);
 
             SpawnPoints(chunk, name);
 
@@ -969,7 +1014,7 @@ namespace IxvoVia.Host
             var pointObject = Make("FireBoss", zone.transform, new Vector3(0f, 0f, 40f));
             var spawnPoint = Add<EnemySpawnPoint>(pointObject);
             spawnPoint.enemyType = EnemySpawner.EnemyType.FireBoss;
-            spawnPoint.enemyHP = 200f;
+            spawnPoint.enemyHP = BossHP;
             spawnPoint.enemyScore = 100f;
             spawnPoint.feverEnergy = 20f;
             spawnPoint.initConfig.curvySpline = chunk.splines[1];
@@ -1130,12 +1175,12 @@ namespace IxvoVia.Host
             player.enemySensor = Sensor(root.transform, "EnemySensor", new Vector3(0f, 1f, 8f), "Enemy", "FlyingEnemy");
             player.footObstacleSensor = Sensor(root.transform, "FootObstacleSensor", new Vector3(0f, 0.2f, 0.5f), "Block");
 
-            player.rollingConfig.attackBox = PlayerAttackBox(root.transform, "RollingAttackBox");
+            player.rollingConfig.attackBox = PlayerAttackBox(root.transform, "RollingAttackBox", GenericAttackType.PlayerSlide);
             player.rollingConfig.attackSensor = Sensor(root.transform, "RollingAttackSensor", new Vector3(0f, 0.5f, 1f), "Enemy");
             player.rollingConfig.colliderHeight = 1f;
             player.rollingConfig.colliderCenter = new Vector3(0f, 0.5f, 0f);
             player.rollingConfig.duration = 0.8f;
-            player.impactConfig.attackBox = PlayerAttackBox(root.transform, "ImpactAttackBox");
+            player.impactConfig.attackBox = PlayerAttackBox(root.transform, "ImpactAttackBox", GenericAttackType.PlayerImpact);
             player.skillManager.transformSkill = Add<TransformSkill>(Make("TransformSkill", root.transform));
             // The shot's target sensor reaches 40 ahead across the three lanes.
             player.attackController.targetSensor = Sensor(root.transform, "TargetSensor", new Vector3(0f, 1.5f, 20f), "Enemy", "FlyingEnemy");
@@ -1161,9 +1206,9 @@ namespace IxvoVia.Host
             player.counterController.counterTimeScale = SlowMotion(Make("CounterTimeScale", root.transform));
             player.counterController.multipleTouchTimeScale = SlowMotion(Make("MultipleTouchTimeScale", root.transform));
             player.perfectAttackController.timeController = SlowMotion(Make("PerfectAttackTimeScale", root.transform));
-            player.boostController.attackBox = PlayerAttackBox(root.transform, "BoostAttackBox");
-            player.boostController.gaintAttackBox = PlayerAttackBox(root.transform, "GaintAttackBox");
-            player.boostController.accelerationAttackBox = PlayerAttackBox(root.transform, "AccelerationAttackBox");
+            player.boostController.attackBox = PlayerAttackBox(root.transform, "BoostAttackBox", GenericAttackType.PlayerBoost);
+            player.boostController.gaintAttackBox = PlayerAttackBox(root.transform, "GaintAttackBox", GenericAttackType.PlayerBoost);
+            player.boostController.accelerationAttackBox = PlayerAttackBox(root.transform, "AccelerationAttackBox", GenericAttackType.AccelerationAttack);
             player.availableTargets.attackSensor = Sensor(root.transform, "AttackSensor", new Vector3(0f, 1f, 6f), "Enemy");
             player.availableTargets.airAttackSensor = Sensor(root.transform, "AirAttackSensor", new Vector3(0f, 4f, 6f), "FlyingEnemy");
             player.attributeConfig.attackBoxs = new[] { player.rollingConfig.attackBox, player.impactConfig.attackBox, player.boostController.attackBox };
@@ -1185,7 +1230,7 @@ namespace IxvoVia.Host
             var move = player.moveConfig;
             move.spline = introChunk.centerLane.GetComponent<CurvySpline>();
             move.moveSpeed = 10f;
-            move.boostMoveSpeed = 20f;
+            move.boostMoveSpeed = BoostMoveSpeed;
             move.forwardAcceleration = 1f;
             move.gravitySpeed = -20f;
             move.impactSpeed = -30f;
@@ -1323,6 +1368,16 @@ namespace IxvoVia.Host
             box.size = new Vector3(LaneWidth, 2f, 2f);
             var attack = Add<AttackBox>(go);
             attack.targetTags = new[] { "Enemy", "FlyingEnemy" };
+            return attack;
+        }
+
+        // The player's own attack boxes: their blows come from the player, as the kind of attack each stands for
+        // (the slide, the impact, the boost and the giant's smash, the acceleration zone's dash).
+        static AttackBox PlayerAttackBox(Transform parent, string name, GenericAttackType attackType)
+        {
+            var attack = PlayerAttackBox(parent, name);
+            attack.damage.sender = parent.gameObject;
+            attack.damage.attackType = attackType;
             return attack;
         }
 
