@@ -48,6 +48,11 @@ namespace IxvoVia.Host
                 output.WriteLine("> {0}", string.Join(" ", BindingManager.Instance.SourceNames));
                 return true;
             }
+            if (line == "screen")
+            {
+                output.WriteLine("> screen = {0}", ScreenManager.Instance == null ? null : ScreenManager.Instance.GetCurrentMenuName());
+                return true;
+            }
             try
             {
                 Act(line);

@@ -67,7 +67,8 @@ namespace IxvoVia.Tests
         public void AnEndlessRunLaysItsChunksUpToTheBoss()
         {
             var output = Play(EndlessRun("wait 60", "GameDataModel.TreasureCount", "GameDataModel.Distance", "wait 2", "GameDataModel.Distance",
-                "click TutorialItemHint/CloseButton", "wait 50", "BossBattleController.EnableBossHP", "GameDataModel.Distance"));
+                "click TutorialItemHint/CloseButton", "wait 45", "BossBattleController.EnableBossHP", "wait 5", "BossBattleController.EnableBossHP",
+                "wait 5", "BossBattleController.EnableBossHP", "GameDataModel.Distance"));
             // The treasure chunk's chest (the first run starts with one) and its hint, which holds the run until closed.
             Assert.Contains("> GameDataModel.TreasureCount = 2", output);
             var held = output.Where(l => l.StartsWith("> GameDataModel.Distance = ")).Take(2).Distinct();

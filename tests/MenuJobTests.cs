@@ -218,22 +218,17 @@ namespace IxvoVia.Tests
         [Fact]
         public void EndlessModeUnlocksOnceItsStoryLevelsAreCleared()
         {
-            StartGame(30f);
-            Click("NormalDSlot.ClaimCommnad");
-            Assert.Equal("MainMenuPanel", ScreenManager.Instance.GetCurrentMenuName());
-            Click("ChapterA.SelectCommand");
+            var lines = new List<string> { "NormalDSlot.ClaimCommnad", "screen", "ChapterA.SelectCommand" };
             for (int level = 0; level < 3; level++)
             {
-                foreach (var line in new[] { "MainMenuViewModel.StoryNodeCommand", "GameStateManager.LevelNodeList[" + level + "].ClickLevelNode",
+                lines.AddRange(new[] { "MainMenuViewModel.StoryNodeCommand", "GameStateManager.LevelNodeList[" + level + "].ClickLevelNode",
                     "LevelBeginViewModel.StartStoryLevelCommand", "LevelBeginViewModel.FlyCommand", "wait 75", "ClearLevelViewModel.ExitCommand",
-                    "StatisticViewModel.ContinueCommand", "wait 5" })
-                {
-                    Click(line);
-                }
+                    "StatisticViewModel.ContinueCommand", "wait 5" });
             }
-            Click("NormalDSlot.ClaimCommnad");
-            Assert.Equal("EndlessPanel", ScreenManager.Instance.GetCurrentMenuName());
-            Assert.True(TutorialGuideManagerIxvoVia.Instance.CheckConditionStageStateComplete(ConditionTutorialStage.UnlockEndlessMode));
+            lines.AddRange(new[] { "NormalDSlot.ClaimCommnad", "screen" });
+            var output = Menu(lines.ToArray());
+            Assert.Equal(new[] { "> screen = MainMenuPanel", "> screen = EndlessPanel" }, System.Array.FindAll(output, l => l.StartsWith("> screen")));
+            Assert.Contains(output, l => l.StartsWith("Save stage info UnlockEndlessMode"));
         }
         [Fact]
         public void ANewNameAsksToBeOnlineOffline()
