@@ -26,9 +26,10 @@ namespace IxvoVia.Tests
         [Fact]
         public void AStoryRunHintsTheRuneCountsItTakesThePackageAndStopsInTheGoalChunk()
         {
-            var output = InStoryLevel("wait 23.5", "InputGuiderHint.EnableTutorialHintDesc", "wait 4", "InputGuiderHint.EnableTutorialHintDesc",
+            var output = InStoryLevel("wait 23.5", "InputGuiderHint.EnableTutorialHintDesc", "InputGuiderHint.HintDesc", "wait 4", "InputGuiderHint.EnableTutorialHintDesc",
                 "TaskViewModel.taskModelDictionary[CollectRunes].CurrentDoneProgress", "GameDataModel.currentPackageCount", "wait 10");
             Assert.Contains("> InputGuiderHint.EnableTutorialHintDesc = True", output);
+            Assert.Contains("> InputGuiderHint.HintDesc = Collect energy runes to charge your skill", output);
             Assert.Contains("> InputGuiderHint.EnableTutorialHintDesc = False", output);
             Assert.Contains("> TaskViewModel.taskModelDictionary[CollectRunes].CurrentDoneProgress = 1", output);
             Assert.Contains("> GameDataModel.currentPackageCount = 1", output);
