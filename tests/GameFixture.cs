@@ -1,5 +1,8 @@
 // Starts each test from a clean engine and a fresh save folder; the engine is global, so tests run one at a time.
 using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using IxvoVia.Host;
 using UnityEngine;
@@ -42,24 +45,90 @@ namespace IxvoVia.Tests
         // A game process holds its singletons for its lifetime, so each start that needs a fresh one runs here.
         protected string[] Play(params string[] lines)
         {
-            var start = new System.Diagnostics.ProcessStartInfo("dotnet", "\"" + typeof(Program).Assembly.Location + "\"")
+            using (var game = new Game(saveFolder))
             {
-                RedirectStandardInput = true,
-                RedirectStandardOutput = true,
-                UseShellExecute = false,
-            };
-            start.Environment["IXVOVIA_SAVE"] = saveFolder;
-            using (var process = System.Diagnostics.Process.Start(start))
+                game.Type(lines);
+                return game.Quit();
+            }
+        }
+
+        // The game in its own process, played as a user who reads what it shows before typing on: Type sends lines,
+        // Read types a label's path and gives what it shows (null: not found), Quit ends it and gives all it printed.
+        protected sealed class Game : IDisposable
+        {
+            const int TimeOut = 120000;
+            readonly Process process;
+            readonly BlockingCollection<string> lines = new BlockingCollection<string>();
+            readonly List<string> output = new List<string>();
+
+            public Game(string saveFolder)
             {
-                var output = process.StandardOutput.ReadToEndAsync();
-                foreach (var line in lines)
+                var start = new ProcessStartInfo("dotnet", "\"" + typeof(Program).Assembly.Location + "\"")
+                {
+                    RedirectStandardInput = true,
+                    RedirectStandardOutput = true,
+                    UseShellExecute = false,
+                };
+                start.Environment["IXVOVIA_SAVE"] = saveFolder;
+                process = Process.Start(start);
+                process.OutputDataReceived += (sender, e) =>
+                {
+                    if (e.Data == null)
+                    {
+                        lines.CompleteAdding();
+                    }
+                    else
+                    {
+                        lines.Add(e.Data);
+                    }
+                };
+                process.BeginOutputReadLine();
+            }
+
+            public void Type(params string[] typed)
+            {
+                foreach (var line in typed)
                 {
                     process.StandardInput.WriteLine(line);
                 }
-                process.StandardInput.WriteLine("quit");
+            }
+
+            public string Read(string path)
+            {
+                Type(path);
+                string line;
+                while (lines.TryTake(out line, TimeOut))
+                {
+                    output.Add(line);
+                    if (line.StartsWith("> " + path + " = "))
+                    {
+                        return line.Substring(path.Length + 5);
+                    }
+                    if (line == "> not found: " + path)
+                    {
+                        return null;
+                    }
+                }
+                throw new TimeoutException("no answer to " + path);
+            }
+
+            public string[] Quit()
+            {
+                Type("quit");
                 process.StandardInput.Close();
-                Assert.True(process.WaitForExit(120000), "the game did not end");
-                return output.Result.Split('\n');
+                Assert.True(process.WaitForExit(TimeOut), "the game did not end");
+                process.WaitForExit();
+                output.AddRange(lines);
+                return output.ToArray();
+            }
+
+            public void Dispose()
+            {
+                if (!process.HasExited)
+                {
+                    process.Kill();
+                }
+                process.Dispose();
             }
         }
 

@@ -66,9 +66,16 @@ namespace IxvoVia.Tests
         [Fact]
         public void AnEndlessRunLaysItsChunksUpToTheBoss()
         {
-            var output = Play(EndlessRun("wait 60", "GameDataModel.TreasureCount", "GameDataModel.Distance", "wait 2", "GameDataModel.Distance",
-                "click TutorialItemHint/CloseButton", "wait 45", "BossBattleController.EnableBossHP", "wait 5", "BossBattleController.EnableBossHP",
-                "wait 5", "BossBattleController.EnableBossHP", "GameDataModel.Distance"));
+            string[] output;
+            using (var game = EndlessRun())
+            {
+                Answering(game, 60);
+                game.Type("GameDataModel.TreasureCount", "GameDataModel.Distance", "wait 2", "GameDataModel.Distance", "click TutorialItemHint/CloseButton");
+                Answering(game, 45);
+                game.Type("BossBattleController.EnableBossHP", "wait 5", "BossBattleController.EnableBossHP", "wait 5", "BossBattleController.EnableBossHP",
+                    "GameDataModel.Distance");
+                output = game.Quit();
+            }
             // The treasure chunk's chest (the first run starts with one) and its hint, which holds the run until closed.
             Assert.Contains("> GameDataModel.TreasureCount = 2", output);
             var held = output.Where(l => l.StartsWith("> GameDataModel.Distance = ")).Take(2).Distinct();
@@ -79,15 +86,30 @@ namespace IxvoVia.Tests
             Assert.DoesNotContain(output, l => l.Contains("not registered"));
         }
 
-        // An endless run from the start, after buying the hearts it takes, then these lines.
-        static string[] EndlessRun(params string[] lines)
+        // An endless run from the start, after buying the hearts it takes.
+        Game EndlessRun()
         {
-            var run = new List<string> { "SplashSceneController.ContinueCommand", "wait 30", "MainMenuViewModel.ShopCommand", "ShopViewModel.HeartPageCommand" };
-            run.AddRange(Enumerable.Repeat("ShopViewModel.ShopHeartItemList[0].BuyCommand", 5));
-            run.AddRange(new[] { "ShopViewModel.BackCommand", "MainMenuViewModel.EndlessCommand", "wait 2", "EndlessModelViewModel.StartEndlessCommand",
-                "EndlessModelViewModel.FlyCommand" });
-            run.AddRange(lines);
-            return run.ToArray();
+            var game = new Game(saveFolder);
+            game.Type("SplashSceneController.ContinueCommand", "wait 30", "MainMenuViewModel.ShopCommand", "ShopViewModel.HeartPageCommand");
+            game.Type(Enumerable.Repeat("ShopViewModel.ShopHeartItemList[0].BuyCommand", 5).ToArray());
+            game.Type("ShopViewModel.BackCommand", "MainMenuViewModel.EndlessCommand", "wait 2", "EndlessModelViewModel.StartEndlessCommand",
+                "EndlessModelViewModel.FlyCommand");
+            return game;
+        }
+
+        // Runs this much game time as a player who answers the dash enemies' counters: reads the swipe that the counter's
+        // hint asks for and swipes it (a missed counter kills).
+        static void Answering(Game game, float seconds)
+        {
+            for (float time = 0f; time < seconds; time += 0.5f)
+            {
+                var wanted = game.Read("CounterController.CurrentWantedUserInput");
+                if (wanted != null && wanted != "None")
+                {
+                    game.Type("swipe " + wanted.ToLowerInvariant());
+                    time += 0.5f;
+                }
+            }
         }
 
         [Fact]
@@ -108,13 +130,19 @@ namespace IxvoVia.Tests
         [Fact]
         public void TheBossBacksOffAfterTheCounterAndComesBackForMore()
         {
-            var lines = new List<string> { "wait 60", "click TutorialItemHint/CloseButton", "wait 35" };
-            for (int i = 0; i < 20; i++)
+            var shown = string.Empty;
+            using (var game = EndlessRun())
             {
-                lines.AddRange(new[] { "wait 1", "BossBattleController.EnableBossHP" });
+                Answering(game, 60);
+                game.Type("click TutorialItemHint/CloseButton");
+                Answering(game, 35);
+                for (int i = 0; i < 20; i++)
+                {
+                    game.Type("wait 1");
+                    shown += game.Read("BossBattleController.EnableBossHP").Substring(0, 1);
+                }
             }
             // The boss's HP shows while it fights, not while it rests after its escape.
-            var shown = string.Concat(Play(EndlessRun(lines.ToArray())).Where(l => l.StartsWith("> BossBattleController.EnableBossHP = ")).Select(l => l.Substring(38, 1)));
             Assert.Matches("TF+T", shown);
         }
 
