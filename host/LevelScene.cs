@@ -547,12 +547,18 @@ namespace IxvoVia.Host
                 attack.attackBox.damage.sender = prefab;
                 attack.attackBox.damage.damagePoint = BossAttackPoint;
             }
-            // The dash enemy is countered by three swipes, each in its 1.5 s.
+            // The dash enemy is countered by three swipes, each in its 1.5 s. A counter that the player misses is its blow
+            // (CounterController.EnableMissHint): an EnemyCounter attack, which the player dies of in its own way
+            // (PlayerController.CounterDeadState, entered when the blow leaves him dead): it kills outright, as the bomb
+            // crate's blast kills an enemy (Crate.BombAction's 10000).
             var counter = enemy as CounterEnemy;
             if (counter != null)
             {
                 counter.counterMaxCount = 3;
                 counter.counterTimeSpan = 1.5f;
+                counter.attackBox.damage.sender = prefab;
+                counter.attackBox.damage.attackType = GenericAttackType.EnemyCounter;
+                counter.attackBox.damage.damagePoint = 10000f;
             }
             // The fx that a hit creates (and the attack enemy's wreck where it dies), from the fx pool.
             if (attack != null)
@@ -704,6 +710,8 @@ namespace IxvoVia.Host
             Trigger(enemyBullet, 0.3f);
             var bullet = Add<TargetLockBullet>(enemyBullet);
             bullet.targetTags = new[] { "Player" };
+            // It takes from the player what an enemy's blow and the boss's shot take.
+            bullet.damageArgs.damagePoint = BossAttackPoint;
             bullet.groundMask = LayerMask.GetMask(GroundLayer);
             bullet.hintItem = Make("HintItem", enemyBullet.transform);
             bullet.explosionPrefab = Fx("BulletExplosion");
@@ -1244,6 +1252,9 @@ namespace IxvoVia.Host
             player.jumpConfig.upPercentage = 0.5f;
             player.speedRange = new Vector2(10f, 20f);
             player.deadDuration = 1f;
+            // The death by a missed counter lasts as long as the other deaths, the player falling as he does in DeadState.
+            player.counterDeadConfig.duration = player.deadDuration;
+            player.counterDeadConfig.downSpeed = move.gravitySpeed;
             player.reviveDuration = 1f;
             // The camera's turns (RotateCameraEffect) last the victory's and the death's wait, and half a second into a
             // counter; they keep the pivot's own pose (the camera's offset is its controller's).

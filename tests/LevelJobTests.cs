@@ -154,5 +154,27 @@ namespace IxvoVia.Tests
             var distances = output.Where(l => l.StartsWith("> GameDataModel.Distance = ")).ToList();
             Assert.Equal(distances[0], distances[1]);
         }
+
+        [Fact]
+        public void AnEndlessRunEndsWhenTheDashEnemysCounterIsMissedAndAddsItsScoreAndCoins()
+        {
+            using (var game = EndlessRun())
+            {
+                long gold = long.Parse(game.Read("PlayerInfo.Gold"));
+                // The player answers nothing; the in-level hints are closed. The run ends at the first dash enemy (one in
+                // each round of the six chunks), or at a later one when a shield took the blow (past the boss, some 7 min).
+                for (int i = 0; i < 90 && game.Read("screen") != "TreasureBoxPanel"; i++)
+                {
+                    game.Type("wait 10", "click TutorialItemHint/CloseButton");
+                }
+                game.Type("MessageBoxManager.NoCommand", "wait 5");
+                Assert.Equal("EndlessStatisticPanel", game.Read("screen"));
+                long score = long.Parse(game.Read("EndlessStatisticViewModel.Score"));
+                long coin = long.Parse(game.Read("EndlessStatisticViewModel.Coin"));
+                Assert.True(score > 0 && coin > 0);
+                Assert.Equal(score.ToString(), game.Read("PlayerInfo.BestScore"));
+                Assert.Equal(gold + coin, long.Parse(game.Read("PlayerInfo.Gold")));
+            }
+        }
     }
 }
