@@ -588,27 +588,10 @@ namespace IxvoVia.Host
         static void BuildScreens()
         {
             var canvas = Make("Canvas");
-            var panels = new List<GameObject>();
-            var states = new List<ScreenManager.ScreenState>();
-            foreach (var name in PanelStates)
-            {
-                var panel = Make(name, canvas.transform);
-                panels.Add(panel);
-                states.Add(new ScreenManager.ScreenState
-                {
-                    name = name,
-                    tag = ScreenManager.ScreenStateTag.BackSpace,
-                    panels = new List<GameObject> { panel },
-                });
-            }
+            var screens = Scenes.Screens(canvas, PanelStates);
             BuildMainMenuController(canvas.transform.Find(StartState).gameObject);
             BuildActorController(canvas.transform.Find("RolePanel").gameObject);
             BuildWeaponPanel(canvas.transform.Find("WeaponPanel").gameObject);
-
-            var screens = canvas.AddComponent<ScreenManager>();
-            screens.startState = StartState;
-            screens.panels = panels.ToArray();
-            screens.screenStates = states.ToArray();
             screens.weaponPanel = canvas.transform.Find("WeaponPanel").gameObject;
             // Reopens the menus recorded by the scene that sent the player back (GameDataManager.OpenMenuRecord).
             canvas.AddComponent<ScreenManagerInitState>();

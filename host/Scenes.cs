@@ -213,6 +213,29 @@ namespace IxvoVia.Host
             };
         }
 
+        // The canvas's panels, one per menu state left with Back, and the ScreenManager that shows them, from the first.
+        internal static ScreenManager Screens(GameObject canvas, string[] names)
+        {
+            var panels = new List<GameObject>();
+            var states = new List<ScreenManager.ScreenState>();
+            foreach (var name in names)
+            {
+                var panel = Make(name, canvas.transform);
+                panels.Add(panel);
+                states.Add(new ScreenManager.ScreenState
+                {
+                    name = name,
+                    tag = ScreenManager.ScreenStateTag.BackSpace,
+                    panels = new List<GameObject> { panel },
+                });
+            }
+            var screens = canvas.AddComponent<ScreenManager>();
+            screens.startState = names[0];
+            screens.panels = panels.ToArray();
+            screens.screenStates = states.ToArray();
+            return screens;
+        }
+
         static ScreenManager.ScreenState Screen(string name, GameObject panel)
         {
             return new ScreenManager.ScreenState { name = name, panels = new List<GameObject> { panel } };

@@ -131,23 +131,7 @@ namespace IxvoVia.Host
 
             // The screens: one panel per state.
             var canvas = Make("Canvas");
-            var panels = new List<GameObject>();
-            var states = new List<ScreenManager.ScreenState>();
-            foreach (var name in panelStates)
-            {
-                var panel = Make(name, canvas.transform);
-                panels.Add(panel);
-                states.Add(new ScreenManager.ScreenState
-                {
-                    name = name,
-                    tag = ScreenManager.ScreenStateTag.BackSpace,
-                    panels = new List<GameObject> { panel },
-                });
-            }
-            var screens = canvas.AddComponent<ScreenManager>();
-            screens.startState = panelStates[0];
-            screens.panels = panels.ToArray();
-            screens.screenStates = states.ToArray();
+            Scenes.Screens(canvas, panelStates);
         }
 
         static T Bundle<T>(GameObject items, string box, Gravity.IxvoVia.PackageCategoryFlag category) where T : BaseBundleViewModel
