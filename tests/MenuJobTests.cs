@@ -80,9 +80,10 @@ namespace IxvoVia.Tests
         public void ARewardsDetailOpensItsInfoBoxAndCollectingClosesTheRewardBox()
         {
             var output = Menu("MainMenuViewModel.ShopCommand", "ShopViewModel.GoldPageCommand", "ShopViewModel.ShopCoinItemList[0].BuyCommand",
-                "CollectRewardViewModel.RewardItemList[0].ShowRewardDetailCommand", "MessageBoxManager.CurrentMessageBox", "ItemInfoViewModel.ExitCommand",
-                "CollectRewardViewModel.CollectCommand", "wait 2", "MessageBoxManager.CurrentMessageBox");
+                "CollectRewardViewModel.RewardItemList[0].ShowRewardDetailCommand", "MessageBoxManager.CurrentMessageBox", "ItemInfoViewModel.ItemDesc",
+                "ItemInfoViewModel.ExitCommand", "CollectRewardViewModel.CollectCommand", "wait 2", "MessageBoxManager.CurrentMessageBox");
             Assert.Contains("> MessageBoxManager.CurrentMessageBox = ItemInfoMessageBox", output);
+            Assert.Contains("> ItemInfoViewModel.ItemDesc = 1000 gold", output);
             Assert.Equal("> MessageBoxManager.CurrentMessageBox = ", System.Array.FindLast(output, l => l.StartsWith("> MessageBoxManager.CurrentMessageBox")));
         }
 
@@ -170,10 +171,19 @@ namespace IxvoVia.Tests
         }
 
         [Fact]
-        public void ATimedGachaboxStartsItsCountdown()
+        public void ATimedGachaboxStartsItsCountdownAndAPaidOneOpensWithNoErrorBox()
         {
-            var output = Menu("MainMenuViewModel.TimerDropsCommand", "FreeSlot.ClaimCommnad", "wait 3", "FreeSlot.IsCountdown");
+            // The free box counts down; box A (diamonds) is opened, its three rewards shown, and closed.
+            var lines = new List<string> { "MainMenuViewModel.TimerDropsCommand", "FreeSlot.ClaimCommnad", "wait 3", "FreeSlot.IsCountdown", "PurchaseASlot.ClaimCommnad" };
+            for (int click = 0; click < 4; click++)
+            {
+                lines.AddRange(new[] { "TimeGachaboxViewModel.ClickOpenCommand", "wait 2", "TimeGachaboxViewModel.ClickOpenCallbackCommand",
+                    "TimeGachaboxViewModel.ShowRewardEndCommand" });
+            }
+            lines.Add("MessageBoxManager.CurrentMessageBox");
+            var output = Menu(lines.ToArray());
             Assert.Contains("> FreeSlot.IsCountdown = True", output);
+            Assert.Contains("> MessageBoxManager.CurrentMessageBox = ", output);
         }
 
         [Fact]
@@ -298,14 +308,19 @@ namespace IxvoVia.Tests
         [Fact]
         public void AnEndlessRunNeedsItsHeartsAndStartsOnceTheyAreBought()
         {
-            var lines = new List<string> { "MainMenuViewModel.EndlessCommand", "wait 2", "EndlessModelViewModel.StartEndlessCommand", "wait 1",
-                "EndlessModelViewModel.CanStartEndless", "MainMenuViewModel.ShopCommand", "ShopViewModel.HeartPageCommand" };
+            var lines = new List<string> { "GameBagManager.PowerUpItemList[0].BuyCommand", "MainMenuViewModel.EndlessCommand", "wait 2",
+                "EndlessModelViewModel.StartEndlessCommand", "wait 1", "EndlessModelViewModel.CanStartEndless", "MainMenuViewModel.ShopCommand",
+                "ShopViewModel.HeartPageCommand" };
             lines.AddRange(System.Linq.Enumerable.Repeat("ShopViewModel.ShopHeartItemList[0].BuyCommand", 5));
-            lines.AddRange(new[] { "ShopViewModel.BackCommand", "MainMenuViewModel.EndlessCommand", "wait 2", "EndlessModelViewModel.StartEndlessCommand",
-                "wait 1", "EndlessModelViewModel.FlyCommand", "wait 3" });
+            lines.AddRange(new[] { "ShopViewModel.BackCommand", "MainMenuViewModel.EndlessCommand", "wait 2", "EndlessModelViewModel.ConsumePropList[0].SelectedCommand",
+                "EndlessModelViewModel.StartEndlessCommand", "wait 1", "EndlessModelViewModel.FlyCommand", "wait 3", "ItemEffectManager.CurrentDisplayEffectList[0]",
+                "InGamePowerUpShop.ItemList[0].OwnCount" });
             var output = Menu(lines.ToArray());
             Assert.Contains("> EndlessModelViewModel.CanStartEndless = True", output);
             Assert.Contains(output, l => l.Contains("level begin") && l.Contains("EndlessLevel"));
+            // The Boost bought before is offered, used as the run starts and spent.
+            Assert.Contains("> ItemEffectManager.CurrentDisplayEffectList[0] = BoostPlayerStateEffect(Clone) (PlayerStateEffect)", output);
+            Assert.Contains("> InGamePowerUpShop.ItemList[0].OwnCount = 0", output);
         }
 
         [Fact]

@@ -303,7 +303,7 @@ public class EndlessModelViewModel : BindableMonoBehaviour
 
 		foreach(GameShopPowerUpItemModel powerUp in totalPowerUpList)
 		{
-			if(powerUp.NestPowerUpItemData.effectOpportunity != EffectOpportunity.Instant)
+			if(powerUp.NestPowerUpItemData.effectOpportunity != EffectOpportunity.GameStart)
 			{
 				continue;
 			}

@@ -392,6 +392,8 @@ public class RewardItemModel : BaseItemModel
         this.canUseDetailCommand = other.canUseDetailCommand;
         this.count = other.count;
         this.frameName = other.frameName;
+        this.bagDesc = other.bagDesc;
+        this.canUseGlowBg = other.canUseGlowBg;
         this.ShowRewardDetailCommand = new RelayCommand(this.ClickIconAction);
     }
 

@@ -550,6 +550,9 @@ public class TimeGachaboxViewModel : BindableMonoBehaviour {
 
     void CloseTimeGachaboxMessageBox()
     {
-        client.ServerService.StartTimeGachaboxCountdown(freeGachabox.NestState.ItemID);
+        if (freeGachabox.NestState.State == GachaboxOpenState.Pending)
+        {
+            client.ServerService.StartTimeGachaboxCountdown(freeGachabox.NestState.ItemID);
+        }
     }
 }
