@@ -18,15 +18,16 @@ namespace IxvoVia.Tests
         [Fact]
         public void ALockedChapterOpensItsUnlockBoxAndDiamondsUnlockIt()
         {
-            // A save with chapter A's levels cleared at one star each: 3 stars, chapter B asks for 6.
+            // A save with chapter A's levels cleared, level 3 with a star missing: 8 stars, chapter B asks for all 9.
             Menu();
             var path = Path.Combine(saveFolder, DatabaseService.AccountFileName);
             var data = SaveHelper.Load<NewUserData>(path, EncryptionService.Instance);
             for (int level = 1; level <= 3; level++)
             {
-                data.state.LevelStates[level].BestStarLevel = data.state.LevelStates[level].LastStarLevel = LevelStarNumber.One;
+                data.state.LevelStates[level].BestStarLevel = data.state.LevelStates[level].LastStarLevel = level == 3 ? LevelStarNumber.Two : LevelStarNumber.Three;
             }
-            data.state.LevelChapterStates[1].LevelChapterStarNumber = data.state.LevelStarAmount = data.state.UnlockedLevels = 3;
+            data.state.LevelChapterStates[1].LevelChapterStarNumber = data.state.LevelStarAmount = 8;
+            data.state.UnlockedLevels = 3;
             SaveHelper.Save(path, data, EncryptionService.Instance);
 
             var output = Menu("MainMenuViewModel.StoryNodeCommand", "ChapterB.ClickLockedCommand", "MessageBoxManager.CurrentMessageBox",
@@ -228,7 +229,7 @@ namespace IxvoVia.Tests
         [Fact]
         public void EndlessModeUnlocksOnceItsStoryLevelsAreCleared()
         {
-            var lines = new List<string> { "NormalDSlot.ClaimCommnad", "screen", "ChapterA.SelectCommand" };
+            var lines = new List<string> { "NormalDSlot.ClaimCommnad", "ToastViewModel.GeneralText", "screen", "ChapterA.SelectCommand" };
             for (int level = 0; level < 3; level++)
             {
                 lines.AddRange(new[] { "MainMenuViewModel.StoryNodeCommand", "GameStateManager.LevelNodeList[" + level + "].ClickLevelNode",
@@ -237,6 +238,7 @@ namespace IxvoVia.Tests
             }
             lines.AddRange(new[] { "NormalDSlot.ClaimCommnad", "screen" });
             var output = Menu(lines.ToArray());
+            Assert.Contains("> ToastViewModel.GeneralText = Endless Treasure Locked", output);
             Assert.Equal(new[] { "> screen = MainMenuPanel", "> screen = EndlessPanel" }, System.Array.FindAll(output, l => l.StartsWith("> screen")));
             Assert.Contains(output, l => l.StartsWith("Save stage info UnlockEndlessMode"));
         }
