@@ -18,15 +18,16 @@ namespace IxvoVia.Tests
         [Fact]
         public void ALockedChapterOpensItsUnlockBoxAndDiamondsUnlockIt()
         {
-            // A save with chapter A's levels cleared at one star each: 3 stars, chapter B asks for 6.
+            // A save with chapter A's levels cleared, level 3 with a star missing: 8 stars, chapter B asks for all 9.
             Menu();
             var path = Path.Combine(saveFolder, DatabaseService.AccountFileName);
             var data = SaveHelper.Load<NewUserData>(path, EncryptionService.Instance);
             for (int level = 1; level <= 3; level++)
             {
-                data.state.LevelStates[level].BestStarLevel = data.state.LevelStates[level].LastStarLevel = LevelStarNumber.One;
+                data.state.LevelStates[level].BestStarLevel = data.state.LevelStates[level].LastStarLevel = level == 3 ? LevelStarNumber.Two : LevelStarNumber.Three;
             }
-            data.state.LevelChapterStates[1].LevelChapterStarNumber = data.state.LevelStarAmount = data.state.UnlockedLevels = 3;
+            data.state.LevelChapterStates[1].LevelChapterStarNumber = data.state.LevelStarAmount = 8;
+            data.state.UnlockedLevels = 3;
             SaveHelper.Save(path, data, EncryptionService.Instance);
 
             var output = Menu("MainMenuViewModel.StoryNodeCommand", "ChapterB.ClickLockedCommand", "MessageBoxManager.CurrentMessageBox",
@@ -80,9 +81,10 @@ namespace IxvoVia.Tests
         public void ARewardsDetailOpensItsInfoBoxAndCollectingClosesTheRewardBox()
         {
             var output = Menu("MainMenuViewModel.ShopCommand", "ShopViewModel.GoldPageCommand", "ShopViewModel.ShopCoinItemList[0].BuyCommand",
-                "CollectRewardViewModel.RewardItemList[0].ShowRewardDetailCommand", "MessageBoxManager.CurrentMessageBox", "ItemInfoViewModel.ExitCommand",
-                "CollectRewardViewModel.CollectCommand", "wait 2", "MessageBoxManager.CurrentMessageBox");
+                "CollectRewardViewModel.RewardItemList[0].ShowRewardDetailCommand", "MessageBoxManager.CurrentMessageBox", "ItemInfoViewModel.ItemDesc",
+                "ItemInfoViewModel.ExitCommand", "CollectRewardViewModel.CollectCommand", "wait 2", "MessageBoxManager.CurrentMessageBox");
             Assert.Contains("> MessageBoxManager.CurrentMessageBox = ItemInfoMessageBox", output);
+            Assert.Contains("> ItemInfoViewModel.ItemDesc = 1000 gold", output);
             Assert.Equal("> MessageBoxManager.CurrentMessageBox = ", System.Array.FindLast(output, l => l.StartsWith("> MessageBoxManager.CurrentMessageBox")));
         }
 
@@ -170,10 +172,19 @@ namespace IxvoVia.Tests
         }
 
         [Fact]
-        public void ATimedGachaboxStartsItsCountdown()
+        public void ATimedGachaboxStartsItsCountdownAndAPaidOneOpensWithNoErrorBox()
         {
-            var output = Menu("MainMenuViewModel.TimerDropsCommand", "FreeSlot.ClaimCommnad", "wait 3", "FreeSlot.IsCountdown");
+            // The free box counts down; box A (diamonds) is opened, its three rewards shown, and closed.
+            var lines = new List<string> { "MainMenuViewModel.TimerDropsCommand", "FreeSlot.ClaimCommnad", "wait 3", "FreeSlot.IsCountdown", "PurchaseASlot.ClaimCommnad" };
+            for (int click = 0; click < 4; click++)
+            {
+                lines.AddRange(new[] { "TimeGachaboxViewModel.ClickOpenCommand", "wait 2", "TimeGachaboxViewModel.ClickOpenCallbackCommand",
+                    "TimeGachaboxViewModel.ShowRewardEndCommand" });
+            }
+            lines.Add("MessageBoxManager.CurrentMessageBox");
+            var output = Menu(lines.ToArray());
             Assert.Contains("> FreeSlot.IsCountdown = True", output);
+            Assert.Contains("> MessageBoxManager.CurrentMessageBox = ", output);
         }
 
         [Fact]
@@ -218,7 +229,7 @@ namespace IxvoVia.Tests
         [Fact]
         public void EndlessModeUnlocksOnceItsStoryLevelsAreCleared()
         {
-            var lines = new List<string> { "NormalDSlot.ClaimCommnad", "screen", "ChapterA.SelectCommand" };
+            var lines = new List<string> { "NormalDSlot.ClaimCommnad", "ToastViewModel.GeneralText", "screen", "ChapterA.SelectCommand" };
             for (int level = 0; level < 3; level++)
             {
                 lines.AddRange(new[] { "MainMenuViewModel.StoryNodeCommand", "GameStateManager.LevelNodeList[" + level + "].ClickLevelNode",
@@ -227,6 +238,7 @@ namespace IxvoVia.Tests
             }
             lines.AddRange(new[] { "NormalDSlot.ClaimCommnad", "screen" });
             var output = Menu(lines.ToArray());
+            Assert.Contains("> ToastViewModel.GeneralText = Endless Treasure Locked", output);
             Assert.Equal(new[] { "> screen = MainMenuPanel", "> screen = EndlessPanel" }, System.Array.FindAll(output, l => l.StartsWith("> screen")));
             Assert.Contains(output, l => l.StartsWith("Save stage info UnlockEndlessMode"));
         }
@@ -298,14 +310,19 @@ namespace IxvoVia.Tests
         [Fact]
         public void AnEndlessRunNeedsItsHeartsAndStartsOnceTheyAreBought()
         {
-            var lines = new List<string> { "MainMenuViewModel.EndlessCommand", "wait 2", "EndlessModelViewModel.StartEndlessCommand", "wait 1",
-                "EndlessModelViewModel.CanStartEndless", "MainMenuViewModel.ShopCommand", "ShopViewModel.HeartPageCommand" };
+            var lines = new List<string> { "GameBagManager.PowerUpItemList[0].BuyCommand", "MainMenuViewModel.EndlessCommand", "wait 2",
+                "EndlessModelViewModel.StartEndlessCommand", "wait 1", "EndlessModelViewModel.CanStartEndless", "MainMenuViewModel.ShopCommand",
+                "ShopViewModel.HeartPageCommand" };
             lines.AddRange(System.Linq.Enumerable.Repeat("ShopViewModel.ShopHeartItemList[0].BuyCommand", 5));
-            lines.AddRange(new[] { "ShopViewModel.BackCommand", "MainMenuViewModel.EndlessCommand", "wait 2", "EndlessModelViewModel.StartEndlessCommand",
-                "wait 1", "EndlessModelViewModel.FlyCommand", "wait 3" });
+            lines.AddRange(new[] { "ShopViewModel.BackCommand", "MainMenuViewModel.EndlessCommand", "wait 2", "EndlessModelViewModel.ConsumePropList[0].SelectedCommand",
+                "EndlessModelViewModel.StartEndlessCommand", "wait 1", "EndlessModelViewModel.FlyCommand", "wait 3", "ItemEffectManager.CurrentDisplayEffectList[0]",
+                "InGamePowerUpShop.ItemList[0].OwnCount" });
             var output = Menu(lines.ToArray());
             Assert.Contains("> EndlessModelViewModel.CanStartEndless = True", output);
             Assert.Contains(output, l => l.Contains("level begin") && l.Contains("EndlessLevel"));
+            // The Boost bought before is offered, used as the run starts and spent.
+            Assert.Contains("> ItemEffectManager.CurrentDisplayEffectList[0] = BoostPlayerStateEffect(Clone) (PlayerStateEffect)", output);
+            Assert.Contains("> InGamePowerUpShop.ItemList[0].OwnCount = 0", output);
         }
 
         [Fact]
