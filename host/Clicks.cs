@@ -94,15 +94,17 @@ namespace IxvoVia.Host
             return false;
         }
 
-        // `click PATH`: a tap on the active UI Button whose path in the scene ends with PATH (its onClick, as the
-        // inspector wired it), e.g. `click TutorialItemHint/CloseButton`.
+        // `click PATH`: a tap, as the event system hands it on, on the active object whose path in the scene ends with
+        // PATH and that handles pointer clicks: a UI Button (its onClick, as the inspector wired it) or the game's own
+        // click listener (UIEventListenerForUGUI), e.g. `click TutorialItemHint/CloseButton`.
         void Press(string path)
         {
-            foreach (var button in UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Button>())
+            foreach (var behaviour in UnityEngine.Object.FindObjectsOfType<UnityEngine.MonoBehaviour>())
             {
-                if (button.IsActive() && ("/" + PathOf(button.transform)).EndsWith("/" + path))
+                var handler = behaviour as UnityEngine.EventSystems.IPointerClickHandler;
+                if (handler != null && behaviour.isActiveAndEnabled && ("/" + PathOf(behaviour.transform)).EndsWith("/" + path))
                 {
-                    button.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null));
+                    handler.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null));
                     output.WriteLine("> click {0} done", path);
                     return;
                 }

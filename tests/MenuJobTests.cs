@@ -98,7 +98,10 @@ namespace IxvoVia.Tests
         [Fact]
         public void CharacterLevelUpgradeCostsGold()
         {
-            var output = Menu("MainMenuViewModel.RoleCommand", "RoleViewModel.UpgradeCommand", "RoleViewModel.CharacterItemList[0].Level", "PlayerInfo.Gold");
+            // The level-max offer is paid with money: its tap waits for the billing, which stays unpaid.
+            var output = Menu("MainMenuViewModel.RoleCommand", "RoleViewModel.UpgradeCommand", "click Body/Btn_UpgradeMax",
+                "RoleViewModel.CharacterItemList[0].Level", "PlayerInfo.Gold");
+            Assert.Contains("> click Body/Btn_UpgradeMax done", output);
             Assert.Contains("> RoleViewModel.CharacterItemList[0].Level = 2", output);
             Assert.Contains("> PlayerInfo.Gold = 1900", output);
         }
