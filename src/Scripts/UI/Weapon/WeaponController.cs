@@ -16,6 +16,16 @@ public class WeaponController : BaseSingleton<WeaponController>
     /// <summary>Shows the selected weapon's model.</summary>
     public WeaponBinder bingder;
 
+    /// <summary>Shows each item of the list with its weapon (the item's def).</summary>
+    void Start()
+    {
+        foreach (Transform t in grid)
+        {
+            WeaponItem item = t.GetComponent<WeaponItem>();
+            item.Show(item.def);
+        }
+    }
+
     public Sprite GetSprite(string spriteName)
     {
         return BaseSingleton<SpriteManager>.Instance.GetSprite(spriteName);
