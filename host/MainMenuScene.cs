@@ -591,8 +591,8 @@ namespace IxvoVia.Host
             var screens = Scenes.Screens(canvas, PanelStates);
             BuildMainMenuController(canvas.transform.Find(StartState).gameObject);
             BuildActorController(canvas.transform.Find("RolePanel").gameObject);
-            BuildWeaponPanel(canvas.transform.Find("WeaponPanel").gameObject);
             screens.weaponPanel = canvas.transform.Find("WeaponPanel").gameObject;
+            BuildWeaponPanel(screens);
             // Reopens the menus recorded by the scene that sent the player back (GameDataManager.OpenMenuRecord).
             canvas.AddComponent<ScreenManagerInitState>();
         }
@@ -699,9 +699,11 @@ namespace IxvoVia.Host
         // The mecha panel's weapon list (WeaponController, on the panel that ScreenManager.weaponPanel names): under "Grid"
         // a WeaponItem per weapon kind at its lowest level (its "Select", "Equip", "Text" and "Icon"), the first one
         // selected; the binder with a blank model per kind; the details, whose widgets WeaponDetails finds by name (the
-        // next level's attack on its own row, which hides at the maximum; the level-up button first in "ButtonGrid").
-        static void BuildWeaponPanel(GameObject weaponPanel)
+        // next level's attack on its own row, which hides at the maximum; the level-up button first in "ButtonGrid", its
+        // click wired to UpGradeWeaponLevel); the enchanting panel (ScreenManager.enchantingControl), hidden until opened.
+        static void BuildWeaponPanel(ScreenManager screens)
         {
+            var weaponPanel = screens.weaponPanel;
             var t = weaponPanel.transform;
             var controller = weaponPanel.AddComponent<WeaponController>();
             controller.grid = Make("Grid", t).transform;
@@ -744,6 +746,10 @@ namespace IxvoVia.Host
             }
             controller.weaponDetails = details.AddComponent<WeaponDetails>();
             controller.weaponDetails.icons = new Sprite[0];
+            buttons.transform.Find("LevelUp").gameObject.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(controller.weaponDetails.UpGradeWeaponLevel);
+            var enchanting = Make("EnchantingPanel", t);
+            enchanting.SetActive(false);
+            screens.enchantingControl = enchanting.AddComponent<EnchantingController>();
         }
     }
 }

@@ -154,13 +154,20 @@ namespace IxvoVia.Tests
             Assert.Contains("SoundSwitch\t0", File.ReadAllText(Path.Combine(saveFolder, "playerprefs.txt")));
         }
             [Fact]
-        public void ABoughtCharacterIsUnlockedAndSelected()
+        public void ABoughtCharacterIsUnlockedAndSelectedAndItsWeaponLevelsUp()
         {
+            // The character brings its default weapon, equipped; on the mecha panel it levels up (the level-up button is
+            // named after the next level) to its maximum, where the level-up and one-key max offers end.
             var output = Menu("MainMenuViewModel.RoleCommand", "RoleViewModel.CharacterItemList[1].SelectCommand", "RoleViewModel.BuyCommand",
-                "PlayerInfo.PlayerMsg.SelectedCharacter", "RoleViewModel.CharacterItemList[1].IsLock", "PlayerInfo.Gold");
+                "PlayerInfo.PlayerMsg.SelectedCharacter", "RoleViewModel.CharacterItemList[1].IsLock", "PlayerInfo.Gold", "RoleViewModel.BackCommand",
+                "MainMenuViewModel.ArmorCommand", "click Grid/Weapon1", "click ButtonGrid/Equip", "click ButtonGrid/2", "click ButtonGrid/OneKeyMax",
+                "click ButtonGrid/3", "click ButtonGrid/OneKeyMax", "click WeaponDetails/EnchantingBtn");
             Assert.Contains("> PlayerInfo.PlayerMsg.SelectedCharacter = GoldDragon", output);
             Assert.Contains("> RoleViewModel.CharacterItemList[1].IsLock = False", output);
             Assert.Contains("> PlayerInfo.Gold = 1000", output);
+            Assert.Equal(new[] { "> not found: ButtonGrid/OneKeyMax" }, System.Array.FindAll(output, l => l.StartsWith("> not found")));
+            Assert.Contains("> click WeaponDetails/EnchantingBtn done", output);
+            Assert.Contains("WeaponData\t3|True", File.ReadAllText(Path.Combine(saveFolder, "playerprefs.txt")));
         }
 
         [Fact]
