@@ -645,9 +645,20 @@ namespace IxvoVia.Host
             unlocker.Condition = system;
             unlocker.RelateSystem = system;
             unlocker.canvasCamera = uiCamera;
-            unlocker.trueTargets = new[] { Make(name + "Button", go.transform) };
-            unlocker.falseTargets = new[] { Make(name + "LockButton", go.transform) };
+            unlocker.trueTargets = new[] { CommandButton(name + "Button", go.transform) };
+            unlocker.falseTargets = new[] { CommandButton(name + "LockButton", go.transform) };
             unlocker.actionList = new List<SystemUnlocker.ActionItem> { new SystemUnlocker.ActionItem { triggerPoint = 1f, enableTarget = true } };
+        }
+
+        // A main-menu button whose click runs the MainMenuViewModel command of its name (EndlessButton: EndlessCommand), as
+        // the scene bound it.
+        static GameObject CommandButton(string name, Transform parent)
+        {
+            var go = Make(name, parent);
+            var path = "MainMenuViewModel." + name.Replace("Button", "Command");
+            go.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(
+                () => ((Gravity.DataBinding.ICommand)Gravity.DataBinding.PropertyPath.Resolve(Gravity.DataBinding.BindingManager.Instance, path)).Execute());
+            return go;
         }
 
         internal static TutorialItemBinder Binder(GameObject parent, string name, Camera uiCamera, GuideStageType stage, GuideStepType step,

@@ -228,15 +228,18 @@ namespace IxvoVia.Tests
         [Fact]
         public void EndlessModeUnlocksOnceItsStoryLevelsAreCleared()
         {
-            var lines = new List<string> { "NormalDSlot.ClaimCommnad", "screen", "ChapterA.SelectCommand" };
+            var lines = new List<string> { "click EndlessButton", "click EndlessLockButton", "ToastViewModel.GeneralText", "NormalDSlot.ClaimCommnad", "screen",
+                "ChapterA.SelectCommand" };
             for (int level = 0; level < 3; level++)
             {
                 lines.AddRange(new[] { "MainMenuViewModel.StoryNodeCommand", "GameStateManager.LevelNodeList[" + level + "].ClickLevelNode",
                     "LevelBeginViewModel.StartStoryLevelCommand", "LevelBeginViewModel.FlyCommand", "wait 75", "ClearLevelViewModel.ExitCommand",
                     "StatisticViewModel.ContinueCommand", "wait 5" });
             }
-            lines.AddRange(new[] { "NormalDSlot.ClaimCommnad", "screen" });
+            lines.AddRange(new[] { "click EndlessLockButton", "click EndlessButton", "screen" });
             var output = Menu(lines.ToArray());
+            Assert.Equal(new[] { "> not found: EndlessButton", "> not found: EndlessLockButton" }, System.Array.FindAll(output, l => l.StartsWith("> not found")));
+            Assert.Contains("> ToastViewModel.GeneralText = Endless Model Lock", output);
             Assert.Equal(new[] { "> screen = MainMenuPanel", "> screen = EndlessPanel" }, System.Array.FindAll(output, l => l.StartsWith("> screen")));
             Assert.Contains(output, l => l.StartsWith("Save stage info UnlockEndlessMode"));
         }
