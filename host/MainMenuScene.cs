@@ -297,7 +297,8 @@ namespace IxvoVia.Host
             // The skill preview stage (SkillPreviewController): the previewed model's and skill's points, three preview
             // enemies ahead, its camera (off until a preview), two shoot points, a bullet, a preview per character and
             // mecha asset and per active skill; the fx pool that it creates hit and death fx from; the preview models
-            // and skill templates (Resources/SkillPreview/...) carry their Animator.
+            // and skill templates (Resources/SkillPreview/...) carry their Animator. An enemy is what the bullet hits
+            // (tagged Enemy, its box on a kinematic body, met by the physics engine's trigger pass) and shows its HP on its bar.
             var preview = Make("SkillPreviewController");
             var previewer = preview.AddComponent<SkillPreviewController>();
             previewer.modelPoint = Make("ModelPoint", preview.transform).transform;
@@ -315,8 +316,14 @@ namespace IxvoVia.Host
                 var enemy = Make("PreviewEnemy" + i, preview.transform);
                 enemy.transform.localPosition = new Vector3((i - 1) * 2.5f, 0f, 10f);
                 enemy.AddComponent<Animator>();
+                enemy.tag = "Enemy";
+                enemy.AddComponent<Rigidbody>().isKinematic = true;
+                var box = enemy.AddComponent<BoxCollider>();
+                box.center = new Vector3(0f, 1f, 0f);
+                box.size = new Vector3(1f, 2f, 1f);
                 var enemyInfo = enemy.AddComponent<PreviewEnemy>();
                 enemyInfo.enemyInfo = Make("EnemyInfo", enemy.transform).AddComponent<EnemyInfoItem>();
+                enemyInfo.enemyInfo.fillImage = Make("Fill", enemyInfo.enemyInfo.transform).AddComponent<SlicedMesh>();
                 enemyPoints.Add(enemy.transform);
                 previewEnemies.Add(enemyInfo);
             }
@@ -350,12 +357,20 @@ namespace IxvoVia.Host
             }
             previewer.previewConfigs = configs.ToArray();
             var fxPool = Make("ParticlePool");
-            fxPool.AddComponent<ParticlePool>().fxPool = fxPool.AddComponent<ObjectPool>();
-            // The fx where a preview enemy dies (a blank particle system), listed in the fx pool.
+            var particlePool = fxPool.AddComponent<ParticlePool>();
+            particlePool.fxPool = fxPool.AddComponent<ObjectPool>();
+            // It logs each fx it creates: the preview's hits and deaths show in the console.
+            particlePool.enableDebug = true;
+            // The fx where a preview enemy is hit and where it dies (blank particle systems), listed in the fx pool.
+            previewer.hurtFx = Make("HurtFx", preview.transform);
             previewer.enemyDeadFx = Make("EnemyDeadFx", preview.transform);
-            previewer.enemyDeadFx.AddComponent<ParticleSystem>();
-            previewer.enemyDeadFx.SetActive(false);
-            fxPool.GetComponent<ObjectPool>().RegisterPrefab(previewer.enemyDeadFx, 3, true);
+            foreach (var fx in new[] { previewer.hurtFx, previewer.enemyDeadFx })
+            {
+                fx.AddComponent<ParticleSystem>();
+                fx.SetActive(false);
+                particlePool.fxPool.RegisterPrefab(fx, 3, true);
+            }
+            Make("TriggerContacts").AddComponent<TriggerContacts>();
         }
 
         // The menu's character and pet model prefabs (Resources/MainMenuPrefabs/...): each carries its Animator and the

@@ -40,8 +40,13 @@ namespace IxvoVia.Tests
         [Fact]
         public void TheSkillPreviewCreatesItsEnemiesDeathFx()
         {
-            var output = Play("SplashSceneController.ContinueCommand", "wait 30", "MainMenuViewModel.RoleCommand", "RoleViewModel.SkillPreviewCommand", "wait 2");
-            Assert.Contains("> RoleViewModel.SkillPreviewCommand done", output);
+            // The attack preview's shots hit the middle enemy, whose 10 HP go down one a hit, and it dies.
+            var output = Play("SplashSceneController.ContinueCommand", "wait 30", "MainMenuViewModel.RoleCommand", "RoleViewModel.SkillPreviewCommand", "wait 2",
+                "MessageBoxManager.NoCommand", "RoleViewModel.AttackPreviewCommand", "wait 4");
+            int attack = System.Array.IndexOf(output, "> RoleViewModel.AttackPreviewCommand done");
+            Assert.Equal(3, output.Take(attack).Count(l => l == "CreateFx EnemyDeadFx"));
+            Assert.Equal(10, output.Skip(attack).Count(l => l == "CreateFx HurtFx"));
+            Assert.Equal(1, output.Skip(attack).Count(l => l == "CreateFx EnemyDeadFx"));
             Assert.DoesNotContain(output, l => l.Contains("not registered"));
         }
 
