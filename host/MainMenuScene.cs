@@ -297,7 +297,8 @@ namespace IxvoVia.Host
             // The skill preview stage (SkillPreviewController): the previewed model's and skill's points, three preview
             // enemies ahead, its camera (off until a preview), two shoot points, a bullet, a preview per character and
             // mecha asset and per active skill; the fx pool that it creates hit and death fx from; the preview models
-            // and skill templates (Resources/SkillPreview/...) carry their Animator.
+            // and skill templates (Resources/SkillPreview/...) carry their Animator. An enemy is what the bullet hits
+            // (tagged Enemy, its box on a kinematic body, met by the physics engine's trigger pass) and shows its HP on its bar.
             var preview = Make("SkillPreviewController");
             var previewer = preview.AddComponent<SkillPreviewController>();
             previewer.modelPoint = Make("ModelPoint", preview.transform).transform;
@@ -315,8 +316,14 @@ namespace IxvoVia.Host
                 var enemy = Make("PreviewEnemy" + i, preview.transform);
                 enemy.transform.localPosition = new Vector3((i - 1) * 2.5f, 0f, 10f);
                 enemy.AddComponent<Animator>();
+                enemy.tag = "Enemy";
+                enemy.AddComponent<Rigidbody>().isKinematic = true;
+                var box = enemy.AddComponent<BoxCollider>();
+                box.center = new Vector3(0f, 1f, 0f);
+                box.size = new Vector3(1f, 2f, 1f);
                 var enemyInfo = enemy.AddComponent<PreviewEnemy>();
                 enemyInfo.enemyInfo = Make("EnemyInfo", enemy.transform).AddComponent<EnemyInfoItem>();
+                enemyInfo.enemyInfo.fillImage = Make("Fill", enemyInfo.enemyInfo.transform).AddComponent<SlicedMesh>();
                 enemyPoints.Add(enemy.transform);
                 previewEnemies.Add(enemyInfo);
             }
@@ -350,12 +357,20 @@ namespace IxvoVia.Host
             }
             previewer.previewConfigs = configs.ToArray();
             var fxPool = Make("ParticlePool");
-            fxPool.AddComponent<ParticlePool>().fxPool = fxPool.AddComponent<ObjectPool>();
-            // The fx where a preview enemy dies (a blank particle system), listed in the fx pool.
+            var particlePool = fxPool.AddComponent<ParticlePool>();
+            particlePool.fxPool = fxPool.AddComponent<ObjectPool>();
+            // It logs each fx it creates: the preview's hits and deaths show in the console.
+            particlePool.enableDebug = true;
+            // The fx where a preview enemy is hit and where it dies (blank particle systems), listed in the fx pool.
+            previewer.hurtFx = Make("HurtFx", preview.transform);
             previewer.enemyDeadFx = Make("EnemyDeadFx", preview.transform);
-            previewer.enemyDeadFx.AddComponent<ParticleSystem>();
-            previewer.enemyDeadFx.SetActive(false);
-            fxPool.GetComponent<ObjectPool>().RegisterPrefab(previewer.enemyDeadFx, 3, true);
+            foreach (var fx in new[] { previewer.hurtFx, previewer.enemyDeadFx })
+            {
+                fx.AddComponent<ParticleSystem>();
+                fx.SetActive(false);
+                particlePool.fxPool.RegisterPrefab(fx, 3, true);
+            }
+            Make("TriggerContacts").AddComponent<TriggerContacts>();
         }
 
         // The menu's character and pet model prefabs (Resources/MainMenuPrefabs/...): each carries its Animator and the
@@ -591,8 +606,8 @@ namespace IxvoVia.Host
             var screens = Scenes.Screens(canvas, PanelStates);
             BuildMainMenuController(canvas.transform.Find(StartState).gameObject);
             BuildActorController(canvas.transform.Find("RolePanel").gameObject);
-            BuildWeaponPanel(canvas.transform.Find("WeaponPanel").gameObject);
             screens.weaponPanel = canvas.transform.Find("WeaponPanel").gameObject;
+            BuildWeaponPanel(screens);
             // Reopens the menus recorded by the scene that sent the player back (GameDataManager.OpenMenuRecord).
             canvas.AddComponent<ScreenManagerInitState>();
         }
@@ -645,9 +660,20 @@ namespace IxvoVia.Host
             unlocker.Condition = system;
             unlocker.RelateSystem = system;
             unlocker.canvasCamera = uiCamera;
-            unlocker.trueTargets = new[] { Make(name + "Button", go.transform) };
-            unlocker.falseTargets = new[] { Make(name + "LockButton", go.transform) };
+            unlocker.trueTargets = new[] { CommandButton(name + "Button", go.transform) };
+            unlocker.falseTargets = new[] { CommandButton(name + "LockButton", go.transform) };
             unlocker.actionList = new List<SystemUnlocker.ActionItem> { new SystemUnlocker.ActionItem { triggerPoint = 1f, enableTarget = true } };
+        }
+
+        // A main-menu button whose click runs the MainMenuViewModel command of its name (EndlessButton: EndlessCommand), as
+        // the scene bound it.
+        static GameObject CommandButton(string name, Transform parent)
+        {
+            var go = Make(name, parent);
+            var path = "MainMenuViewModel." + name.Replace("Button", "Command");
+            go.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(
+                () => ((Gravity.DataBinding.ICommand)Gravity.DataBinding.PropertyPath.Resolve(Gravity.DataBinding.BindingManager.Instance, path)).Execute());
+            return go;
         }
 
         internal static TutorialItemBinder Binder(GameObject parent, string name, Camera uiCamera, GuideStageType stage, GuideStepType step,
@@ -699,9 +725,11 @@ namespace IxvoVia.Host
         // The mecha panel's weapon list (WeaponController, on the panel that ScreenManager.weaponPanel names): under "Grid"
         // a WeaponItem per weapon kind at its lowest level (its "Select", "Equip", "Text" and "Icon"), the first one
         // selected; the binder with a blank model per kind; the details, whose widgets WeaponDetails finds by name (the
-        // next level's attack on its own row, which hides at the maximum; the level-up button first in "ButtonGrid").
-        static void BuildWeaponPanel(GameObject weaponPanel)
+        // next level's attack on its own row, which hides at the maximum; the level-up button first in "ButtonGrid", its
+        // click wired to UpGradeWeaponLevel); the enchanting panel (ScreenManager.enchantingControl), hidden until opened.
+        static void BuildWeaponPanel(ScreenManager screens)
         {
+            var weaponPanel = screens.weaponPanel;
             var t = weaponPanel.transform;
             var controller = weaponPanel.AddComponent<WeaponController>();
             controller.grid = Make("Grid", t).transform;
@@ -744,6 +772,10 @@ namespace IxvoVia.Host
             }
             controller.weaponDetails = details.AddComponent<WeaponDetails>();
             controller.weaponDetails.icons = new Sprite[0];
+            buttons.transform.Find("LevelUp").gameObject.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(controller.weaponDetails.UpGradeWeaponLevel);
+            var enchanting = Make("EnchantingPanel", t);
+            enchanting.SetActive(false);
+            screens.enchantingControl = enchanting.AddComponent<EnchantingController>();
         }
     }
 }

@@ -100,7 +100,10 @@ namespace IxvoVia.Tests
         [Fact]
         public void CharacterLevelUpgradeCostsGold()
         {
-            var output = Menu("MainMenuViewModel.RoleCommand", "RoleViewModel.UpgradeCommand", "RoleViewModel.CharacterItemList[0].Level", "PlayerInfo.Gold");
+            // The level-max offer is paid with money: its tap waits for the billing, which stays unpaid.
+            var output = Menu("MainMenuViewModel.RoleCommand", "RoleViewModel.UpgradeCommand", "click Body/Btn_UpgradeMax",
+                "RoleViewModel.CharacterItemList[0].Level", "PlayerInfo.Gold");
+            Assert.Contains("> click Body/Btn_UpgradeMax done", output);
             Assert.Contains("> RoleViewModel.CharacterItemList[0].Level = 2", output);
             Assert.Contains("> PlayerInfo.Gold = 1900", output);
         }
@@ -153,13 +156,20 @@ namespace IxvoVia.Tests
             Assert.Contains("SoundSwitch\t0", File.ReadAllText(Path.Combine(saveFolder, "playerprefs.txt")));
         }
             [Fact]
-        public void ABoughtCharacterIsUnlockedAndSelected()
+        public void ABoughtCharacterIsUnlockedAndSelectedAndItsWeaponLevelsUp()
         {
+            // The character brings its default weapon, equipped; on the mecha panel it levels up (the level-up button is
+            // named after the next level) to its maximum, where the level-up and one-key max offers end.
             var output = Menu("MainMenuViewModel.RoleCommand", "RoleViewModel.CharacterItemList[1].SelectCommand", "RoleViewModel.BuyCommand",
-                "PlayerInfo.PlayerMsg.SelectedCharacter", "RoleViewModel.CharacterItemList[1].IsLock", "PlayerInfo.Gold");
+                "PlayerInfo.PlayerMsg.SelectedCharacter", "RoleViewModel.CharacterItemList[1].IsLock", "PlayerInfo.Gold", "RoleViewModel.BackCommand",
+                "MainMenuViewModel.ArmorCommand", "click Grid/Weapon1", "click ButtonGrid/Equip", "click ButtonGrid/2", "click ButtonGrid/OneKeyMax",
+                "click ButtonGrid/3", "click ButtonGrid/OneKeyMax", "click WeaponDetails/EnchantingBtn");
             Assert.Contains("> PlayerInfo.PlayerMsg.SelectedCharacter = GoldDragon", output);
             Assert.Contains("> RoleViewModel.CharacterItemList[1].IsLock = False", output);
             Assert.Contains("> PlayerInfo.Gold = 1000", output);
+            Assert.Equal(new[] { "> not found: ButtonGrid/OneKeyMax" }, System.Array.FindAll(output, l => l.StartsWith("> not found")));
+            Assert.Contains("> click WeaponDetails/EnchantingBtn done", output);
+            Assert.Contains("WeaponData\t3|True", File.ReadAllText(Path.Combine(saveFolder, "playerprefs.txt")));
         }
 
         [Fact]
@@ -229,15 +239,18 @@ namespace IxvoVia.Tests
         [Fact]
         public void EndlessModeUnlocksOnceItsStoryLevelsAreCleared()
         {
-            var lines = new List<string> { "NormalDSlot.ClaimCommnad", "ToastViewModel.GeneralText", "screen", "ChapterA.SelectCommand" };
+            var lines = new List<string> { "click EndlessButton", "click EndlessLockButton", "ToastViewModel.GeneralText", "NormalDSlot.ClaimCommnad",
+                "ToastViewModel.GeneralText", "screen", "ChapterA.SelectCommand" };
             for (int level = 0; level < 3; level++)
             {
                 lines.AddRange(new[] { "MainMenuViewModel.StoryNodeCommand", "GameStateManager.LevelNodeList[" + level + "].ClickLevelNode",
                     "LevelBeginViewModel.StartStoryLevelCommand", "LevelBeginViewModel.FlyCommand", "wait 75", "ClearLevelViewModel.ExitCommand",
                     "StatisticViewModel.ContinueCommand", "wait 5" });
             }
-            lines.AddRange(new[] { "NormalDSlot.ClaimCommnad", "screen" });
+            lines.AddRange(new[] { "click EndlessLockButton", "click EndlessButton", "screen" });
             var output = Menu(lines.ToArray());
+            Assert.Equal(new[] { "> not found: EndlessButton", "> not found: EndlessLockButton" }, System.Array.FindAll(output, l => l.StartsWith("> not found")));
+            Assert.Contains("> ToastViewModel.GeneralText = Endless Model Lock", output);
             Assert.Contains("> ToastViewModel.GeneralText = Endless Treasure Locked", output);
             Assert.Equal(new[] { "> screen = MainMenuPanel", "> screen = EndlessPanel" }, System.Array.FindAll(output, l => l.StartsWith("> screen")));
             Assert.Contains(output, l => l.StartsWith("Save stage info UnlockEndlessMode"));
