@@ -251,6 +251,10 @@ namespace IxvoVia.Host
             Add<InputGuiderHint>(Make("InputGuiderHint", models));
             Add<FeverTimeViewModel>(Make("FeverTimeViewModel", models));
             Add<InGamePowerUpShop>(Make("InGamePowerUpShop", models));
+            // The package that the run drops and the shop's dialog pop the clear-level bundles (PopManager), in their boxes.
+            var boxes = Make("MessageBoxManager", root.transform);
+            boxes.AddComponent<MessageBoxManager>();
+            Scenes.PopManager(Make("PopManager", root.transform), boxes.transform, true, "ClearLevelViewModel", "ClearLevelBundleViewModel");
             itemEffectManager = Add<ItemEffectManager>(Make("ItemEffectManager", models));
             ItemEffects(itemEffectManager);
             Add<PowerUpItemCreator>(Make("PowerUpItemCreator", models));

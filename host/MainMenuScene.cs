@@ -101,7 +101,7 @@ namespace IxvoVia.Host
             BuildModelPrefabs();
             var viewModels = BuildViewModels();
             BuildInstanceManager(viewModels);
-            BuildPopManager();
+            Scenes.PopManager(Make("PopManager"), boxes.transform, false);
             BuildPackageController();
             BuildSettingBox(boxes);
             BuildCollectRewardBox(boxes);
@@ -129,10 +129,6 @@ namespace IxvoVia.Host
             foreach (var name in MessageBoxes)
             {
                 Make(name, boxes.transform);
-            }
-            for (int i = 0; i < Bundles.GetLength(0); i++)
-            {
-                Make(Bundles[i, 1], boxes.transform);
             }
             return boxes;
         }
@@ -490,55 +486,6 @@ namespace IxvoVia.Host
             context.AddComponent<UnityEngine.UI.Text>();
             Make("Desc", context.transform).AddComponent<UnityEngine.UI.Text>();
             go.AddComponent<Assets.Scripts.UI.PackageController>();
-        }
-
-        static void BuildPopManager()
-        {
-            var go = Make("PopManager");
-            var pop = go.AddComponent<PopManager>();
-            var items = Make("PopItems", go.transform);
-            pop.popItemObject = items;
-            pop.clearLevel = Bundle<ClearLevelViewModel>(items, "ClearLevelViewModel");
-            Bundle<ActorBundleViewModel>(items, "ActorBundleViewModel");
-            Bundle<AllCharacterBundleViewModel>(items, "AllCharacterBundleViewModel");
-            Bundle<BenefitsBundleViewModel>(items, "BenefitsBundleViewModel");
-            Bundle<BigDiamondBundleViewModel>(items, "BigDiamondBundleViewModel");
-            Bundle<CabenetMechaViewModel>(items, "CabenetMechaViewModel");
-            Bundle<ClearLevelBundleViewModel>(items, "ClearLevelBundleViewModel");
-            Bundle<ClearLevelRewardBundleViewModel>(items, "ClearLevelRewardBundleViewModel");
-            Bundle<CoinBundleViewModel>(items, "CoinBundleViewModel");
-            Bundle<GiardaMechaViewModel>(items, "GiardaMechaViewModel");
-            Bundle<HHClearLevelBundleViewModel>(items, "HHClearLevelBundleViewModel");
-            Bundle<HugeDiamondBundleViewModel>(items, "HugeDiamondBundleViewModel");
-            Bundle<ImprintBundleViewModel>(items, "ImprintBundleViewModel");
-            Bundle<KaweiliMechaViewModel>(items, "KaweiliMechaViewModel");
-            Bundle<MaxClearLevelBundleViewModel>(items, "MaxClearLevelBundleViewModel");
-            Bundle<NewPlayerBundleViewModel>(items, "NewPlayerBundleViewModel");
-            Bundle<PetBundleViewModel>(items, "PetBundleViewModel");
-            Bundle<PetsBundleViewModel>(items, "PetsBundleViewModel");
-            Bundle<RayGuManMechaViewModel>(items, "RayGuManMechaViewModel");
-            Bundle<SammyMechaViewModel>(items, "SammyMechaViewModel");
-            Bundle<SmallDiamondBundleViewModel>(items, "SmallDiamondBundleViewModel");
-            Bundle<SorieMechaViewModel>(items, "SorieMechaViewModel");
-            Bundle<VIPBundleViewModel>(items, "VIPBundleViewModel");
-            Bundle<WeaponBundleViewModel>(items, "WeaponBundleViewModel");
-        }
-
-        // A bundle view model on popItemObject, with its box and category from the Bundles table.
-        static T Bundle<T>(GameObject items, string className) where T : BaseBundleViewModel
-        {
-            for (int i = 0; i < Bundles.GetLength(0); i++)
-            {
-                if (Bundles[i, 0] == className)
-                {
-                    var bundle = items.AddComponent<T>();
-                    bundle.messageboxName = Bundles[i, 1];
-                    bundle.packageCategory = (Gravity.IxvoVia.PackageCategoryFlag)Enum.Parse(
-                        typeof(Gravity.IxvoVia.PackageCategoryFlag), Bundles[i, 2]);
-                    return bundle;
-                }
-            }
-            throw new ArgumentException("No bundle row for " + className);
         }
 
         // It sits on the settings box and finds its "OutGame" and "ExchangeCode" buttons in Awake.

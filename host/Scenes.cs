@@ -236,6 +236,29 @@ namespace IxvoVia.Host
             return screens;
         }
 
+        // PopManager on go, as the scenes held it: its popItemObject carries the bundle view model of each row of
+        // MainMenuScene.Bundles (of the named classes only, when some are named), its box under MessageBoxManager (boxes);
+        // ClearLevelViewModel is its clearLevel. A level's bundles are inGame (a bought one hands back to the run).
+        internal static void PopManager(GameObject go, Transform boxes, bool inGame, params string[] classNames)
+        {
+            var pop = go.AddComponent<PopManager>();
+            pop.popItemObject = Make("PopItems", go.transform);
+            var bundles = MainMenuScene.Bundles;
+            for (int i = 0; i < bundles.GetLength(0); i++)
+            {
+                if (classNames.Length > 0 && Array.IndexOf(classNames, bundles[i, 0]) < 0)
+                {
+                    continue;
+                }
+                var bundle = (BaseBundleViewModel)pop.popItemObject.AddComponent(typeof(PopManager).Assembly.GetType(bundles[i, 0]));
+                bundle.messageboxName = bundles[i, 1];
+                bundle.packageCategory = (Gravity.IxvoVia.PackageCategoryFlag)Enum.Parse(typeof(Gravity.IxvoVia.PackageCategoryFlag), bundles[i, 2]);
+                bundle.inGame = inGame;
+                Make(bundle.messageboxName, boxes);
+                pop.clearLevel = bundle as ClearLevelViewModel ?? pop.clearLevel;
+            }
+        }
+
         static ScreenManager.ScreenState Screen(string name, GameObject panel)
         {
             return new ScreenManager.ScreenState { name = name, panels = new List<GameObject> { panel } };

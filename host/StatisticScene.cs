@@ -23,13 +23,11 @@ namespace IxvoVia.Host
         static readonly string[] StoryPanels = { "StatisticPanel", "RankPanel" };
         static readonly string[] EndlessPanels = { "TreasureBoxPanel", "EndlessStatisticPanel", "RankPanel" };
 
-        // Message boxes opened by name on the result's path (the view models, PopManager's bundles, the reward popup).
+        // Message boxes opened by name on the result's path (the view models, the reward popup); Scenes.PopManager adds its bundles'.
         static readonly string[] MessageBoxes =
         {
             "NetworkMessageBox", "GameExitMessagebox", "RankMessageBox", "CollectRewardMessagebox",
             "ItemInfoMessageBox", "GeneralTextMessagebox", "MaskMessageBox", "CurrencyMessagebox",
-            "ClearLevelMessagebox", "ClearLevelBundleMessagebox", "ClearLevelRewardBundleMessagebox",
-            "HHClearLevelBundleMessagebox", "MaxClearLevelBundleMessagebox",
         };
 
         // The star and target effects that StatisticViewModel lights (MainMenuEffectManager's names).
@@ -119,27 +117,12 @@ namespace IxvoVia.Host
             instances.itemInfoViewModel = itemInfo;
 
             // PopManager with the clear-level packages that the result pops.
-            var pop = Make("PopManager");
-            var popManager = pop.AddComponent<PopManager>();
-            var popItems = Make("PopItems", pop.transform);
-            popManager.popItemObject = popItems;
-            popManager.clearLevel = Bundle<ClearLevelViewModel>(popItems, "ClearLevelMessagebox", Gravity.IxvoVia.PackageCategoryFlag.ClearLevelReward);
-            Bundle<ClearLevelBundleViewModel>(popItems, "ClearLevelBundleMessagebox", Gravity.IxvoVia.PackageCategoryFlag.ClearLevelBundle);
-            Bundle<ClearLevelRewardBundleViewModel>(popItems, "ClearLevelRewardBundleMessagebox", Gravity.IxvoVia.PackageCategoryFlag.ClearLevelRewardBundle);
-            Bundle<HHClearLevelBundleViewModel>(popItems, "HHClearLevelBundleMessagebox", Gravity.IxvoVia.PackageCategoryFlag.HHClearLevelBundle);
-            Bundle<MaxClearLevelBundleViewModel>(popItems, "MaxClearLevelBundleMessagebox", Gravity.IxvoVia.PackageCategoryFlag.MaxClearLevelBundle);
+            Scenes.PopManager(Make("PopManager"), boxes.transform, false, "ClearLevelViewModel", "ClearLevelBundleViewModel",
+                "ClearLevelRewardBundleViewModel", "HHClearLevelBundleViewModel", "MaxClearLevelBundleViewModel");
 
             // The screens: one panel per state.
             var canvas = Make("Canvas");
             Scenes.Screens(canvas, panelStates);
-        }
-
-        static T Bundle<T>(GameObject items, string box, Gravity.IxvoVia.PackageCategoryFlag category) where T : BaseBundleViewModel
-        {
-            var bundle = items.AddComponent<T>();
-            bundle.messageboxName = box;
-            bundle.packageCategory = category;
-            return bundle;
         }
 
         // The endless result's 3D stage: the treasure box and the character model groups, and the character's model.

@@ -13,6 +13,9 @@ namespace IxvoVia.Tests
             "GameStateManager.LevelNodeList[0].ClickLevelNode", "LevelBeginViewModel.StartStoryLevelCommand", "LevelBeginViewModel.FlyCommand",
         };
 
+        // Some 15 s in, the level's package pops its reward box and holds the run; the box's close lets it run on.
+        static readonly string[] PastThePackage = { "wait 15.5", "ClearLevelViewModel.ExitCommand" };
+
         string[] InStoryLevel(params string[] lines)
         {
             return Play(StoryLevel.Concat(lines).ToArray());
@@ -24,10 +27,16 @@ namespace IxvoVia.Tests
         }
 
         [Fact]
-        public void AStoryRunHintsTheRuneCountsItTakesThePackageAndStopsInTheGoalChunk()
+        public void AStoryRunPopsItsPackageHintsTheRuneCountsItAndStopsInTheGoalChunk()
         {
-            var output = InStoryLevel("wait 23.5", "InputGuiderHint.EnableTutorialHintDesc", "InputGuiderHint.HintDesc", "wait 4", "InputGuiderHint.EnableTutorialHintDesc",
+            var output = InStoryLevel("wait 15.5", "MessageBoxManager.CurrentMessageBox", "GameDataModel.Distance", "ClearLevelViewModel.ClaimCommand", "wait 1",
+                "MessageBoxManager.CurrentMessageBox", "GameDataModel.Distance", "ClearLevelBundleViewModel.ExitCommand", "wait 7.5",
+                "InputGuiderHint.EnableTutorialHintDesc", "InputGuiderHint.HintDesc", "wait 4", "InputGuiderHint.EnableTutorialHintDesc",
                 "TaskViewModel.taskModelDictionary[CollectRunes].CurrentDoneProgress", "GameDataModel.currentPackageCount", "wait 10");
+            // The package's reward box, then its bundle (money, unpaid), hold the run; the bundle's close lets it run on.
+            Assert.Contains("> MessageBoxManager.CurrentMessageBox = ClearLevelMessagebox", output);
+            Assert.Contains("> MessageBoxManager.CurrentMessageBox = ClearLevelBundleMessagebox", output);
+            Assert.Single(output.Where(l => l.StartsWith("> GameDataModel.Distance = ")).Distinct());
             Assert.Contains("> InputGuiderHint.EnableTutorialHintDesc = True", output);
             Assert.Contains("> InputGuiderHint.HintDesc = Collect energy runes to charge your skill", output);
             Assert.Contains("> InputGuiderHint.EnableTutorialHintDesc = False", output);
@@ -116,7 +125,7 @@ namespace IxvoVia.Tests
         [Fact]
         public void ASlideKillsTheEnemyItMeets()
         {
-            var output = InStoryLevel("wait 17", "swipe down", "swipe down", "swipe down", "swipe down", "wait 2", "GameDataModel.Score");
+            var output = InStoryLevel(PastThePackage.Concat(new[] { "wait 2", "swipe down", "swipe down", "swipe down", "swipe down", "wait 2", "GameDataModel.Score" }).ToArray());
             Assert.DoesNotContain(output, l => l.Contains("Exception"));
             Assert.True(Number(output, "GameDataModel.Score") > 0);
         }
@@ -124,7 +133,7 @@ namespace IxvoVia.Tests
         [Fact]
         public void AnEnemyStrikesThePlayerForItsDamage()
         {
-            var output = InStoryLevel("wait 20", "PlayerAttrModel.HP");
+            var output = InStoryLevel(PastThePackage.Concat(new[] { "wait 5", "PlayerAttrModel.HP" }).ToArray());
             Assert.Contains("> PlayerAttrModel.HP = 90", output);
         }
 
@@ -148,12 +157,14 @@ namespace IxvoVia.Tests
         }
 
         [Fact]
-        public void TheInLevelShopOpensItsDialogWhenNoPowerUpIsOwned()
+        public void TheInLevelShopOpensItsDialogWhenNoPowerUpIsOwnedAndItsOKOpensThePackage()
         {
-            var output = InStoryLevel("wait 3", "InGamePowerUpShop.ItemList[0].SelectCommand", "GameDataModel.Distance", "wait 2", "GameDataModel.Distance");
+            var output = InStoryLevel("wait 3", "InGamePowerUpShop.ItemList[0].SelectCommand", "GameDataModel.Distance", "wait 2", "GameDataModel.Distance",
+                "click OK", "MessageBoxManager.CurrentMessageBox");
             Assert.DoesNotContain(output, l => l.Contains("Exception"));
             var distances = output.Where(l => l.StartsWith("> GameDataModel.Distance = ")).ToList();
             Assert.Equal(distances[0], distances[1]);
+            Assert.Contains("> MessageBoxManager.CurrentMessageBox = ClearLevelBundleMessagebox", output);
         }
 
         [Fact]

@@ -41,9 +41,10 @@ namespace IxvoVia.Tests
         public void ANewBestScoreIsBeatenOnlyOnce()
         {
             var output = Menu("MainMenuViewModel.StoryNodeCommand", "ChapterA.SelectCommand", "GameStateManager.LevelNodeList[0].ClickLevelNode",
-                "LevelBeginViewModel.StartStoryLevelCommand", "LevelBeginViewModel.FlyCommand", "wait 75", "StatisticViewModel.IsBestScore",
-                "StatisticViewModel.ClickBackStoryButton", "wait 5", "GameStateManager.LevelNodeList[0].ClickLevelNode",
-                "LevelBeginViewModel.StartStoryLevelCommand", "LevelBeginViewModel.FlyCommand", "wait 75", "StatisticViewModel.IsBestScore");
+                "LevelBeginViewModel.StartStoryLevelCommand", "LevelBeginViewModel.FlyCommand", "wait 15.5", "ClearLevelViewModel.ExitCommand", "wait 60",
+                "StatisticViewModel.IsBestScore", "StatisticViewModel.ClickBackStoryButton", "wait 5", "GameStateManager.LevelNodeList[0].ClickLevelNode",
+                "LevelBeginViewModel.StartStoryLevelCommand", "LevelBeginViewModel.FlyCommand", "wait 15.5", "ClearLevelViewModel.ExitCommand", "wait 60",
+                "StatisticViewModel.IsBestScore");
             var best = System.Array.FindAll(output, l => l.StartsWith("> StatisticViewModel.IsBestScore"));
             Assert.Equal(new[] { "> StatisticViewModel.IsBestScore = True", "> StatisticViewModel.IsBestScore = False" }, best);
         }
@@ -180,7 +181,7 @@ namespace IxvoVia.Tests
         public void AStoryLevelFromTheMapEndsInItsResultAndUnlocksTheNext()
         {
             var output = Menu("MainMenuViewModel.StoryNodeCommand", "ChapterA.SelectCommand", "GameStateManager.LevelNodeList[0].ClickLevelNode",
-                "LevelBeginViewModel.StartStoryLevelCommand", "LevelBeginViewModel.FlyCommand", "wait 75",
+                "LevelBeginViewModel.StartStoryLevelCommand", "LevelBeginViewModel.FlyCommand", "wait 15.5", "ClearLevelViewModel.ExitCommand", "wait 60",
                 "StatisticViewModel.IsSuccess", "StatisticViewModel.StarNumber", "StatisticViewModel.ClickBackStoryButton", "wait 5",
                 "GameStateManager.LevelNodeList[1].IsLock", "LevelNodeViewModel.OpenDropsCommand",
                 "StarTreasureViewModel.StarTreasureItemList[0].ClaimRewardCommand", "StarTreasureViewModel.StarTreasureItemList[0].IsGetedAward");
@@ -211,8 +212,8 @@ namespace IxvoVia.Tests
         public void TheGuideGoesOnFromLevel1sResultToTheCharacterPanel()
         {
             var output = Menu("MainMenuViewModel.StoryNodeCommand", "ChapterA.SelectCommand", "GameStateManager.LevelNodeList[0].ClickLevelNode",
-                "LevelBeginViewModel.StartStoryLevelCommand", "LevelBeginViewModel.FlyCommand", "wait 75", "ClearLevelViewModel.ExitCommand",
-                "StatisticViewModel.ContinueCommand", "wait 5", "MainMenuViewModel.RoleCommand");
+                "LevelBeginViewModel.StartStoryLevelCommand", "LevelBeginViewModel.FlyCommand", "wait 15.5", "ClearLevelViewModel.ExitCommand", "wait 60",
+                "ClearLevelViewModel.ExitCommand", "StatisticViewModel.ContinueCommand", "wait 5", "MainMenuViewModel.RoleCommand");
             Assert.Contains(output, l => l.Contains("CharacterPanel/CharacterButton completed"));
         }
         [Fact]
@@ -221,8 +222,10 @@ namespace IxvoVia.Tests
             var lines = new List<string> { "NormalDSlot.ClaimCommnad", "screen", "ChapterA.SelectCommand" };
             for (int level = 0; level < 3; level++)
             {
+                // The run's package pops the clear-level reward in levels 1 and 2, the clear-level bundle in level 3.
                 lines.AddRange(new[] { "MainMenuViewModel.StoryNodeCommand", "GameStateManager.LevelNodeList[" + level + "].ClickLevelNode",
-                    "LevelBeginViewModel.StartStoryLevelCommand", "LevelBeginViewModel.FlyCommand", "wait 75", "ClearLevelViewModel.ExitCommand",
+                    "LevelBeginViewModel.StartStoryLevelCommand", "LevelBeginViewModel.FlyCommand", "wait 15.5",
+                    (level < 2 ? "ClearLevelViewModel" : "ClearLevelBundleViewModel") + ".ExitCommand", "wait 60", "ClearLevelViewModel.ExitCommand",
                     "StatisticViewModel.ContinueCommand", "wait 5" });
             }
             lines.AddRange(new[] { "NormalDSlot.ClaimCommnad", "screen" });

@@ -86,20 +86,6 @@ public class GameMain : BaseSingleton<GameMain>
     /// </summary>
     public void GameDropPackage(Action enterCallback, Action exitCallback)
     {
-        PopManager popManager = PopManager.Instance;
-        if (popManager == null)
-        {
-            if (enterCallback != null)
-            {
-                enterCallback();
-            }
-            if (exitCallback != null)
-            {
-                exitCallback();
-            }
-            return;
-        }
-
-        popManager.PopItem(PopupCondition.InGame, PackageCategoryFlag.ClearLevelBundle, enterCallback, exitCallback);
+        PopManager.Instance.PopItem(PopupCondition.InGame, PackageCategoryFlag.ClearLevelBundle, enterCallback, exitCallback);
     }
 }
