@@ -6,6 +6,9 @@ using System.Collections.Generic;
 using System.Reflection;
 using FluffyUnderware.Curvy;
 using UnityEngine;
+using Condition = PowerUpItemCreator.ConditionType;
+using CreateTargetType = PowerUpItemCreator.CreateTargetType;
+using ModifyDataType = Gravity.IxvoVia.ModifyDataType;
 
 namespace IxvoVia.Host
 {
@@ -257,8 +260,49 @@ namespace IxvoVia.Host
             Scenes.PopManager(Make("PopManager", root.transform), boxes.transform, true, "ClearLevelViewModel", "ClearLevelBundleViewModel");
             itemEffectManager = Add<ItemEffectManager>(Make("ItemEffectManager", models));
             ItemEffects(itemEffectManager);
-            Add<PowerUpItemCreator>(Make("PowerUpItemCreator", models));
+            PowerUps(Add<PowerUpItemCreator>(Make("PowerUpItemCreator", models)));
             return root;
+        }
+
+        // What PowerUpItemCreator makes, each chosen when the data source holds its parameter (an unlocked mecha rune adds
+        // it), paired by name: an item every that many seconds; a weapon skill, taken by a tap once its condition has come
+        // that many times; the character's skill, taken as soon as it has.
+        static void PowerUps(PowerUpItemCreator creator)
+        {
+            creator.configs = new[]
+            {
+                Timed(ModifyDataType.CreateShieldTime, CreateTargetType.ShiledItem),
+                Timed(ModifyDataType.CreateAttackTime, CreateTargetType.AttackPointItem),
+                Timed(ModifyDataType.CreateBulletTime, CreateTargetType.AddBulletItem),
+                Timed(ModifyDataType.CreateScoreConvertTime, CreateTargetType.ScoreConvertItem),
+                Timed(ModifyDataType.CreateDangerConvertTime, CreateTargetType.DangerConvertItem),
+            };
+            creator.weaponSkillConfigs = new[]
+            {
+                Counted(ModifyDataType.PerfectFireAttackCount, CreateTargetType.FireAttackItem, Condition.PerfectCombo),
+                Counted(ModifyDataType.PerfectDangerConvertCount, CreateTargetType.DangerConvertItem, Condition.PerfectCombo),
+                Counted(ModifyDataType.KillEnemyInvincibleCount, CreateTargetType.InvincibleItem, Condition.KillEnemy),
+                Counted(ModifyDataType.PerfectAddBulletCount, CreateTargetType.AddBulletItem, Condition.PerfectCombo),
+                Counted(ModifyDataType.PerfectPerfectEffectCount, CreateTargetType.PerfectAttackItem, Condition.PerfectCombo),
+                Counted(ModifyDataType.ObstacleAttackEffectCount, CreateTargetType.AttackPointItem, Condition.DamageObstacleCombo),
+                Counted(ModifyDataType.ObstacleWaveAttackCount, CreateTargetType.ShockWaveItem, Condition.DamageObstacleCombo),
+                Counted(ModifyDataType.PerfectInvincibleCount, CreateTargetType.InvincibleItem, Condition.PerfectCombo),
+            };
+            creator.characterSkillConfigs = new[]
+            {
+                Counted(ModifyDataType.PerfectCollectMagnetCount, CreateTargetType.MagnetItem, Condition.PerfectCollection),
+            };
+        }
+
+        // A made item's effect lasts 5 seconds; its icon is named after its parameter.
+        static PowerUpItemCreator.ConfigData Timed(ModifyDataType dataType, CreateTargetType item)
+        {
+            return new PowerUpItemCreator.ConfigData { dataType = dataType, creatorType = item, duration = 5f, iconName = dataType + "Icon" };
+        }
+
+        static PowerUpItemCreator.WeaponConfigData Counted(ModifyDataType dataType, CreateTargetType item, Condition condition)
+        {
+            return new PowerUpItemCreator.WeaponConfigData { dataType = dataType, creatorType = item, conditionType = condition, duration = 5f, iconName = dataType + "Icon" };
         }
 
         // The confirm dialog that LocalMode.ShowDialog loads from Resources: the Title and the Desc, each with its Text

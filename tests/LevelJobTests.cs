@@ -168,6 +168,23 @@ namespace IxvoVia.Tests
         }
 
         [Fact]
+        public void TheMechaRunesWeaponSkillIsTakenByATapOnceItsKillIsMade()
+        {
+            // RedDragonMecha's rune (KillEnemyInvincibleCount 1), unlocked by the runes' final upgrade (100 diamonds).
+            string[] rune = { "MainMenuViewModel.ArmorCommand", "MechaViewModel.UpgradeCommand", "MechaViewModel.UpgradeCommand", "MechaViewModel.OpenRunesCommand",
+                "MechaRunesViewModel.FinalUpgradeCommand", "MechaRunesViewModel.CloseRunesCommand", "MechaViewModel.BackCommand" };
+            // The first enemy is killed some 4 s past the package. Both runs play on one save: the one without the rune first.
+            var tap = PastThePackage.Concat(new[] { "wait 4", "tap", "TaskViewModel.taskModelDictionary[UseSkillTimes].CurrentDoneProgress",
+                "ItemEffectManager.CurrentDisplayEffectList[0].EffectName" });
+            var without = InStoryLevel(tap.ToArray());
+            var with = Play(StoryLevel.Take(2).Concat(rune).Concat(StoryLevel.Skip(2)).Concat(tap).ToArray());
+            Assert.Equal(1, Number(with, "TaskViewModel.taskModelDictionary[UseSkillTimes].CurrentDoneProgress"));
+            Assert.Contains("> ItemEffectManager.CurrentDisplayEffectList[0].EffectName = InvinciblePlayerStateEffect", with);
+            Assert.Equal(0, Number(without, "TaskViewModel.taskModelDictionary[UseSkillTimes].CurrentDoneProgress"));
+            Assert.Contains("> not found: ItemEffectManager.CurrentDisplayEffectList[0].EffectName", without);
+        }
+
+        [Fact]
         public void AnEndlessRunEndsWhenTheDashEnemysCounterIsMissedAndAddsItsScoreAndCoins()
         {
             using (var game = EndlessRun())
