@@ -187,6 +187,8 @@ namespace IxvoVia.Tests
             Assert.Contains("> ItemEffectManager.CurrentDisplayEffectList[0].EffectName = InvinciblePlayerStateEffect", with);
             Assert.Equal(0, Number(without, "TaskViewModel.taskModelDictionary[UseSkillTimes].CurrentDoneProgress"));
             Assert.Contains("> not found: ItemEffectManager.CurrentDisplayEffectList[0].EffectName", without);
+            // The runes at their top level still name the stone of their level (the menu's red points read it as it closes).
+            Assert.DoesNotContain(with, l => l.Contains("Exception"));
         }
 
         [Fact]
