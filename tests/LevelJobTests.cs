@@ -57,9 +57,19 @@ namespace IxvoVia.Tests
         [Fact]
         public void PauseStopsTheRunAndResumeGoesOn()
         {
-            var output = InStoryLevel("wait 8", "GameResumeViewModel.PauseCommand", "GameDataModel.Distance", "wait 3", "GameDataModel.Distance",
-                "GameResumeViewModel.ResumeCommand", "wait 6", "GameDataModel.Distance");
+            string[] output;
+            using (var game = EndlessRun())
+            {
+                // Once the treasure chunk's hint, which held the run, is closed.
+                Answering(game, 60);
+                game.Type("click TutorialItemHint/CloseButton", "GameResumeViewModel.PauseCommand", "GameDataModel.Distance", "wait 3",
+                    "GameDataModel.Distance", "GameResumeViewModel.ResumeCommand");
+                Answering(game, 6);
+                game.Type("GameDataModel.Distance");
+                output = game.Quit();
+            }
             var distances = output.Where(l => l.StartsWith("> GameDataModel.Distance = ")).Select(l => int.Parse(l.Substring(27))).ToList();
+            Assert.Contains("> click TutorialItemHint/CloseButton done", output);
             Assert.Equal(distances[0], distances[1]);
             Assert.True(distances[2] > distances[1]);
         }

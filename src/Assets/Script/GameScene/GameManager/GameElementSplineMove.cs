@@ -497,7 +497,7 @@ public class GameElementSplineMove : MonoBehaviour {
 
         if (GameGUIInstance.Instance)
         {
-            GamePropManager.Instance.gameResumeViewModel.lockPause = true;
+            GamePropManager.Instance.gameResumeViewModel.lockPause = false;
             GameGUIInstance.Instance.pauseButton.SetActive(true);
             GameGUIInstance.Instance.SetEnableEnemyCounterTargets(true);
         }
@@ -531,7 +531,7 @@ public class GameElementSplineMove : MonoBehaviour {
 
         if (GameGUIInstance.Instance)
         {
-            GamePropManager.Instance.gameResumeViewModel.lockPause = false;
+            GamePropManager.Instance.gameResumeViewModel.lockPause = true;
             GameGUIInstance.Instance.pauseButton.SetActive(false);
             GameGUIInstance.Instance.SetEnableEnemyCounterTargets(false);
         }
