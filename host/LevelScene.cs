@@ -1042,7 +1042,8 @@ namespace IxvoVia.Host
         }
 
         // What each chunk holds besides its track: the kind of pickup that stands in the middle of its coin line,
-        // and the enemy that waits at its end (None: no enemy). The intro chunk holds neither.
+        // and the enemy that waits at its end (None: no enemy). The intro chunk holds neither, nor does the goal chunk: the
+        // result's figures are read at its goal zone, and nothing stands past it.
         static readonly Dictionary<string, KeyValuePair<CollectableGPEType, EnemySpawner.EnemyType>> ChunkContents = new Dictionary<string, KeyValuePair<CollectableGPEType, EnemySpawner.EnemyType>>
         {
             { "Forest_A", Contents(CollectableGPEType.ScoreSmall1, EnemySpawner.EnemyType.None) },
@@ -1056,7 +1057,6 @@ namespace IxvoVia.Host
             { "Story_1", Contents(CollectableGPEType.Diamond, EnemySpawner.EnemyType.NormalAttack) },
             { "Story_2", Contents(CollectableGPEType.Energy, EnemySpawner.EnemyType.None) },
             { "Story_3", Contents(CollectableGPEType.ScoreMedium1, EnemySpawner.EnemyType.NormalAttack) },
-            { "Story_Goal", Contents(CollectableGPEType.Treasure, EnemySpawner.EnemyType.None) },
         };
 
         static KeyValuePair<CollectableGPEType, EnemySpawner.EnemyType> Contents(CollectableGPEType middle, EnemySpawner.EnemyType enemy)

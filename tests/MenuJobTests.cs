@@ -180,12 +180,15 @@ namespace IxvoVia.Tests
         public void AStoryLevelFromTheMapEndsInItsResultAndUnlocksTheNext()
         {
             var output = Menu("MainMenuViewModel.StoryNodeCommand", "ChapterA.SelectCommand", "GameStateManager.LevelNodeList[0].ClickLevelNode",
-                "LevelBeginViewModel.StartStoryLevelCommand", "LevelBeginViewModel.FlyCommand", "wait 75",
+                "LevelBeginViewModel.StartStoryLevelCommand", "LevelBeginViewModel.FlyCommand", "wait 75", "StatisticViewModel.Coin",
                 "StatisticViewModel.IsSuccess", "StatisticViewModel.StarNumber", "StatisticViewModel.ClickBackStoryButton", "wait 5",
                 "GameStateManager.LevelNodeList[1].IsLock", "LevelNodeViewModel.OpenDropsCommand",
                 "StarTreasureViewModel.StarTreasureItemList[0].ClaimRewardCommand", "StarTreasureViewModel.StarTreasureItemList[0].IsGetedAward");
             Assert.Contains("> StatisticViewModel.IsSuccess = True", output);
             Assert.Contains("> StatisticViewModel.StarNumber = 3", output);
+            // The result's coins are those paid for the run (with the level's fixed reward, a GoldPack of 1000).
+            int coin = int.Parse(System.Array.Find(output, l => l.StartsWith("> StatisticViewModel.Coin = ")).Substring(28));
+            Assert.Contains(output, l => l.StartsWith("[DataEye] coin gain Gold +" + (coin + 1000) + " (StoryLevelPickup)"));
             Assert.Contains("> GameStateManager.LevelNodeList[1].IsLock = False", output);
             Assert.Contains("> StarTreasureViewModel.StarTreasureItemList[0].IsGetedAward = True", output);
         }
