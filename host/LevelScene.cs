@@ -26,11 +26,6 @@ namespace IxvoVia.Host
         public const float BossDistance = 600f;
         // How far the endless run goes between treasure chunks (one before the boss).
         public const float TreasureDistance = 300f;
-        // The boss chunk is the boss's arena: EnemySpawner puts the boss in its dynamic group, so the boss goes when the
-        // chunk is recycled, and the arena holds the fight, run at the player's pace. Past its first stage the fight waits,
-        // twice, for a shot that can be sent back to come down the player's lane (about two attacks in nine): such a fight
-        // runs some 1000, and the arena holds three times that.
-        public const float BossChunkLength = 3000f;
         // The player's rush at a dizzy boss (PlayerController.moveConfig.boostMoveSpeed).
         const float BoostMoveSpeed = 20f;
 
@@ -594,8 +589,10 @@ namespace IxvoVia.Host
             boss.cameraHoldTime = 1f;
             boss.tauntDuration = 1f;
             boss.dizzyDuration = 2f;
-            // After the counter the boss backs off as fast as the player rushed at it, until it is battleDitance ahead again.
+            // After the counter the boss backs off as fast as the player rushed at it, until it is battleDitance ahead again;
+            // it escapes as fast, out of sight on the track laid ahead (the chunk the player is on and the next).
             boss.backForwardSpeed = BoostMoveSpeed;
+            boss.escapeSpeed = BoostMoveSpeed;
             boss.relaxTime = new Vector2(3f, 5f);
             boss.hpEventSequence = new[] { 0.5f };
             boss.bossRoot = prefab.transform.Find("Model").gameObject;
@@ -959,7 +956,7 @@ namespace IxvoVia.Host
         static Chunk Chunk(GameObject go, string name, bool goal)
         {
             var chunk = Add<Chunk>(go);
-            float length = name == "Forest_Boss" ? BossChunkLength : ChunkLength;
+            float length = ChunkLength;
             var lanes = LaneSplines(go.transform, name, length);
             chunk.centerLane = lanes[1];
             chunk.extraLanes = new Lane[0];

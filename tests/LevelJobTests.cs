@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace IxvoVia.Tests
@@ -75,16 +76,17 @@ namespace IxvoVia.Tests
         }
 
         [Fact]
-        public void AnEndlessRunLaysItsChunksUpToTheBoss()
+        public void AnEndlessRunLaysItsChunksUpToTheBossAndOnPastIt()
         {
             string[] output;
+            string fight, treasures;
             using (var game = EndlessRun())
             {
                 Answering(game, 60);
                 game.Type("GameDataModel.TreasureCount", "GameDataModel.Distance", "wait 2", "GameDataModel.Distance", "click TutorialItemHint/CloseButton");
-                Answering(game, 45);
-                game.Type("BossBattleController.EnableBossHP", "wait 5", "BossBattleController.EnableBossHP", "wait 5", "BossBattleController.EnableBossHP",
-                    "GameDataModel.Distance");
+                fight = Answering(game, 300, "BossBattleController.EnableBossHP", "TF{15}");
+                treasures = Answering(game, 60, "GameDataModel.TreasureCount", "3");
+                game.Type("GameDataModel.Distance");
                 output = game.Quit();
             }
             // The treasure chunk's chest (the first run starts with one) and its hint, which holds the run until closed.
@@ -92,7 +94,9 @@ namespace IxvoVia.Tests
             var held = output.Where(l => l.StartsWith("> GameDataModel.Distance = ")).Take(2).Distinct();
             Assert.Single(held);
             Assert.Contains("> click TutorialItemHint/CloseButton done", output);
-            Assert.Contains("> BossBattleController.EnableBossHP = True", output);
+            // The boss's chunk, its fight (the HP shown) to its end; then the normal chunks again, with a treasure chunk soon after.
+            Assert.Matches("TF{15}", fight);
+            Assert.EndsWith("3", treasures);
             Assert.True(Number(output, "GameDataModel.Distance") > 600);
             Assert.DoesNotContain(output, l => l.Contains("not registered"));
         }
@@ -109,9 +113,12 @@ namespace IxvoVia.Tests
         }
 
         // Runs this much game time as a player who answers the dash enemies' counters: reads the swipe that the counter's
-        // hint asks for and swipes it (a missed counter kills).
-        static void Answering(Game game, float seconds)
+        // hint asks for and swipes it (a missed counter kills). Given a label, it reads it too between the counters (and
+        // closes, once in five reads, an in-level hint that holds the run): gives the first letter of each value read, and
+        // stops once they match the pattern, or when the label is gone.
+        static string Answering(Game game, float seconds, string label = null, string pattern = null)
         {
+            var shown = string.Empty;
             for (float time = 0f; time < seconds; time += 0.5f)
             {
                 var wanted = game.Read("CounterController.CurrentWantedUserInput");
@@ -120,7 +127,21 @@ namespace IxvoVia.Tests
                     game.Type("swipe " + wanted.ToLowerInvariant());
                     time += 0.5f;
                 }
+                else if (label != null)
+                {
+                    if (shown.Length % 5 == 4)
+                    {
+                        game.Type("click TutorialItemHint/CloseButton");
+                    }
+                    var value = game.Read(label);
+                    if (value == null || Regex.IsMatch(shown += value.Substring(0, 1), pattern))
+                    {
+                        break;
+                    }
+                    time += 0.5f;
+                }
             }
+            return shown;
         }
 
         [Fact]

@@ -339,7 +339,7 @@ public class EnemySpawner : MonoBehaviour
             return null;
         }
 
-        if (ChunkManager.Instance && ChunkManager.Instance.currentChunk)
+        if (ChunkManager.Instance && ChunkManager.Instance.currentChunk && !bossConfig)
         {
             Chunk chunk = ChunkManager.Instance.currentChunk;
             obj.transform.SetParent(chunk.dynamicGroup, true);
