@@ -478,6 +478,7 @@ namespace IxvoVia.Host
                 EnemyConfig<CounterEnemy>(EnemySpawner.EnemyType.DashEnemy, "Enemy", 1f),
                 EnemyConfig<FlyingEnemy>(EnemySpawner.EnemyType.FlyingEnemy, "FlyingEnemy", 1f),
                 BossConfig(EnemySpawner.EnemyType.FireBoss),
+                WaterBossConfig(),
             };
             return root;
         }
@@ -575,6 +576,9 @@ namespace IxvoVia.Host
         // a hit makes it dizzy for the player's counter, below half a hit makes it escape (escapeCount 1), the last kills it.
         const float BossHP = 3f * BossAttackPoint;
 
+        // The water boss's HP: what the player's shots take in some 10 s.
+        const float WaterBossHP = 300f;
+
         // The boss (BossEnemy) that a boss chunk's zone spawns: never drawn at random (weight 0). Its battle starts when the
         // player comes into its target sensor, 30 behind it; it shoots projectiles down the lanes, which the player's shot
         // sends back at it; the camera points, the HP display and the model that it hides while it flies in.
@@ -596,11 +600,7 @@ namespace IxvoVia.Host
             boss.relaxTime = new Vector2(3f, 5f);
             boss.hpEventSequence = new[] { 0.5f };
             boss.bossRoot = prefab.transform.Find("Model").gameObject;
-            var sensorBox = boss.targetSensor.GetComponent<BoxCollider>();
-            boss.targetSensor.transform.localPosition = new Vector3(0f, 1f, -15f);
-            sensorBox.size = new Vector3(LaneWidth * 3f, 4f, 30f);
-            boss.cameraPoints = new[] { Make("CameraPoint", prefab.transform, new Vector3(0f, 3f, -6f)).transform };
-            boss.cameraFollowPoint = Make("CameraFollowPoint", prefab.transform, new Vector3(0f, 2f, 0f)).transform;
+            BattleSensorAndCamera(prefab, boss.targetSensor, out boss.cameraPoints, out boss.cameraFollowPoint);
             boss.hurtFxPoints = new[] { Make("HurtFxPoint", prefab.transform, new Vector3(0f, 1.5f, 0f)).transform };
             boss.hurtFx = Prefab("BossHurtFx");
             var info = Make("Info", prefab.transform, new Vector3(0f, 3f, 0f));
@@ -627,6 +627,50 @@ namespace IxvoVia.Host
             boss.deadConfig.deadBackSpeedCurve = AnimationCurve.Linear(0f, 1f, 1f, 0f);
             prefab.GetComponentInChildren<Animator>(true).runtimeAnimatorController = BossAnimatorController();
             return config;
+        }
+
+        // The battle's sensor, 30 behind the boss across the lanes, and the camera's points at the boss.
+        static void BattleSensorAndCamera(GameObject prefab, SensorController sensor, out Transform[] cameraPoints, out Transform followPoint)
+        {
+            sensor.transform.localPosition = new Vector3(0f, 1f, -15f);
+            sensor.GetComponent<BoxCollider>().size = new Vector3(LaneWidth * 3f, 4f, 30f);
+            cameraPoints = new[] { Make("CameraPoint", prefab.transform, new Vector3(0f, 3f, -6f)).transform };
+            followPoint = Make("CameraFollowPoint", prefab.transform, new Vector3(0f, 2f, 0f)).transform;
+        }
+
+        // The water boss (a PanzerBoss with isWaterBoss) that the other boss chunk's zone spawns, never drawn at random: its
+        // battle starts as the fire boss's, it falls from above (MoveIn) with its model, then drops its attacks' bullets
+        // on the lanes from its shoot point, each taking the fire boss's shot's damage; the player's shots hurt it.
+        static EnemySpawner.EnemyConfig WaterBossConfig()
+        {
+            var config = EnemyConfig<PanzerBoss>(EnemySpawner.EnemyType.WaterBoss, "Enemy", 0f);
+            var prefab = config.prefab;
+            var boss = prefab.GetComponent<PanzerBoss>();
+            boss.isWaterBoss = true;
+            boss.damage.damagePoint = BossAttackPoint;
+            boss.battleDitance = 20f;
+            boss.tauntDuration = 1f;
+            boss.moveInHeight = 10f;
+            boss.downGravity = -20f;
+            boss.bossRoot = prefab.transform.Find("Model").gameObject;
+            boss.modelRoot = boss.bossRoot.transform.Find("Body").gameObject;
+            boss.jumpAttackConfig.jumpAttackWaitTime = 1f;
+            boss.jumpAttackConfig.verticalShootPoint = prefab.transform.Find("ShootPoint");
+            BattleSensorAndCamera(prefab, boss.moveSensor, out boss.cameraPoints, out boss.cameraFollowPoint);
+            return config;
+        }
+
+        // The water boss's cyclone (BulletEx): dropped on a lane, it comes back down the lane at the player.
+        static GameObject Cyclone()
+        {
+            var prefab = Prefab("Cyclone");
+            Kinematic(prefab);
+            Trigger(prefab, 0.5f);
+            var cyclone = Add<BulletEx>(prefab);
+            cyclone.locomotion = Add<LaneLocomotion>(prefab);
+            cyclone.startSpeed = cyclone.moveSpeed = -10f;
+            cyclone.lifeTime = 5f;
+            return prefab;
         }
 
         // The boss model's controller, as the states that BossEnemy waits for are tagged in it: the moves on the base
@@ -914,9 +958,10 @@ namespace IxvoVia.Host
             var style = SerializedFields.Fill(new LevelConfig.SceneStyle { sceneStyle = "Forest" });
             style.levelGroupList.Add(Group("Group1", LevelConfig.GroupType.Random, "Forest_A", "Forest_B", "Forest_C", "Forest_D", "Forest_E", "Forest_F"));
             style.levelGroupList.Add(Group(LevelConfig.TreasueGroupName, LevelConfig.GroupType.Treaure, "Forest_Chest"));
-            // The boss: after BossDistance of run a boss chunk ("GroupBoss") with its zone, then the chunks run during the
-            // battle ("GroupBossChunk") until the boss dies.
-            style.levelGroupList.Add(Group("GroupBoss", LevelConfig.GroupType.Boss, "Forest_Boss"));
+            // The boss: after BossDistance of run a boss chunk ("GroupBoss": the fire boss's or the water boss's, the first
+            // drawn at random, then the other in turn) with its zone, then the chunks run during the battle ("GroupBossChunk")
+            // until the boss dies.
+            style.levelGroupList.Add(Group("GroupBoss", LevelConfig.GroupType.Boss, "Forest_Boss", "Forest_WaterBoss"));
             style.levelGroupList.Add(Group("GroupBossChunk", LevelConfig.GroupType.BossChunk, "Forest_BossRun_A", "Forest_BossRun_B", "Forest_BossRun_C", "Forest_BossRun_D", "Forest_BossRun_E", "Forest_BossRun_F"));
             config.sceneStyleList.Add(style);
             manager.levelConfig = config;
@@ -981,9 +1026,9 @@ namespace IxvoVia.Host
 
             SpawnPoints(chunk, name);
 
-            if (name == "Forest_Boss")
+            if (name.EndsWith("Boss"))
             {
-                BossZone(chunk);
+                BossZone(chunk, name == "Forest_Boss" ? EnemySpawner.EnemyType.FireBoss : EnemySpawner.EnemyType.WaterBoss);
             }
 
             if (goal)
@@ -1001,10 +1046,10 @@ namespace IxvoVia.Host
             return chunk;
         }
 
-        // The boss chunk's zone: a GeneralTrigger (BossZone) across the lanes that the player runs into, and its spawn point
-        // (FireBoss, with the BossEnemyConfig of its attack waves) ahead; the spawn point is the chunk's first element point,
-        // as ChunkManager reads the boss's kind from it.
-        static void BossZone(Chunk chunk)
+        // A boss chunk's zone: a GeneralTrigger (BossZone) across the lanes that the player runs into, and its spawn point
+        // (its boss, with the BossEnemyConfig of its attack waves: the fire boss's shots, the water boss's cyclones) ahead;
+        // the spawn point is the chunk's first element point, as ChunkManager reads the boss's kind from it.
+        static void BossZone(Chunk chunk, EnemySpawner.EnemyType type)
         {
             var zone = Make("BossZone", chunk.transform, new Vector3(0f, 0f, 10f));
             var trigger = Add<GeneralTrigger>(zone);
@@ -1016,17 +1061,19 @@ namespace IxvoVia.Host
             box.center = new Vector3(0f, 1f, 0f);
             box.size = new Vector3(LaneWidth * 3f, 4f, 1f);
 
-            var pointObject = Make("FireBoss", zone.transform, new Vector3(0f, 0f, 40f));
+            bool fire = type == EnemySpawner.EnemyType.FireBoss;
+            var pointObject = Make(type.ToString(), zone.transform, new Vector3(0f, 0f, 40f));
             var spawnPoint = Add<EnemySpawnPoint>(pointObject);
-            spawnPoint.enemyType = EnemySpawner.EnemyType.FireBoss;
-            spawnPoint.enemyHP = BossHP;
+            spawnPoint.enemyType = type;
+            spawnPoint.enemyHP = fire ? BossHP : WaterBossHP;
             spawnPoint.enemyScore = 100f;
             spawnPoint.feverEnergy = 20f;
             spawnPoint.initConfig.curvySpline = chunk.splines[1];
             var bossConfig = Add<BossEnemyConfig>(pointObject);
             bossConfig.attackPatterns = new[]
             {
-                SerializedFields.Fill(new BossEnemyConfig.AttackConfig { attackPattern = BossAttackPattern.ForwardShoot, attackWaveMin = 1, attackWaveMax = 2 }),
+                SerializedFields.Fill(new BossEnemyConfig.AttackConfig { attackPattern = fire ? BossAttackPattern.ForwardShoot : BossAttackPattern.SmallCycloneAttack,
+                    attackWaveMin = 1, attackWaveMax = 2, bulletPrefab = fire ? null : Cyclone() }),
             };
             bossConfig.escapeCount = 1;
             bossConfig.escapeDuration = 2;

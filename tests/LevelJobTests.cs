@@ -160,22 +160,22 @@ namespace IxvoVia.Tests
         }
 
         [Fact]
-        public void TheBossBacksOffAfterTheCounterAndComesBackForMore()
+        public void TheBossesFightInTurnAndTheFireBossBacksOffAfterTheCounterAndComesBack()
         {
-            var shown = string.Empty;
+            string shown;
+            string[] output;
             using (var game = EndlessRun())
             {
                 Answering(game, 60);
                 game.Type("click TutorialItemHint/CloseButton");
-                Answering(game, 35);
-                for (int i = 0; i < 20; i++)
-                {
-                    game.Type("wait 1");
-                    shown += game.Read("BossBattleController.EnableBossHP").Substring(0, 1);
-                }
+                shown = Answering(game, 600, "BossBattleController.EnableBossHP", "TF{20,}.*TF{15}");
+                output = game.Quit();
             }
-            // The boss's HP shows while it fights, not while it rests after its escape.
-            Assert.Matches("TF+T", shown);
+            // A boss's HP shows while it fights, not while the fire boss rests after its escape; the two bosses (in either
+            // order) fight some 600 m apart, and the second fight ends as the first.
+            Assert.Matches("TF{1,12}T", shown);
+            Assert.Matches("TF{20,}.*TF{15}", shown);
+            Assert.DoesNotContain(output, l => l.Contains("Exception"));
         }
 
         [Fact]
