@@ -39,7 +39,14 @@ namespace IxvoVia.Host
             }
             if (line.StartsWith("click "))
             {
-                Press(line.Substring(6).Trim());
+                try
+                {
+                    Press(line.Substring(6).Trim());
+                }
+                catch (Exception e)
+                {
+                    UnityEngine.Debug.LogException(e);
+                }
                 Program.Run(ActionTime);
                 return true;
             }
@@ -97,12 +104,14 @@ namespace IxvoVia.Host
         // `click PATH`: a tap, as the event system hands it on, on the active object whose path in the scene ends with
         // PATH and that handles pointer clicks: a UI Button (its onClick, as the inspector wired it) or the game's own
         // click listener (UIEventListenerForUGUI), e.g. `click TutorialItemHint/CloseButton`.
+        // As the event system's raycast, a tap passes by an object whose own Graphic is set not to take it.
         void Press(string path)
         {
             foreach (var behaviour in UnityEngine.Object.FindObjectsOfType<UnityEngine.MonoBehaviour>())
             {
                 var handler = behaviour as UnityEngine.EventSystems.IPointerClickHandler;
-                if (handler != null && behaviour.isActiveAndEnabled && ("/" + PathOf(behaviour.transform)).EndsWith("/" + path))
+                var graphic = behaviour.GetComponent<UnityEngine.UI.Graphic>();
+                if (handler != null && behaviour.isActiveAndEnabled && (graphic == null || graphic.raycastTarget) && ("/" + PathOf(behaviour.transform)).EndsWith("/" + path))
                 {
                     handler.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null));
                     output.WriteLine("> click {0} done", path);

@@ -159,16 +159,18 @@ namespace IxvoVia.Tests
             [Fact]
         public void ABoughtCharacterIsUnlockedAndSelectedAndItsWeaponLevelsUp()
         {
-            // The character brings its default weapon, equipped; on the mecha panel it levels up (the level-up button is
+            // The character brings its default weapon, equipped (its Equip button greyed); on the mecha panel it levels up (the level-up button is
             // named after the next level) to its maximum, where the level-up and one-key max offers end.
             var output = Menu("MainMenuViewModel.RoleCommand", "RoleViewModel.CharacterItemList[1].SelectCommand", "RoleViewModel.BuyCommand",
                 "PlayerInfo.PlayerMsg.SelectedCharacter", "RoleViewModel.CharacterItemList[1].IsLock", "PlayerInfo.Gold", "RoleViewModel.BackCommand",
-                "MainMenuViewModel.ArmorCommand", "click Grid/Weapon1", "click ButtonGrid/Equip", "click ButtonGrid/2", "click ButtonGrid/OneKeyMax",
-                "click ButtonGrid/3", "click ButtonGrid/OneKeyMax", "click WeaponDetails/EnchantingBtn");
+                "MainMenuViewModel.ArmorCommand", "click Grid/Weapon1", "click ButtonGrid/Equip", "click ButtonGrid/2", "PlayerInfo.Gold", "click ButtonGrid/OneKeyMax",
+                "click ButtonGrid/3", "PlayerInfo.Gold", "click ButtonGrid/OneKeyMax", "click ButtonGrid/3", "click WeaponDetails/EnchantingBtn");
             Assert.Contains("> PlayerInfo.PlayerMsg.SelectedCharacter = GoldDragon", output);
             Assert.Contains("> RoleViewModel.CharacterItemList[1].IsLock = False", output);
-            Assert.Contains("> PlayerInfo.Gold = 1000", output);
-            Assert.Equal(new[] { "> not found: ButtonGrid/OneKeyMax" }, System.Array.FindAll(output, l => l.StartsWith("> not found")));
+            // Each level-up takes the price of the level it reaches, shown at once and kept; the greyed button takes no tap.
+            Assert.Equal(new[] { "> PlayerInfo.Gold = 1000", "> PlayerInfo.Gold = 900", "> PlayerInfo.Gold = 700" }, System.Array.FindAll(output, l => l.StartsWith("> PlayerInfo.Gold")));
+            Assert.Equal(700, SaveHelper.Load<NewUserData>(Path.Combine(saveFolder, DatabaseService.AccountFileName), EncryptionService.Instance).player.Gold);
+            Assert.Equal(new[] { "> not found: ButtonGrid/Equip", "> not found: ButtonGrid/OneKeyMax", "> not found: ButtonGrid/3" }, System.Array.FindAll(output, l => l.StartsWith("> not found")));
             Assert.Contains("> click WeaponDetails/EnchantingBtn done", output);
             Assert.Contains("WeaponData\t3|True", File.ReadAllText(Path.Combine(saveFolder, "playerprefs.txt")));
         }

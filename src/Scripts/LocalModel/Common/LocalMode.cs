@@ -154,6 +154,8 @@ public class LocalMode
         }
 
         server.Spend(currency, Mathf.CeilToInt(price));
+        server.SavePlayer();
+        server.SyncPlayer();
         if (onSuccess != null)
         {
             onSuccess();
