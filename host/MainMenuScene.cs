@@ -403,7 +403,11 @@ namespace IxvoVia.Host
         static void CharacterPoints(string path)
         {
             var prefab = Resources.Load<GameObject>(path);
-            var customer = prefab.GetComponent<CharactorCustomer>() ?? prefab.AddComponent<CharactorCustomer>();
+            var customer = prefab.GetComponent<CharactorCustomer>();
+            if (customer == null)
+            {
+                customer = prefab.AddComponent<CharactorCustomer>();
+            }
             if (customer.petPoint == null)
             {
                 var point = new GameObject("PetPoint");
