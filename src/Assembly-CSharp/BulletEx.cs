@@ -145,5 +145,6 @@ public class BulletEx : MonoBehaviour, IDynamicGroupElement
             Object.Destroy(base.gameObject);
         }
         timer = 0f;
+        lerpTimer = 0f;
     }
 }
