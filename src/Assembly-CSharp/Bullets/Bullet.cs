@@ -175,7 +175,7 @@ public class Bullet : MonoBehaviour, IDynamicGroupElement
                 IDamageable damageable = ((!collider.attachedRigidbody) ? collider.GetComponent<IDamageable>() : collider.attachedRigidbody.GetComponent<IDamageable>());
                 if (damageable == null)
                 {
-                    return;
+                    continue;
                 }
                 damageable.Damage(damageArgs);
             }
