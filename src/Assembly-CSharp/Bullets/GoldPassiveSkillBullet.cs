@@ -112,15 +112,14 @@ public class GoldPassiveSkillBullet : MonoBehaviour, IDynamicGroupElement
             if (!markKilled && !damagedTarget && !vituralTarget && indicator != null && indicator.slicableTarget != null && indicator.slicableTarget.IsValidTarget)
             {
                 Vector3 vector = (indicator.slicableTarget.CurrentPosition - base.transform.position).normalized;
-                if (Vector3.Dot(vector, base.transform.forward) < 0f)
+                if (Vector3.Dot(vector, base.transform.forward) >= 0f)
                 {
-                    return;
+                    if (!enableDown)
+                    {
+                        vector = new Vector3(0f, Mathf.Clamp(vector.y, 0f, float.MaxValue), vector.z);
+                    }
+                    base.transform.forward = vector;
                 }
-                if (!enableDown)
-                {
-                    vector = new Vector3(0f, Mathf.Clamp(vector.y, 0f, float.MaxValue), vector.z);
-                }
-                base.transform.forward = vector;
             }
             if (timer < 0f)
             {
@@ -136,15 +135,14 @@ public class GoldPassiveSkillBullet : MonoBehaviour, IDynamicGroupElement
             if (!markKilled && !damagedTarget && !vituralTarget && indicator != null && indicator.slicableTarget != null && indicator.slicableTarget.IsValidTarget)
             {
                 Vector3 vector2 = (indicator.slicableTarget.CurrentPosition - base.transform.position).normalized;
-                if (Vector3.Dot(vector2, base.transform.forward) < 0f)
+                if (Vector3.Dot(vector2, base.transform.forward) >= 0f)
                 {
-                    return;
+                    if (!enableDown)
+                    {
+                        vector2 = new Vector3(vector2.x, Mathf.Clamp(vector2.y, 0f, float.MaxValue), vector2.z);
+                    }
+                    base.transform.forward = vector2;
                 }
-                if (!enableDown)
-                {
-                    vector2 = new Vector3(0f, Mathf.Clamp(vector2.y, 0f, float.MaxValue), vector2.z);
-                }
-                base.transform.forward = vector2;
             }
             if (timer < 0f)
             {
@@ -207,7 +205,7 @@ public class GoldPassiveSkillBullet : MonoBehaviour, IDynamicGroupElement
                 IDamageable damageable = ((!collider.attachedRigidbody) ? collider.GetComponent<IDamageable>() : collider.attachedRigidbody.GetComponent<IDamageable>());
                 if (damageable == null)
                 {
-                    return;
+                    continue;
                 }
                 damageable.Damage(damageArgs);
             }
