@@ -793,6 +793,7 @@ public class PanzerBoss : MonoBehaviour, ISlicableTarget, IBossBattleElement, IS
 
         public override void OnEnter()
         {
+            timer = new Timer(owner.jumpAttackConfig.jumpAttackWaitTime);
             timer.Reset();
         }
 
@@ -1005,6 +1006,7 @@ public class PanzerBoss : MonoBehaviour, ISlicableTarget, IBossBattleElement, IS
 
         public override void OnEnter()
         {
+            timer = new Timer(owner.summonAttackConfig.summonAttackWaitTime);
             timer.Reset();
         }
 
@@ -1281,6 +1283,7 @@ public class PanzerBoss : MonoBehaviour, ISlicableTarget, IBossBattleElement, IS
 
         public override void OnEnter()
         {
+            timer = new Timer(owner.escapeTime);
             timer.Reset();
             owner.locomotion.Speed = owner.escapeSpeed;
         }
