@@ -2124,7 +2124,10 @@ public class PlayerController : MonoBehaviour, ICameraTarget, ICollideMessageRec
         {
             hsm.ChangeState("RevivingState", true);
         }
-        BossBattleController.Instance.ResetBossAI();
+        if (BossBattleController.Instance)
+        {
+            BossBattleController.Instance.ResetBossAI();
+        }
 
     }
 
@@ -2204,7 +2207,10 @@ public class PlayerController : MonoBehaviour, ICameraTarget, ICollideMessageRec
         if (GameAudioManager.GetInstance())
         {
         }
-        BossBattleController.Instance.ResetBossAI();
+        if (BossBattleController.Instance)
+        {
+            BossBattleController.Instance.ResetBossAI();
+        }
     }
 
     public void ReviveWithProp(GamePropManager.ReviveItem prop)
@@ -4281,6 +4287,7 @@ public class PlayerController : MonoBehaviour, ICameraTarget, ICollideMessageRec
             var originalTargetTime = owner.airAttackConfig.prepareDuration;
 
             // Re calucate speed and timer
+            timer.Duration = originalTargetTime;
             owner.MoveSpeed = (currentDistance - config.forwardOffset) / originalTargetTime;
             if (owner.MoveSpeed > owner.moveSpeedBackup)
             {
@@ -4346,6 +4353,7 @@ public class PlayerController : MonoBehaviour, ICameraTarget, ICollideMessageRec
 
             var originalTargetTime = owner.airAttackConfig.prepareDuration;
 
+            timer.Duration = originalTargetTime;
             owner.MoveSpeed = (currentDistance - config.forwardOffset) / originalTargetTime;
             if (owner.MoveSpeed > owner.moveSpeedBackup)
             {
@@ -5257,6 +5265,7 @@ public class PlayerController : MonoBehaviour, ICameraTarget, ICollideMessageRec
             owner.counterController.OnCorrectInput += Attack;
             InputGuiderHint.Instance.EnableSingleTapHint = true;
             var enemyTarget = owner.counterController.target;
+            enemy = null;
             if (enemyTarget != null && enemyTarget is ICounterHurtSupport)
             {
                 enemy = enemyTarget as ICounterHurtSupport;
@@ -5306,7 +5315,7 @@ public class PlayerController : MonoBehaviour, ICameraTarget, ICollideMessageRec
         // For multiple click menus
         internal void Attack(int correctInput, int maxCount)
         {
-            if (coinExplodeSpan.IsEnd || correctInput == 1)
+            if (enemy != null && (coinExplodeSpan.IsEnd || correctInput == 1))
             {
                 enemy.DoCoinExplode();
                 coinExplodeSpan.Reset();
