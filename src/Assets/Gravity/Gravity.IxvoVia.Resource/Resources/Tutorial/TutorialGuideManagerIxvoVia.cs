@@ -1343,7 +1343,7 @@ public class TutorialGuideManagerIxvoVia : MonoBehaviour
         ConditionTutorialStepItem stepItem = null;
         foreach (ConditionTutorialStepItem conditionTutorialStepItem in state.stepList)
         {
-            if (conditionTutorialStepItem.stepType == childNode.Step)
+            if (conditionTutorialStepItem.stepType == childNode.Step && conditionTutorialStepItem.tutorialItem == childNode)
             {
                 stepItem = conditionTutorialStepItem;
             }
@@ -1418,7 +1418,7 @@ public class TutorialGuideManagerIxvoVia : MonoBehaviour
         TutorialGuideStepItem stepItem = null;
         foreach (TutorialGuideStepItem guideStepItem in state.stepList)
         {
-            if (guideStepItem.stepType == childNode.Step)
+            if (guideStepItem.stepType == childNode.Step && guideStepItem.tutorialItem == childNode)
             {
                 stepItem = guideStepItem;
             }
