@@ -156,7 +156,7 @@ public class CustomizationController : BindableMonoBehaviour
 		newPet.transform.localRotation = Quaternion.identity;
 		currentMecha = newPet;
 
-		var eventRedirect = currentCharacter.GetComponent<EventRedirector>();
+		var eventRedirect = currentMecha.GetComponent<EventRedirector>();
 		if (eventRedirect)
 		{
 			eventRedirect.target = PlayerController.Instance.transform;
