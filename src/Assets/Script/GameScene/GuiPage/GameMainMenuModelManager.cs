@@ -132,7 +132,7 @@ public class GameMainMenuModelManager : MonoBehaviour
         modelPoint = name;
         string prefabPath = modelPath;
         this.layer = layer;
-        StartCoroutine(LoadModelPrefabAsync(prefabPath, UpdateModel));
+        StartCoroutine(LoadModelPrefabAsync(prefabPath, p => { modelPoint = name; this.layer = layer; UpdateModel(p); }));
     }
 
     /// <summary>
@@ -148,7 +148,7 @@ public class GameMainMenuModelManager : MonoBehaviour
         modelPoint = name;
         string prefabPath = modelPath;
         this.layer = layer;
-        StartCoroutine(LoadModelPrefabAsync(prefabPath, UpdateGetModel));
+        StartCoroutine(LoadModelPrefabAsync(prefabPath, p => { modelPoint = name; this.layer = layer; UpdateGetModel(p); }));
     }
 
     public void SetModelAnimatorTrigger(string name, string triggerName)
@@ -278,7 +278,7 @@ public class GameMainMenuModelManager : MonoBehaviour
         modelTransform.gameObject.layer = layer;
         foreach (Transform child in modelTransform)
         {
-            child.gameObject.layer = layer;
+            SetModelLayer(child, layer);
         }
     }
 
