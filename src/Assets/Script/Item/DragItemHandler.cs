@@ -46,7 +46,7 @@ public class DragItemHandler : MonoBehaviour, IBeginDragHandler, IDragHandler ,I
 
 	public float angle = 60;
 
-	Vector3 dragScaleVector;
+	Vector3 dragScaleVector = Vector3.one;
 
 	public void OnBeginDrag(PointerEventData eventData) {
 		if (Input.touchCount >1) {
