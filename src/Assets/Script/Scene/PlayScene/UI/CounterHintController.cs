@@ -91,6 +91,7 @@ public class CounterHintController : MonoBehaviour
     {
         if (flag || force)
         {
+            disableFlag = false;
             renderRoot.SetActive(flag);
             perfectHint.SetActive(false);
             failHint.SetActive(false);
