@@ -177,8 +177,10 @@ public class GameAudioManager : MonoBehaviour
 	/// <param name="effectSwitch">If set to <c>true</c> effect switch.</param>
 	public void SetEffectSwitch(bool effectSwitch)
 	{
-		if (loopBgm != null) {
-			loopBgm.mute = effectSwitch == false;
+		foreach (KeyValuePair<string,List<MultipleAudioUnit>> child in mutipleAudioDictionary) {
+			foreach (MultipleAudioUnit unit in child.Value) {
+				unit.audio.mute = effectSwitch == false;
+			}
 		}
 	}
 
