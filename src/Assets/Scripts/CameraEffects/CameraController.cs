@@ -101,7 +101,7 @@ public class CameraController : MonoBehaviour
 
     public void FollowTarget(Transform trasform)
     {
-        cachedTransform.position = transform.position;
+        cachedTransform.position = trasform.position;
     }
 
     public void ResumeFollowImmediately()
