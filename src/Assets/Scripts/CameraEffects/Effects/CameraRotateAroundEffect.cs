@@ -37,6 +37,8 @@ public class CameraRotateAroundEffect : BaseCameraEffect
     public override void ApplyCameraEffectArgs(CameraEffectManager.CameraEffectArgs args)
     {
         var curArgs = args as RotateAroundArgs;
+        if (curArgs == null)
+            return;
         duration = curArgs.duration;
         totalAngle = curArgs.revert ? curArgs.totalAngle : -curArgs.totalAngle;
         revert = curArgs.revert;
