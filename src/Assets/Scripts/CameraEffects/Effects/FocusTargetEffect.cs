@@ -54,8 +54,7 @@ public class FocusTargetEffect : BaseCameraEffect
         float portion = Mathf.Clamp01(timer / duration);
         if (timer < duration)
         {
-            var curRotation = rotation;
-            curRotation.x = Mathf.Lerp(startRotation.x, rotation.x, portion);
+            var curRotation = Quaternion.Slerp(startRotation, rotation, portion);
             cameraTransform.localRotation = curRotation;
             cameraTransform.position = Vector3.Lerp(startPosition, target.transform.position + offset, portion);
         }
