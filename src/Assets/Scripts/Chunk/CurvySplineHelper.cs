@@ -197,6 +197,10 @@ public static class CurvySplineHelper
             //This distance means the cross spline distance
             var spline = GetNextSpline(seg.Spline);
             var currentDistance = seg.Spline.Length - seg.Distance;
+            if (spline == null)
+            {
+                return currentDistance;
+            }
             //calculate spline current length
 
             tf = GetTFByPosition(position, spline);
@@ -214,6 +218,10 @@ public static class CurvySplineHelper
         {
             var spline = GetPreviousSpline(seg.Spline);
             var currentDistance = seg.Distance;
+            if (spline == null)
+            {
+                return currentDistance;
+            }
             //calculate spline current length
             tf = GetTFByPosition(position, spline);
 
@@ -274,7 +282,9 @@ public static class CurvySplineHelper
             index += direction;
             if (index >= currentSpline.ControlPointCount || index < 0)
             {
-                var connection = currentSpline.LastVisibleControlPoint.Connection;
+                var connection = (direction > 0
+                    ? currentSpline.LastVisibleControlPoint
+                    : currentSpline.FirstVisibleControlPoint).Connection;
                 if (connection == null)
                 {
                     break;
@@ -301,7 +311,7 @@ public static class CurvySplineHelper
                 }
 
                 currentSpline = nextSpline;
-                index = 0;
+                index = direction > 0 ? 0 : currentSpline.ControlPointCount - 1;
             }
 
             segment = currentSpline.ControlPoints[index];
@@ -366,11 +376,15 @@ public static class CurvySplineHelper
         var spline = currentSpline;
 
         var lengthCount = currentSpline.Length - distanceOnSpline;
-        distanceToFind = lengthCount + distance;
+        distanceToFind = distance;
         while (checkCount > 0)
         {
             checkCount--;
             targetSpline = GetNextSpline(spline);
+            if (targetSpline == null)
+            {
+                break;
+            }
             lengthCount += targetSpline.Length;
             if (lengthCount > distanceToFind)
             {
@@ -402,6 +416,10 @@ public static class CurvySplineHelper
         }
 
         targetSpline = GetPreviousSpline(currentSpline);
+        if (targetSpline == null)
+        {
+            return Vector3.zero;
+        }
         distanceToFind = targetSpline.Length + distanceToFind;
         var position2 = targetSpline.InterpolateByDistance(distanceToFind);
         return targetSpline.transform.TransformPoint(position2);
