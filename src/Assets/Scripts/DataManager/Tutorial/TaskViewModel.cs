@@ -199,9 +199,14 @@ public class TaskViewModel : BindableMonoBehaviour
             bm.RemoveSource(this);
         }
 
-        if (ignoreTask == false)
+        if (ignoreTask == false && thirdTaskModel != null)
         {
             thirdTaskModel.PropertyChanged -= ThirdTaskModelPropertyChanged;
+        }
+
+        if (firstTaskModel != null)
+        {
+            firstTaskModel.PropertyChanged -= LadderTaskModelPropertyChanged;
         }
 
         currentTaskModelContainer.Clear();
@@ -285,7 +290,7 @@ public class TaskViewModel : BindableMonoBehaviour
                 firstTaskModel.PropertyChanged += LadderTaskModelPropertyChanged;
             }
         }
-        else if (taskID.Length == 4)
+        else if (taskID.Length >= 3)
         {
             GameDataSet.Instance.Init();
             GameDataSet.Instance.Init();
@@ -309,7 +314,10 @@ public class TaskViewModel : BindableMonoBehaviour
 
         AddModelToDictionary(firstTaskModel);
         AddModelToDictionary(secondTaskModel);
-        AddModelToDictionary(thirdTaskModel);
+        if (thirdTaskModel != null)
+        {
+            AddModelToDictionary(thirdTaskModel);
+        }
     }
 
     private void LadderTaskModelPropertyChanged(object arg1, string arg2)
