@@ -1916,8 +1916,9 @@ public class AttackEnemy : MonoBehaviour, ISlicableTarget, IEnemy, IMoveable, ID
         locomotion.Init(spline, position);
         summonConfig.targetPosition = position;
         float sd = UnityEngine.Random.Range(0, 1f) < 0.5f ? 1 : -1;
-        summonConfig.startPosition = summonConfig.targetPosition + summonConfig.jumpOffset;
+        summonConfig.startPosition = summonConfig.jumpOffset;
         summonConfig.startPosition.x *= sd;
+        summonConfig.startPosition += summonConfig.targetPosition;
         summonConfig.isSummoned = true;
         hsm.ChangeState("JumpInState", true);
     }
