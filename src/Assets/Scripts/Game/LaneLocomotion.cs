@@ -91,7 +91,7 @@ public class LaneLocomotion : MonoBehaviour
 
         set
         {
-            if (MathUtility.Approximately(speed, value))
+            if (MathUtility.Approximately(speed, value) && currentDirection != 0)
                 return;
 
             speed = value;
