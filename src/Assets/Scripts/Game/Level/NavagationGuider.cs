@@ -7,6 +7,7 @@ public class NavagationGuider : MonoBehaviour
     internal INavagationOwner owner;
 
     internal bool ignoreLocomotion;
+    private bool speedOverridden;
     internal float MoveSpeed { get { return this.locomotion.Speed; } set { this.locomotion.Speed = value; } }
 
 
@@ -25,7 +26,7 @@ public class NavagationGuider : MonoBehaviour
             }
         }
 
-        if (!MathUtility.Approximately(this.locomotion.Speed, PlayerController.Instance.MoveSpeed, 0.001f))
+        if (!this.speedOverridden && !MathUtility.Approximately(this.locomotion.Speed, PlayerController.Instance.MoveSpeed, 0.001f))
         {
             this.locomotion.Speed = PlayerController.Instance.MoveSpeed;
         }
@@ -59,6 +60,7 @@ public class NavagationGuider : MonoBehaviour
         if (owner != null)
         {
             owner.OnNavagationAction(component.actionType);
+            this.speedOverridden = component.overrideSpeed;
             if (component.overrideSpeed)
             {
                 this.locomotion.Speed = component.moveSpeed;
