@@ -86,7 +86,7 @@ public class MoveObstacle : BreakableEnement, ISplineMoveItem
             animator.Play("Move_R", 0);
         }
         timer.Reset();
-        previousHeight = transform.position.y;
+        previousHeight = jumpCurve.Evaluate(0f) * heightScale;
     }
 
     public override void ActiveInstance()
