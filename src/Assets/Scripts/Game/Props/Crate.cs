@@ -476,7 +476,7 @@ public class Crate : MonoBehaviour, ISlicableTarget, IMultipleElement, IRecyclab
         {
             return false;
         }
-        isDead = true;
+        isDead = crateType != CrateType.BreakableCrate;
 
         UpdateDataToTask(args.attackType);
 
@@ -525,10 +525,12 @@ public class Crate : MonoBehaviour, ISlicableTarget, IMultipleElement, IRecyclab
 
         if (HP > 0)
         {
-            hurtFlicker.Play("Hurt", 1);
+            if (hurtFlicker)
+                hurtFlicker.Play("Hurt", 1);
             return true;
         }
 
+        isDead = true;
         attackBox.SetEnable(false);
 
         if (args.additionalEffect == AdditionalEffect.DropCoinAttack && GameElementSplineMove.Instance)
