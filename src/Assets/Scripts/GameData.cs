@@ -347,9 +347,10 @@ public class GameData : BindableMonoBehaviour
             if (BossBattleController.Instance.enemy != null && LevelManager.Instance.levelType == LevelType.EndlessLevel) return;           
 
             if (value - distance < distanceUpdateSpan) return;
+            int lastDistance = distance;
             distance = value;
 
-            if (distance % speedUpDistance == 0)
+            if (distance / speedUpDistance != lastDistance / speedUpDistance)
             {
                 EnableSpeedHint = true;
                 distanceHintTimer = 0f;
@@ -366,7 +367,7 @@ public class GameData : BindableMonoBehaviour
                 enemyGrowth = growth;
             }
 
-            if (distance % hintDistanceSpan == 0 && !EnableSpeedHint && !EnableEnemyHint)            
+            if (distance / hintDistanceSpan != lastDistance / hintDistanceSpan && !EnableSpeedHint && !EnableEnemyHint)            
             {                
                 distanceHintTimer = 0f;
                 EnableDistanceHint = true;
@@ -606,8 +607,11 @@ public class GameData : BindableMonoBehaviour
             manager.statisticData.dogFoodCount = DogFoodCount;
             manager.statisticData.score = Convert.ToInt64(Score);
             manager.statisticData.coinCount = Convert.ToInt64(GoldNumber);
-            taskModel.UpdateData(manager.statisticData.score, KPIType.Score);
-            taskModel.UpdateData(manager.statisticData.coinCount, KPIType.Coin);
+            if (taskModel)
+            {
+                taskModel.UpdateData(manager.statisticData.score, KPIType.Score);
+                taskModel.UpdateData(manager.statisticData.coinCount, KPIType.Coin);
+            }
             manager.statisticData.exprienceCount = Mathf.RoundToInt(Exp);
             manager.statisticData.treasureBoxCount = treasureCount;
             manager.statisticData.coinScale = dataSource.CoinScale + dataSource.StatisticExtraCoinScale;
