@@ -57,10 +57,12 @@ public class RocketTubeBullet : MonoBehaviour
                 : item.GetComponent<IDamageable>();
 
                 if (target != null)
+                {
                     target.Damage(args);
 
-                if (DamagedEnemy != null)
-                    DamagedEnemy(target);
+                    if (DamagedEnemy != null)
+                        DamagedEnemy(target);
+                }
             }
 
         }
