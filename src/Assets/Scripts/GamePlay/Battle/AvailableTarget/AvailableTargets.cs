@@ -516,6 +516,7 @@ public class AvailableTargets : MonoBehaviour
             damageable = damageable,
             moveable = moveable,
             isFlyingEnemy = true,
+            enemy = other.GetComponent<IEnemy>(),
             markedAsJumpEnemy = slice is AttackEnemy,
             mustPerfect = false
         };
