@@ -291,7 +291,6 @@ public class Enemy : MonoBehaviour, IEnemy
             if (timer.IsEnd)
             {
                 owner.Kill();
-                GameData.Instance.Score += GameData.CalculateFloatScore(owner.score);
             }
         }
     }
