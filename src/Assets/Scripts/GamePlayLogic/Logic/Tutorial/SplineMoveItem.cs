@@ -104,6 +104,7 @@ public class SplineMoveItem : MonoBehaviour
             transform.localRotation = Quaternion.identity;
             transform.localScale = Vector3.zero;
             transform.gameObject.SetActive(true);
+            enabled = true;
 
             ParticleSystem fx = GetComponent<ParticleSystem>();
             if (fx)
