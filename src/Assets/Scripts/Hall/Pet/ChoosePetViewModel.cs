@@ -791,10 +791,6 @@ public class ChoosePetViewModel : BindableMonoBehaviour, ISelectCondition
 
             hadexp += selectcount * expPerfood;
             needexp -= selectcount * expPerfood;
-            if(hadexp >= needMoreExp)
-            {
-                break;
-            }
         }
 
         if(fragmentCount <= 0)
