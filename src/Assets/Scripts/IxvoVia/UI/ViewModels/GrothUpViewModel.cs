@@ -15,6 +15,8 @@ public class GrothUpViewModel : BindableMonoBehaviour
 
     public bool isDebug = false;
 
+    private bool bagSourceAdded = false;
+
     public bool RoleEnable
     {
         get { return roleEnable; }
@@ -72,6 +74,7 @@ public class GrothUpViewModel : BindableMonoBehaviour
                 if (bm.GetSource("GameBagManager") == null)
                 {
                     bm.AddSource(BagManager.Instance, "GameBagManager");
+                    bagSourceAdded = true;
                 }
             }
         }
@@ -87,7 +90,7 @@ public class GrothUpViewModel : BindableMonoBehaviour
         {
             bm.RemoveSource(this);
 
-            if (BagManager.Instance != null)
+            if (bagSourceAdded && BagManager.Instance != null)
             {
                 bm.RemoveSource(BagManager.Instance);
             }
