@@ -572,7 +572,13 @@ public class CharacterItemModel : BindableObject, IComparable, IGrowthUpItemMode
             return;
         }
 
+        int oldLevel = this.nestCharacterItemMsg.Level;
         this.nestCharacterItemMsg = msg;
+
+        if (oldLevel != msg.Level)
+        {
+            nestCharacterItemMsg_PropertyChanged(msg, "Level");
+        }
 
         this.NotifyPropertyChanged("IsLock");
         this.NotifyPropertyChanged("IsNew");
