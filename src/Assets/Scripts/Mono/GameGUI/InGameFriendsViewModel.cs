@@ -73,7 +73,7 @@ public class InGameFriendsViewModel : BindableMonoBehaviour
     {
         get
         {
-            if (string.IsNullOrEmpty(icon))
+            if (CurrentFriend == null || string.IsNullOrEmpty(CurrentFriend.Icon))
             {
                 return "icon_Character_Avatar_1";
             }
