@@ -135,7 +135,7 @@ public class BeamSkill : BaseCharacterSkill
         }
 
         //进行射线检测
-        Vector3 castDirection = renderRoot[0].transform.forward;
+        Vector3 castDirection = currentRoot[0].transform.forward;
 
         if (State != BeamSkillState.None)
         {
