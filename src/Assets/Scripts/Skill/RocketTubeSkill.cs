@@ -70,13 +70,14 @@ public class RocketTubeSkill : BaseCharacterSkill , IAnimationEventReceiver
 	protected override void OnTakeCharacterSkill()
 	{
 		attackBox.SetEnable(true);		
+		SwitchParticleSystem();
 	}
 
 	protected override void OnCharacterSkillEnd()
 	{
 	    attackBox.SetEnable(false);
 	    float extralDuration = 0f;
-	    var extraShield = !GameData.Instance.dataSource.CheckHasAbility(ModifyDataType.SkillShieldDuration, ref extralDuration);
+	    var extraShield = GameData.Instance.dataSource.CheckHasAbility(ModifyDataType.SkillShieldDuration, ref extralDuration);
 
 
 	    if (extraShield)
