@@ -143,6 +143,10 @@ public class TimeGachaboxViewModel : BindableMonoBehaviour {
         client.ReplyGetFreeSlotGachaboxCountDownEvent += OnReplyGetFreeSlotGachaboxCountDownEvent;
         client.ReplyGetNormalSlotGachaboxCountDownEvent += OnReplyGetNormalSlotGachaboxCountDownEvent;
         client.ReplyPayTimeGachaboxEvent += OnReplyPayTimeGachaboxEvent;
+    }
+
+    void OnEnable()
+    {
         GlobleEvent.LuckDrawCountdown += LuckDrawCountdown;
         GlobleEvent.CloseTimeGachaboxMessageBox += CloseTimeGachaboxMessageBox;
     }
