@@ -277,9 +277,10 @@ public class SplineBumper : MonoBehaviour, IRecyclableInstance
     {
         gameObject.SetActive(true);
         splineMoveData.tf = 0;
-        if (actionQueue != null && actionQueue.Count == 0)
+        if (actionQueue != null)
         {
             InitActionQueue();
+            timer = 0f;
         }
 
         foreach (var target in activeTargets)
