@@ -887,6 +887,8 @@ public class RoleViewModel : BindableMonoBehaviour
         if (cs != null)
         {
             cs.ReplySelectCharacterEvent -= clientService_ReplySelectCharacterEvent;
+            cs.ReplyBuyItemEvent -= OnReplyBuyItemEvent;
+            cs.ReplyUpgradeItemLevelEvent -= clientService_ReplyUpgradeItemLevelEvent;
         }
     }
 
