@@ -61,6 +61,8 @@ public class ItemFlyManager : MonoBehaviour
 				return heartTarget;
 			case TargetType.Collect:
 				return collectTarget;
+			case TargetType.Coin:
+				return coinTarget;
 		}
 
 		return null;
