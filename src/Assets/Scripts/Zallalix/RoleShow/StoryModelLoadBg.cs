@@ -84,6 +84,8 @@ public class StoryModelLoadBg : MonoBehaviour, IStoryModelPage {
         {
             return;
         }
+		if (currentBgObj != null)
+			Destroy(currentBgObj);
 		currentBgObj = Instantiate(prefab) as GameObject;
 		currentBgObj.transform.SetParent(bgParent,false);
 		currentBgObj.transform.SetAsFirstSibling();
