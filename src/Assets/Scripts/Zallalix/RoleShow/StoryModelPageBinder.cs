@@ -41,6 +41,11 @@ public class StoryModelPageBinder: MonoBehaviour
         {
             target.RollDoneEvent.RemoveListener(onRollDone);
         }
+        if (rollPageEvent != null)
+        {
+            rollPageEvent.RemoveListener(RollBackListener);
+            rollPageEvent = null;
+        }
         target = null;
     }
 
