@@ -59,6 +59,8 @@ public class UIOrderActivateItem : MonoBehaviour {
     void OnEnable()
     {
         startTimer = 0;
+        itemTimer = 0;
+        currentMaxActivateItemIndex = 0;
         isDone = false;
     }
 
