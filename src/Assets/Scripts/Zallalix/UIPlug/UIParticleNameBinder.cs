@@ -87,7 +87,7 @@ public class UIParticleNameBinder : MonoBehaviour {
         }
 
         GameObject particleItem = null;
-        if(!fxDic.TryGetValue(stringValue, out particleItem))
+        if(stringValue == null || !fxDic.TryGetValue(stringValue, out particleItem))
         {
             return;
         }
