@@ -63,7 +63,7 @@ public class BatchTest : MonoBehaviour {
 		}
 
 		foreach(var kvp in combine){
-			if(kvp.Value.Count <= 1){
+			if(kvp.Value.Count < 1){
 				continue;
 			}
 			GameObject go = new GameObject();
