@@ -89,7 +89,7 @@ public class BendController : MonoBehaviour {
         float aheadSquare = ahead * ahead;
         float upSquare = up * up;
 
-        Vector3 newPoint = point + new Vector3(bendSize.x * aheadSquare, bendSize.y * upSquare);
+        Vector3 newPoint = point + new Vector3(bendSize.x * BendSizeScale * aheadSquare, bendSize.y * BendSizeScale * upSquare);
         return newPoint;
     }
 }
