@@ -123,6 +123,7 @@ public class BoostGround : MonoBehaviour, IRecyclableInstance, ITriggeredGameEle
 	public void ActiveInstance()
 	{
 		hadAttacked = false;
+		hasUpdatedToTask = false;
 		gameObject.SetActive(true);
 		if (animators == null)
 			return;
