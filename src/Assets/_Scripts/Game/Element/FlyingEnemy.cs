@@ -297,7 +297,7 @@ public class FlyingEnemy : MonoBehaviour, ISlicableTarget, IEnemy,IAnimationOffs
 		if (other.CompareTag("Player"))
 		{
 			if (hsm.CurrentStateName == "IdleState")
-				hsm.ChangeState("MoveState");
+				hsm.ChangeState("ForwardState");
 		}
 	}
 
@@ -576,6 +576,7 @@ public class FlyingEnemy : MonoBehaviour, ISlicableTarget, IEnemy,IAnimationOffs
         public override void Update()
         {
             timer.Update();
+			owner.UpdateTransform();
 			if (timer.IsEnd)
 				hsm.ChangeState("IdleState");
         }
