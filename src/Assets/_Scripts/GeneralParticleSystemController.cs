@@ -46,6 +46,7 @@ public class GeneralParticleSystemController : MonoBehaviour {
             foreach (var go in item.instances) {
                 gec.StopParticle(go);
             }
+            item.instances.Clear();
         }
     }
 
@@ -54,6 +55,8 @@ public class GeneralParticleSystemController : MonoBehaviour {
             return;
         GameElementController gec = GameElementController.Instance;
         foreach (ParticleItem item in particleItems) {
+            if (item.instances.Count > 0)
+                continue;
             foreach (var node in item.parentNodes) {
                 item.instances.Add(gec.PlayParticle(item.prefab, node));
             }
