@@ -62,9 +62,9 @@ public class PositionInfoItem : BindableObject
 
 	public void SetPositionInfoItemInfo(Gravity.IxvoVia.MechaSlot slot, EquipmentSlotItem slotItem)
 	{
-		this.slot = slot;
-		this.equipmentIconName = slotItem.IconName;
-		this.gradeImageName = slotItem.GradeImageName;
+		this.Slot = slot;
+		this.EquipmentIconName = slotItem.IconName;
+		this.GradeImageName = slotItem.GradeImageName;
 		this.ImgaeGradeBgName = slotItem.ImgaeGradeBgName;
 	}
 }
