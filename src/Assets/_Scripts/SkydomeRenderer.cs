@@ -34,6 +34,14 @@ public class SkydomeRenderer : MonoBehaviour {
     void OnPreCull() {
         Vector3 position = transform.TransformPoint(offset);
         Matrix4x4 trs = Matrix4x4.TRS(position, rotation, Vector3.one * scale);
-        Graphics.DrawMesh(skydomeMesh, trs, skydomeMaterial, (int)layer, camera, 0, null, false, false);
+        Graphics.DrawMesh(skydomeMesh, trs, skydomeMaterial, LayerIndex(layer), camera, 0, null, false, false);
+    }
+
+    private static int LayerIndex(LayerMask mask) {
+        int v = mask.value;
+        for (int i = 0; i < 32; i++) {
+            if ((v & (1 << i)) != 0) return i;
+        }
+        return 0;
     }
 }
