@@ -1049,7 +1049,13 @@ public class ChunkManager : MonoBehaviour
 
         while (currentChunkQueue.Count < 2)
         {
+            int countBefore = currentChunkQueue.Count;
+            var eventBefore = PendingEvent;
             GenerateChunk();
+            if (currentChunkQueue.Count == countBefore && PendingEvent == eventBefore)
+            {
+                break;
+            }
         }
     }
 
