@@ -247,6 +247,8 @@ public class AchievementMissionItemModel : BindableObject, IComparable, IMission
     {
         nestMissionMsg = msg;
         nestMissionMsg.PropertyChanged += OnMissionMsgPropertyChanged;
+        OnMissionMsgPropertyChanged(nestMissionMsg, "Level");
+        OnMissionMsgPropertyChanged(nestMissionMsg, "State");
     }
 
     #endregion
