@@ -28,7 +28,7 @@ public class DailyRewardItemModel : BindableObject
         if(data.Rewards.Count > 0)
         {
             nestRewardItemModel = new RewardItemModel();
-            if(data.Rewards[Round] != null)
+            if(Round < data.Rewards.Count && data.Rewards[Round] != null)
             {
                 nestRewardItemModel.SetRewardItemInfo(data.Rewards[Round].ItemType, data.Rewards[Round].ItemID, data.Rewards[Round].Amount);
             }
@@ -99,7 +99,7 @@ public class DailyRewardItemModel : BindableObject
         {
             if(nestDailyRewardData.Rewards.Count > 0)
             {
-                if(nestDailyRewardData.Rewards[Round] != null)
+                if(Round < nestDailyRewardData.Rewards.Count && nestDailyRewardData.Rewards[Round] != null)
                 {
                     return nestDailyRewardData.Rewards[Round].Amount;
                 }
@@ -130,7 +130,7 @@ public class DailyRewardItemModel : BindableObject
     /// <summary>
     /// 是否签到过
     /// </summary>
-    public bool IsSignIn { get { return nestDailyRewardData.Day > PlayerCharacter.Instance.PlayerMsg.SignDays; } }
+    public bool IsSignIn { get { return nestDailyRewardData.Day <= PlayerCharacter.Instance.PlayerMsg.SignDays; } }
 
     /// <summary>
     /// 是否是当前天
