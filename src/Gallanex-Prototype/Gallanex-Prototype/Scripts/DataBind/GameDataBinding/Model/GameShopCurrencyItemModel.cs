@@ -115,6 +115,10 @@ public class GameShopCurrencyItemModel: GameShopItemModel
     {
         get
         {
+            if (nestedCurrencyItemData.CurrencyType == CurrencyType.Diamond)
+            {
+                return base.Discount;
+            }
             return PlayerCharacter.Instance.PlayerMsg.PaymentState.CoinSaleDiscount * 10;
         }
     }
