@@ -452,6 +452,7 @@ public class SkillPreviewController : BindableMonoBehaviour, IBulletContainer
         } else {
             PreviewSkill(0, currentAssetName, currentSkillPrefabName, passiveSkill, false);
         }
+        StopAllCoroutines();
         currentConfig = null;
         State = PreviewState.Idle;
         ExitSkillPreview = null;
