@@ -58,6 +58,7 @@ public class SuitSkillLevelInfo : BindableObject
 	{
 		if (_level == default(EquipmentSuitSkillGrade)) {
 			this.Level = (int)suitSkill.SkillGrade;
+			_level = suitSkill.SkillGrade;
 			IsCurrentLevelInfo = true;
 		} else {
 			this.Level = (int)_level;
