@@ -59,15 +59,33 @@ namespace Gravity.DataBinding
             }
 
             object owner = root;
+            object[] owners = new object[steps.Count];
             for (int i = 0; i < steps.Count - 1; i++)
             {
+                owners[i] = owner;
                 if (owner == null || !TryGetStep(owner, steps[i], out owner))
                 {
                     return false;
                 }
             }
 
-            return owner != null && TrySetStep(owner, steps[steps.Count - 1], value);
+            if (owner == null || !TrySetStep(owner, steps[steps.Count - 1], value))
+            {
+                return false;
+            }
+
+            // A struct reached on the way is a copy: store it back into its owner, up to the first reference.
+            for (int i = steps.Count - 2; i >= 0 && owner.GetType().IsValueType && !(owners[i] is BindingManager); i--)
+            {
+                if (!TrySetStep(owners[i], steps[i], owner))
+                {
+                    return false;
+                }
+
+                owner = owners[i];
+            }
+
+            return true;
         }
 
         /// <summary>The declared type of the member at path on root (null when it does not resolve).</summary>
