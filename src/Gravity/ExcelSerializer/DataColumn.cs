@@ -50,7 +50,7 @@ namespace Gravity.ExcelSerializer
             {
                 entryList = DataColumnJsonConverter.ReadEntries(token, serializer, (s, e, v) => new Entry { rowStart = s, rowEnd = e, value = v.ToObject<T>(serializer) });
             }
-            else if (token.Type == JTokenType.Object)
+            else if (token.Type == JTokenType.Object && DataColumnJsonConverter.IsColumnObject(token, "entryList"))
             {
                 var obj = (JObject)token;
                 var def = DataColumnJsonConverter.Field(obj, "defaultValue");
