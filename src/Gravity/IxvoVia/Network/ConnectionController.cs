@@ -24,6 +24,7 @@ namespace Gravity.IxvoVia
         private bool connecting;
         private bool connected;
         private bool reconnecting;
+        private NetConnection connection;
 
         public static ConnectionController Instance
         {
@@ -97,7 +98,7 @@ namespace Gravity.IxvoVia
             try
             {
                 core.Start();
-                core.Client.Connect(core.ServerHost, core.ServerPort);
+                connection = core.Client.Connect(core.ServerHost, core.ServerPort);
             }
             catch (Exception e)
             {
@@ -147,7 +148,10 @@ namespace Gravity.IxvoVia
                     case NetIncomingMessageType.StatusChanged:
                         var status = (NetConnectionStatus)im.ReadByte();
                         var reason = im.ReadString();
-                        OnStatusChanged(status, reason);
+                        if (im.SenderConnection == connection)
+                        {
+                            OnStatusChanged(status, reason);
+                        }
                         break;
                     case NetIncomingMessageType.Data:
                         if (connected)
