@@ -92,7 +92,7 @@ public class JumpPointController : MonoBehaviour {
                 break;
             }
         }
-        return current;
+        return current * jumpTime;
     }
 
 }
