@@ -184,7 +184,7 @@ public class PlayerStateEffect : BaseEffect, IEffectCombinable {
         }
         UpdateGaintScale();
         if(effectType != StateEffectType.Gaint && cameraEffectEnabled 
-            && (EffectDuration - CurrentTimer) < CameraEffectManager.GetInstance().resumeTime)
+            && CurrentTimer < CameraEffectManager.GetInstance().resumeTime)
         {
             ApplyEndcameraEffect();
         }
