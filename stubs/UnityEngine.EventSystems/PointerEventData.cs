@@ -11,6 +11,8 @@ namespace UnityEngine.EventSystems
 
         public Vector2 delta { get; set; }
 
+        public Vector2 pressPosition { get; set; }
+
         public int clickCount { get; set; }
 
         // The camera of the raycast that found the pressed object; nothing is raycast here, so none

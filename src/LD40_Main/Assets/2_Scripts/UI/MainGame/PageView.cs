@@ -31,7 +31,7 @@ public class PageView : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
     // Use this for initialization
     void Start()
     {
-        contents = new List<RectTransform>();
+        if (contents == null) contents = new List<RectTransform>();
         contentLength = contents.Count;
         pointLength = highLightPoint.Length;
 
@@ -188,8 +188,10 @@ public class PageView : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
 
         if (currentIndex >= 0 && currentIndex < contentLength)
         {
-            currentContentItem.position = new Vector3(currentContentItem.position.x, originalPosition.y + eventData.delta.y, originalPosition.z);
-            nextContentItem.position = new Vector3(nextContentItem.position.x, originalPosition.y + eventData.delta.y, originalPosition.z);
+            float offset = eventData.position.y - eventData.pressPosition.y;
+            float nextStartY = direction == Direction.Right ? originalPosition.y - contentPlaneRect.height : originalPosition.y + contentPlaneRect.height;
+            currentContentItem.position = new Vector3(currentContentItem.position.x, originalPosition.y + offset, originalPosition.z);
+            nextContentItem.position = new Vector3(nextContentItem.position.x, nextStartY + offset, originalPosition.z);
         }
     }
 
@@ -202,11 +204,11 @@ public class PageView : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
 
         if (direction == Direction.Left)
         {
-            endPosition = new Vector3(contentPlaneRect.width, originalPosition.y - originalPosition.y, originalPosition.z);
+            endPosition = new Vector3(originalPosition.x, originalPosition.y - contentPlaneRect.height, originalPosition.z);
         }
         else if (direction == Direction.Right)
         {
-            endPosition = new Vector3(contentPlaneRect.width, originalPosition.y + originalPosition.y, originalPosition.z);
+            endPosition = new Vector3(originalPosition.x, originalPosition.y + contentPlaneRect.height, originalPosition.z);
         }
 
         isAutoTransition = true;
