@@ -140,7 +140,7 @@ public class CharacterCustomManager : MonoBehaviour
 
         if (!rolePrefabName.Equals(bagRoleName))
         {
-            ChangeRoleAvater(bagRoleName, bagManager.CurrentMechaItem.StarLevel);
+            ChangeRoleAvater(bagRoleName, bagManager.CurrentMechaItem != null ? bagManager.CurrentMechaItem.StarLevel : roleCharacteristicIndex);
             rolePrefabName = bagRoleName;
         }
         if (!petPrefabName.Equals(bagPetName))
