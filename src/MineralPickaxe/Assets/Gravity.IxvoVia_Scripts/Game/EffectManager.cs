@@ -28,6 +28,7 @@ public class EffectManager : MonoBehaviour
 
     public EffectItem[] effectItems;
     Dictionary<string, EffectItem> effectItemDic;
+    Dictionary<string, Coroutine> delayStopCoroutines = new Dictionary<string, Coroutine>();
 
     #endregion
 
@@ -150,8 +151,12 @@ public class EffectManager : MonoBehaviour
                     anim.ResetAnimation();
                 }
 
-                StopAllCoroutines();
-                StartCoroutine(DelayStopFx(effectItemDic[name].duration, name));
+                Coroutine running;
+                if (delayStopCoroutines.TryGetValue(name, out running) && running != null)
+                {
+                    StopCoroutine(running);
+                }
+                delayStopCoroutines[name] = StartCoroutine(DelayStopFx(effectItemDic[name].duration, name));
             }
             else
             {
