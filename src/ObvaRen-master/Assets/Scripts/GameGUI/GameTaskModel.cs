@@ -109,7 +109,7 @@ public class GameTaskModel : BindableObject
     public string IconName { get { return iconName; } set { SetProperty(ref iconName, value, "IconName"); } }
     public string TaskName { get { return taskName; } set { SetProperty(ref taskName, value, "TaskName"); } }
 
-    public bool IsDone { get { return isDone; } set { if (SetProperty(ref isDone, value, "IsDone")) { FxPlayEvent.Invoke(true); } } }
+    public bool IsDone { get { return isDone; } set { if (SetProperty(ref isDone, value, "IsDone")) { FxPlayEvent.Invoke(value); } } }
     public float DoneRatio { get { return doneRatio; } set { SetProperty(ref doneRatio, value, "DoneRatio"); } }
     public float CurrentDoneProgress
     {
