@@ -247,7 +247,7 @@ public abstract class BaseEffect : BindableMonoBehaviour, IParaModifiable
                     continue;
 
                 EffectDuration += item.CurrentValue;
-                CurrentTimer += EffectDuration;
+                CurrentTimer += item.CurrentValue;
             }
         }
     }
