@@ -386,13 +386,13 @@ public class ScreenManager : MonoBehaviour
 
         // 栈顶状态.
         string top = panelStateStack.Peek();
-        panelStateStack.Pop();
+        string closed = panelStateStack.Pop();
         // 弹出后的栈顶状态.
         top = panelStateStack.Peek();
 
         ChangeState(top);
 
-        GlobleEvent.DispatchCloseUI(top);
+        GlobleEvent.DispatchCloseUI(closed);
 
     }
 
