@@ -226,6 +226,11 @@ public class BaseCharacterSkill : BaseSkill {
 		if (SkillStateProperty == SkillState.CoolingState || SkillStateProperty == SkillState.None || SkillStateProperty == SkillState.SkillEndState) {
 			return;
 		}
+		if (SkillStateProperty == SkillState.PrepareState) {
+			GamePropManager.Instance.gameResumeViewModel.lockPause = false;
+			GameGUIInstance.Instance.pauseButton.SetActive(true);
+			TimeController.GetInstance().SetTimeScale(TimeScaleTag, 1);
+		}
 		PlayerController.Instance.TakeCharacterSkill (true);
 		SkillStateProperty = SkillState.SkillEndState;
 		SkillStateProperty = SkillState.CoolingState;
