@@ -236,7 +236,7 @@ public abstract class BaseSkill : BindableMonoBehaviour, IParaModifiable {
 
 	public virtual void RefeshSkill()
 	{
-        currentUseTimes = 0;
+        CurrentUseTimes = 0;
 		CurrentTimer = coolDownTime;
 		CheckIfSkillCoolDown();
 		EnableSkillFx = true;
