@@ -111,6 +111,7 @@ public class AutoAnimate : MonoBehaviour, IPointerClickHandler
     {
         this.startTime = startTime;
         this.triggerNames = triggerNames;
+        this.triggerIndex = 0;
         this.rate = repeatRate;
         this.duration = 0;
         this.cancelRepeat = false;
