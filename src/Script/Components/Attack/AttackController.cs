@@ -86,7 +86,7 @@ public class AttackController : MonoBehaviour, IBulletContainer {
     private void TargetExit(Collider other) {
         for (var i = 0; i < validTargetList.Count; i++) {
             var tIndicator = validTargetList[i];
-            if (tIndicator.obj == other.gameObject) {
+            if (tIndicator.obj == (other.attachedRigidbody ? other.attachedRigidbody.gameObject : other.gameObject)) {
                 pendingList.Add(tIndicator);
             }
         }
