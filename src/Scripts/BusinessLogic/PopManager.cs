@@ -134,14 +134,18 @@ public class PopManager : MonoBehaviour
 
         if (result != ReplyPopupResult.Success)
         {
-            if (pendingEnter != null)
+            System.Action failedEnter = pendingEnter;
+            System.Action failedExit = pendingExit;
+            pendingEnter = null;
+            pendingExit = null;
+            if (failedEnter != null)
             {
-                pendingEnter();
+                failedEnter();
 
             }
-            if (pendingExit != null)
+            if (failedExit != null)
             {
-                pendingExit();
+                failedExit();
             }
             return;
         }
