@@ -688,7 +688,7 @@ public class CounterController : BindableMonoBehaviour
             multipleTouchTimeScale.EnableTimeScale(false);
             gui.randomButtonController.OnButtonClickDone -= DamageMultipleTouchCounterTarget;
             gui.randomButtonController.DestroyAllButton();
-            enabledBattle = false;
+            OnCounterEnd(true);
         }
     }
 
