@@ -128,7 +128,10 @@ public class PlayerChangeAvaterViewModel : BindableMonoBehaviour
             return;
         }
 
-        currentAvater.IsSelect = false;
+        if (currentAvater != null)
+        {
+            currentAvater.IsSelect = false;
+        }
         currentAvater = item;
         currentAvater.IsSelect = true;
     }
