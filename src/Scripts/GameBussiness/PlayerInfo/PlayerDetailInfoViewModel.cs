@@ -9,6 +9,7 @@ public class PlayerDetailInfoViewModel : BindableMonoBehaviour
 {
     public const string GamePlayerDetailViewModel = "GamePlayerDetailViewModel";
     public float delayTime = 0.1f;
+    private bool addedBagSource, addedStateSource, addedPlayerSource;
 
     public string Rank
     {
@@ -170,16 +171,19 @@ public class PlayerDetailInfoViewModel : BindableMonoBehaviour
             if (BagManager.Instance != null && m.GetSource("GameBagManager") == null)
             {
                 m.AddSource(BagManager.Instance, "GameBagManager");
+                addedBagSource = true;
             }
 
             if (m.GetSource("GameStateManager") == null)
             {
                 m.AddSource(GameStateManager.Instance, "GameStateManager");
+                addedStateSource = true;
             }
 
             if (m.GetSource("PlayerInfo") == null)
             {
                 m.AddSource(PlayerCharacter.Instance, "PlayerInfo");
+                addedPlayerSource = true;
             }
         }
 
@@ -196,17 +200,17 @@ public class PlayerDetailInfoViewModel : BindableMonoBehaviour
         {
             m.RemoveSource(this);
 
-            if (BagManager.Instance != null)
+            if (addedBagSource && BagManager.Instance != null)
             {
                 m.RemoveSource(BagManager.Instance);
             }
 
-            if (GameStateManager.Instance != null)
+            if (addedStateSource && GameStateManager.Instance != null)
             {
                 m.RemoveSource(GameStateManager.Instance);
             }
 
-            if (PlayerCharacter.Instance != null)
+            if (addedPlayerSource && PlayerCharacter.Instance != null)
             {
                 m.RemoveSource(PlayerCharacter.Instance);
             }
