@@ -352,7 +352,7 @@ namespace Gravity.IxvoVia
             if (data.Category == ShopCategory.PowerUp)
             {
                 PowerUpItem powerUpItem = inventory.GetPowerUpItemByItemID(data.ItemRef.ItemID);
-                if (powerUpItem.Count >= 9999)
+                if (powerUpItem != null && powerUpItem.Count >= 9999)
                 {
                     clientService.RaiseReplyBuyShopItemEvent(InventoryResult.ReachItemMaxCount, id, string.Empty);
                     return;
