@@ -78,7 +78,7 @@ public class SaveDataManager : BaseSingleton<SaveDataManager>
             if (getID.ItemID == comID.ItemID && getID.ID < comID.ID)
             {
                 content = content.Replace(items[0], data.weaponID.ToString());
-                content = content.Replace(items[0] + '|' + items[1], items[0] + '|' + data.isEquip.ToString());
+                content = content.Replace(data.weaponID.ToString() + '|' + items[1], data.weaponID.ToString() + '|' + data.isEquip.ToString());
                 Save(content, "WeaponData");
                 return true;
             }
