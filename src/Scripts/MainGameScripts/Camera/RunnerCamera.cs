@@ -78,7 +78,10 @@ public class RunnerCamera : MonoBehaviour {
   }
 
   void FollowTarget() {
-    if (target == null || targetComponent.TargetState == "CounterDeadState" || targetComponent.TargetState == "WaittingReviveState") {
+    if (target != null && targetComponent == null) {
+      targetComponent = target.GetComponent<ICameraTarget>();
+    }
+    if (target == null || targetComponent == null || targetComponent.TargetState == "CounterDeadState" || targetComponent.TargetState == "WaittingReviveState") {
       return;
     }
 
