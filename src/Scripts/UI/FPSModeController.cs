@@ -59,6 +59,10 @@ public class FPSModeController : BindableMonoBehaviour
 
     private void OnDestroy()
     {
+        if ( GameInput.Instance != null )
+        {
+            GameInput.Instance.touchInput.OnTap -= OnTap;
+        }
         BindingManager.Instance.RemoveSource( this );
     }
 
