@@ -65,7 +65,7 @@ public class WeaponDetails : MonoBehaviour
 
     public void Init()
     {
-        if (BaseSingleton<WeaponController>.Instance == null)
+        if (BaseSingleton<WeaponController>.Instance == null || BaseSingleton<WeaponController>.Instance.currentWeapon == null)
         {
             return;
         }
