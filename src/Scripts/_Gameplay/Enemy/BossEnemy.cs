@@ -624,7 +624,7 @@ public class BossEnemy : MonoBehaviour, IBossBattleElement, ISupportCounter, ICo
             damageDirection = new Vector3(0, 0, 1);
             if (args.additionalEffect == AdditionalEffect.PerfectAttack)
             {
-                hsm.ChangeState("PerfectAttackBackState", true);
+                hsm.ChangeState("BackState", true);
             }
             else
             {
@@ -1364,6 +1364,7 @@ public class BossEnemy : MonoBehaviour, IBossBattleElement, ISupportCounter, ICo
             bulletCount = UnityEngine.Random.Range(bsConfig.bulletCountMin, bsConfig.bulletCountMax);
 
             Shoot();
+            timer = new Timer(owner.backShootConfig.bulletReshootSpan);
             timer.Reset();
 
             PlayerController.Instance.revertInput = true;
@@ -1510,6 +1511,7 @@ public class BossEnemy : MonoBehaviour, IBossBattleElement, ISupportCounter, ICo
 
         public override void OnEnter()
         {
+            timer = new Timer(owner.escapeTime);
             timer.Reset();
             owner.locomotion.Speed = owner.escapeSpeed;
         }
