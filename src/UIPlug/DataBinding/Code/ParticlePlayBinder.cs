@@ -50,6 +50,15 @@ public class ParticlePlayBinder : MonoBehaviour
 		}
 	}
 
+	void OnDestroy()
+	{
+		if (dataContext != null && binding != null)
+		{
+			dataContext.RemoveBinding(binding);
+		}
+		TriggerEvent = null;
+	}
+
 	private void SetTrigger(bool value)
 	{
 		if (isUseDelayTime && !fx.gameObject.activeInHierarchy)
