@@ -417,6 +417,11 @@ public class PowerUpItemCreator : BindableMonoBehaviour
             return;
         }
 
+        if (!weaponConfig.CanTakeSkill())
+        {
+            return;
+        }
+
         weaponConfig.TakeSkill();
 
         var taskModel = TaskViewModel.Instance;
