@@ -80,7 +80,7 @@ public class MoveEgg : Crate
 		}
 		
 		timer.Reset();
-		previousHeight = transform.position.y;
+		previousHeight = 0f;
 	}
 
 	public override void ActiveInstance()
