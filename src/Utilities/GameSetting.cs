@@ -78,6 +78,8 @@ public class GameSetting  {
 		set
 		{
 			soundVolume = value;
+			PlayerPrefs.SetFloat (SoundVolumeString, value);
+			PlayerPrefs.Save ();
 		}
 	}
 
@@ -90,6 +92,8 @@ public class GameSetting  {
 		set
 		{
 			effectVolume = value;
+			PlayerPrefs.SetFloat (EffectVolumeString, value);
+			PlayerPrefs.Save ();
 		}
 	}
 
@@ -102,6 +106,7 @@ public class GameSetting  {
 		set
 		{
 			isOpenMessagePush = value;
+			PlayerPrefsSetBool (OpenMessagePushString, value);
 		}
 	}
 
@@ -114,6 +119,7 @@ public class GameSetting  {
 		set
 		{
 			isOpenFriendMessage = value;
+			PlayerPrefsSetBool (OpenFriendMessageString, value);
 		}
 	}
 
@@ -126,6 +132,7 @@ public class GameSetting  {
 		set
 		{
 			isOpenHpRestoreMessage = value;
+			PlayerPrefsSetBool (OpenHpRestoreMessageString, value);
 		}
 	}
 
