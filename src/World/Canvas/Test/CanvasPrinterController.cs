@@ -25,7 +25,7 @@ public class CanvasPrinterController : BindableMonoBehaviour
     // 定义一个静态变量来保存类的实例
     private static class Nested
     {
-        internal static readonly CanvasPrinterController instance  = new CanvasPrinterController();
+        internal static CanvasPrinterController instance;
     }
 
     private CanvasPrinterController()
@@ -40,6 +40,11 @@ public class CanvasPrinterController : BindableMonoBehaviour
     #endregion
 
     private GameStateManager gsm;
+
+    private void Awake()
+    {
+        Nested.instance = this;
+    }
 
     private void Start()
     {
