@@ -14,7 +14,7 @@ public class UIScrollRectAssist : MonoBehaviour ,IStoryModelPage{
         set {
             if (value != 0 && value != contentChildCount) {
                 contentChildCount = value;
-                offsetScale = 1.0f / (contentChildCount - 1);
+                offsetScale = contentChildCount > 1 ? 1.0f / (contentChildCount - 1) : 0.0f;
             }
         }
     }
@@ -24,7 +24,7 @@ public class UIScrollRectAssist : MonoBehaviour ,IStoryModelPage{
         get { return currentPage; }
         set
         {
-            if (value > 0)
+            if (value >= 0)
             {
                 currentPage = value;
                 UpdateCurrentNodeObj();
