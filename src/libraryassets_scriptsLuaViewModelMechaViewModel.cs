@@ -526,6 +526,10 @@ public class MechaViewModel : BindableMonoBehaviour
             selectItem.IsSelect = true;
             ShowRuneRedPoint = selectItem.ShowRedPoint;
         }
+        else if (selectItem == null)
+        {
+            SelectCurrentMecha();
+        }
 
         CommandState = selectItem.IsMaxLevel ? RoleViewModel.SelectCommandState.MaxLevel : RoleViewModel.SelectCommandState.Upgrade;
 
