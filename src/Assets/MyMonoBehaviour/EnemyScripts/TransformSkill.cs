@@ -315,7 +315,7 @@ public class TransformSkill : BaseCharacterSkill
 
     public override void RefeshSkill()
     {
-        currentUseTimes = 0;
+        CurrentUseTimes = 0;
 
         GameGUIInstance.Instance.PlayCharacterSkillFx ( false );
     }
