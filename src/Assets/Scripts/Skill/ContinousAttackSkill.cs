@@ -164,7 +164,7 @@ public class ContinousAttackSkill : BaseCharacterSkill
         fxTimer.Reset();
         if (runnintTimeSkillCount > 0)
         {
-            currentUseTimes= 0;
+            CurrentUseTimes= 0;
 
             CurrentTimer = coolDownTime;
             if (CurrentTimer >= CoolDownTime && !SkillCoolDown)
