@@ -901,7 +901,7 @@ public class EndlessStatisticViewModel : BindableMonoBehaviour {
 
         // Set corresponding model to active
         mMMModelMgr.ActiveModelGroup(EndlessCharacterModel, true);
-        mCharacterModelMgr.ChangeRoleAvater(mBagManager.CurrentCharacterItem.AssetName, mBagManager.CurrentMechaItem.StarLevel);
+        mCharacterModelMgr.ChangeRoleAvater(mBagManager.CurrentCharacterItem.AssetName, mBagManager.CurrentMechaItem != null ? mBagManager.CurrentMechaItem.StarLevel : 1);
     }
 
     private void PlaySettlementScoreAudio()
