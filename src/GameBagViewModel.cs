@@ -14,6 +14,8 @@ public class GameBagViewModel : BindableMonoBehaviour
 
 	private IBagItemCollect selectedItem;
 
+	private bool addedBagSource;
+
 	private int sellBagItemCount;
 
 	private int sellBagItemPrices;
@@ -308,6 +310,7 @@ public class GameBagViewModel : BindableMonoBehaviour
 			if (BagManager.Instance != null && bindingManager.GetSource("GameBagManager") == null)
 			{
 				bindingManager.AddSource(BagManager.Instance, "GameBagManager");
+				addedBagSource = true;
 			}
 		}
 		if (ClientService.Instance != null)
@@ -322,7 +325,7 @@ public class GameBagViewModel : BindableMonoBehaviour
 		BindingManager bindingManager = BindingManager.Instance;
 		if (bindingManager != null)
 		{
-			if (BagManager.Instance != null)
+			if (addedBagSource && BagManager.Instance != null)
 			{
 				bindingManager.RemoveSource(BagManager.Instance);
 			}
