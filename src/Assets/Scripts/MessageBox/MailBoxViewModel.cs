@@ -23,6 +23,8 @@ public class MailBoxViewModel : BindableMonoBehaviour
     /// </summary>
     private bool isHaveUnreadMail;
 
+    private bool addedStateSource;
+
     /// <summary>
     /// 邮件的奖励
     /// </summary>
@@ -187,6 +189,7 @@ public class MailBoxViewModel : BindableMonoBehaviour
             if (bm.GetSource("GameStateManager") == null)
             {
                 bm.AddSource(GameStateManager.Instance, "GameStateManager");
+                addedStateSource = true;
             }
         }
 
@@ -206,7 +209,7 @@ public class MailBoxViewModel : BindableMonoBehaviour
         {
             bm.RemoveSource(this);
 
-            if (GameStateManager.Instance != null)
+            if (addedStateSource && GameStateManager.Instance != null)
             {
                 bm.RemoveSource(GameStateManager.Instance);
             }
