@@ -8,6 +8,7 @@ public class PlayerChangeAvaterViewModel : BindableMonoBehaviour
     private const string BindingName = "PlayerInfoViewModel";
 
     private PlayerAvaterItemModel currentAvater;
+    private bool addedPlayerSource;
     private ObservableList<PlayerAvaterItemModel> itemModelList;
 
 	private string newName;
@@ -63,6 +64,7 @@ public class PlayerChangeAvaterViewModel : BindableMonoBehaviour
 			if(m.GetSource("PlayerInfo") == null)
 			{
 				m.AddSource(PlayerCharacter.Instance, "PlayerInfo");
+				addedPlayerSource = true;
 			}
 		}
 		ClientService.Instance.ReplySetUserIconEvent += Instance_ReplySetUserIconEvent;
@@ -77,7 +79,7 @@ public class PlayerChangeAvaterViewModel : BindableMonoBehaviour
 		if(m != null)
         {
 			m.RemoveSource(this);
-			if(PlayerCharacter.Instance != null)
+			if(addedPlayerSource && PlayerCharacter.Instance != null)
 			{
 				m.RemoveSource(PlayerCharacter.Instance);
 			}
