@@ -99,6 +99,7 @@ public class ActivityMissionItemModel : BindableObject
     {
         nestMissionMessage = msg;
         nestMissionMessage.PropertyChanged += nestMissionMessage_PropertyChanged;
+        nestMissionMessage_PropertyChanged(nestMissionMessage, "State");
     }
 
     #endregion
