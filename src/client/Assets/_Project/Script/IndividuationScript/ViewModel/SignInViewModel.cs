@@ -161,7 +161,8 @@ public class SignInViewModel : BindableMonoBehaviour
         }
 
         //查询宠物外观
-        var id = GameDataSet.Instance.GetDailyRewardData(7).Rewards[round].ItemID;
+        var rewards = GameDataSet.Instance.GetDailyRewardData(7).Rewards;
+        var id = rewards[round < rewards.Count ? round : 0].ItemID;
         for (int i = 0; i < pet.Count; i++)
         {
             if (pet[i].ID == id)
