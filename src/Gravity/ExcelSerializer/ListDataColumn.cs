@@ -49,7 +49,7 @@ namespace Gravity.ExcelSerializer
                 rowStart = 0;
                 valueList = token.ToObject<List<T>>(serializer);
             }
-            else if (token.Type == JTokenType.Object)
+            else if (token.Type == JTokenType.Object && DataColumnJsonConverter.IsColumnObject(token, "valueList"))
             {
                 var obj = (JObject)token;
                 var def = DataColumnJsonConverter.Field(obj, "defaultValue");
