@@ -188,6 +188,14 @@ public class SystemUnlocker : MonoBehaviour
 
     private bool init;
 	
+    void OnDestroy()
+    {
+        if (dataContext != null)
+        {
+            dataContext.RemoveBinding(bindingList);
+        }
+    }
+
     void Update()
     {
         if(!init)
