@@ -4,7 +4,7 @@ public class 测试脚本 : MonoBehaviour
 {
     public GameObject obj;
 
-    void Start()
+    void OnEnable()
     {
         ConfigLoader.ConfigLoadFinish += ConfigLoadFinish;
     }
