@@ -19,6 +19,8 @@ public class FriendViewModel : BindableMonoBehaviour
 
     private bool enableInvateFriendTab;
 
+    private bool addedStateSource;
+
     private bool enableRecommendTab;
 
     private bool isRecommendFriendEmpty;
@@ -222,6 +224,7 @@ public class FriendViewModel : BindableMonoBehaviour
             if (bindingManager.GetSource("GameStateManager") == null)
             {
                 bindingManager.AddSource(GameStateManager.Instance, "GameStateManager");
+                addedStateSource = true;
             }
         }
         gsm.FriendItemList.CollectionChanged += FriendItemList_CollectionChanged;
@@ -234,7 +237,7 @@ public class FriendViewModel : BindableMonoBehaviour
         if (bindingManager != null)
         {
             bindingManager.RemoveSource(this);
-            if (GameStateManager.Instance != null)
+            if (addedStateSource && GameStateManager.Instance != null)
             {
                 bindingManager.RemoveSource(GameStateManager.Instance);
             }
