@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Gravity.IxvoVia;
 using Xunit;
 
@@ -123,8 +124,11 @@ namespace IxvoVia.Tests
         [Fact]
         public void DailySignInRewardsOnceADay()
         {
-            var output = Menu("MainMenuViewModel.SignCommand", "SignInViewModel.SignCommand", "SignInViewModel.SignCommand", "PlayerInfo.Gold");
+            var output = Menu("MainMenuViewModel.SignCommand", "SignInViewModel.SignInItemList[0].IsSignIn", "SignInViewModel.SignCommand",
+                "SignInViewModel.SignInItemList[0].IsSignIn", "SignInViewModel.SignCommand", "PlayerInfo.Gold");
             Assert.Contains("> PlayerInfo.Gold = 3000", output);
+            // The first day shows signed only once it is.
+            Assert.Equal(new[] { "False", "True" }, output.Where(l => l.StartsWith("> SignInViewModel.SignInItemList[0].IsSignIn = ")).Select(l => l.Split(' ').Last()));
         }
 
         [Fact]
