@@ -1,4 +1,4 @@
-// Plays one typed user action a line (PLAN.md): commands, values and inputs resolved through the game's BindingManager.
+// Plays one typed user action a line: commands, values and inputs resolved through the game's BindingManager.
 using System;
 using System.Globalization;
 using System.IO;
