@@ -587,7 +587,7 @@ namespace Gravity.IxvoVia
                     continue;
                 }
                 goldOrDiamond = gameData.GetCurrencyItemData(reward.ItemID);
-                if ((goldOrDiamond != null && goldOrDiamond.CurrencyType == CurrencyType.Diamond))
+                if (goldOrDiamond != null && goldOrDiamond.CurrencyType == CurrencyType.Diamond)
                 {
                     objectiveManager.PostEvent(KPIType.BuyRubleCount, goldOrDiamond.Amount * reward.Amount);
                 }

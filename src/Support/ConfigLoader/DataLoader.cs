@@ -786,7 +786,7 @@ public class DataLoader
 			itemData.Description = PowerUp.Des;
 			itemData.effectOpportunity = (EffectOpportunity)PowerUp.EffectOpportunity;
 			itemData.IconName = PowerUp.IconName;
-			itemData.isDeadRemove = PowerUp.IsDeadRemove == 1?true:false;
+			itemData.isDeadRemove = PowerUp.IsDeadRemove == 1;
 			itemData.ItemID = PowerUp.ID.ToString();
 			itemData.ItemType = GetType<ItemType>(PowerUp.ItemType);
 			itemData.Name = PowerUp.Name;
