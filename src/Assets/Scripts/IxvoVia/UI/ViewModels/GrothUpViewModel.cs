@@ -15,7 +15,7 @@ public class GrothUpViewModel : BindableMonoBehaviour
 
     public bool isDebug = false;
 
-    private bool bagSourceAdded = false;
+    private bool addedBagSource = false;
 
     public bool RoleEnable
     {
@@ -74,7 +74,7 @@ public class GrothUpViewModel : BindableMonoBehaviour
                 if (bm.GetSource("GameBagManager") == null)
                 {
                     bm.AddSource(BagManager.Instance, "GameBagManager");
-                    bagSourceAdded = true;
+                    addedBagSource = true;
                 }
             }
         }
@@ -90,7 +90,7 @@ public class GrothUpViewModel : BindableMonoBehaviour
         {
             bm.RemoveSource(this);
 
-            if (bagSourceAdded && BagManager.Instance != null)
+            if (addedBagSource && BagManager.Instance != null)
             {
                 bm.RemoveSource(BagManager.Instance);
             }
