@@ -100,6 +100,9 @@ namespace Gravity {
 			var typeName = buffer.ReadString();
 			var type = Type.GetType(typeName);
 			var objJson = buffer.ReadString();
+			if (type != null && !IsSerializableType(type) && (type.Assembly != typeof(ObjectWrapper).Assembly || type.IsGenericType)) {
+				throw new ArgumentException("Type not allowed " + typeName);
+			}
 			var obj = JsonExtension.FromJson(objJson, type);
 			var wrapper = new ObjectWrapper(obj);
 			return wrapper;
