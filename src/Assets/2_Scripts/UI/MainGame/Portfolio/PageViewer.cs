@@ -110,9 +110,9 @@ public class PageViewer : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
             contentTransform.localPosition = Vector3.Lerp(currentPosition, nextPosition, timer / duration);
             if (timer > duration)
             {
-                if (nextIndex <= pagePointCount && pagePoints.Count != 0)
+                if (nextIndex < pagePointCount && pagePoints.Count != 0)
                 {
-                    if ( CurrentIndex >=0 )
+                    if ( CurrentIndex >=0 && CurrentIndex < pagePointCount )
                     {
                         pagePoints[CurrentIndex].SetActive(false);
                     }
