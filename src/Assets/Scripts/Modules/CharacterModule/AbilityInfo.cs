@@ -27,6 +27,7 @@ public class AbilityInfo : BindableObject
     public AbilityInfo(PetItemModel petItemModel, string abilityID)
     {
         nestPetItemModel = petItemModel;
+        nestAbilitySkillModel = SkillManager.GetSkill(GameDataSet.Instance.GetSuitSkillItemData(abilityID).SuitSkillType);
     }
     #endregion
 
