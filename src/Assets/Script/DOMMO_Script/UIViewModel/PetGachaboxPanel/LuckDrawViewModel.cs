@@ -203,6 +203,7 @@ public class LuckDrawViewModel : BindableMonoBehaviour
         {
             normalGachabox.UpdateCountDown();
             advanceGachabox.UpdateCountDown();
+            timer.Reset();
         }
 
         //开启一次抽卡的等待期限
