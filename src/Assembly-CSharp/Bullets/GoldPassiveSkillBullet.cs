@@ -74,6 +74,7 @@ public class GoldPassiveSkillBullet : MonoBehaviour, IDynamicGroupElement
     {
         if (!delayTimer.IsEnd)
         {
+            delayTimer.Update();
             return;
         }
         if (!touchGroundFxEnabled)
