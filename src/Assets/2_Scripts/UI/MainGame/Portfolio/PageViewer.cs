@@ -323,7 +323,7 @@ public class PageViewer : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
             return;
         }
 
-        CheckDirection(Vector2.left);
+        CheckDirection(Vector2.right);
         ScrollPage();
     }
 
@@ -334,7 +334,7 @@ public class PageViewer : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
             return;
         }
 
-        CheckDirection(Vector2.right);
+        CheckDirection(Vector2.left);
         ScrollPage();
     }
 
