@@ -620,8 +620,8 @@ namespace IxvoVia.Host
         // What a boss shot takes from the player, or from the boss when it is sent back.
         const float BossAttackPoint = 10f;
 
-        // The boss's HP: three of its shots sent back, one for each stage of its fight: above half its HP (hpEventSequence)
-        // a hit makes it dizzy for the player's counter, below half a hit makes it escape (escapeCount 1), the last kills it.
+        // The boss's HP: three of its shots sent back, one for each stage of its fight: the hit that takes it to half its HP
+        // (hpEventSequence) makes it dizzy for the player's counter, another makes it escape (escapeCount 1), the last kills it.
         const float BossHP = 3f * BossAttackPoint;
 
         // The water boss's HP: what the player's shots take in some 10 s.

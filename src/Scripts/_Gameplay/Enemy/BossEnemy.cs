@@ -646,8 +646,12 @@ public class BossEnemy : MonoBehaviour, IBossBattleElement, ISupportCounter, ICo
             newIndex += 1;
             if (newIndex >= hpEventSequence.Length)
             {
-                return false;
+                break;
             }
+        }
+        if (newIndex == index)
+        {
+            return false;
         }
         index = newIndex;
         return true;
