@@ -117,7 +117,7 @@ public class GoldPassiveSkillBullet : MonoBehaviour, IDynamicGroupElement
                 {
                     if (!enableDown)
                     {
-                        vector = new Vector3(0f, Mathf.Clamp(vector.y, 0f, float.MaxValue), vector.z);
+                        vector = new Vector3(vector.x, Mathf.Clamp(vector.y, 0f, float.MaxValue), vector.z);
                     }
                     base.transform.forward = vector;
                 }
