@@ -46,8 +46,8 @@ public class GameDataManager : MonoBehaviour {
             {
                 GameObject gameObject = new GameObject("GameDataManager");
                 instance = gameObject.AddComponent<GameDataManager>();
-                instance.Init();
             }
+            instance.Init();
         }
         return instance;
     }
