@@ -1511,10 +1511,10 @@ public class TutorialGuideManagerIxvoVia : MonoBehaviour
             service.ServerService.SetTutorialState((int)currentStage + 1);
             currentStage++;      
         }
-        if (!CheckConditionStageStateComplete((ConditionTutorialStage)conditionTutorialFlag  )
-            && conditionTutorialFlag != 0  )
+        if (CurrentItem != null && CurrentItem.IsConditionTutorial
+            && !CheckConditionStageStateComplete(CurrentItem.ConditionStage))
         {
-            ConditionTutorialStageState state = conditionStageDictionary[(ConditionTutorialStage)conditionTutorialFlag];
+            ConditionTutorialStageState state = conditionStageDictionary[CurrentItem.ConditionStage];
             while (state.currentIndex < state.stepList.Count)
             {
                 state.currentStepInfo.State = MissionState.Completed;
