@@ -11,7 +11,7 @@ using UnityEngine;
 /// The manager is the binding source "MessageBoxManager": the top open box's name and texts, and
 /// YesCommand/NoCommand, its buttons.
 /// </summary>
-public class MessageBoxManager : MonoBehaviour
+public class MessageBoxManager : BindableMonoBehaviour
 {
     public class MessageBoxArgs
     {
@@ -205,8 +205,9 @@ public class MessageBoxManager : MonoBehaviour
         var wasOpened = item.IsOpened;
         openedList.Remove(item);
         openedList.Add(item);
-        transform.SetAsLastSibling();
+        item.transform.SetAsLastSibling();
         item.Show(args ?? new MessageBoxArgs());
+        NotifyAllPropertiesChanged();
 
         if (!wasOpened)
         {
@@ -244,6 +245,7 @@ public class MessageBoxManager : MonoBehaviour
 
         openedList.Remove(item);
         item.Hide();
+        NotifyAllPropertiesChanged();
 
         StateEvent stateEvent;
         if (stateEvents.TryGetValue(name, out stateEvent) && stateEvent.exit != null)
